@@ -1,0 +1,278 @@
+using System;
+using System.IO;
+using System.Windows.Forms;
+using System.Collections;
+using System.Management;
+
+namespace VelnoTra.Components {
+	public class FilesystemUtil {
+
+		public string DefaultDir { get; set; }
+
+	  public FilesystemUtil() {
+
+		}
+
+		public String[] ListFiles(String path) {
+
+			String[] files = null;
+
+			// Creates the directory when it does not exist, so the folder is there afterwards;
+			// null means it could not be created or listed.
+			if (!CheckDirectory(path)) {
+
+				return files;
+
+			}
+
+			try {
+
+				files = Directory.GetFiles(path);
+
+			} catch { }
+
+			return (files);
+
+		}
+
+	  private bool CheckDirectory(String path) {
+
+			if (!Directory.Exists(path)) {
+
+				try {
+
+					Directory.CreateDirectory(path);
+
+					return (Directory.Exists(path));
+
+				} catch {
+
+					return false;
+
+				}
+
+			} else {
+
+				return true;
+
+			}
+
+		}
+
+		/// <summary>
+		/// Unlike the single-argument overload, this neither creates the directory nor catches
+		/// errors; extension is a search pattern such as "*.txt".
+		/// </summary>
+		public String[] ListFiles(String path, String extension) {
+
+			return (Directory.GetFiles(path, extension));
+
+		}
+
+		public void DeleteFile(String path) {
+
+			try {
+
+				FileInfo file = new FileInfo(path);
+
+				// A read-only file would make Delete throw, so the flag is cleared first.
+				if (file.Exists && (file.Attributes & FileAttributes.ReadOnly) == FileAttributes.ReadOnly) {
+
+					file.Attributes = file.Attributes & ~FileAttributes.ReadOnly;
+
+				}
+
+				file.Delete();
+
+			} catch (Exception ex) {
+
+				// Errors are shown to the user, not rethrown, so callers cannot tell that a delete
+				// failed.
+				MessageBox.Show(ex.Message);
+
+			}
+
+		}
+
+		public bool FileExists(String path) {
+
+			FileInfo file = new FileInfo(path);
+
+			return (file.Exists);
+
+		}
+
+		public void Move(String sourceFileName, String destFileName) {
+
+			File.Move(sourceFileName, destFileName);
+
+		}
+
+		public void Create(String path) {
+
+			// Create returns an open stream; disposing it releases the file handle at once.
+			System.IO.File.Create(path).Dispose();
+
+		}
+
+		public DriveInfo[] GetDrives() {
+
+			ArrayList list = new ArrayList();
+
+			try {
+
+				ManagementObjectSearcher searcher = new ManagementObjectSearcher("SELECT * From Win32_LogicalDisk ");
+
+				ManagementObjectCollection MObject = searcher.Get();
+
+				foreach (ManagementObject PC in MObject) {
+
+					// Win32_LogicalDisk reports DriveType as a number that maps onto the enum
+					// values below.
+					list.Add(new DriveInfo(PC["Name"].ToString(), (DriveType) int.Parse(PC["DriveType"].ToString())));
+
+				}
+
+			} catch (Exception ex) {
+
+				// Any WMI failure ends the scan, returning the drives gathered so far, possibly
+				// none.
+				Exception temp = ex;
+
+				while (temp != null) {
+
+					temp = temp.InnerException;
+
+				}
+
+			}
+
+			return (DriveInfo[]) list.ToArray(typeof(DriveInfo));
+
+		}
+
+		[Serializable]
+
+		public class DriveInfo {
+
+			public string Name { get; internal set; }
+
+			public DriveType DriveType { get; internal set; }
+
+		  public DriveInfo() {
+
+				Name = "";
+
+				DriveType = DriveType.Unknown;
+
+			}
+
+			public DriveInfo(string name, DriveType driveType) {
+
+				Name = name;
+
+				// Drive letters A and B are treated as floppies whatever WMI reports, with or
+				// without a trailing backslash.
+				if (name == "A:" || name == "B:" || name == "A:\\" || name == "B:\\") {
+
+					DriveType = DriveType.Floppy;
+
+					return;
+
+				}
+
+				DriveType = driveType;
+
+			}
+
+			public override string ToString() {
+
+				return Name;
+
+			}
+
+		}
+
+		public enum DriveType {
+
+			Unknown = 0,
+
+			NoRootDrive = 1,
+
+			Removable = 2,
+
+			LocalDisk = 3,
+
+			Network = 4,
+
+			CD = 5,
+
+			RAMDrive = 6,
+
+			Floppy = 128
+
+		}
+
+		public string[] ListDirs(string dir) {
+
+			ArrayList paths = new ArrayList();
+
+			dir = VerifyDirectory(dir);
+
+			try {
+
+				DirectoryInfo directory = new DirectoryInfo(dir);
+				DirectoryInfo[] directories = directory.GetDirectories();
+
+				foreach (var info in directories) {
+
+					// Hidden folders are left out, and only names are returned, not full paths.
+					if ((info.Attributes & FileAttributes.Hidden) != FileAttributes.Hidden) {
+
+						paths.Add(info.Name);
+
+					}
+
+				}
+
+			} catch (IOException) {
+
+			} catch (UnauthorizedAccessException) {
+
+			}
+
+			return (string[]) paths.ToArray(typeof(string));
+
+		}
+
+		public int GetDirCount(string dir) {
+
+			dir = VerifyDirectory(dir);
+
+			string[] dirs = ListDirs(dir);
+
+			if (dirs == null) {
+
+				return 0;
+
+			}
+
+			return (dirs.Length);
+
+		}
+
+		private string VerifyDirectory(string dir) {
+
+			if (!dir.EndsWith(@"\")) {
+
+				return (dir + @"\");
+
+			}
+
+			return dir;
+
+		}
+
+	}
+
+}
