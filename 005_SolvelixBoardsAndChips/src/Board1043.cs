@@ -1421,7 +1421,7 @@ namespace Solvelix.BoardsAndChips
 
             get
             {
-                Solvelix.Products.VelnoTra.Settings.Types.LockMode retVal = Settings.Types.LockMode.None;
+                Solvelix.Products.VelnoTra.Settings.Types.LockMode retVal = Settings.Types.LockMode.Unlocked;
                 // The lock is held across both status reads, so the frame-lock and RS-lock flags
                 // come from a single refresh and not from two separate ones.
                 mutex.WaitOne();
@@ -1434,7 +1434,7 @@ namespace Solvelix.BoardsAndChips
                         retVal = Settings.Types.LockMode.FrameLock;
                         if (DemodStatusRLock)
                         {
-                            retVal = Settings.Types.LockMode.RsLock;
+                            retVal = Settings.Types.LockMode.Locked;
                         }
                     }
                 }

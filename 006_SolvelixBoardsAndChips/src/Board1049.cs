@@ -1,9 +1,9 @@
 namespace Solvelix.BoardsAndChips
 {
     using Solvelix.BoardsAndChips.RFXDevice;
-    using Solvelix.BoardsAndChips.RFXDevice.Common;
+    using static Solvelix.BoardsAndChips.RFXDevice.Common;
     using Solvelix.Products.VelnoTra.Settings;
-    using Solvelix.Products.VelnoTra.Settings.Types;
+    using static Solvelix.Products.VelnoTra.Settings.Types;
     using System;
     using System.Globalization;
     using System.IO;
@@ -1156,7 +1156,7 @@ namespace Solvelix.BoardsAndChips
         {
             get
             {
-                // FEC lock alone gives LockMode.FEC. Locked also needs the second lock flag, and
+                // FEC lock alone gives LockMode.FrameLock. Locked also needs the second lock flag, and
                 // that flag is only read after FLock is true.
                 LockMode unlocked = LockMode.Unlocked;
                 this.mutex.WaitOne();
@@ -1166,7 +1166,7 @@ namespace Solvelix.BoardsAndChips
                     // because a Mutex is reentrant for the thread that owns it.
                     if (this.DemodStatusFLock)
                     {
-                        unlocked = LockMode.FEC;
+                        unlocked = LockMode.FrameLock;
                         if (this.DemodStatusRLock)
                         {
                             unlocked = LockMode.Locked;
@@ -1400,7 +1400,7 @@ namespace Solvelix.BoardsAndChips
         {
             get
             {
-                return DemodType.Dtu244;
+                return DemodType.DTU234;
             }
         }
 

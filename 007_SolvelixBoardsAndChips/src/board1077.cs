@@ -6,9 +6,9 @@ using System.IO;
 using System.Reflection;
 using System.Threading;
 using Solvelix.BoardsAndChips.RFXDevice;
-using Solvelix.BoardsAndChips.RFXDevice.Common;
+using static Solvelix.BoardsAndChips.RFXDevice.Common;
 using Solvelix.Products.VelnoTra.Settings;
-using Solvelix.Products.VelnoTra.Settings.Types;
+using static Solvelix.Products.VelnoTra.Settings.Types;
 
 namespace Solvelix.BoardsAndChips
 {
@@ -1024,7 +1024,7 @@ namespace Solvelix.BoardsAndChips
 		{
 			double tov = 0.0;
 
-			if (ConstellationMode == Constellation.Qpsk)
+			if (ConstellationMode == Constellation.QPSK)
 			{
 				switch (CoderateMode)
 				{
@@ -1035,7 +1035,7 @@ namespace Solvelix.BoardsAndChips
 					case Coderate.Rate7_8: tov = 7.7; break;
 				}
 			}
-			else if (ConstellationMode == Constellation.Qam16)
+			else if (ConstellationMode == Constellation.QAM16)
 			{
 				switch (CoderateMode)
 				{
@@ -1046,7 +1046,7 @@ namespace Solvelix.BoardsAndChips
 					case Coderate.Rate7_8: tov = 13.9; break;
 				}
 			}
-			else if (ConstellationMode == Constellation.Qam64)
+			else if (ConstellationMode == Constellation.QAM64)
 			{
 				switch (CoderateMode)
 				{
@@ -1394,7 +1394,7 @@ namespace Solvelix.BoardsAndChips
 			return null;
 		}
 
-		public Solvelix.Products.VelnoTra.Settings.Types.DemodType DeviceModel { get { return Solvelix.Products.VelnoTra.Settings.Types.DemodType.B1077; } }
+		public Solvelix.Products.VelnoTra.Settings.Types.DemodType DeviceModel { get { return Solvelix.Products.VelnoTra.Settings.Types.DemodType.Board1077; } }
 		public bool GetTapRegisters(int tapType, ref byte[] TapsArray) { throw new NotImplementedException(); }
 
 		public uint GetTapByteCount(int tapType)
@@ -1440,7 +1440,7 @@ namespace Solvelix.BoardsAndChips
 		public void GetEqEchoChartData(Int16[] echoTaps, bool isQam, int symbolRate, ref double[,] array){}
 		public void GetEqEchoGridRange(ref int min, ref int max, bool IsQam){}
 		public void CreateTapsFile(string strTapsFileName, CultureInfo cultureInfo, Int16[] echoTaps, bool IsQam){}
-		public ModulationType SetModulationType(ModulationType modType, int bandwidth) { return ModulationType.INVALID;}
+		public ModulationType SetModulationType(ModulationType modType, int bandwidth) { return ModulationType.Invalid;}
         
         // Used for tests, not fully supported
         #region Other (Temporal)

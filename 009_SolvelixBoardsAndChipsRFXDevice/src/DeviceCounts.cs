@@ -28,6 +28,10 @@ namespace Solvelix.BoardsAndChips.RFXDevice
             ConnectionError,
             SoftwareException,
             Unknown,
+            Added,
+            Identified,
+            Failed_Initialize,
+            Failed_Create,
         }
     }
 

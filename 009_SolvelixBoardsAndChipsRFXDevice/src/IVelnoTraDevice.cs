@@ -1,6 +1,6 @@
 using System;
 using Solvelix.Products.VelnoTra.Settings;
-using Solvelix.Products.VelnoTra.Settings.Types;
+using static Solvelix.Products.VelnoTra.Settings.Types;
 
 namespace Solvelix.BoardsAndChips.RFXDevice
 {

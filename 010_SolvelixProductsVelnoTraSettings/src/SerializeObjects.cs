@@ -244,6 +244,20 @@ namespace Solvelix.Products.VelnoTra.Settings
 		}
 
 
+        public Profile(int numberOfThresholds)
+        {
+            this.Initialize(numberOfThresholds);
+        }
+
+        public void Initialize(int numberOfThresholds)
+        {
+            this.alarms = new Thresholds.Threshold[numberOfThresholds];
+            for (int i = 0; i < this.alarms.Length; i++)
+            {
+                this.alarms[i] = new Thresholds.Threshold();
+            }
+        }
+
 		/// <summary>
 		/// Pads an alarms array shorter than MAX_PROFILE_THRESHOLDS with blank thresholds, keeping
 		/// the existing entries in place. A longer array is left unchanged.

@@ -11,7 +11,7 @@ namespace Solvelix.Products.VelnoTra.Settings
 	/// </summary>
 	[ Serializable() ]
 		[ XmlRoot( "Thresholds" ) ]
-		public class Thresholds : MarshalByRefObject
+		public class Thresholds : MarshalByRefObject, ICloneable
 	{
 		/// <summary>
 		/// An individual threshold that contains single measurable unit of operation.  
@@ -19,7 +19,7 @@ namespace Solvelix.Products.VelnoTra.Settings
 		/// can be passed as a unit to the BAND2000.
 		/// </summary>
 		[ Serializable() ]
-			public class Threshold
+			public class Threshold : ICloneable
 		{
 			[ XmlElement( "text" ) ]
 				public string Name;
@@ -103,7 +103,126 @@ namespace Solvelix.Products.VelnoTra.Settings
 				Unit = thresh.Unit;
 				StartRange = thresh.StartRange;
 				EndRange = thresh.EndRange;
+				this.OptionName = thresh.OptionName;
+				this.LowFail = thresh.LowFail;
+				this.LowWarn = thresh.LowWarn;
+				this.UpperWarn = thresh.UpperWarn;
+				this.UpperFail = thresh.UpperFail;
+				this.Enabled = thresh.Enabled;
+				this.Type = thresh.Type;
 			}
+
+            private double lowFail;
+            private double lowWarn;
+            private double upperWarn;
+            private double upperFail;
+            private bool enabled;
+            private bool history;
+            private Thresholds.eType type = eType.FourWay;
+            private string optionName = "";
+
+            public Threshold(Thresholds.eType type, double LFail, double LWarn, double UWarn, double UFail)
+            {
+                SetThresholds(type, LFail, LWarn, UWarn, UFail);
+            }
+
+            /// <summary>
+            /// Only FourWay, TwoHigh and TwoLow are accepted; any other type throws. A two-sided
+            /// type zeroes the unused pair, e.g. TwoHigh sets both low limits to 0.
+            /// </summary>
+            private void SetThresholds(Thresholds.eType type, double LFail, double LWarn, double UWarn, double UFail)
+            {
+                if (type == eType.FourWay)
+                {
+                    lowFail = LFail;
+                    lowWarn = LWarn;
+                    upperWarn = UWarn;
+                    upperFail = UFail;
+                    this.type = type;
+                }
+                else if (type == eType.TwoHigh)
+                {
+                    lowFail = 0.0;
+                    lowWarn = 0.0;
+                    upperWarn = UWarn;
+                    upperFail = UFail;
+                    this.type = type;
+                }
+                else if (type == eType.TwoLow)
+                {
+                    lowFail = LFail;
+                    lowWarn = LWarn;
+                    upperWarn = 0.0;
+                    upperFail = 0.0;
+                    this.type = type;
+                }
+                else
+                {
+                    throw new Exception("Invalid Threshold Type");
+                }
+            }
+
+            public eType Type
+            {
+                get { return type; }
+                set { type = value; }
+            }
+
+            [XmlAttribute("name")]
+            public string OptionName
+            {
+                get { return optionName; }
+                set { optionName = value; }
+            }
+
+            [XmlElement("Enabled")]
+            public bool Enabled
+            {
+                get { return enabled; }
+                set { enabled = value; }
+            }
+
+            [XmlElement("LowFail")]
+            public double LowFail
+            {
+                get { return lowFail; }
+                set { lowFail = value; }
+            }
+
+            [XmlElement("LowWarn")]
+            public double LowWarn
+            {
+                get { return lowWarn; }
+                set { lowWarn = value; }
+            }
+
+            [XmlElement("UpperWarn")]
+            public double UpperWarn
+            {
+                get { return upperWarn; }
+                set { upperWarn = value; }
+            }
+
+            [XmlElement("UpperFail")]
+            public double UpperFail
+            {
+                get { return upperFail; }
+                set { upperFail = value; }
+            }
+
+            /// <summary>
+            /// Goes through SetThresholds, so cloning a Threshold whose type is TwoBoth, OneLow or
+            /// OneHigh throws.
+            /// </summary>
+            public object Clone()
+            {
+                Threshold clone = new Threshold(type, lowFail, lowWarn, upperWarn, upperFail);
+
+                clone.enabled = enabled;
+                clone.history = history;
+                clone.optionName = optionName;
+                return clone;
+            }
 		}
 
 		private const int MAX_THRESHOLDS = 14;
@@ -120,5 +239,57 @@ namespace Solvelix.Products.VelnoTra.Settings
 
 		[ XmlElement( "Threshold", typeof( Threshold ) ) ]
 			public Threshold[] threshold;
+
+        /// <summary>
+        /// Written only by Clone; the Type property uses its own backing field, so the type value
+        /// is not carried across here.
+        /// </summary>
+        private eType type;
+        /// <summary>
+        /// One entry per measured value, indexed by Types.ThresholdType.
+        /// </summary>
+        [XmlElement("Thresholder")]
+        public Threshold[] thresholder;
+
+        public void Initialize(int numberOfThresholds)
+        {
+            this.thresholder = new Threshold[numberOfThresholds];
+            for (uint i = 0; i < this.thresholder.Length; i++)
+            {
+                this.thresholder[i] = new Threshold();
+            }
+        }
+
+        [XmlIgnore]
+        public eType Type { get; set; }
+
+        /// <summary>
+        /// Deep copy; each Threshold is cloned in turn. thresholder must not be null.
+        /// </summary>
+        public object Clone()
+        {
+            Thresholds clone = new Thresholds();
+
+            clone.Initialize(this.thresholder.Length);
+
+            clone.type = this.type;
+
+            for (int i = 0; i < this.thresholder.Length; i++)
+            {
+                clone.thresholder[i] = (Threshold)this.thresholder[i].Clone();
+            }
+
+            return clone;
+        }
+
+        public enum eType
+        {
+            TwoLow,
+            TwoHigh,
+            FourWay,
+            TwoBoth,
+            OneLow,
+            OneHigh
+        }
 	}
 }

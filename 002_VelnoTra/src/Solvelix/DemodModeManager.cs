@@ -4,7 +4,7 @@ namespace Solvelix
     using System.Collections.Generic;
 
     using Solvelix.Products.VelnoTra.Settings;
-    using Solvelix.Products.VelnoTra.Settings.Types;
+    using static Solvelix.Products.VelnoTra.Settings.Types;
 
     using ModulationType = Solvelix.Products.VelnoTra.Settings.Types.ModulationType;
 
@@ -32,7 +32,7 @@ namespace Solvelix
                 // not the device index noted beside each entry.
                 return new[]
                 {
-                    ModulationType.None,                    // device index: 0
+                    ModulationType.VSB8,                    // device index: 0
                     ModulationType.QAM64,           // device index: 2
                     ModulationType.QAM256,          // device index: 3
                     ModulationType.Undetermined              // device index: 11
@@ -49,7 +49,7 @@ namespace Solvelix
             {
                 return new[]
                 {
-                    ModulationType.None,                    // device index: 0
+                    ModulationType.VSB8,                    // device index: 0
                     ModulationType.QAM64,           // device index: 2
                     ModulationType.QAM256,          // device index: 3
                     ModulationType.Undetermined              // device index: 11
@@ -81,7 +81,7 @@ namespace Solvelix
             {
                 return new[]
                 {
-                    ModulationType.None,                    // device index: 0
+                    ModulationType.VSB8,                    // device index: 0
                     ModulationType.QAM64,           // device index: 2
                     ModulationType.QAM256,          // device index: 3
                     ModulationType.Undetermined,            // device index: 11
@@ -190,7 +190,7 @@ namespace Solvelix
             // not one of the listed ones.
             switch (DemodModeManager.m_deviceType)
             {
-                case DemodType.DTU134:
+                case DemodType.DTA134:
                     return arrayLookup(Dtu134, modType);
                 case DemodType.DTU234:
                     return arrayLookup(Dtu234, modType);
@@ -233,7 +233,7 @@ namespace Solvelix
         {
             switch (type)
             {
-                case DemodType.DTU134:
+                case DemodType.DTA134:
                     return Dtu134;
                 case DemodType.DTU234:
                     return Dtu234;

@@ -8,7 +8,7 @@ namespace Solvelix
     using System.Text;
 
     using Solvelix.Products.VelnoTra.Settings;
-    using Solvelix.Products.VelnoTra.Settings.Types;
+    using static Solvelix.Products.VelnoTra.Settings.Types;
     #endregion
 
     /// <summary>
@@ -99,15 +99,15 @@ namespace Solvelix
 
             // Matches either the display description or the raw enum name, so both UI text and
             // persisted names resolve. An unmatched string leaves the offset at zero.
-            if (item == GetEnumDescription(Bandwidth._6000KHZ) || item == Bandwidth._6000KHZ.ToString())
+            if (item == GetEnumDescription(Bandwidth._6MHz) || item == Bandwidth._6MHz.ToString())
             {
                 freqOffset = 6; // we shouldnt really ever get this as we should be in 8 or 7mhz mode for OFDM
             }
-            else if (item == GetEnumDescription(Bandwidth._7000KHZ) || item == Bandwidth._7000KHZ.ToString())
+            else if (item == GetEnumDescription(Bandwidth._7MHz) || item == Bandwidth._7MHz.ToString())
             {
                 freqOffset = 7;
             }
-            else if (item == GetEnumDescription(Bandwidth._8000KHZ) || item == Bandwidth._8000KHZ.ToString())
+            else if (item == GetEnumDescription(Bandwidth._8MHz) || item == Bandwidth._8MHz.ToString())
             {
                 freqOffset = 8;
             }
@@ -128,13 +128,13 @@ namespace Solvelix
 
             switch (item)
             {
-                case Bandwidth._6000KHZ:
+                case Bandwidth._6MHz:
                     freqOffset = 6; // we shouldnt really ever get this as we should be in 8 or 7mhz mode for OFDM
                     break;
-                case Bandwidth._7000KHZ:
+                case Bandwidth._7MHz:
                     freqOffset = 7;
                     break;
-                case Bandwidth._8000KHZ:
+                case Bandwidth._8MHz:
                     freqOffset = 8;
                     break;
             }
@@ -152,15 +152,15 @@ namespace Solvelix
         {
             double freqOffset = 0;
 
-            if (item == GetEnumDescription(Bandwidth._6000KHZ) || item == Bandwidth._6000KHZ.ToString())
+            if (item == GetEnumDescription(Bandwidth._6MHz) || item == Bandwidth._6MHz.ToString())
             {
                 freqOffset = 6; // we shouldnt really ever get this as we should be in 8 or 7mhz mode for OFDM
             }
-            else if (item == GetEnumDescription(Bandwidth._7000KHZ) || item == Bandwidth._7000KHZ.ToString())
+            else if (item == GetEnumDescription(Bandwidth._7MHz) || item == Bandwidth._7MHz.ToString())
             {
                 freqOffset = 7;
             }
-            else if (item == GetEnumDescription(Bandwidth._8000KHZ) || item == Bandwidth._8000KHZ.ToString())
+            else if (item == GetEnumDescription(Bandwidth._8MHz) || item == Bandwidth._8MHz.ToString())
             {
                 freqOffset = 8;
             }
@@ -183,50 +183,50 @@ namespace Solvelix
 
             switch (settings.Constellation)
             {
-                case Constellation.QAM_16:
+                case Constellation.QPSK:
                     switch (settings.CodeRate)
                     {
-                        case Coderate._12:
+                        case Coderate.Rate1_2:
                             return 3.1;
-                        case Coderate._23:
+                        case Coderate.Rate2_3:
                             return 4.9;
-                        case Coderate._34:
+                        case Coderate.Rate3_4:
                             return 5.9;
-                        case Coderate._56:
+                        case Coderate.Rate5_6:
                             return 6.9;
-                        case Coderate._78:
+                        case Coderate.Rate7_8:
                             return 7.7;
                         default:
                             return 0;
                     }
-                case Constellation.QAM_64:
+                case Constellation.QAM16:
                     switch (settings.CodeRate)
                     {
-                        case Coderate._12:
+                        case Coderate.Rate1_2:
                             return 8.8;
-                        case Coderate._23:
+                        case Coderate.Rate2_3:
                             return 11.1;
-                        case Coderate._34:
+                        case Coderate.Rate3_4:
                             return 12.5;
-                        case Coderate._56:
+                        case Coderate.Rate5_6:
                             return 13.5;
-                        case Coderate._78:
+                        case Coderate.Rate7_8:
                             return 13.9;
                         default:
                             return 0;
                     }
-                case Constellation.QAM_256:
+                case Constellation.QAM64:
                     switch (settings.CodeRate)
                     {
-                        case Coderate._12:
+                        case Coderate.Rate1_2:
                             return 14.4;
-                        case Coderate._23:
+                        case Coderate.Rate2_3:
                             return 16.5;
-                        case Coderate._34:
+                        case Coderate.Rate3_4:
                             return 18.0;
-                        case Coderate._56:
+                        case Coderate.Rate5_6:
                             return 19.3;
-                        case Coderate._78:
+                        case Coderate.Rate7_8:
                             return 20.1;
                         default:
                             return 0;

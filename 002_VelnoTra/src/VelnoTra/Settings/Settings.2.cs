@@ -14,36 +14,11 @@ namespace VelnoTra.Settings
     /// Class for holding enumerators and shared constants
     /// </summary>
     public class Types {
-        public enum DeviceFamily { Unknown = 0, QamVsb1GHz = 1, Cofdm = 2 }
-        public enum DemodType {
-            [Description("Unknown Device")]                                 Unknown    = 0,
-            [Description("Dtu236a")]                                        DTU_236A   = 1,
-            [Description("Dtu238")]                                         DTU_238    = 2
-        }
-        public enum ChannelBand { BAND_BROADCAST, BAND_CABLE, BAND_HRC, BAND_IRC, BAND_COFDM }
-        public enum TestType {
-            [Description("R.F. Level")]                                     RfLevel    = 0,
-            [Description("Pilot Level")]                                    PilotLevel = 1,
-            [Description("M.E.R")]                                          Mer        = 2,
-            [Description("E.V.M")]                                          Evm        = 3,
-            [Description("Margin")]                                         Margin     = 4,
-            [Description("BER 1")]                                          PreFecBer  = 5,
-            [Description("BER 2")]                                          PostFecBer = 6,
-            /// <summary>
-            /// Count is the number of real test types, not a test itself, and must stay last.
-            /// </summary>
-            [Description("Count")]                                          Count      = 7
-        }
         public enum TestTypeCofdm {
             [Description("R.F. Level")]                                     RfLevel    = 0,
             [Description("M.E.R")]                                          Mer        = 1,
             [Description("E.V.M")]                                          Evm        = 2,
             [Description("Margin")]                                         Margin     = 3
-        }
-        public enum SpectrumMode {
-            [Description("Channel Spectrum")]                               Channel    = 0,
-            [Description("Adjacent Spectrum")]                              Adjacent   = 1,
-            [Description("System Spectrum")]                                System     = 2
         }
         public enum SpectrumType {
             /// <summary>
@@ -52,67 +27,12 @@ namespace VelnoTra.Settings
             [Description("Narrow-Band Measurement")]                        Narrow     = 6,
             [Description("Channel Measurement")]                            Channel    = 5
         }
-        /// <summary>
-        /// Count is the number of BER kinds and must stay last for arrays sized from it.
-        /// </summary>
-        public enum BerTypes { PreFec, PostFec, Per, ErrSecs, BurstES, PN23, Count }
-        public enum LockMode { NoLock = 0, RfLock = 1, MpegLock = 2 }
-        public enum LevelMeasurementUnits {
-            [Description("Unknown")]                                        Unknown    = 0,
-            [Description("dB")]                                             dB         = 1,
-            [Description("dBc")]                                            dBc        = 2,
-            [Description("dBm")]                                            dBm        = 3,
-            [Description("dBmV")]                                           dBmV       = 4,
-            [Description("dBµV")]                                           dBuV       = 5,
-            [Description("%RMS")]                                           pRMS       = 6
-        }
-        /// <summary>
-        /// Each modulation has its own bit, so a set of supported modulations can be combined with
-        /// OR and tested with AND. Unknown is 0 and matches no bit test.
-        /// </summary>
-        [Flags]
-        public enum ModulationType {
-            [Description("Unknown")]                                        Unknown    = 0x00,
-            [Description("8VSB")]                                           EightVsb   = 0x01,
-            [Description("16VSB")]                                          SixteenVsb = 0x02,
-            [Description("QAM-64B")]                                        Qam64B     = 0x04,
-            [Description("QAM-256B")]                                       Qam256B    = 0x08,
-            [Description("DVB-C (16-QAM)")]                                 Qam16A     = 0x10,
-            [Description("DVB-C (32-QAM)")]                                 Qam32A     = 0x20,
-            [Description("DVB-C (64-QAM)")]                                 Qam64A     = 0x40,
-            [Description("DVB-C (128-QAM)")]                                Qam128A    = 0x80,
-            [Description("DVB-C (256-QAM)")]                                Qam256A    = 0x100,
-            [Description("QAM-64C")]                                        Qam64C     = 0x200,
-            [Description("QAM-256C")]                                       Qam256C    = 0x400,
-            [Description("NTSC")]                                           Ntsc       = 0x800,
-            [Description("DVB-T")]                                          DvbT       = 0x1000,
-            [Description("DVB-T2")]                                         DvbT2      = 0x2000,
-            [Description("DVB-C")]                                          DvbC       = 0x4000,
-            [Description("QAM-16C")]                                        Qam16C     = 0x8000,
-            [Description("QAM-32C")]                                        Qam32C     = 0x10000,
-            [Description("QAM-128C")]                                       Qam128C    = 0x20000,
-            [Description("ISDB-T")]                                         IsdbT      = 0x40000,
-            [Description("DVB-C2")]                                         DvbC2      = 0x80000,
-        };
         public enum StreamType {
             [Description("None")]                                           None       = 0x00,
             [Description("PLP")]                                            PLP        = 0x01,
             [Description("DAB")]                                            DAB        = 0x02,
             [Description("T2-MI")]                                          T2MI       = 0x03,
             [Description("Layer")]                                          Layer      = 0x04
-        };
-        public enum Bandwidth {
-            /// <summary>
-            /// UNKNOWN_TYPE is Int32.MinValue, so Unknown never collides with the 0-based hardware
-            /// codes below it.
-            /// </summary>
-            [Description("Unknown")]                                        Unknown    = Types.UNKNOWN_TYPE,
-            [Description("1.7 MHz")]                                        Mhz1_7     = 0,
-            [Description("5 MHz")]                                          Mhz5       = 1,
-            [Description("6 MHz")]                                          Mhz6       = 2,
-            [Description("7 MHz")]                                          Mhz7       = 3,
-            [Description("8 MHz")]                                          Mhz8       = 4,
-            [Description("10 MHz")]                                         Mhz10      = 5,
         };
         [Flags]
         public enum VsbInterleaverDepth
@@ -129,36 +49,6 @@ namespace VelnoTra.Settings
           [Description("2,102")]                                            ID_2_102   = 1 << 10,
           [Description("1,204")]                                            ID_1_204   = 1 << 11,
         };
-        public enum Hierarchy
-        { [Description("Auto")]                                             Auto       = -1,
-          [Description("None")]                                             None       = 0,
-          /// <summary>
-          /// Hierarchy occupies bits 24 and 25. Alpha4 = 3 &lt;&lt; 24 sets both bits, so it equals
-          /// Alpha1 | Alpha2 numerically.
-          /// </summary>
-          [Description("Alpha=1")]                                          Alpha1     = 1 << 24,
-          [Description("Alpha=2")]                                          Alpha2     = 1 << 25,
-          [Description("Alpha=4")]                                          Alpha4     = 3 << 24
-        };
-
-        public enum Constellation
-        { [Description("Auto")]                                             Auto       = 0xF0,
-          [Description("BPSK")]                                             BPSK       = 0x0,
-          [Description("DQPSK")]                                            DQPSK      = 0x1,
-          [Description("QPSK")]                                             QPSK       = 0x10,
-          [Description("PSK-8")]                                            PSK8       = 0x11,
-          [Description("16-QAM")]                                           QAM16      = 0x20,
-          [Description("32-QAM")]                                           QAM32      = 0x21,
-          [Description("64-QAM")]                                           QAM64      = 0x30,
-          [Description("128-QAM")]                                          QAM128     = 0x31,
-          [Description("256-QAM")]                                          QAM256     = 0x32,
-          [Description("512-QAM")]                                          QAM512     = 0x33,
-          [Description("1024-QAM")]                                         QAM1024    = 0x34,
-          [Description("4096-QAM")]                                         QAM4096    = 0x35,
-          [Description("16384-QAM")]                                        QAM16384   = 0x36,
-          [Description("65536-QAM")]                                        QAM65536   = 0x37,
-          [Description("--")]                                               Invalid    = 0x38
-        };
         
         public enum IsdbTCoderate
         { [Description("Auto")]                                             Auto       = 0xF,
@@ -168,32 +58,6 @@ namespace VelnoTra.Settings
           [Description("5/6")]                                              Div5_6     = 3,
           [Description("7/8")]                                              Div7_8     = 4,
           [Description("--")]                                               Invalid    = 5
-        };
-        public enum Coderate
-        { [Description("Auto")]                                             Auto       = 0xF,
-          [Description("1/2")]                                              Div1_2     = 0,
-          [Description("2/3")]                                              Div2_3     = 1,
-          [Description("3/4")]                                              Div3_4     = 2,
-          [Description("4/5")]                                              Div4_5     = 3,
-          [Description("5/6")]                                              Div5_6     = 4,
-          [Description("6/7")]                                              Div6_7     = 5,
-          [Description("7/8")]                                              Div7_8     = 6,
-          [Description("1/4")]                                              Div1_4     = 7,
-          [Description("2/5")]                                              Div2_5     = 9,
-          [Description("3/5")]                                              Div3_5     = 10,
-          [Description("8/9")]                                              Div8_9     = 11,
-          [Description("9/10")]                                             Div9_10    = 12
-        };
-        public enum Priority
-        { [Description("Low")]                                              Low        = 0,
-          [Description("High")]                                             High       = 1
-        };
-        public enum Fft
-        { [Description("Unknown")]                                          Unknown    = Types.UNKNOWN_TYPE,
-          [Description("Auto")]                                             Auto       = 0xF0000,
-          [Description("2k")]                                               Fft2K      = 1 << 16,
-          [Description("4k")]                                               Fft4K      = 2 << 16,
-          [Description("8k")]                                               Fft8K      = 3 << 16
         };
         public enum FftSize
         { [Description("Unknown")]                                          Unknown    = Types.UNKNOWN_TYPE,
@@ -462,98 +326,10 @@ namespace VelnoTra.Settings
           [Description("Video Carrier Level")]                                      VideoCarrierLevel   = 11,
           [Description("Carrier/Noise Ratio")]                                      CNRatio             = 12
         };
-        [Flags]
-        public enum DifferentialDecoder
-        { [Description("None")]                                                     None        = 0x00,
-          [Description("Disabled")]                                                 Disabled    = 0x01,
-          [Description("Normal")]                                                   Normal      = 0x02,
-          [Description("Alternate")]                                                Alternate   = 0x04
-        };
-        public enum Classification
-        { [Description("Gaussion noise")]                                           Gauss        = 0,
-          [Description("Heavy Gaussion noise")]                                     HeavyGauss   = 1,
-          [Description("Co-channel")]                                               CoChannel    = 2,
-          [Description("Static echo")]                                              Static       = 3,
-          [Description("Moving echo")]                                              Moving       = 4,
-          [Description("Zero dB echo")]                                             ZerodB       = 5
-        };
-
-        /// <summary>
-        /// VelnoTra invariant culture constant.
-        /// </summary>
-        public static readonly CultureInfo VelnoTraCulture = CultureInfo.InvariantCulture;
-
         /// <summary>
         /// Invariant unknown value.
         /// </summary>
         public const int UNKNOWN_TYPE = Int32.MinValue; // -2147483648, 0x80000000
-
-        /// <summary>
-        /// Display name for user-defined entries.
-        /// </summary>
-        public const string Custom = "Custom";
-        
-        /// <summary>
-        /// RFX file extensions.
-        /// </summary>
-        public static string CPext = ".cha", C2ext = ".chb", C3ext = ".chc", C4ext = ".chd";
-        public static string AIext = ".pfl", A2ext = ".pfm", A3ext = ".pfn", A4ext = ".pfo";
-        public static string MSext = ".rms", M2ext = ".sms", M3ext = ".tms", M4ext = ".ums";
-        public static string RSext = ".rst";
-        /// <summary>
-        /// Interval logs and alarm logs share the .csv extension and are told apart only by their
-        /// folders.
-        /// </summary>
-        public static string ILext = ".csv";
-        public static string ALext = ".csv";
-        public static string DAFext = ".xml";
-        public static string RCext = ".trp", FWext = ".dld";
-
-        /// <summary>
-        /// VelnoTra default paths.
-        /// </summary>
-        public static string TMPath = "xml\\default\\";
-        public static string CPPath = "xml\\plans\\";
-        public static string AIPath = "xml\\profiles\\";
-        public static string RSPath = "results\\";
-        public static string MSPath = "xml\\";
-        public static string LGPath = "logs\\";
-        public static string ALPath = "logs\\alarm\\";
-        public static string ILPath = "logs\\interval\\";
-        public static string FWPath = "firmware\\";
-        /// <summary>
-        /// Captured once when the class is first used, and reads the folder of the running
-        /// executable.
-        /// </summary>
-        public static readonly string APP_PATH = Application.StartupPath;
-        /// <summary>
-        /// The folder is computed, not created. The trailing backslash lets file names be appended
-        /// directly.
-        /// </summary>
-        public static readonly string VIDEO_PATH = Environment.GetFolderPath(Environment.SpecialFolder.MyVideos) + @"\VelnoTra Recordings\";
-
-        /// <summary>
-        /// Fixed offset that appears to relate to 75-ohm level readings. Its use is elsewhere.
-        /// </summary>
-        public static readonly double MEASURE_75OHM = 48.75;
-        /// <summary>
-        /// Fixed offset for dBµV readings.
-        /// </summary>
-        public static readonly double MEASURE_DBUV = 60.0;
-
-        /// <summary>
-        /// Total number of modulation based on VSBQAM1GHZ
-        /// </summary>
-        public static readonly int VSBQAM1GHZ_MODULATION_COUNT = 11;
-        public static readonly int VSBQAM1GHZ_ALARMS_COUNT = 11;
-        public static readonly int VSBQAM1GHZ_PROFILE_ALARMS_COUNT = 7;
-
-        /// <summary>
-        /// Total number of modulation based on COFDM
-        /// </summary>
-        public static readonly int COFDM_MODULATION_COUNT = 5;
-        public static readonly int COFDM_ALARMS_COUNT = 8;
-        public static readonly int COFDM_PROFILE_ALARMS_COUNT = 4;
     }
 
 

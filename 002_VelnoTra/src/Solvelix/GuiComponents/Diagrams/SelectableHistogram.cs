@@ -3,7 +3,7 @@ using System.ComponentModel;
 
 using System.Windows.Forms;
 using Solvelix.Products.VelnoTra.Settings;
-using Solvelix.Products.VelnoTra.Settings.Types;
+using static Solvelix.Products.VelnoTra.Settings.Types;
 
 namespace Solvelix.GuiComponents.Diagrams
 {
@@ -257,7 +257,7 @@ namespace Solvelix.GuiComponents.Diagrams
                         Title = histogramSettingsCofdm[_index].Title;
                         // If this is the RF Level histogram see if we are setup for dBuV
                         if (histogramSettingsCofdm[_index].Title == Solvelix.Products.VelnoTra.Properties.Resources.strRFLevelLabel &&
-                            m_displayUnitsMode == LevelMeasurementUnits.DecibelMicroVolts)
+                            m_displayUnitsMode == LevelMeasurementUnits.dBuV)
                         {
                             HistogramChart.Axes.Left.Title.Caption = Solvelix.Products.VelnoTra.Properties.Resources.strDbuvName;
                             // Table ranges for RF level are stored in dBmV. They are converted
@@ -266,14 +266,14 @@ namespace Solvelix.GuiComponents.Diagrams
                             HistogramChart.Axes.Left.Minimum = RFLevel.convertDbmv2Dbuv(histogramSettingsCofdm[_index].Low);
                         }
                         else if (histogramSettingsCofdm[_index].Title == Solvelix.Products.VelnoTra.Properties.Resources.strRFLevelLabel &&
-                            m_displayUnitsMode == LevelMeasurementUnits.Milliwatts)
+                            m_displayUnitsMode == LevelMeasurementUnits.dBm)
                         {
                             HistogramChart.Axes.Left.Title.Caption = Solvelix.Products.VelnoTra.Properties.Resources.strDbmName;
                             HistogramChart.Axes.Left.Maximum = -89;
                             HistogramChart.Axes.Left.Minimum = -2;
                         }
                         else if (histogramSettingsCofdm[_index].Title == Solvelix.Products.VelnoTra.Properties.Resources.strRFLevelLabel &&
-                            m_displayUnitsMode == LevelMeasurementUnits.DecibelMillivolts)
+                            m_displayUnitsMode == LevelMeasurementUnits.dBmV)
                         {
                             HistogramChart.Axes.Left.Title.Caption = Solvelix.Products.VelnoTra.Properties.Resources.strDbmvName;
                             HistogramChart.Axes.Left.Maximum = histogramSettingsCofdm[_index].High;
@@ -334,21 +334,21 @@ namespace Solvelix.GuiComponents.Diagrams
                         Title = histogramSettings[_index].Title;
                         // If this is the RF Level histogram see if we are setup for dBuV
                         if (histogramSettings[_index].Title == Solvelix.Products.VelnoTra.Properties.Resources.strRFLevelLabel &&
-                            m_displayUnitsMode == LevelMeasurementUnits.DecibelMicroVolts)
+                            m_displayUnitsMode == LevelMeasurementUnits.dBuV)
                         {
                             HistogramChart.Axes.Left.Title.Caption = Solvelix.Products.VelnoTra.Properties.Resources.strDbuvName;
                             HistogramChart.Axes.Left.Maximum = RFLevel.convertDbmv2Dbuv(histogramSettings[_index].High);
                             HistogramChart.Axes.Left.Minimum = RFLevel.convertDbmv2Dbuv(histogramSettings[_index].Low);
                         }
                         else if (histogramSettings[_index].Title == Solvelix.Products.VelnoTra.Properties.Resources.strRFLevelLabel &&
-                            m_displayUnitsMode == LevelMeasurementUnits.Milliwatts)
+                            m_displayUnitsMode == LevelMeasurementUnits.dBm)
                         {
                             HistogramChart.Axes.Left.Title.Caption = Solvelix.Products.VelnoTra.Properties.Resources.strDbmName;
                             HistogramChart.Axes.Left.Maximum = -89;
                             HistogramChart.Axes.Left.Minimum = -2;
                         }
                         else if (histogramSettings[_index].Title == Solvelix.Products.VelnoTra.Properties.Resources.strRFLevelLabel &&
-                            m_displayUnitsMode == LevelMeasurementUnits.DecibelMillivolts)
+                            m_displayUnitsMode == LevelMeasurementUnits.dBmV)
                         {
                             // The table caption is used here, not the dBmV resource string. For
                             // the RF level entry in this table, the Units value is that same
@@ -412,21 +412,21 @@ namespace Solvelix.GuiComponents.Diagrams
                         // handling is keyed to the literal "Video Carrier Level" title rather than
                         // a resource.
                         if (histogramSettingsAnalog[_index].Title == "Video Carrier Level" &&
-                            m_displayUnitsMode == LevelMeasurementUnits.Milliwatts)
+                            m_displayUnitsMode == LevelMeasurementUnits.dBm)
                         {
                             HistogramChart.Axes.Left.Title.Caption = "dBm";
                             HistogramChart.Axes.Left.Maximum = -89;
                             HistogramChart.Axes.Left.Minimum = -2;
                         }
                         else if (histogramSettingsAnalog[_index].Title == "Video Carrier Level" &&
-                            m_displayUnitsMode == LevelMeasurementUnits.DecibelMillivolts)
+                            m_displayUnitsMode == LevelMeasurementUnits.dBmV)
                         {
                             HistogramChart.Axes.Left.Title.Caption = Solvelix.Products.VelnoTra.Properties.Resources.strDbmvName;
                             HistogramChart.Axes.Left.Maximum = histogramSettingsAnalog[_index].High;
                             HistogramChart.Axes.Left.Minimum = histogramSettingsAnalog[_index].Low;
                         }
                         else if (histogramSettingsAnalog[_index].Title == "Video Carrier Level" &&
-                            m_displayUnitsMode == LevelMeasurementUnits.DecibelMicroVolts)
+                            m_displayUnitsMode == LevelMeasurementUnits.dBuV)
                         {
                             HistogramChart.Axes.Left.Title.Caption = Solvelix.Products.VelnoTra.Properties.Resources.strDbuvName;
                             HistogramChart.Axes.Left.Maximum = RFLevel.convertDbmv2Dbuv(histogramSettingsAnalog[_index].High);
@@ -457,21 +457,21 @@ namespace Solvelix.GuiComponents.Diagrams
                         HistogramChart.Axes.Left.Logarithmic = false;
                         HistogramChart.Axes.Left.Labels.ValueFormat = "#,##0.###";
                         if (histogramSettingsAnalog[_index].Title == "Video Carrier Level" &&
-                            m_displayUnitsMode == LevelMeasurementUnits.Milliwatts)
+                            m_displayUnitsMode == LevelMeasurementUnits.dBm)
                         {
                             HistogramChart.Axes.Left.Title.Caption = "dBm";
                             HistogramChart.Axes.Left.Maximum = -89;
                             HistogramChart.Axes.Left.Minimum = -2;
                         }
                         else if (histogramSettingsAnalog[_index].Title == "Video Carrier Level" &&
-                            m_displayUnitsMode == LevelMeasurementUnits.DecibelMillivolts)
+                            m_displayUnitsMode == LevelMeasurementUnits.dBmV)
                         {
                             HistogramChart.Axes.Left.Title.Caption = Solvelix.Products.VelnoTra.Properties.Resources.strDbmvName;
                             HistogramChart.Axes.Left.Maximum = histogramSettingsAnalog[_index].High;
                             HistogramChart.Axes.Left.Minimum = histogramSettingsAnalog[_index].Low;
                         }
                         else if (histogramSettingsAnalog[_index].Title == "Video Carrier Level" &&
-                            m_displayUnitsMode == LevelMeasurementUnits.DecibelMicroVolts)
+                            m_displayUnitsMode == LevelMeasurementUnits.dBuV)
                         {
                             HistogramChart.Axes.Left.Title.Caption = Solvelix.Products.VelnoTra.Properties.Resources.strDbuvName;
                             HistogramChart.Axes.Left.Maximum = RFLevel.convertDbmv2Dbuv(histogramSettingsAnalog[_index].High);

@@ -276,7 +276,7 @@ namespace Solvelix.Products.VelnoTra
 								// The pre-increment allows at most two further waits. With the
 								// default 1000 ms, a channel that never locks costs about three
 								// seconds, and measuring continues either way.
-								while ((rfmDevice.IsLocked != Types.LockMode.YES) && (++lockTry < 3))
+								while ((rfmDevice.IsLocked != Types.LockMode.Locked) && (++lockTry < 3))
 								{
 									Thread.Sleep(sleepAfterTuning);
 								}

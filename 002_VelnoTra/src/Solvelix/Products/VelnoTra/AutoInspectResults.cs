@@ -6,8 +6,8 @@ using System.Windows.Forms;
 using System.Xml;
 using System.Xml.Serialization;
 using Solvelix.Products.VelnoTra.Settings;
-using Solvelix.Products.VelnoTra.Settings.Thresholds;
-using Solvelix.Products.VelnoTra.Settings.Types;
+using static Solvelix.Products.VelnoTra.Settings.Thresholds;
+using static Solvelix.Products.VelnoTra.Settings.Types;
 
 namespace Solvelix.Products.VelnoTra
 {

@@ -5,7 +5,7 @@ using System.Threading;
 using System.Windows.Forms;
 using Solvelix.BoardsAndChips.RFXDevice;
 using Solvelix.Products.VelnoTra.Settings;
-using Solvelix.Products.VelnoTra.Settings.Types;
+using static Solvelix.Products.VelnoTra.Settings.Types;
 using System.Runtime.Remoting;
 
 
@@ -170,9 +170,9 @@ namespace Solvelix.Products.VelnoTra
 			if( ShouldCheckModulationType( ModulationType.NTSC ) )
 				count++;
 
-			if( ShouldCheckModulationType( ModulationType.ATSC8VSB ))
+			if( ShouldCheckModulationType( ModulationType.VSB8 ))
 				count++;
-			if( ShouldCheckModulationType( ModulationType.ATSC16VSB ) )
+			if( ShouldCheckModulationType( ModulationType.VSB16 ) )
 				count++;
 			if( ShouldCheckModulationType( ModulationType.DSS ) )
 				count++;
@@ -206,10 +206,10 @@ namespace Solvelix.Products.VelnoTra
 				if( ShouldCheckModulationType( ModulationType.NTSC ) )
 					ret[ count++ ] = ModulationType.NTSC;
 
-				if( ShouldCheckModulationType( ModulationType.ATSC8VSB ))
-					ret[ count++ ] = ModulationType.ATSC8VSB;
-				if( ShouldCheckModulationType( ModulationType.ATSC16VSB ) )
-					ret[ count++ ] = ModulationType.ATSC16VSB;
+				if( ShouldCheckModulationType( ModulationType.VSB8 ))
+					ret[ count++ ] = ModulationType.VSB8;
+				if( ShouldCheckModulationType( ModulationType.VSB16 ) )
+					ret[ count++ ] = ModulationType.VSB16;
 				if( ShouldCheckModulationType( ModulationType.DSS ) )
 					ret[ count++ ] = ModulationType.DSS;
 
@@ -335,12 +335,12 @@ namespace Solvelix.Products.VelnoTra
 							shouldRemove = true;
 						}
 					}
-					else if (ShouldCheckModulationType(ModulationType.ATSC16VSB))
+					else if (ShouldCheckModulationType(ModulationType.VSB16))
 					{
 						// 8VSB is always tried before 16VSB, even when 8VSB is not selected. The
 						// check below removes a channel that locked on an unselected type.
-						if (InspectChannel(ModulationType.ATSC8VSB, ref currentChannel, out added)
-							|| InspectChannel(ModulationType.ATSC16VSB, ref currentChannel, out added))
+						if (InspectChannel(ModulationType.VSB8, ref currentChannel, out added)
+							|| InspectChannel(ModulationType.VSB16, ref currentChannel, out added))
 						{
 							if (!(ShouldCheckModulationType(currentChannel.ModulationType)))
 							{

@@ -513,19 +513,19 @@ namespace Solvelix.Products.VelnoTra
 			}
 			// Keys are the enum names as strings. The table is the one given to
 			// SetModulationTypes, so reading ModulationTypes writes into the caller's table.
-			this.m_modulationTypes[ModulationType._8VSB.ToString()] = this.eightVsbCheckBox.Checked;
+			this.m_modulationTypes[ModulationType.VSB8.ToString()] = this.eightVsbCheckBox.Checked;
 			this.m_modulationTypes[ModulationType.NTSC.ToString()] = this.ntscCheckBox.Checked;
-			this.m_modulationTypes[ModulationType.QAM_64B.ToString()] = this.qam64bCheckBox.Checked;
-			this.m_modulationTypes[ModulationType.QAM_256B.ToString()] = this.qam256bCheckBox.Checked;
+			this.m_modulationTypes[ModulationType.QAM64B.ToString()] = this.qam64bCheckBox.Checked;
+			this.m_modulationTypes[ModulationType.QAM256B.ToString()] = this.qam256bCheckBox.Checked;
 			this.m_modulationTypes[ModulationType.COFDM.ToString()] = this.cofdmCheckBox.Checked;
 			this.m_modulationTypes[ModulationType.PAL.ToString()] = this.palCheckBox.Checked;
-			this.m_modulationTypes[ModulationType.QAM_16A.ToString()] = this.qam16ACheckBox.Checked;
-			this.m_modulationTypes[ModulationType.QAM_32A.ToString()] = this.qam32ACheckBox.Checked;
-			this.m_modulationTypes[ModulationType.QAM_64A.ToString()] = this.qam64ACheckBox.Checked;
-			this.m_modulationTypes[ModulationType.QAM_128A.ToString()] = this.qam128ACheckBox.Checked;
-			this.m_modulationTypes[ModulationType.QAM_256A.ToString()] = this.qam256ACheckBox.Checked;
-			this.m_modulationTypes[ModulationType.QAM_64C.ToString()] = this.qam64CCheckBox.Checked;
-			this.m_modulationTypes[ModulationType.QAM_256C.ToString()] = this.qam256CCheckBox.Checked;
+			this.m_modulationTypes[ModulationType.QAM16A.ToString()] = this.qam16ACheckBox.Checked;
+			this.m_modulationTypes[ModulationType.QAM32A.ToString()] = this.qam32ACheckBox.Checked;
+			this.m_modulationTypes[ModulationType.QAM64A.ToString()] = this.qam64ACheckBox.Checked;
+			this.m_modulationTypes[ModulationType.QAM128A.ToString()] = this.qam128ACheckBox.Checked;
+			this.m_modulationTypes[ModulationType.QAM256A.ToString()] = this.qam256ACheckBox.Checked;
+			this.m_modulationTypes[ModulationType.QAM64C.ToString()] = this.qam64CCheckBox.Checked;
+			this.m_modulationTypes[ModulationType.QAM256C.ToString()] = this.qam256CCheckBox.Checked;
   
 		}
 
@@ -538,18 +538,18 @@ namespace Solvelix.Products.VelnoTra
 			}
 			// Unboxing a missing key throws, so a table passed to SetModulationTypes needs an
 			// entry for every type read here.
-			this.eightVsbCheckBox.Checked = (bool)this.m_modulationTypes[ModulationType._8VSB.ToString()];
+			this.eightVsbCheckBox.Checked = (bool)this.m_modulationTypes[ModulationType.VSB8.ToString()];
 			this.ntscCheckBox.Checked = (bool)this.m_modulationTypes[ModulationType.NTSC.ToString()];
-			this.qam64bCheckBox.Checked = (bool)this.m_modulationTypes[ModulationType.QAM_64B.ToString()];
-			this.qam256bCheckBox.Checked = (bool)this.m_modulationTypes[ModulationType.QAM_256B.ToString()];
+			this.qam64bCheckBox.Checked = (bool)this.m_modulationTypes[ModulationType.QAM64B.ToString()];
+			this.qam256bCheckBox.Checked = (bool)this.m_modulationTypes[ModulationType.QAM256B.ToString()];
 			this.cofdmCheckBox.Checked = (bool)this.m_modulationTypes[ModulationType.COFDM.ToString()];
 			this.palCheckBox.Checked = (bool)this.m_modulationTypes[ModulationType.PAL.ToString()];
-			this.qam16ACheckBox.Checked = (bool)this.m_modulationTypes[ModulationType.QAM_16A.ToString()];
-			this.qam32ACheckBox.Checked = (bool)this.m_modulationTypes[ModulationType.QAM_32A.ToString()];
-			this.qam64ACheckBox.Checked = (bool)this.m_modulationTypes[ModulationType.QAM_64A.ToString()];
-			this.qam128ACheckBox.Checked = (bool)this.m_modulationTypes[ModulationType.QAM_128A.ToString()];
-			this.qam256ACheckBox.Checked = (bool)this.m_modulationTypes[ModulationType.QAM_256A.ToString()];
-			this.qam64CCheckBox.Checked = (bool)this.m_modulationTypes[ModulationType.QAM_64C.ToString()];
+			this.qam16ACheckBox.Checked = (bool)this.m_modulationTypes[ModulationType.QAM16A.ToString()];
+			this.qam32ACheckBox.Checked = (bool)this.m_modulationTypes[ModulationType.QAM32A.ToString()];
+			this.qam64ACheckBox.Checked = (bool)this.m_modulationTypes[ModulationType.QAM64A.ToString()];
+			this.qam128ACheckBox.Checked = (bool)this.m_modulationTypes[ModulationType.QAM128A.ToString()];
+			this.qam256ACheckBox.Checked = (bool)this.m_modulationTypes[ModulationType.QAM256A.ToString()];
+			this.qam64CCheckBox.Checked = (bool)this.m_modulationTypes[ModulationType.QAM64C.ToString()];
 			
 			// When the stored table has no type ticked, the dialog falls back to checking them
 			// rather than opening with no selection.
@@ -653,19 +653,19 @@ namespace Solvelix.Products.VelnoTra
 			string ext = Solvelix.Products.VelnoTra.Settings.Types.CPext;
 			switch (settingsMode)
 			{
-			  case DeviceFamily.VelnoTra:
+			  case DeviceFamily.EdgeFamily:
 				ext =  Solvelix.Products.VelnoTra.Settings.Types.CPext;
 				break;
 
-   			  case DeviceFamily.C2:
+   			  case DeviceFamily.Cofdm:
 				ext = Solvelix.Products.VelnoTra.Settings.Types.C2ext;
 				break;
 
-   			  case DeviceFamily.C3:
+   			  case DeviceFamily.ATSC_QAM_B_ON_LAN:
 				ext = Solvelix.Products.VelnoTra.Settings.Types.C3ext;
 				break;
 
-  			  case DeviceFamily.C4:
+  			  case DeviceFamily.ATSC_QAM_B:
 				ext = Solvelix.Products.VelnoTra.Settings.Types.C4ext;
 				break;
 
@@ -716,7 +716,7 @@ namespace Solvelix.Products.VelnoTra
 		{	
 			switch (settingsMode)
 			{			
-				case DeviceFamily.C2:
+				case DeviceFamily.Cofdm:
 					// C2 shows the broadcast group in place of the modulation group and hides the
 					// symbol rate.
 					grpBroadcast.Visible = true;
@@ -724,8 +724,8 @@ namespace Solvelix.Products.VelnoTra
 					upDownSymbolRate.Visible = false;
 					lblSymRate.Visible = false;
 					break;
-				case DeviceFamily.C3:
-				case DeviceFamily.C4:
+				case DeviceFamily.ATSC_QAM_B_ON_LAN:
+				case DeviceFamily.ATSC_QAM_B:
 					grpBroadcast.Visible = false;
 					grpModulation.Visible = true;
 					setQamAEnabled(true);
@@ -733,7 +733,7 @@ namespace Solvelix.Products.VelnoTra
 					upDownSymbolRate.Visible = true;
 					lblSymRate.Visible = true;
 					break;
-				case DeviceFamily.VelnoTra:
+				case DeviceFamily.EdgeFamily:
 					grpBroadcast.Visible = false;
 					grpModulation.Visible = true;
 					setQamAEnabled(false);
@@ -760,20 +760,20 @@ namespace Solvelix.Products.VelnoTra
 				string ext = Solvelix.Products.VelnoTra.Settings.Types.CPext;
 				switch (settingsMode)
 				{
-					case DeviceFamily.VelnoTra:
+					case DeviceFamily.EdgeFamily:
 						ext =  Solvelix.Products.VelnoTra.Settings.Types.CPext;
 						break;
-					case DeviceFamily.C2:
+					case DeviceFamily.Cofdm:
 						ext = Solvelix.Products.VelnoTra.Settings.Types.C2ext;
 						break;
-					case DeviceFamily.C3:
+					case DeviceFamily.ATSC_QAM_B_ON_LAN:
 						ext = Solvelix.Products.VelnoTra.Settings.Types.C3ext;
 						break;
-					case DeviceFamily.C4:
+					case DeviceFamily.ATSC_QAM_B:
 						ext = Solvelix.Products.VelnoTra.Settings.Types.C4ext;
 						break;
 				}
-				if (settingsMode == DeviceFamily.C2)
+				if (settingsMode == DeviceFamily.Cofdm)
 				{
 					this.lblMode.Text = "Region:";
 				}

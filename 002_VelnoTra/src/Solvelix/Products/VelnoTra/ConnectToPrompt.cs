@@ -395,7 +395,7 @@ namespace Solvelix.Products.VelnoTra
 			{
 				foreach (Solvelix.BoardsAndChips.RFXDevice.CDeviceId dev in devList)
 				{
-					if (dev.status == Solvelix.BoardsAndChips.RFXDevice.CDeviceId.ConnectionStatus.AVAILABLE) 
+					if (dev.status == Solvelix.BoardsAndChips.RFXDevice.CDeviceId.ConnectionStatus.Identified) 
 					{
 						devfound = dev.type.ToString().Replace("_","-") + " (" + dev.serialNum.ToString(Types.VelnoTraCulture) + ")";
 						cmbDevice.Items.Add(devfound);

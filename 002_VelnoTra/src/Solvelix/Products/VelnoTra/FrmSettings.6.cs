@@ -74,7 +74,7 @@ namespace Solvelix.Products.VelnoTra
 
             // check CN freq always prompt for valid exists
             if ((lstChannelPlan.SelectedIndex != -1) &&
-                cPlan.ContainsChannelType(Types.ModulationType.ANALOG_TV))
+                cPlan.ContainsChannelType(Types.ModulationType.NTSC))
             {
                 // Only checked when a plan is selected and it holds at least one analog TV
                 // channel. The prompt's frequency is written back, then the plan is updated and
@@ -143,7 +143,7 @@ namespace Solvelix.Products.VelnoTra
             for (int outerLocal = 0; outerLocal < (DemodModeManager.GetAvailableModTypes(device.DeviceModel)).Length; outerLocal++)
             {
                 //If there is an Rf level threshold convert it for the newly selected units
-                for (int innerLocal = 0; innerLocal < (int)ModemAction.NumActions; innerLocal++)
+                for (int innerLocal = 0; innerLocal < (int)ThresholdType.Count; innerLocal++)
                 {
                     if (localThresholds[outerLocal].thresholder[innerLocal].OptionName ==
                         Resources.strRFLevelLabel)
@@ -165,7 +165,7 @@ namespace Solvelix.Products.VelnoTra
             for (int outerLocal = 0; outerLocal < (DemodModeManager.GetAvailableModTypes(device.DeviceModel)).Length; outerLocal++)
             {
                 //If there is an Rf level threshold convert it for the newly selected units
-                for (int innerLocal = 0; innerLocal < (int)ProfileAlarmId.NumAlarmIds; innerLocal++)
+                for (int innerLocal = 0; innerLocal < (int)TestType.Count; innerLocal++)
                 {
                     if (localProfile.profileAlarms[outerLocal].alarms[innerLocal].OptionName ==
                         Resources.strRFLevelLabel)

@@ -6,7 +6,7 @@ using Solvelix.BoardsAndChips.RFXDevice;
 using Solvelix.GuiComponents;
 using Solvelix.GuiComponents.Diagrams;
 using Solvelix.Products.VelnoTra.Settings;
-using Solvelix.Products.VelnoTra.Settings.Types;
+using static Solvelix.Products.VelnoTra.Settings.Types;
 
 namespace Solvelix.Products.VelnoTra
 {
@@ -22,39 +22,39 @@ namespace Solvelix.Products.VelnoTra
 
                 switch (currentChannel.ModulationType)
                 {
-                    case ModulationType._8Vsb:
-                    case ModulationType._16Vsb:
+                    case ModulationType.VSB8:
+                    case ModulationType.VSB16:
                         constellationModeAdjust = ConstellationMode.EightVsb;
                         break;
 
-                    case ModulationType._16Qam:
+                    case ModulationType.QAM16:
                         constellationModeAdjust = ConstellationMode.Qam16;
                         break;
 
-                    case ModulationType._32Qam:
+                    case ModulationType.QAM32:
                         constellationModeAdjust = ConstellationMode.Qam32;
                         break;
 
-                    case ModulationType._64Qam:
-                    case ModulationType._64QamAnnexA:
+                    case ModulationType.QAM64:
+                    case ModulationType.QAM64A:
                     case ModulationType._64QamISDBT:
                         constellationModeAdjust = ConstellationMode.Qam64;
                         break;
 
-                    case ModulationType._128Qam:
+                    case ModulationType.QAM128:
                         constellationModeAdjust = ConstellationMode.Qam128;
                         break;
 
                     // The _94Qam and _255Qam types share the 256 QAM layout.
                     case ModulationType._94Qam:
-                    case ModulationType._256Qam:
+                    case ModulationType.QAM256:
                     case ModulationType._255Qam:
                         constellationModeAdjust = ConstellationMode.Qam256;
                         break;
 
                     // For DVBS2, the layout comes from the latest board settings, not from the
                     // channel. 32APSK is drawn on the 64 QAM layout.
-                    case ModulationType._DVBS2:
+                    case ModulationType.DVBS2:
                         var tempSettings1 = additionalDeviceSettings as Board1077AdditionalDeviceSettings;
                         if (tempSettings1 != null)
                         {
@@ -68,7 +68,7 @@ namespace Solvelix.Products.VelnoTra
                                     constellationModeAdjust = ConstellationMode.Qam64;
                                     break;
 
-                                case Constellation._Qpsk:
+                                case Constellation.QPSK:
                                     constellationModeAdjust = ConstellationMode.Qpsk;
                                     break;
                             }
@@ -84,7 +84,7 @@ namespace Solvelix.Products.VelnoTra
                 }
 
                 // The mode is still updated for analog channels, but nothing is drawn for them.
-                if (currentChannel.ModulationType != ModulationType.Analog)
+                if (currentChannel.ModulationType != ModulationType.NTSC)
                 {
                     // The VelnoTraEyeQ model draws progressively, and all other models draw each
                     // frame in full.
@@ -101,7 +101,7 @@ namespace Solvelix.Products.VelnoTra
         }
         public void SetEyeDiagramData(short[] symbolData)
         {
-            if (currentChannel != null && currentChannel.ModulationType != ModulationType.Analog)
+            if (currentChannel != null && currentChannel.ModulationType != ModulationType.NTSC)
             {
                 if (rfmDevice.DeviceModel == DemodType.VelnoTraEyeQ)
                 {
@@ -119,7 +119,7 @@ namespace Solvelix.Products.VelnoTra
             // symbolRate argument is not used.
             if (rfmDevice != null)
             {
-                if (rfmDevice.IsLocked == LockMode.Lock)
+                if (rfmDevice.IsLocked == LockMode.Locked)
                 {
                     MultiPathEchoProfile.IsQam = isQam;
                     MultiPathEchoProfile.UpdateRawTaps(echoTapsData);
@@ -130,7 +130,7 @@ namespace Solvelix.Products.VelnoTra
         {
             // When the EQ taps lock button is pushed, the profile is cleared instead of being
             // updated, even while the device is locked.
-            if (rfmDevice != null && rfmDevice.IsLocked == LockMode.Lock && tbbLockEQTaps.Pushed == false)
+            if (rfmDevice != null && rfmDevice.IsLocked == LockMode.Locked && tbbLockEQTaps.Pushed == false)
             {
                 MultiPathEchoProfile.IsQam = isQam;
                 MultiPathEchoProfile.rfmDevice = rfmDevice;
@@ -143,7 +143,7 @@ namespace Solvelix.Products.VelnoTra
         }
         public void SetEqualizerLoad(short[] echoTapsData)
         {
-            if (rfmDevice != null && rfmDevice.IsLocked == LockMode.Lock)
+            if (rfmDevice != null && rfmDevice.IsLocked == LockMode.Locked)
             {
                 // GetEqData turns the taps into a single load value. Without a lock the bar reads
                 // 0.
@@ -170,7 +170,7 @@ namespace Solvelix.Products.VelnoTra
             {
                 // When the device is unlocked, every field shows Unavailable, whatever the
                 // settings contain.
-                if (rfmDevice.IsLocked == LockMode.Lock)
+                if (rfmDevice.IsLocked == LockMode.Locked)
                 {
                     TransmissionDisplay.Text = Tools.GetEnumDescription(tempSettings.Fft);
                     GuardIntervalDisplay.Text = Tools.GetEnumDescription(tempSettings.GuardInterval);
@@ -181,12 +181,12 @@ namespace Solvelix.Products.VelnoTra
                 }
                 else
                 {
-                    TransmissionDisplay.Text = Tools.GetEnumDescription(Fft.Unavailable);
-                    GuardIntervalDisplay.Text = Tools.GetEnumDescription(Guard.Unavailable);
-                    ConstellationDisplay.Text = Tools.GetEnumDescription(Constellation.Unavailable);
-                    HierarchyDisplay.Text = Tools.GetEnumDescription(Hierarchy.Unavailable);
-                    CodeRateDisplay.Text = Tools.GetEnumDescription(Coderate.Unavailable);
-                    MirroringDisplay.Text = Tools.GetEnumDescription(Mirror.Unavailable);
+                    TransmissionDisplay.Text = Tools.GetEnumDescription(Fft.Invalid);
+                    GuardIntervalDisplay.Text = Tools.GetEnumDescription(Guard.Invalid);
+                    ConstellationDisplay.Text = Tools.GetEnumDescription(Constellation.Invalid);
+                    HierarchyDisplay.Text = Tools.GetEnumDescription(Hierarchy.Invalid);
+                    CodeRateDisplay.Text = Tools.GetEnumDescription(Coderate.Invalid);
+                    MirroringDisplay.Text = Tools.GetEnumDescription(Mirror.Invalid);
                 }
             }
         }
@@ -210,7 +210,7 @@ namespace Solvelix.Products.VelnoTra
 
                     // The modulation scheme tab is excluded here. Its own branch decides DrawLocks
                     // only when it wakes the poller.
-                    if (currentChannel != null && currentChannel.ModulationType != ModulationType.Analog && tcTabControl.SelectedTab != tbModulationScheme)
+                    if (currentChannel != null && currentChannel.ModulationType != ModulationType.NTSC && tcTabControl.SelectedTab != tbModulationScheme)
                     {
                         mainPoller.DrawLocks = true;
                     }
@@ -234,7 +234,7 @@ namespace Solvelix.Products.VelnoTra
                     if (mainPoller.Sleep == true && IsFreeVersion == false)
                     {
                         mainPoller.Sleep = false;
-                        if (currentChannel != null && currentChannel.ModulationType != ModulationType.Analog)
+                        if (currentChannel != null && currentChannel.ModulationType != ModulationType.NTSC)
                         {
                             sbStatusBar.DisableLocks = false;
                             mainPoller.DrawLocks = true;
@@ -258,7 +258,7 @@ namespace Solvelix.Products.VelnoTra
                     mainPoller.DrawAdditionalDeviceSettings = false;
 
                     // Change polled tasks specific to this tab
-                    if (currentChannel != null && currentChannel.ModulationType != ModulationType.Analog)
+                    if (currentChannel != null && currentChannel.ModulationType != ModulationType.NTSC)
                     {
                         mainPoller.DrawBitError = true;
                         mainPoller.DrawSymbolData = true;
@@ -309,7 +309,7 @@ namespace Solvelix.Products.VelnoTra
                         if (mainPoller.Sleep == true && IsFreeVersion == false)
                         {
                             mainPoller.Sleep = false;
-                            if (currentChannel != null && currentChannel.ModulationType != ModulationType.Analog)
+                            if (currentChannel != null && currentChannel.ModulationType != ModulationType.NTSC)
                             {
                                 sbStatusBar.DisableLocks = false;
                                 mainPoller.DrawLocks = true;
@@ -331,7 +331,7 @@ namespace Solvelix.Products.VelnoTra
 
                         // Change polled tasks specific to this tab
                         mainPoller.DrawSymbolData = false;
-                        if (currentChannel != null && currentChannel.ModulationType != ModulationType.Analog)
+                        if (currentChannel != null && currentChannel.ModulationType != ModulationType.NTSC)
                         {
                             mainPoller.DrawBitError = true;
                             mainPoller.DrawOnlineSpectrumData = true;
@@ -418,7 +418,7 @@ namespace Solvelix.Products.VelnoTra
                     if (mainPoller.Sleep == true && IsFreeVersion == false)
                     {
                         mainPoller.Sleep = false;
-                        if (currentChannel != null && currentChannel.ModulationType != ModulationType.Analog)
+                        if (currentChannel != null && currentChannel.ModulationType != ModulationType.NTSC)
                         {
                             sbStatusBar.DisableLocks = false;
                             mainPoller.DrawLocks = true;
@@ -447,7 +447,7 @@ namespace Solvelix.Products.VelnoTra
                     if (mainPoller.Sleep == true && IsFreeVersion == false)
                     {
                         mainPoller.Sleep = false;
-                        if (currentChannel != null && currentChannel.ModulationType != ModulationType.Analog)
+                        if (currentChannel != null && currentChannel.ModulationType != ModulationType.NTSC)
                         {
                             sbStatusBar.DisableLocks = false;
                             mainPoller.DrawLocks = true;
@@ -488,11 +488,11 @@ namespace Solvelix.Products.VelnoTra
                         var tempChannel = currentChannel as CofdmDemodChannel;
                         if (tempChannel != null)
                         {
-                            if (tempChannel.Bandwidth == Bandwidth._7Mhz)
+                            if (tempChannel.Bandwidth == Bandwidth._7MHz)
                             {
                                 graphSnr.Bandwidth = 7000000;
                             }
-                            else if (tempChannel.Bandwidth == Bandwidth._8Mhz)
+                            else if (tempChannel.Bandwidth == Bandwidth._8MHz)
                             {
                                 graphSnr.Bandwidth = 8000000;
                             }
@@ -523,15 +523,15 @@ namespace Solvelix.Products.VelnoTra
                     {
 
                         // EQ taps can be locked only for 8VSB and DVBS2 channels.
-                        if (currentChannel.ModulationType == ModulationType._8Vsb
-                            || currentChannel.ModulationType == ModulationType._DVBS2)
+                        if (currentChannel.ModulationType == ModulationType.VSB8
+                            || currentChannel.ModulationType == ModulationType.DVBS2)
                         {
                             tbbLockEQTaps.Enabled = true;
                         }
                     }
 
                     // DVBT and analog channels keep their current recording button state.
-                    if (currentChannel != null && currentChannel.ModulationType != ModulationType.Analog && currentChannel.ModulationType != ModulationType._DVBT)
+                    if (currentChannel != null && currentChannel.ModulationType != ModulationType.NTSC && currentChannel.ModulationType != ModulationType.COFDM)
                     {
                         tbbRecord.Enabled = rfmDevice.CanRecord;
                     }
@@ -559,7 +559,7 @@ namespace Solvelix.Products.VelnoTra
             if (mainPoller.Sleep)
             {
                 mainPoller.Sleep = false;
-                if (currentChannel != null && currentChannel.ModulationType != ModulationType.Analog)
+                if (currentChannel != null && currentChannel.ModulationType != ModulationType.NTSC)
                 {
                     sbStatusBar.DisableLocks = false;
                     mainPoller.DrawLocks = true;
@@ -599,7 +599,7 @@ namespace Solvelix.Products.VelnoTra
             {
                 if (rfmDevice != null)
                 {
-                    if (rfmDevice.DeviceModel == DemodType.RFExpert2Eyes && currentChannel != null && currentChannel.ModulationType != ModulationType.Analog)
+                    if (rfmDevice.DeviceModel == DemodType.RFExpert2Eyes && currentChannel != null && currentChannel.ModulationType != ModulationType.NTSC)
                     {
                         result = MessageBox.Show("You are about to enter Spectrum Detail Mode, doing so will disable RF \nand Pilot Level logging, alarms and other channel specific monitoring, \ndo you wish to proceed?", "VelnoTra", MessageBoxButtons.YesNo);
                     }
@@ -632,7 +632,7 @@ namespace Solvelix.Products.VelnoTra
                     // This is the inverse of the prompt condition at line 535. Every case that
                     // received the "disable any logging" warning ends up here, and the poller is
                     // fully paused.
-                    if (rfmDevice.DeviceModel != DemodType.RFExpert2Eyes || currentChannel == null || currentChannel.ModulationType == ModulationType.Analog)
+                    if (rfmDevice.DeviceModel != DemodType.RFExpert2Eyes || currentChannel == null || currentChannel.ModulationType == ModulationType.NTSC)
                     {
                         mainPoller.DrawEvmMerMargin = false;
 
@@ -680,15 +680,15 @@ namespace Solvelix.Products.VelnoTra
                     {
                         // A COFDM channel whose Bandwidth is none of 6, 7 or 8 MHz leaves
                         // ChannelWidth at whatever value it held before.
-                        if (tempChannel.Bandwidth == Bandwidth._6Mhz)
+                        if (tempChannel.Bandwidth == Bandwidth._6MHz)
                         {
                             spectrumManager.ChannelWidth = 6000000;
                         }
-                        else if (tempChannel.Bandwidth == Bandwidth._7Mhz)
+                        else if (tempChannel.Bandwidth == Bandwidth._7MHz)
                         {
                             spectrumManager.ChannelWidth = 7000000;
                         }
-                        else if (tempChannel.Bandwidth == Bandwidth._8Mhz)
+                        else if (tempChannel.Bandwidth == Bandwidth._8MHz)
                         {
                             spectrumManager.ChannelWidth = 8000000;
                         }

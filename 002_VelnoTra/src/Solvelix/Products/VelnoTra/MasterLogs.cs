@@ -49,7 +49,7 @@ namespace Solvelix.Products.VelnoTra
         {
             String deviceName;
         switch(m_deviceType) {
-            case DemodType.DTP:       deviceName = "DTA-134"; break;
+            case DemodType.DTA134:       deviceName = "DTA-134"; break;
             case DemodType.DTU234:    deviceName = "DTU-234"; break;
             case DemodType.DTU235:    deviceName = "DTU-235"; break;
             case DemodType.DTU236:    deviceName = "DTU-236"; break;

@@ -554,7 +554,7 @@ namespace Solvelix.Products.VelnoTra
             {
                 bitrate = BIT_RATES[2];
             }
-            else if (this.ModType == Solvelix.Products.VelnoTra.Settings.Types.ModulationType.DVBT)
+            else if (this.ModType == Solvelix.Products.VelnoTra.Settings.Types.ModulationType.COFDM)
             {
                 Board1077AdditionalDeviceSettings settings = this.deviceSettings as Board1077AdditionalDeviceSettings;
 
@@ -565,38 +565,38 @@ namespace Solvelix.Products.VelnoTra
 
                 if (settings != null)
                 {
-                    if (this.bandwidth == Solvelix.Products.VelnoTra.Settings.Types.Bandwidth.EIGHT)
+                    if (this.bandwidth == Solvelix.Products.VelnoTra.Settings.Types.Bandwidth._8MHz)
                         bandwidthFactor = 8000000;
-                    else if (this.bandwidth == Solvelix.Products.VelnoTra.Settings.Types.Bandwidth.SEVEN)
+                    else if (this.bandwidth == Solvelix.Products.VelnoTra.Settings.Types.Bandwidth._7MHz)
                         bandwidthFactor = 7000000;
-                    else if (this.bandwidth == Solvelix.Products.VelnoTra.Settings.Types.Bandwidth.SIX)
+                    else if (this.bandwidth == Solvelix.Products.VelnoTra.Settings.Types.Bandwidth._6MHz)
                         bandwidthFactor = 6000000;
 
                     if (settings.Constellation == Solvelix.Products.VelnoTra.Settings.Types.Constellation.QPSK)
                         constellationFactor = 2;
-                    else if (settings.Constellation == Solvelix.Products.VelnoTra.Settings.Types.Constellation.Constellation_16QAM)
+                    else if (settings.Constellation == Solvelix.Products.VelnoTra.Settings.Types.Constellation.QAM16)
                         constellationFactor = 4;
-                    else if (settings.Constellation == Solvelix.Products.VelnoTra.Settings.Types.Constellation.Constellation_64QAM)
+                    else if (settings.Constellation == Solvelix.Products.VelnoTra.Settings.Types.Constellation.QAM64)
                         constellationFactor = 6;
 
-                    if (settings.CodeRate == Solvelix.Products.VelnoTra.Settings.Types.Coderate.ONE_HALF)
+                    if (settings.CodeRate == Solvelix.Products.VelnoTra.Settings.Types.Coderate.Rate1_2)
                         codeRateFactor = 1.0 / 2.0;
-                    else if (settings.CodeRate == Solvelix.Products.VelnoTra.Settings.Types.Coderate.TWO_THIRDS)
+                    else if (settings.CodeRate == Solvelix.Products.VelnoTra.Settings.Types.Coderate.Rate2_3)
                         codeRateFactor = 2.0 / 3.0;
-                    else if (settings.CodeRate == Solvelix.Products.VelnoTra.Settings.Types.Coderate.THREE_FOURTHS)
+                    else if (settings.CodeRate == Solvelix.Products.VelnoTra.Settings.Types.Coderate.Rate3_4)
                         codeRateFactor = 3.0 / 4.0;
-                    else if (settings.CodeRate == Solvelix.Products.VelnoTra.Settings.Types.Coderate.FIVE_SIXTHS)
+                    else if (settings.CodeRate == Solvelix.Products.VelnoTra.Settings.Types.Coderate.Rate5_6)
                         codeRateFactor = 5.0 / 6.0;
-                    else if (settings.CodeRate == Solvelix.Products.VelnoTra.Settings.Types.Coderate.SEVEN_EIGHTHS)
+                    else if (settings.CodeRate == Solvelix.Products.VelnoTra.Settings.Types.Coderate.Rate7_8)
                         codeRateFactor = 7.0 / 8.0;
 
-                    if (settings.GuardInterval == Solvelix.Products.VelnoTra.Settings.Types.Guard.ONE_EIGHTH)
+                    if (settings.GuardInterval == Solvelix.Products.VelnoTra.Settings.Types.Guard.Div1_32)
                         guardFactor = 32.0 / (32.0 + 1.0);
-                    else if (settings.GuardInterval == Solvelix.Products.VelnoTra.Settings.Types.Guard.ONE_SIXTEENTH)
+                    else if (settings.GuardInterval == Solvelix.Products.VelnoTra.Settings.Types.Guard.Div1_16)
                         guardFactor = 32.0 / (32.0 + 2.0);
-                    else if (settings.GuardInterval == Solvelix.Products.VelnoTra.Settings.Types.Guard.ONE_THIRTYSECOND)
+                    else if (settings.GuardInterval == Solvelix.Products.VelnoTra.Settings.Types.Guard.Div1_8)
                         guardFactor = 32.0 / (32.0 + 4.0);
-                    else if (settings.GuardInterval == Solvelix.Products.VelnoTra.Settings.Types.Guard.ONE_SIXTYFORTH)
+                    else if (settings.GuardInterval == Solvelix.Products.VelnoTra.Settings.Types.Guard.Div1_4)
                         guardFactor = 32.0 / (32.0 + 8.0);
 
                     // Any setting that matches no branch leaves its factor at zero, which makes
@@ -836,7 +836,7 @@ namespace Solvelix.Products.VelnoTra
         {
             // The lock check applies only when a device is set.
             if (this.rfxDevice != null &&
-                this.rfxDevice.IsLocked != Solvelix.Products.VelnoTra.Settings.Types.LockMode.LOCKED)
+                this.rfxDevice.IsLocked != Solvelix.Products.VelnoTra.Settings.Types.LockMode.Locked)
             {
                 MessageBox.Show("Please lock to a signal before a record.", "No Lock");
             }

@@ -4,7 +4,7 @@ using System.Runtime.Remoting;
 using System.Windows.Forms;
 using Solvelix.BoardsAndChips.RFXDevice;
 using Solvelix.Products.VelnoTra.Settings;
-using Solvelix.Products.VelnoTra.Settings.Types;
+using static Solvelix.Products.VelnoTra.Settings.Types;
 
 namespace Solvelix.Products.VelnoTra
 {
@@ -181,7 +181,7 @@ namespace Solvelix.Products.VelnoTra
             {
                 // Only VELNOTRA236 can change the level-check flag. On other models the setter does
                 // nothing.
-                if (m_Device.DeviceModel == DemodType.VELNOTRA236)
+                if (m_Device.DeviceModel == DemodType.DTU236A)
                 {
                     m_EnableLevelCheck = value;
                 }
@@ -261,12 +261,12 @@ namespace Solvelix.Products.VelnoTra
 					{
                         // m_IsLocked makes freeze and unfreeze calls fire only on a transition.
                         // SYNCING matches neither branch, so the previous state is kept.
-                        if (m_Device.IsLocked == LockMode.IN_SYNC && !m_IsLocked)
+                        if (m_Device.IsLocked == LockMode.Locked && !m_IsLocked)
                         {
                             m_ParentForm.BeginInvoke(new frmMain.SetValue(m_ParentForm.SetFreezeAttenuation), new Object[] { true });
                             m_IsLocked = true; // We have to pass a bool object since the caller doesn't know to pass a ref to a bool.
                         }
-                        else if (m_Device.IsLocked == LockMode.NO_LOCK && m_IsLocked)
+                        else if (m_Device.IsLocked == LockMode.Unlocked && m_IsLocked)
                         {
                             m_ParentForm.BeginInvoke(new frmMain.SetValue(m_ParentForm.SetFreezeAttenuation), new Object[] { false });
                             m_IsLocked = false; // We have to pass a bool object since the caller doesn't know to pass a ref to a bool.
@@ -279,7 +279,7 @@ namespace Solvelix.Products.VelnoTra
 
 					if(m_DrawEvmMerMargin)
 					{
-                        if (this.channelType != ModulationType.NONE)
+                        if (this.channelType != ModulationType.None)
                         {
                             if (this.m_Enabled)
                             {
@@ -288,7 +288,7 @@ namespace Solvelix.Products.VelnoTra
                                 this.updateEVM();
                                 if (this.m_EnableLevelCheck)
                                 {
-                                    if (m_Device.DeviceModel == DemodType.VELNOTRA236)
+                                    if (m_Device.DeviceModel == DemodType.DTU236A)
                                     {
                                         this.UpdateLevels();
                                     }
@@ -319,7 +319,7 @@ namespace Solvelix.Products.VelnoTra
                             {
                                 NoiseFrequency = noiseFloorMeasurement.Frequency;
                             }
-                            else if (NoiseFrequency != noiseFloorMeasurement.Frequency || m_Device.DeviceModel != DemodType.VELNOTRA236)
+                            else if (NoiseFrequency != noiseFloorMeasurement.Frequency || m_Device.DeviceModel != DemodType.DTU236A)
                             {
                                 //if it is not an hd-8vsb then we need to move it every 10 seconds because it will shut down
                                 noiseFloorMeasurement.SetFrequency(NoiseFrequency);
@@ -381,7 +381,7 @@ namespace Solvelix.Products.VelnoTra
                             Thread.Sleep(SLEEP_AFTER_TUNE);
                             channelLevel = m_Device.RfNbLevel;
 
-                            if (m_Device.DeviceModel == DemodType.VELNOTRA236)
+                            if (m_Device.DeviceModel == DemodType.DTU236A)
                             {
                                 channelLevel = channelLevel + 3;
                             }
@@ -405,7 +405,7 @@ namespace Solvelix.Products.VelnoTra
 					}
 					if(m_DrawOnlineSpectrumData)
 					{
-                        if (m_Device.DeviceModel == DemodType.VELNOTRA236 || m_Device.DeviceModel == DemodType.VELNOTRA8X1)
+                        if (m_Device.DeviceModel == DemodType.DTU236A || m_Device.DeviceModel == DemodType.VELNOTRA8X1)
                         {
                             updateOnlineSpectrum236();
                         }
@@ -525,7 +525,7 @@ namespace Solvelix.Products.VelnoTra
             //For now the range is hard coded, longer for ATSC
             short range = 368;
             // ATSC and ATSC_HRC request 528 taps; other modulations request 368.
-            if (ChannelType == ModulationType.ATSC || ChannelType == ModulationType.ATSC_HRC)
+            if (ChannelType == ModulationType.VSB8 || ChannelType == ModulationType.VSB16)
             {
                 range = 528;
             }
@@ -575,7 +575,7 @@ namespace Solvelix.Products.VelnoTra
                 {
                     iterCount = 2;
                 }
-                else if (model == DemodType.VELNOTRA236 || model == DemodType.VELNOTRA8X1)
+                else if (model == DemodType.DTU236A || model == DemodType.VELNOTRA8X1)
                 {
                     iterCount = 2;
                     itterSize = 60;
@@ -639,10 +639,10 @@ namespace Solvelix.Products.VelnoTra
 		private void updatePilot()
 		{
 			double pilotLevel = 0;
-			if(this.channelType == ModulationType.ATSC)
+			if(this.channelType == ModulationType.VSB8)
 			{
                 // Pilot is reported only on ATSC with full sync. Otherwise 0 is shown.
-                if (m_Device.IsLocked == LockMode.IN_SYNC)
+                if (m_Device.IsLocked == LockMode.Locked)
                 {
                     pilotLevel = m_Device.RfPilotLevel;
                 }
@@ -659,7 +659,7 @@ namespace Solvelix.Products.VelnoTra
             this.m_Device.GetLevels(ref rfLevel, ref noiseLevel, ref pilotLevel);
             this.SetRfLevel(rfLevel);
 
-            if (m_Device.IsLocked == LockMode.IN_SYNC)
+            if (m_Device.IsLocked == LockMode.Locked)
             {    
                 this.SetPilotLevel(pilotLevel);
             }
@@ -732,19 +732,19 @@ namespace Solvelix.Products.VelnoTra
 		{
 			// With modulation NONE nothing is sent, and the incoming fecLock is returned
 			// unchanged.
-			if(channelType != ModulationType.NONE)
+			if(channelType != ModulationType.None)
 			{
 				bool demodLock = false;
 				bool fecLockC = false; 
                 LockMode iLock = m_Device.IsLocked;
                 // Receiver lock counts SYNCING or IN_SYNC. FEC lock needs IN_SYNC.
-                if (iLock == LockMode.IN_SYNC || iLock == LockMode.SYNCING)
+                if (iLock == LockMode.Locked || iLock == LockMode.FrameLock)
 				{
 					demodLock = true;
 				}
 				m_ParentForm.BeginInvoke(new frmMain.SetValue(m_ParentForm.SetRecvLock), new Object[]{demodLock});
 
-                if (iLock == LockMode.IN_SYNC)
+                if (iLock == LockMode.Locked)
 				{
 					fecLockC = true; // Fec lock
 				}

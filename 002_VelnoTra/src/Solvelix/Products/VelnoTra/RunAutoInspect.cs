@@ -61,15 +61,15 @@ namespace Solvelix.Products.VelnoTra
 			// falls back to AIext and CPext. ListProfiles and both run paths use these values.
 			switch (rfmDevice.DeviceModel)
 			{
-				case Types.DemodType.RFM2:
+				case Types.DemodType.Board1077:
 					m_profileExtension = Types.A2ext;
 					m_channelPlanExtension = Types.C2ext;
 					break;
-				case Types.DemodType.RFM3:
+				case Types.DemodType.AD1300:
 					m_profileExtension = Types.A3ext;
 					m_channelPlanExtension = Types.C3ext;
 					break;
-				case Types.DemodType.RFM4:
+				case Types.DemodType.DTU236A:
 					m_profileExtension = Types.A4ext;
 					m_channelPlanExtension = Types.C4ext;
 					break;

@@ -168,15 +168,15 @@ namespace Solvelix.Products.VelnoTra
             mutex.WaitOne();
 
             this.m_Mode = mode;
-            if (this.m_Mode == Solvelix.Products.VelnoTra.Settings.Types.SpectrumMode.Hi_Sweep) {
+            if (this.m_Mode == Solvelix.Products.VelnoTra.Settings.Types.SpectrumMode.Channel) {
                 // Step is set before the ranges are recomputed, because the buffer size and title
                 // text depend on it.
                 this.m_Step = 100000; //100 KHz
             }
-            else if (this.m_Mode == Solvelix.Products.VelnoTra.Settings.Types.SpectrumMode.Lo_Sweep) {
+            else if (this.m_Mode == Solvelix.Products.VelnoTra.Settings.Types.SpectrumMode.Adjacent) {
                 this.m_Step = 200000; // 200 KHz
             }
-            else if (this.m_Mode == Solvelix.Products.VelnoTra.Settings.Types.SpectrumMode.Band_Sweep) {
+            else if (this.m_Mode == Solvelix.Products.VelnoTra.Settings.Types.SpectrumMode.System) {
                 this.m_Step = 1000000; // 1 MHz
             }
             else {
@@ -273,15 +273,15 @@ namespace Solvelix.Products.VelnoTra
         /// </summary>
         protected void SetRangesBasedOnType(bool shouldReset)
         {
-            if (this.m_Mode == Solvelix.Products.VelnoTra.Settings.Types.SpectrumMode.Hi_Sweep) {
+            if (this.m_Mode == Solvelix.Products.VelnoTra.Settings.Types.SpectrumMode.Channel) {
                 this.minimum = this.baseFrequency - ((this.m_ChannelWidth / 2) + EXTRA_FREQ_OFFSET);
                 this.maximum = this.baseFrequency + ((this.m_ChannelWidth / 2) + EXTRA_FREQ_OFFSET);
             }
-            else if (this.m_Mode == Solvelix.Products.VelnoTra.Settings.Types.SpectrumMode.Lo_Sweep) {
+            else if (this.m_Mode == Solvelix.Products.VelnoTra.Settings.Types.SpectrumMode.Adjacent) {
                 this.minimum = this.baseFrequency - (((this.m_ChannelWidth / 2) * 3) + EXTRA_FREQ_OFFSET);
                 this.maximum = this.baseFrequency + (((this.m_ChannelWidth / 2) * 3) + EXTRA_FREQ_OFFSET);
             }
-            else if (this.m_Mode == Solvelix.Products.VelnoTra.Settings.Types.SpectrumMode.Band_Sweep) {
+            else if (this.m_Mode == Solvelix.Products.VelnoTra.Settings.Types.SpectrumMode.System) {
                 this.minimum = Solvelix.BoardsAndChips.RFXDevice.DeviceSettings.TunerMinimum;
                 this.maximum = Solvelix.BoardsAndChips.RFXDevice.DeviceSettings.TunerMaximum;
             }
@@ -351,7 +351,7 @@ namespace Solvelix.Products.VelnoTra
             span /= 1000000;
 
             // Set the text.
-            if (this.m_Mode == Solvelix.Products.VelnoTra.Settings.Types.SpectrumMode.Hi_Sweep || this.m_Mode == Solvelix.Products.VelnoTra.Settings.Types.SpectrumMode.Lo_Sweep) {
+            if (this.m_Mode == Solvelix.Products.VelnoTra.Settings.Types.SpectrumMode.Channel || this.m_Mode == Solvelix.Products.VelnoTra.Settings.Types.SpectrumMode.Adjacent) {
                 // Format index {1} is the span and {0} the interval, matching the argument order
                 // below.
                 this.displayObj.Chart.Chart.Header.Lines = new string[] { Tools.GetEnumDescription(this.m_Mode),
@@ -397,7 +397,7 @@ namespace Solvelix.Products.VelnoTra
             // Band sweep uses the yellow series and clamps levels below minimumLevel (-40.0) to
             // that floor; other modes use the red series unclamped.
             int seriesIndex;
-            if (this.m_Mode != Solvelix.Products.VelnoTra.Settings.Types.SpectrumMode.Band_Sweep)
+            if (this.m_Mode != Solvelix.Products.VelnoTra.Settings.Types.SpectrumMode.System)
             {
                 seriesIndex = 0;
             }
@@ -461,7 +461,7 @@ namespace Solvelix.Products.VelnoTra
             else {
                 value = Settings.RFLevel.getConversion(
                   Solvelix.Products.VelnoTra.Settings.Types.LevelMeasurementUnits.dBmV,
-                  Solvelix.Products.VelnoTra.Settings.Types.LevelMeasurementUnits.dBW, Measurement.Device);
+                  Solvelix.Products.VelnoTra.Settings.Types.LevelMeasurementUnits.dBm, Measurement.Device);
             }
             return value;
         }

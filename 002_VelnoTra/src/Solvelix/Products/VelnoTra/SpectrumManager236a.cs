@@ -5,7 +5,7 @@ using System.Drawing;
 using System.Resources;
 using Solvelix;
 using Solvelix.Products.VelnoTra.Settings;
-using Solvelix.Products.VelnoTra.Settings.Types;
+using static Solvelix.Products.VelnoTra.Settings.Types;
 using Solvelix.Products.VelnoTra;
 using Solvelix.BoardsAndChips.RFXDevice;
 using Solvelix.GuiComponents.Diagrams;
@@ -237,7 +237,7 @@ namespace Solvelix.Products.VelnoTra
           if (shouldBeAsleep)
           {
             // FCC mode sets its own inversion in SetSpectrumMode, so sleeping leaves it untouched.
-            if (Mode != SpectrumMode.FCC)
+            if (Mode != SpectrumMode.System)
             {
               rfxDevice.InvertMeasurementSpectrum(true);
             }
@@ -286,7 +286,7 @@ namespace Solvelix.Products.VelnoTra
 
       //-->The following reset of the tuner frequency is necessary because the middlefrequency command
       //    is sent only when not running (pressing the Start button in this case).
-      if ((m_Mode == SpectrumMode.RF_In) || (m_Mode == SpectrumMode.CableCard_In))
+      if ((m_Mode == SpectrumMode.Channel) || (m_Mode == SpectrumMode.Adjacent))
       {
         rfxDevice.SetMeasurementFrequency(baseFrequency - PILOT_OFFSET);
         System.Threading.Thread.Sleep(250);
@@ -301,13 +301,13 @@ namespace Solvelix.Products.VelnoTra
       }
 
       // Update the threshold frequency points
-      if ((m_Mode == SpectrumMode.RF_In) || (m_Mode == SpectrumMode.CableCard_In))
+      if ((m_Mode == SpectrumMode.Channel) || (m_Mode == SpectrumMode.Adjacent))
       {
         // Sweep step in Hz. For example, a 50 MHz span takes 500 steps.
         m_Step = 100000; //-->100kHz acceleration - 236a is slower 
         rfxDevice.InvertMeasurementSpectrum(false);
       }
-      else if (m_Mode == SpectrumMode.FCC)
+      else if (m_Mode == SpectrumMode.System)
       {
         m_Step = 1000000;
         rfxDevice.InvertMeasurementSpectrum(true);
@@ -338,7 +338,7 @@ namespace Solvelix.Products.VelnoTra
         // Without a usable step, base frequency or span, a sweep cannot advance. FCC mode needs
         // none of these because it walks its fixed table.
         if (
-            ((m_Step == 0) || (baseFrequency == 0) || (maximum == minimum)) && (m_Mode != SpectrumMode.FCC)
+            ((m_Step == 0) || (baseFrequency == 0) || (maximum == minimum)) && (m_Mode != SpectrumMode.System)
            || shouldBeAsleep
            )
         {
@@ -378,7 +378,7 @@ namespace Solvelix.Products.VelnoTra
           {
             // Set the specified freq. Get the level. Plot it.
 
-              if (m_Mode == SpectrumMode.FCC)
+              if (m_Mode == SpectrumMode.System)
               {
                 // The index is advanced before use. On the first pass entry 0 is skipped, and each
                 // later cycle starts from entry 0 after the wrap.
@@ -438,7 +438,7 @@ namespace Solvelix.Products.VelnoTra
               minimumLevel = -40 - levelOffset;
               displayObj.Origin = minimumLevel;
 
-              if (m_Mode == SpectrumMode.FCC)
+              if (m_Mode == SpectrumMode.System)
               {
                 rfxDevice.SetMeasurementFrequency(freq + offset);
               }
@@ -460,7 +460,7 @@ namespace Solvelix.Products.VelnoTra
 
                 // Sweep levels are used for QAM or any non-FCC mode. Only FCC with another
                 // modulation reads the channel level.
-                if ((ModulationType == ModulationType.QAM) || (m_Mode != SpectrumMode.FCC))
+                if ((ModulationType == ModulationType.QAM) || (m_Mode != SpectrumMode.System))
                 {
                   rfxDevice.GetSweepLevels(ref ch, ref actl);
 
@@ -503,7 +503,7 @@ namespace Solvelix.Products.VelnoTra
     protected override void AdjustMinMax()
     {
       //-->The PILOT_OFFSET is substract in the function above, since we don't go below 50Mhz or so
-      if ((m_Mode != SpectrumMode.FCC) && (minimum >= 995500000)) 
+      if ((m_Mode != SpectrumMode.System) && (minimum >= 995500000)) 
         maximum += PILOT_OFFSET;
 
       // When the sweep starts at or above 995.5 MHz outside FCC mode, the top is widened by

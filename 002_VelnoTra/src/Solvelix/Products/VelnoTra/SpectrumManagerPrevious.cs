@@ -5,7 +5,7 @@ using System.Drawing;
 using System.Resources;
 using Solvelix;
 using Solvelix.Products.VelnoTra.Settings;
-using Solvelix.Products.VelnoTra.Settings.Types;
+using static Solvelix.Products.VelnoTra.Settings.Types;
 using Solvelix.Products.VelnoTra;
 using Solvelix.BoardsAndChips.RFXDevice;
 using Solvelix.GuiComponents.Diagrams;
@@ -206,7 +206,7 @@ namespace Solvelix.Products.VelnoTra
         // Sweep modes idle until step, base frequency and span are set. FCC mode needs only its
         // table.
         if (
-            ((m_Step == 0) || (baseFrequency == 0) || (maximum == minimum)) && (m_Mode != SpectrumMode.FCC)
+            ((m_Step == 0) || (baseFrequency == 0) || (maximum == minimum)) && (m_Mode != SpectrumMode.System)
            || shouldBeAsleep
            )
         {
@@ -221,7 +221,7 @@ namespace Solvelix.Products.VelnoTra
             // The offset is re-read every step, so changes to m_UseOffset or the device family
             // take effect on the next point.
             offset = OFFSET_DIGITAL;
-            if (m_DeviceFamily == DeviceFamily.COFDM)
+            if (m_DeviceFamily == DeviceFamily.Cofdm)
               offset = OFFSET_COFDM;
           }
           else { offset = 0; }
@@ -245,7 +245,7 @@ namespace Solvelix.Products.VelnoTra
           {
             // Set the specified freq. Get the level. Plot it.
 
-            if ((m_Mode == SpectrumMode.RF_In) || (m_Mode == SpectrumMode.CableCard_In))
+            if ((m_Mode == SpectrumMode.Channel) || (m_Mode == SpectrumMode.Adjacent))
             {
               // In sweep modes freq is advanced before tuning, so minimum itself is plotted only
               // after a wrap.
@@ -326,7 +326,7 @@ namespace Solvelix.Products.VelnoTra
 
                 // Only this device model in FCC mode with non-QAM modulation reads the channel
                 // level, with the TPM offset added. All other cases use the narrowband level.
-                if ((rfxDevice.DeviceModel == DemodType.BELVUE) && (ModulationType != ModulationType.QAM) && (m_Mode == SpectrumMode.FCC))
+                if ((rfxDevice.DeviceModel == DemodType.BELVUE) && (ModulationType != ModulationType.QAM) && (m_Mode == SpectrumMode.System))
                 {
 
                   // Apply TPM offset to readings if needed

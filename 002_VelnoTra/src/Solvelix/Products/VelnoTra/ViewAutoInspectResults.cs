@@ -207,13 +207,13 @@ namespace Solvelix.Products.VelnoTra
 		{
 			switch(Measurement.Units)
 			{
-				case Solvelix.Products.VelnoTra.Settings.Types.LevelMeasurementUnits.DecibelmV:
-					val = Solvelix.Products.VelnoTra.Settings.RFLevel.getConversion(Types.LevelMeasurementUnits.Decibelm,Types.LevelMeasurementUnits.DecibelmV,Measurement.Device);
+				case Solvelix.Products.VelnoTra.Settings.Types.LevelMeasurementUnits.dBmV:
+					val = Solvelix.Products.VelnoTra.Settings.RFLevel.getConversion(Types.LevelMeasurementUnits.dBm,Types.LevelMeasurementUnits.dBmV,Measurement.Device);
 					break;
-				case Solvelix.Products.VelnoTra.Settings.Types.LevelMeasurementUnits.DecibelmicroV:
-					val = Solvelix.Products.VelnoTra.Settings.RFLevel.getConversion(Types.LevelMeasurementUnits.Decibelm,Types.LevelMeasurementUnits.DecibelmicroV,Measurement.Device);
+				case Solvelix.Products.VelnoTra.Settings.Types.LevelMeasurementUnits.dBuV:
+					val = Solvelix.Products.VelnoTra.Settings.RFLevel.getConversion(Types.LevelMeasurementUnits.dBm,Types.LevelMeasurementUnits.dBuV,Measurement.Device);
 					break;
-				case Solvelix.Products.VelnoTra.Settings.Types.LevelMeasurementUnits.Decibelm:
+				case Solvelix.Products.VelnoTra.Settings.Types.LevelMeasurementUnits.dBm:
 					val = 0.0;
 					break;
 			}
@@ -252,13 +252,13 @@ namespace Solvelix.Products.VelnoTra
 		{
 			switch(Measurement.Units)
 			{
-				case Solvelix.Products.VelnoTra.Settings.Types.LevelMeasurementUnits.DecibelmV:
-					val = Solvelix.Products.VelnoTra.Settings.RFLevel.getConversion(Types.LevelMeasurementUnits.Decibelm,Types.LevelMeasurementUnits.DecibelmV,Measurement.Device);
+				case Solvelix.Products.VelnoTra.Settings.Types.LevelMeasurementUnits.dBmV:
+					val = Solvelix.Products.VelnoTra.Settings.RFLevel.getConversion(Types.LevelMeasurementUnits.dBm,Types.LevelMeasurementUnits.dBmV,Measurement.Device);
 					break;
-				case Solvelix.Products.VelnoTra.Settings.Types.LevelMeasurementUnits.DecibelmicroV:
-					val = Solvelix.Products.VelnoTra.Settings.RFLevel.getConversion(Types.LevelMeasurementUnits.Decibelm,Types.LevelMeasurementUnits.DecibelmicroV,Measurement.Device);
+				case Solvelix.Products.VelnoTra.Settings.Types.LevelMeasurementUnits.dBuV:
+					val = Solvelix.Products.VelnoTra.Settings.RFLevel.getConversion(Types.LevelMeasurementUnits.dBm,Types.LevelMeasurementUnits.dBuV,Measurement.Device);
 					break;
-				case Solvelix.Products.VelnoTra.Settings.Types.LevelMeasurementUnits.Decibelm:
+				case Solvelix.Products.VelnoTra.Settings.Types.LevelMeasurementUnits.dBm:
 					val = 0.0;
 					break;
 			}
@@ -496,7 +496,7 @@ namespace Solvelix.Products.VelnoTra
                 {
                     // NTSC frequencies are written 1,750,000 Hz lower. For example, 57,000,000
                     // becomes 55.25 after dividing by 1E6 and formatting with "###0.00".
-                    int freq = results[i].ModulationType == ModulationType.Ntsc ?
+                    int freq = results[i].ModulationType == ModulationType.NTSC ?
                                results[i].Frequency - 1750000 : results[i].Frequency;
 
                     // Picks the profile whose Enabled flags decide whether a value or "--" is
@@ -567,7 +567,7 @@ namespace Solvelix.Products.VelnoTra
                 if(results[i] != null && results[i].testsResults != null)
                 {
                     sb.Append(string.Format(Types.VelnoTraCulture,"{0},{1},{2},{3},{4},{5},{6},{7},{8}", results[i].ChannelNumber.ToString(Types.VelnoTraCulture),
-                                                                    results[i].ModulationType, results[i].Bandwidth, ((results[i].ModulationType == ModulationType.Pal ? 
+                                                                    results[i].ModulationType, results[i].Bandwidth, ((results[i].ModulationType == ModulationType.PAL ? 
                                                                     Tools.ConvertToPalFreq(results[i].Frequency/1e6,results[i].Bandwidth.ToString()) : results[i].Frequency)/1E6).ToString("###0.00", Types.VelnoTraCulture),
                                                                     (results[i].testsResults.Length >= 0 && results[i].testsResults[0] != null && results.UsedProfile.profileAlarms[BroadcastTypeToIndex(results[i].ModulationType)].alarms[0].Enabled ? 
                                                                     results[i].testsResults[0].Result.ToString("00.0", Types.VelnoTraCulture) : "--"),
@@ -628,15 +628,15 @@ namespace Solvelix.Products.VelnoTra
 		{
 			switch(deviceFamily)
 			{
-				case DeviceFamily.EightVsb:
+				case DeviceFamily.EdgeFamily:
 					return new string[]{"Report.Threshold.Title.EightVsb", "Report.Threshold.Title.Qam64b",
 						"Report.Threshold.Title.Qam256b", "Report.Threshold.Title.Ntsc"};
 
 				case DeviceFamily.Cofdm:
 					return new string[]{"Report.Threshold.Title.Cofdm", "Report.Threshold.Title.Pal"};
 
-				case DeviceFamily.VideoQam:
-				case DeviceFamily.DigitalQam:
+				case DeviceFamily.ATSC_QAM_B_ON_LAN:
+				case DeviceFamily.ATSC_QAM_B:
 			   return new string[]{"Report.Threshold.Title.EightVsb", "Report.Threshold.Title.Qam64b",
 						"Report.Threshold.Title.Qam256b", "Report.Threshold.Title.Ntsc", "Report.Threshold.Title.Qam16a", 
 						"Report.Threshold.Title.Qam32a", "Report.Threshold.Title.Qam64a", "Report.Threshold.Title.Qam128a",
@@ -803,14 +803,14 @@ namespace Solvelix.Products.VelnoTra
 					float tempY = offsetY, tempX = offsetR;
 					if(results.DeviceFamily == DeviceFamily.Cofdm)
 					{
-						for(int i=0; i<DemodModeManager.GetAvailableModTypes(DemodType.COFDM).Length; i++)
+						for(int i=0; i<DemodModeManager.GetAvailableModTypes(DemodType.Board1077).Length; i++)
 						{
 							SetupThresholdResults(g, string.Format(Types.VelnoTraCulture,resources.GetObject("Report.Threshold.RfLevel") as string,MeasureLabel), stringSize, offsetR, ref offsetY,
 								rowOffset, columnOffset - 50, /*captionFont*/ mainTitle, /*valueFont*/ mainresults, brush,
 								 TestType.RFLevel, i, false);
 							SetupThresholdResults(g, resources.GetObject("Report.Threshold.Mer") as string, stringSize, 
 								offsetR, ref offsetY, rowOffset, columnOffset - 50, mainTitle, mainresults, brush, 
-								TestType.MPEGErrors, i, false);
+								TestType.Mer, i, false);
 							SetupThresholdResults(g, resources.GetObject("Report.Threshold.Margin") as string, stringSize, 
 								offsetR, ref offsetY, rowOffset, columnOffset - 50, mainTitle, mainresults, brush, 
 								TestType.Margin, i, false);
@@ -827,7 +827,7 @@ namespace Solvelix.Products.VelnoTra
 					}
 					else
 					{
-						for(int i=0; i<(results.DeviceFamily == DeviceFamily.EightVsb ? DemodModeManager.GetAvailableModTypes(DemodType.NTSC).Length : DemodModeManager.GetAvailableModTypes(DemodType.QAM).Length); i++)
+						for(int i=0; i<(results.DeviceFamily == DeviceFamily.EdgeFamily ? DemodModeManager.GetAvailableModTypes(DemodType.DTA134).Length : DemodModeManager.GetAvailableModTypes(DemodType.DTU234).Length); i++)
 						{
 							SetupThresholdResults(g, string.Format(Types.VelnoTraCulture,resources.GetObject("Report.Threshold.RfLevel") as string,MeasureLabel), stringSize, offsetR, ref offsetY,
 								rowOffset, columnOffset - 50, /*captionFont*/ mainTitle, /*valueFont*/ mainresults, brush,
@@ -842,7 +842,7 @@ namespace Solvelix.Products.VelnoTra
 								TestType.PilotLevel, i, true);
 							SetupThresholdResults(g, resources.GetObject("Report.Threshold.Mer") as string, stringSize, offsetR, 
 								ref offsetY, rowOffset, columnOffset - 50, mainTitle, mainresults, brush, 
-								TestType.MPEGErrors, i, false);
+								TestType.Mer, i, false);
 							SetupThresholdResults(g, resources.GetObject("Report.Threshold.Margin") as string, stringSize, offsetR, 
 								ref offsetY, rowOffset, columnOffset - 50, mainTitle, mainresults, brush, 
 								TestType.Margin, i, false);
@@ -955,7 +955,7 @@ namespace Solvelix.Products.VelnoTra
 				float offsetFrequency = CalculateOffsetFrequency(g,results,mainresults);
 				float offsetRfLevel = CalculateOffsetTest(g,results,mainresults,TestType.RFLevel);
 				float offsetPilotLevel = CalculateOffsetTest(g,results,mainresults,TestType.PilotLevel);
-				float offsetMer = CalculateOffsetTest(g,results,mainresults,TestType.MPEGErrors);
+				float offsetMer = CalculateOffsetTest(g,results,mainresults,TestType.Mer);
 				float offsetMargin = CalculateOffsetTest(g,results,mainresults,TestType.Margin);
 				float offsetEvm = CalculateOffsetTest(g,results,mainresults,TestType.Evm);
 				float offsetPassFail = CalculateOffsetPassFail(g,results,mainresults);
@@ -976,7 +976,7 @@ namespace Solvelix.Products.VelnoTra
 							ref offsetR, offsetY, columnOffset, mainresults,brush,offsetBroadcast);
 						SetupModType(g, results[i].Bandwidth.ToString(),
 							ref offsetR, offsetY, columnOffset, mainresults,brush,offsetBroadcast);
-						SetupFrequency(g, ((results[i].ModulationType == ModulationType.Pal ? 
+						SetupFrequency(g, ((results[i].ModulationType == ModulationType.PAL ? 
 							Tools.ConvertToPalFreq(results[i].Frequency/1e6,results[i].Bandwidth.ToString()) : results[i].Frequency)/1E6).ToString("###0.00", Types.VelnoTraCulture),
 							ref offsetR, offsetY, columnOffset, mainresults,brush,offsetFrequency);
 						SetupTest(g, i, ref offsetR, offsetY, columnOffset, mainresults,brush,failedBrush, 0,offsetRfLevel,"#0.0");
@@ -989,7 +989,7 @@ namespace Solvelix.Products.VelnoTra
 					{
 						SetupModType(g, results[i].ModulationType.ToString(),
 							ref offsetR, offsetY, columnOffset, mainresults,brush,offsetBroadcast);
-						SetupFrequency(g, ((results[i].ModulationType == ModulationType.Ntsc ?
+						SetupFrequency(g, ((results[i].ModulationType == ModulationType.NTSC ?
 							results[i].Frequency-1750000 : results[i].Frequency)/1E6).ToString("###0.00", Types.VelnoTraCulture),
 							ref offsetR, offsetY, columnOffset, mainresults,brush,offsetFrequency);				
 						SetupTest(g, i, ref offsetR, offsetY, columnOffset, mainresults,brush,failedBrush, 0,offsetRfLevel,"#0.0");
@@ -1131,14 +1131,14 @@ namespace Solvelix.Products.VelnoTra
 				int minOffsetX = -50, maxOffsetX = -50;
 				// The pair count comes from the NTSC list by default, the QAM list for the two QAM
 				// families and the COFDM list for Cofdm.
-				int minMaxCount = DemodModeManager.GetAvailableModTypes(DemodType.NTSC).Length;
-				if(results.DeviceFamily == DeviceFamily.VideoQam || results.DeviceFamily == DeviceFamily.DigitalQam)
+				int minMaxCount = DemodModeManager.GetAvailableModTypes(DemodType.DTA134).Length;
+				if(results.DeviceFamily == DeviceFamily.ATSC_QAM_B_ON_LAN || results.DeviceFamily == DeviceFamily.ATSC_QAM_B)
 				{
-					minMaxCount = DemodModeManager.GetAvailableModTypes(DemodType.QAM).Length;
+					minMaxCount = DemodModeManager.GetAvailableModTypes(DemodType.DTU234).Length;
 				}
 				else if(results.DeviceFamily == DeviceFamily.Cofdm)
 				{
-					minMaxCount = DemodModeManager.GetAvailableModTypes(DemodType.COFDM).Length;
+					minMaxCount = DemodModeManager.GetAvailableModTypes(DemodType.Board1077).Length;
 				}
 
 				for(int i=0; i<minMaxCount; i++)
@@ -1160,14 +1160,14 @@ namespace Solvelix.Products.VelnoTra
 				float tempY = offsetY, tempX = offsetX;
 				if(results.DeviceFamily == DeviceFamily.Cofdm)
 				{
-					for(int i=0; i<DemodModeManager.GetAvailableModTypes(DemodType.COFDM).Length; i++)
+					for(int i=0; i<DemodModeManager.GetAvailableModTypes(DemodType.Board1077).Length; i++)
 					{
 						SetupThresholdResults(g, string.Format(Types.VelnoTraCulture,resources.GetObject("Report.Threshold.RfLevel") as string,MeasureLabel), stringSize, offsetX, ref offsetY,
 							rowOffset, columnOffset - 50, /*captionFont*/ mainTitle, /*valueFont*/ mainresults, brush,
 							TestType.RFLevel, i, false);
 						SetupThresholdResults(g, resources.GetObject("Report.Threshold.Mer") as string, stringSize, 
 							offsetX, ref offsetY, rowOffset, columnOffset - 50, mainTitle, mainresults, brush, 
-							TestType.MPEGErrors, i, false);
+							TestType.Mer, i, false);
 						SetupThresholdResults(g, resources.GetObject("Report.Threshold.Margin") as string, stringSize, 
 							offsetX, ref offsetY, rowOffset, columnOffset - 50, mainTitle, mainresults, brush, 
 							TestType.Margin, i, false);
@@ -1182,7 +1182,7 @@ namespace Solvelix.Products.VelnoTra
 				}
 				else
 				{
-					for(int i=0; i<(results.DeviceFamily == DeviceFamily.EightVsb ? DemodModeManager.GetAvailableModTypes(DemodType.NTSC).Length : DemodModeManager.GetAvailableModTypes(DemodType.QAM).Length); i++)
+					for(int i=0; i<(results.DeviceFamily == DeviceFamily.EdgeFamily ? DemodModeManager.GetAvailableModTypes(DemodType.DTA134).Length : DemodModeManager.GetAvailableModTypes(DemodType.DTU234).Length); i++)
 					{
 						SetupThresholdResults(g, string.Format(Types.VelnoTraCulture,resources.GetObject("Report.Threshold.RfLevel") as string,MeasureLabel), stringSize, offsetX, ref offsetY,
 							rowOffset, columnOffset - 50, /*captionFont*/ mainTitle, /*valueFont*/ mainresults, brush,
@@ -1195,7 +1195,7 @@ namespace Solvelix.Products.VelnoTra
 							TestType.PilotLevel, i, true);
 						SetupThresholdResults(g, resources.GetObject("Report.Threshold.Mer") as string, stringSize, offsetX, 
 							ref offsetY, rowOffset, columnOffset - 50, mainTitle, mainresults, brush, 
-							TestType.MPEGErrors, i, false);
+							TestType.Mer, i, false);
 						SetupThresholdResults(g, resources.GetObject("Report.Threshold.Margin") as string, stringSize, offsetX, 
 							ref offsetY, rowOffset, columnOffset - 50, mainTitle, mainresults, brush, 
 							TestType.Margin, i, false);
@@ -1286,7 +1286,7 @@ namespace Solvelix.Products.VelnoTra
 				float offsetFrequency = CalculateOffsetFrequency(g,results,mainresults);
 				float offsetRfLevel = CalculateOffsetTest(g,results,mainresults,TestType.RFLevel);
 				float offsetPilotLevel = CalculateOffsetTest(g,results,mainresults,TestType.PilotLevel);
-				float offsetMer = CalculateOffsetTest(g,results,mainresults,TestType.MPEGErrors);
+				float offsetMer = CalculateOffsetTest(g,results,mainresults,TestType.Mer);
 				float offsetMargin = CalculateOffsetTest(g,results,mainresults,TestType.Margin);
 				float offsetEvm = CalculateOffsetTest(g,results,mainresults,TestType.Evm);
 				float offsetPassFail = CalculateOffsetPassFail(g,results,mainresults);
@@ -1306,7 +1306,7 @@ namespace Solvelix.Products.VelnoTra
 							ref offsetX, offsetY, columnOffset, mainresults,brush,offsetBroadcast);
 						SetupBandType(g, results[i].Bandwidth.ToString(),
 							ref offsetX, offsetY, columnOffset, mainresults,brush,offsetBroadcast);
-						SetupFrequency(g, ((results[i].ModulationType == ModulationType.Pal ? 
+						SetupFrequency(g, ((results[i].ModulationType == ModulationType.PAL ? 
 							Tools.ConvertToPalFreq(results[i].Frequency/1e6, results[i].Bandwidth.ToString()) : results[i].Frequency)/1E6).ToString("###0.00", Types.VelnoTraCulture),
 							ref offsetX, offsetY, columnOffset, mainresults,brush,offsetFrequency);
 						SetupTest(g, i, ref offsetX, offsetY, columnOffset, mainresults,brush,failedBrush, 0,offsetRfLevel,"#0.0");
@@ -1319,7 +1319,7 @@ namespace Solvelix.Products.VelnoTra
 					{
 						SetupModType(g, results[i].ModulationType.ToString(),
 							ref offsetX, offsetY, columnOffset, mainresults,brush,offsetBroadcast);
-						SetupFrequency(g, ((results[i].ModulationType == ModulationType.Ntsc ?
+						SetupFrequency(g, ((results[i].ModulationType == ModulationType.NTSC ?
 							results[i].Frequency-1750000 : results[i].Frequency)/1E6).ToString("###0.00", Types.VelnoTraCulture),
 							ref offsetX, offsetY, columnOffset, mainresults,brush,offsetFrequency);				
 						SetupTest(g, i, ref offsetX, offsetY, columnOffset, mainresults,brush,failedBrush, 0,offsetRfLevel,"#0.0");
@@ -1458,7 +1458,7 @@ namespace Solvelix.Products.VelnoTra
 			}
 			else
 			{
-				if((type == TestType.PilotLevel && mode != 3) || (type != TestType.MPEGErrors && type != TestType.Margin))
+				if((type == TestType.PilotLevel && mode != 3) || (type != TestType.Mer && type != TestType.Margin))
 				{
 					if(!cnFlag && results.UsedProfile.profileAlarms[mode].alarms[(int)type].Enabled)
 					{
@@ -1620,7 +1620,7 @@ namespace Solvelix.Products.VelnoTra
 		/// </summary>
 		private static int BroadcastTypeToIndex(ModulationType channel)
 		{
-			if(channel == ModulationType.Pal)
+			if(channel == ModulationType.PAL)
 			{
 				return 1;
 			}
@@ -1715,12 +1715,12 @@ namespace Solvelix.Products.VelnoTra
 			{	
 				if(this.results.DeviceFamily == DeviceFamily.Cofdm)
 				{
-					totalLength += g.MeasureString(((results[i].ModulationType == ModulationType.Pal ? 
+					totalLength += g.MeasureString(((results[i].ModulationType == ModulationType.PAL ? 
 						Tools.ConvertToPalFreq(results[i].Frequency/1e6, results[i].Bandwidth.ToString()) : results[i].Frequency)/1E6).ToString("###0.00",Types.VelnoTraCulture),valueFont);
 				}
 				else
 				{
-					totalLength += g.MeasureString(((results[i].ModulationType == ModulationType.Ntsc ?
+					totalLength += g.MeasureString(((results[i].ModulationType == ModulationType.NTSC ?
 						results[i].Frequency-1750000 : results[i].Frequency)/1E6).ToString("###0.00",Types.VelnoTraCulture),valueFont);
 				}
 			}

@@ -199,22 +199,22 @@ namespace Solvelix.Products.VelnoTra
                     // keeps CPext.
                     switch (settingsMode)
                     {
-                        case Types.DeviceFamily.CHX4200:
+                        case Types.DeviceFamily.EdgeFamily:
                             ext = Types.CPext;
                             break;
-                        case Types.DeviceFamily.NSG2000_Turbo:
+                        case Types.DeviceFamily.Cofdm:
                             ext = Types.C2ext;
                             break;
-                        case Types.DeviceFamily.S1:
+                        case Types.DeviceFamily.ATSC_QAM_B_ON_LAN:
                             ext = Types.C3ext;
                             break;
-                        case Types.DeviceFamily.S3P:
+                        case Types.DeviceFamily.ATSC_QAM_B:
                             ext = Types.C4ext;
                             break;
                     }
 
                     // Only NSG2000_Turbo templates are labelled as regions.
-                    if (settingsMode == Types.DeviceFamily.NSG2000_Turbo)
+                    if (settingsMode == Types.DeviceFamily.Cofdm)
                         lblMode.Text = "Region:";
                     else
                         lblMode.Text = "Band:";

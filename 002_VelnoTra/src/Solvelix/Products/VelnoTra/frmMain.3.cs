@@ -13,7 +13,7 @@ using System.Timers;
 using Microsoft.Win32;
 using Solvelix.Components;
 using Solvelix.BoardsAndChips.RFXDevice;
-using Solvelix.BoardsAndChips.RFXDevice.Common;
+using static Solvelix.BoardsAndChips.RFXDevice.Common;
 using Solvelix.GuiComponents;
 using Solvelix.GuiComponents.Diagrams;
 using Solvelix.Products.VelnoTra.Settings;
@@ -235,13 +235,13 @@ namespace Solvelix.Products.VelnoTra
         {
             switch (deviceFamily)
             {
-                case Settings.Types.DeviceFamily.__M2:
+                case Settings.Types.DeviceFamily.Cofdm:
                     return Settings.Types.M2ext;
-                case Settings.Types.DeviceFamily.__M3:
+                case Settings.Types.DeviceFamily.ATSC_QAM_B_ON_LAN:
                     return Settings.Types.M3ext;
-                case Settings.Types.DeviceFamily.__M4:
+                case Settings.Types.DeviceFamily.ATSC_QAM_B:
                     return Settings.Types.M4ext;
-                case Settings.Types.DeviceFamily.__MS_2:
+                case Settings.Types.DeviceFamily.EdgeFamily:
                     return Settings.Types.MSext;
             }
             return Settings.Types.M4ext;
@@ -447,7 +447,7 @@ namespace Solvelix.Products.VelnoTra
             // Find that channel that matches
             for (int i = 0; i < channelPlan.Count; i++)
             {
-                if (rfmDevice.DeviceModel == Settings.Types.DemodType.COFDM)
+                if (rfmDevice.DeviceModel == Settings.Types.DemodType.Board1077)
                 {
                     CofdmDemodChannel ch = channelPlan[i] as CofdmDemodChannel;
                     int freq = ch.Frequency;
@@ -482,7 +482,7 @@ namespace Solvelix.Products.VelnoTra
             }
 
             string strBandwidth = GetEnumBandwidthFromVelnoTra(bandwidth);
-            if (rfmDevice.DeviceModel == Settings.Types.DemodType.COFDM)
+            if (rfmDevice.DeviceModel == Settings.Types.DemodType.Board1077)
             {
                 // If the channel is not found on this channel, then we'll
                 // have to create or show our custom channel
@@ -497,7 +497,7 @@ namespace Solvelix.Products.VelnoTra
                 }
             }
 
-            if (rfmDevice.DeviceModel != Settings.Types.DemodType.COFDM)
+            if (rfmDevice.DeviceModel != Settings.Types.DemodType.Board1077)
             {
                 // If the channel is not found on this channel, then we'll
                 // have to create or show our custom channel

@@ -91,7 +91,7 @@ namespace Solvelix.Products.VelnoTra
 
 			// Only Board1077 with additional settings gets a QEF offset and a wider MER range of
 			// 71. Every other case uses an offset of 0, so the raw MER limits apply.
-			if(deviceFamily == DeviceFamily.Board1077 && additionalDeviceSettings != null)
+			if(deviceFamily == DeviceFamily.Cofdm && additionalDeviceSettings != null)
 			{
 				qefValue			= Tools.GetQefValue((Board1077AdditionalDeviceSettings)additionalDeviceSettings);
 				vwbMer.RangeMax		= 71;
@@ -376,7 +376,7 @@ namespace Solvelix.Products.VelnoTra
 
 						// Statistics polling is switched on only for VelnoTra4 and switched off for
 						// every other model.
-						if(rfmDevice.DeviceModel == DemodType.VelnoTra4)
+						if(rfmDevice.DeviceModel == DemodType.DTU236A)
 							rfmDevice.StatisticsPollingEnable(true);
 						else
 							rfmDevice.StatisticsPollingEnable(false);
@@ -435,7 +435,7 @@ namespace Solvelix.Products.VelnoTra
 
 								// The Crabstone board uses the COFDM BER manager. Every other
 								// model uses the VSB/QAM manager.
-								if(rfmDevice.DeviceModel == DemodType.BoardCrabstoneMVelnoTra)
+								if(rfmDevice.DeviceModel == DemodType.Board1077)
 								{
 									// Prepare the Ber Manager of it's specialization
 									//
@@ -454,17 +454,17 @@ namespace Solvelix.Products.VelnoTra
 								switch(rfmDevice.DeviceModel) 
 								{
 									// Set the channel plan extension
-									case DemodType.BoardCrabstoneMVelnoTra: // Crabstone
+									case DemodType.Board1077: // Crabstone
 										ChannelPlanExtension	= Types.C2ext;
 										ProfileExtension		= Types.A2ext;
 										spectrumManager			= new SpectrumManagerPrevious((IVelnoTraDevice) rfmDevice, spectrumDetail);
 										break;
-									case DemodType.IxatoMVelnoTra:
+									case DemodType.AD1300:
 										ChannelPlanExtension	= Types.C3ext;
 										ProfileExtension		= Types.A3ext;
 										spectrumManager			= new SpectrumManagerPrevious((IVelnoTraDevice) rfmDevice, spectrumDetail);
 										break;
-									case DemodType.VelnoTra4:
+									case DemodType.DTU236A:
 										ChannelPlanExtension	= Types.C4ext;
 										ProfileExtension		= Types.A4ext;
 										spectrumManager			= new SpectrumManager236a((IVelnoTraDevice) rfmDevice, spectrumDetail);
@@ -541,7 +541,7 @@ namespace Solvelix.Products.VelnoTra
 			
 			// A non-empty plan with an ISDB channel needs a C/N noise floor frequency. Without
 			// one, the plan is cleared and replaced with an empty plan.
-			if(channelPlan.CarrierSignal == 0 && channelPlan.Count != 0 && channelPlan.ContainsChannelType(ModulationType.ISDB)) 
+			if(channelPlan.CarrierSignal == 0 && channelPlan.Count != 0 && channelPlan.ContainsChannelType(ModulationType.NTSC)) 
 			{
 				m_Settings.CurrentPlan = "";
 				MessageBox.Show("The channel plan you are attempting to use does not have a C/N Noise Floor Frequency specified.\nPlease edit this plan to specify this value or choose a different channel plan from the Settings window.", "No C/N Noise Floor Frequency Specified");
@@ -699,9 +699,9 @@ namespace Solvelix.Products.VelnoTra
 		public void SetIODeviceOhm(bool mode)
 		{
 			if(mode)
-				Measurement.Device	= DeviceOhm.TwoHundredHM;
+				Measurement.Device	= DeviceOhm.Device50Ohm;
 			else
-				Measurement.Device	= DeviceOhm.SeventyFiveOhm;
+				Measurement.Device	= DeviceOhm.Device75Ohm;
 		}
 
 		/// <summary>
@@ -982,7 +982,7 @@ namespace Solvelix.Products.VelnoTra
 
 			// Board1077 reports the corrected and uncorrected error counts as doubles. Other
 			// devices report them as shorts.
-			if(deviceFamily == DeviceFamily.Board1077)
+			if(deviceFamily == DeviceFamily.Cofdm)
 				myBerManager.AddErrors(new object[] { (double)cErrors, (double)uErrors, (long)bErrors }, (long)symbolRate);
 			else
 				myBerManager.AddErrors(new object[] { (short)cErrors, (short)uErrors, (long)bErrors }, (long)symbolRate);
@@ -1003,14 +1003,14 @@ namespace Solvelix.Products.VelnoTra
 			if(double.IsNaN(value))
 				return;
 
-			if(type == HistogramType.Hist_ChannelPower && m_Settings.LimitMeasureUnits == LevelMeasurementUnits.DbmV2Dbuv)
+			if(type == HistogramType.Hist_ChannelPower && m_Settings.LimitMeasureUnits == LevelMeasurementUnits.dBuV)
 			{
 				// In the dBmV to dBuV mode, the channel power is converted before it is drawn.
 				float DbuvVersion = (float)RFLevel.convertDbmv2Dbuv((double)(float)(float)value);
 				Histogram1.Draw((int)type, DbuvVersion);
 				Histogram2.Draw((int)type, DbuvVersion);
 			}
-			else if(type == HistogramType.Hist_ChannelPower && m_Settings.LimitMeasureUnits == LevelMeasurementUnits.DbmvOhm75v200)
+			else if(type == HistogramType.Hist_ChannelPower && m_Settings.LimitMeasureUnits == LevelMeasurementUnits.dBm)
 			{
 				// In the 75/200 ohm mode, the 75 ohm measure offset is converted to a whole number
 				// and subtracted from the value.

@@ -9,7 +9,7 @@ using System.Runtime.Remoting;
 
 using Solvelix.BoardsAndChips.RFXDevice;
 using Solvelix.Products.VelnoTra.Settings;
-using Solvelix.Products.VelnoTra.Settings.Types;
+using static Solvelix.Products.VelnoTra.Settings.Types;
 using Solvelix.GuiComponents;
 using Solvelix.GuiComponents.Diagrams;
 
@@ -103,7 +103,7 @@ namespace Solvelix.Products.VelnoTra
                         mainPoller.DrawBitError = false;
 
                         SplashScreen.SetStatus("Retrieving Settings...");
-                        if (deviceFamily == DeviceFamily.COFDM)
+                        if (deviceFamily == DeviceFamily.Cofdm)
                         {
                             RetrieveSettingsCOFDM();
                         }
@@ -126,9 +126,9 @@ namespace Solvelix.Products.VelnoTra
                             {
                                 Histogram1.DisplayUnitsMode = Histogram2.DisplayUnitsMode = LevelMeasurementUnits.dBuV;
                             }
-                            else if (m_Settings.LimitMeasureUnits == LevelMeasurementUnits.Watts)
+                            else if (m_Settings.LimitMeasureUnits == LevelMeasurementUnits.dBm)
                             {
-                                Histogram1.DisplayUnitsMode = Histogram2.DisplayUnitsMode = LevelMeasurementUnits.Watts;
+                                Histogram1.DisplayUnitsMode = Histogram2.DisplayUnitsMode = LevelMeasurementUnits.dBm;
                             }
 
                             // Histogram1 always shows index 0; Histogram2's index depends on the
@@ -351,11 +351,11 @@ namespace Solvelix.Products.VelnoTra
 
                 // The device model decides the family; a model not listed here keeps the previous
                 // deviceFamily value.
-                if (rfmDevice.DeviceModel == DemodType.AD1174 || rfmDevice.DeviceModel == DemodType.AD1176)
+                if (rfmDevice.DeviceModel == DemodType.DTA134 || rfmDevice.DeviceModel == DemodType.DTU234)
                 {
                     deviceFamily = DeviceFamily.EdgeFamily;
                 }
-                else if (rfmDevice.DeviceModel == DemodType.AD1187)
+                else if (rfmDevice.DeviceModel == DemodType.DTU236A)
                 {
                     deviceFamily = DeviceFamily.ATSC_QAM_B;
                 }
@@ -365,17 +365,17 @@ namespace Solvelix.Products.VelnoTra
                 }
                 else if (rfmDevice.DeviceModel == DemodType.Board1077)
                 {
-                    deviceFamily = DeviceFamily.COFDM;
+                    deviceFamily = DeviceFamily.Cofdm;
                 }
 
 
                 Histogram1.DeviceFamily = deviceFamily;
                 Histogram2.DeviceFamily = deviceFamily;
 
-                if (deviceFamily == DeviceFamily.COFDM)
+                if (deviceFamily == DeviceFamily.Cofdm)
                 {
                     ConstellationDiagram.Mode = ConstellationMode.Qam64;
-                    sbStatusBar.SettingsMode = DeviceFamily.COFDM;
+                    sbStatusBar.SettingsMode = DeviceFamily.Cofdm;
                     // Tuner limits are static on DeviceSettings, so they are set per family before
                     // tabs and settings that depend on them are built. COFDM covers 50 to 860 MHz.
                     Solvelix.BoardsAndChips.RFXDevice.DeviceSettings.TunerMinimum = 50000000;
@@ -538,7 +538,7 @@ namespace Solvelix.Products.VelnoTra
         {
             TabPage[] tabset = new TabPage[0];
 
-            if (deviceFamily == DeviceFamily.COFDM)
+            if (deviceFamily == DeviceFamily.Cofdm)
             {
                 tabset = m_TabCofdm;
             }
@@ -546,7 +546,7 @@ namespace Solvelix.Products.VelnoTra
             {
                 if (currentChannel != null)
                 {
-                    if (currentChannel.ModulationType == ModulationType.h8VSB)
+                    if (currentChannel.ModulationType == ModulationType.VSB8)
                     {
                         tabset = m_TabVsb;
                     }
@@ -628,7 +628,7 @@ namespace Solvelix.Products.VelnoTra
             // COFDM uses 10 threshold entries and the other families 11.
             int szAry = 11;
 
-            if (deviceFamily == DeviceFamily.COFDM)
+            if (deviceFamily == DeviceFamily.Cofdm)
             {
                 szAry = 10;
             }
@@ -717,7 +717,7 @@ namespace Solvelix.Products.VelnoTra
                             {
                                 // EQ locking is offered only for 8VSB and QAM16_8k channels in the
                                 // full version, and never on the spectrum detail tab.
-                                if ((currentChannel.ModulationType == ModulationType.h8VSB || currentChannel.ModulationType == ModulationType.QAM16_8k) && !IsFreeVersion)
+                                if ((currentChannel.ModulationType == ModulationType.VSB8 || currentChannel.ModulationType == ModulationType.QAM16_8k) && !IsFreeVersion)
                                 {
                                     tbbLockEQTaps.Enabled = true;
                                 }
@@ -794,17 +794,17 @@ namespace Solvelix.Products.VelnoTra
 
                             if (cdc != null)
                             {
-                                if (cdc.Bandwidth == Bandwidth.BW_6)
+                                if (cdc.Bandwidth == Bandwidth._6MHz)
                                 {
                                     // COFDM channels use their own bandwidth in Hz; all others are
                                     // 6 MHz.
                                     spectrumManager.ChannelWidth = 6000000;
                                 }
-                                else if (cdc.Bandwidth == Bandwidth.BW_7)
+                                else if (cdc.Bandwidth == Bandwidth._7MHz)
                                 {
                                     spectrumManager.ChannelWidth = 7000000;
                                 }
-                                else if (cdc.Bandwidth == Bandwidth.BW_8)
+                                else if (cdc.Bandwidth == Bandwidth._8MHz)
                                 {
                                     spectrumManager.ChannelWidth = 8000000;
                                 }
@@ -835,7 +835,7 @@ namespace Solvelix.Products.VelnoTra
                         // AD1187 and AD1300 use a 20 second reset window; other devices reset BER
                         // and restart the reset timer, leaving the BER manager asleep until it
                         // fires.
-                        if (DeviceType == DemodType.AD1187 || rfmDevice.DeviceModel == DemodType.AD1300)
+                        if (DeviceType == DemodType.DTU236A || rfmDevice.DeviceModel == DemodType.AD1300)
                         {
                             myBerManager.SetResetWindowSeconds(20);
                         }
@@ -898,11 +898,11 @@ namespace Solvelix.Products.VelnoTra
 
                             if (cdc != null)
                             {
-                                if (cdc.Bandwidth == Bandwidth.BW_7)
+                                if (cdc.Bandwidth == Bandwidth._7MHz)
                                 {
                                     graphSnr.Bandwidth = 7000000;
                                 }
-                                else if (cdc.Bandwidth == Bandwidth.BW_8)
+                                else if (cdc.Bandwidth == Bandwidth._8MHz)
                                 {
                                     graphSnr.Bandwidth = 8000000;
                                 }

@@ -95,7 +95,7 @@ namespace Solvelix.Products.VelnoTra {
 						// their own offset for both Mod and the limit shift. For any other
 						// impedance value, only Unit changes and the range and limits stay as they
 						// were.
-						if (Measurement.Device == Settings.Types.DeviceOhm.Ohm75) {
+						if (Measurement.Device == Settings.Types.DeviceOhm.Device75Ohm) {
 							vwbChannelLevel.RangeMin = -88.75;
 							vwbChannelLevel.RangeMax = 1.25;
 							// The limits are decremented in place, like the dBuV branch, so
@@ -106,7 +106,7 @@ namespace Solvelix.Products.VelnoTra {
 							vwbChannelLevel.LimitHighFail -= RFLevel.MEASURE_75OHM;
 							vwbChannelLevel.Mod = RFLevel.MEASURE_75OHM;
 							vwbChannelLevel.Floor = -88.75;
-						} else if (Measurement.Device == Settings.Types.DeviceOhm.Ohm50) {
+						} else if (Measurement.Device == Settings.Types.DeviceOhm.Device50Ohm) {
 							vwbChannelLevel.RangeMin = -87.0;
 							vwbChannelLevel.RangeMax = 3.0;
 							vwbChannelLevel.LimitLowFail -= RFLevel.MEASURE_50OHM;
@@ -138,7 +138,7 @@ namespace Solvelix.Products.VelnoTra {
 		private void SetChannelUIMode(ref DemodChannel currentChannel) {
 			// Annex_B and ANALOG are handled the same way, except for Histogram2.HistogramIndex (0
 			// versus 1) and whether the pilot/C-N bar is shown.
-			if (currentChannel != null && currentChannel.ModulationType == Settings.Types.ModulationType.Annex_B) {
+			if (currentChannel != null && currentChannel.ModulationType == Settings.Types.ModulationType.PAL) {
 				vwbChannelLevel.Text = "Video Level";
 				vwbPilotLevel.Text = "C/N Ratio";
 				mainPoller.DrawLocks = false;
@@ -182,7 +182,7 @@ namespace Solvelix.Products.VelnoTra {
 					myBerManager.Sleep = true;
 				}
 				sbStatusBar.DisableLocks = true;
-			} else if( currentChannel != null && currentChannel.ModulationType == Settings.Types.ModulationType.ANALOG )	{
+			} else if( currentChannel != null && currentChannel.ModulationType == Settings.Types.ModulationType.NTSC )	{
 				vwbChannelLevel.Text = "Video Level";
 				vwbPilotLevel.Text = "C/N Ratio";
 				mainPoller.DrawLocks = false;
@@ -234,7 +234,7 @@ namespace Solvelix.Products.VelnoTra {
 				currentChannel.ModulationType == Settings.Types.ModulationType.QAM64 || 
 				currentChannel.ModulationType == Settings.Types.ModulationType.DQPSK || 
 				currentChannel.ModulationType == Settings.Types.ModulationType.QPSK ||
-				currentChannel.ModulationType == Settings.Types.ModulationType.DVBS_2 ||
+				currentChannel.ModulationType == Settings.Types.ModulationType.DVBS2 ||
 				currentChannel.ModulationType == Settings.Types.ModulationType.DOCSIS_3_0))
 			{
 				vwbChannelLevel.Text = "Level";

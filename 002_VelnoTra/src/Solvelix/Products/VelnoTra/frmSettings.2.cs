@@ -65,11 +65,11 @@ namespace Solvelix.Products.VelnoTra
 				// one.
 				switch (this.device.DeviceModel)
 				{
-					case Solvelix.Products.VelnoTra.Settings.Types.DemodType.RDQ_T2Demod:
+					case Solvelix.Products.VelnoTra.Settings.Types.DemodType.Board1077:
 						return Types.C2ext;
-					case Solvelix.Products.VelnoTra.Settings.Types.DemodType.RDQ_T3Demod:
+					case Solvelix.Products.VelnoTra.Settings.Types.DemodType.AD1300:
 						return Types.C3ext;
-					case Solvelix.Products.VelnoTra.Settings.Types.DemodType.RDQ_T4Demod:
+					case Solvelix.Products.VelnoTra.Settings.Types.DemodType.DTU236A:
 						return Types.C4ext;
 					default:
 						return Types.CPext;
@@ -195,25 +195,25 @@ namespace Solvelix.Products.VelnoTra
             {
                 // If no unit radio is checked, this returns UNDEFINED.
                 if (this.rdoDbm.Checked)
-                    return LevelMeasurementUnits.DBM;
+                    return LevelMeasurementUnits.dBm;
                 else if (this.rdoDbmv.Checked)
-                    return LevelMeasurementUnits.DBMV;
+                    return LevelMeasurementUnits.dBmV;
                 else if (this.rdoDbuv.Checked)
-                    return LevelMeasurementUnits.DBUV;
+                    return LevelMeasurementUnits.dBuV;
                 else
-                    return LevelMeasurementUnits.UNDEFINED;
+                    return LevelMeasurementUnits.Unknown;
             }
             set
             {
                 switch (value)
                 {
-                    case LevelMeasurementUnits.DBM:
+                    case LevelMeasurementUnits.dBm:
                         this.rdoDbm.Checked = true;
                         break;
-                    case LevelMeasurementUnits.DBMV:
+                    case LevelMeasurementUnits.dBmV:
                         this.rdoDbmv.Checked = true;
                         break;
-                    case LevelMeasurementUnits.DBUV:
+                    case LevelMeasurementUnits.dBuV:
                         this.rdoDbuv.Checked = true;
                         break;
                     // UNDEFINED and any other value leave the radio buttons as they are.

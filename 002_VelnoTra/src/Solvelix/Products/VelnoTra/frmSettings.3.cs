@@ -119,16 +119,16 @@ namespace Solvelix.Products.VelnoTra
       {
         case 0:
         case 1:
-          channelDetectDialog.SettingsMode = DeviceFamily.VelnoTraT2;
+          channelDetectDialog.SettingsMode = DeviceFamily.EdgeFamily;
           break;
         case 2:
-          channelDetectDialog.SettingsMode = DeviceFamily.VelnoTraMUX2;
+          channelDetectDialog.SettingsMode = DeviceFamily.Cofdm;
           break;
         case 3:
-          channelDetectDialog.SettingsMode = DeviceFamily.VelnoTraM3;
+          channelDetectDialog.SettingsMode = DeviceFamily.ATSC_QAM_B_ON_LAN;
           break;
         case 4:
-          channelDetectDialog.SettingsMode = DeviceFamily.VelnoTraM4;
+          channelDetectDialog.SettingsMode = DeviceFamily.ATSC_QAM_B;
           break;
       }
       channelDetectDialog.RemoteIO = this.remoteIO;
@@ -142,17 +142,17 @@ namespace Solvelix.Products.VelnoTra
       this.clientSettings.SetModulationTypes(channelDetectDialog.ModulationTypes);
       if (channelDetectDialog.DialogResult != DialogResult.OK)
         return;
-      ChannelBand channelBand = ChannelBand.Broadcast;
+      ChannelBand channelBand = ChannelBand.ANTENNA;
       // The template band is picked by exact match on the dialog's plan name. Any name not listed
       // here keeps the Broadcast default.
       if (channelDetectDialog.PlanName == "FCC Cable")
-        channelBand = ChannelBand.FCC;
+        channelBand = ChannelBand.CABLE;
       else if (channelDetectDialog.PlanName == "HRC Cable")
-        channelBand = ChannelBand.HRC;
+        channelBand = ChannelBand.CABLE_HRC;
       else if (channelDetectDialog.PlanName == "IRC Cable")
-        channelBand = ChannelBand.IRC;
+        channelBand = ChannelBand.CABLE_IRC;
       else if (channelDetectDialog.PlanName == "Broadcast")
-        channelBand = ChannelBand.Broadcast;
+        channelBand = ChannelBand.ANTENNA;
       // The clone keeps the channel list the dialog built, because the next steps reload
       // channelPlan2 (the same object as the dialog's Plan) from the default plan file.
       ChannelPlan channelPlan1 = (ChannelPlan) channelDetectDialog.Plan.Clone();
@@ -178,7 +178,7 @@ namespace Solvelix.Products.VelnoTra
       {
         channelPlan2.Template = channelBand;
         // The frequency prompt appears only when at least one detected channel is analog.
-        if (channelPlan2.ContainsChannelType(ModulationType.Analog))
+        if (channelPlan2.ContainsChannelType(ModulationType.NTSC))
         {
           CNFreqPrompt cnFreqPrompt = new CNFreqPrompt(this.device);
           int num2 = (int) cnFreqPrompt.ShowDialog();
@@ -389,7 +389,7 @@ namespace Solvelix.Products.VelnoTra
         this.GetThresholds(-RFLevel.MEASURE_DBUV);
       else if (this.rdoDbm.Checked)
       {
-        if (this.remoteSettings.DeviceOhm == DeviceOhm.OHM75)
+        if (this.remoteSettings.DeviceOhm == DeviceOhm.Device75Ohm)
           this.GetThresholds(RFLevel.MEASURE_75OHM);
         else
           this.GetThresholds(RFLevel.MEASURE_50OHM);

@@ -2,7 +2,7 @@ using System;
 using System.ComponentModel;
 using System.Windows.Forms;
 using Solvelix.Products.VelnoTra.Settings;
-using Solvelix.Products.VelnoTra.Settings.Types;
+using static Solvelix.Products.VelnoTra.Settings.Types;
 using System.Diagnostics;
 using Solvelix.BoardsAndChips.RFXDevice;
 
@@ -379,7 +379,7 @@ namespace Solvelix.Products.VelnoTra
             // ATSCCNR shows frequencies as carrier frequency rather than center frequency.
             // Switching to it or away from it moves the displayed value by 1.75 MHz exactly once,
             // tracked by alreadySubtracted.
-            if (cmbModType.SelectedIndex == DemodModeManager.GetIndex(ModulationType.ATSCCNR))
+            if (cmbModType.SelectedIndex == DemodModeManager.GetIndex(ModulationType.NTSC))
             {
                 CNEnabled = true;
                 //The Carrier Frequency is equal to the Center Frequency - 1.75MHz.
@@ -395,7 +395,7 @@ namespace Solvelix.Products.VelnoTra
             }
             else if (cmbModType.SelectedIndex != -1)
             {
-                CNEnabled = DemodModeManager.GetEnum(cmbModType.SelectedText) == ModulationType.ATSCCNR;
+                CNEnabled = DemodModeManager.GetEnum(cmbModType.SelectedText) == ModulationType.NTSC;
                 if (alreadySubtracted == true)
                 {
                     // This adds back the 1.75 MHz subtracted for ATSCCNR so the field shows the
@@ -409,7 +409,7 @@ namespace Solvelix.Products.VelnoTra
             // The carrier-to-noise frequency group is shown only for ATSCCNR and is hidden when
             // nothing is selected.
             if (cmbModType.SelectedItem != null)
-                grpCNFreq.Visible = (DemodModeManager.GetEnum(cmbModType.SelectedItem.ToString()) == ModulationType.ATSCCNR);
+                grpCNFreq.Visible = (DemodModeManager.GetEnum(cmbModType.SelectedItem.ToString()) == ModulationType.NTSC);
             else
                 grpCNFreq.Visible = false;
 
@@ -455,24 +455,24 @@ namespace Solvelix.Products.VelnoTra
             dlgCP.ShowDialog();
             if (dlgCP.DialogResult == DialogResult.OK)
             {
-                ChannelBand newBand = ChannelBand.Broadcast;
+                ChannelBand newBand = ChannelBand.ANTENNA;
                 // Only these four names map to a band template. Any other plan name keeps the
                 // Broadcast template.
                 if (dlgCP.PlanName == "FCC Cable")
                 {
-                    newBand = ChannelBand.FCC;
+                    newBand = ChannelBand.CABLE;
                 }
                 else if (dlgCP.PlanName == "HRC Cable")
                 {
-                    newBand = ChannelBand.HRC;
+                    newBand = ChannelBand.CABLE_HRC;
                 }
                 else if (dlgCP.PlanName == "IRC Cable")
                 {
-                    newBand = ChannelBand.IRC;
+                    newBand = ChannelBand.CABLE_IRC;
                 }
                 else if (dlgCP.PlanName == "Broadcast")
                 {
-                    newBand = ChannelBand.Broadcast;
+                    newBand = ChannelBand.ANTENNA;
                 }
                 createPlan = true;
                 savePlan = true;
@@ -547,7 +547,7 @@ namespace Solvelix.Products.VelnoTra
             dlgA.ShowDialog();
             if (dlgA.DialogResult == DialogResult.OK)
             {
-                ModulationType curType = ModulationType.Analog;
+                ModulationType curType = ModulationType.NTSC;
                 curType = DemodModeManager.GetAvailableModTypes(device.DeviceModel)[(dlgA.NewType)];
 
                 int newBand = dlgA.NewBand;
@@ -576,7 +576,7 @@ namespace Solvelix.Products.VelnoTra
                 savePlan = true;
                 channelPlanChanged = true;
 
-                CNEnabled = (DemodModeManager.GetEnum(cmbModType.SelectedText) == ModulationType.ATSCCNR);
+                CNEnabled = (DemodModeManager.GetEnum(cmbModType.SelectedText) == ModulationType.NTSC);
                 grpQam.Visible = IsQamSelected();
             }
         }
@@ -615,7 +615,7 @@ namespace Solvelix.Products.VelnoTra
                 savePlan = true;
                 channelPlanChanged = true;
 
-                CNEnabled = (DemodModeManager.GetEnum(cmbModType.SelectedText) == ModulationType.ATSCCNR);
+                CNEnabled = (DemodModeManager.GetEnum(cmbModType.SelectedText) == ModulationType.NTSC);
                 grpQam.Visible = IsQamSelected();
             }
 
@@ -671,7 +671,7 @@ namespace Solvelix.Products.VelnoTra
                     cmbModType.SelectedIndex = -1;
                 }
 
-                CNEnabled = (DemodModeManager.GetEnum(cmbModType.SelectedText) == ModulationType.ATSCCNR);
+                CNEnabled = (DemodModeManager.GetEnum(cmbModType.SelectedText) == ModulationType.NTSC);
             }
 
             updateGrpQam();
@@ -693,7 +693,7 @@ namespace Solvelix.Products.VelnoTra
                 // example, 57000000 becomes 57.000.
                 double dFreq = Convert.ToInt32(cPlan[lstChannel.SelectedIndex].Frequency) / 1000000.0;
 
-                if (cPlan[lstChannel.SelectedIndex].ModulationType == ModulationType.ATSCCNR)
+                if (cPlan[lstChannel.SelectedIndex].ModulationType == ModulationType.NTSC)
                 {
                     if (alreadySubtracted == false)
                     {

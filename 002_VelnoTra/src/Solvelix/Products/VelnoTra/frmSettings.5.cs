@@ -52,10 +52,10 @@ namespace Solvelix.Products.VelnoTra
 					// (55.250 becomes 55,250,000 Hz). For commercial digital, the stored value is
 					// compared only once alreadySubtracted is set, because until then the box does
 					// not hold the offset-removed value.
-					if (((cPlan[prevChanNum].ModulationType != ModulationType.CommDigital) && (cPlan[prevChanNum].Frequency != (int)(Double.Parse(txtFreq.Text, Types.VelnoTraCulture) * 1000000)))
-						|| ((cPlan[prevChanNum].ModulationType == ModulationType.CommDigital) && alreadySubtracted && (cPlan[prevChanNum].Frequency != (int)((Double.Parse(txtFreq.Text, Types.VelnoTraCulture) + 1.75) * 1000000))))
+					if (((cPlan[prevChanNum].ModulationType != ModulationType.NTSC) && (cPlan[prevChanNum].Frequency != (int)(Double.Parse(txtFreq.Text, Types.VelnoTraCulture) * 1000000)))
+						|| ((cPlan[prevChanNum].ModulationType == ModulationType.NTSC) && alreadySubtracted && (cPlan[prevChanNum].Frequency != (int)((Double.Parse(txtFreq.Text, Types.VelnoTraCulture) + 1.75) * 1000000))))
                     {
-                        if (cPlan[prevChanNum].ModulationType == ModulationType.CommDigital)
+                        if (cPlan[prevChanNum].ModulationType == ModulationType.NTSC)
                             cPlan[prevChanNum].Frequency = (int)((Double.Parse(txtFreq.Text, Types.VelnoTraCulture) + 1.75) * 1000000);
                         else
 							cPlan[prevChanNum].Frequency = (int)(Double.Parse(txtFreq.Text, Types.VelnoTraCulture) * 1000000);
@@ -120,7 +120,7 @@ namespace Solvelix.Products.VelnoTra
                 // before it is written. If the box fails the check, the user is asked for one, and
                 // UpdateChannel runs again so the answer reaches cPlan.CarrierSignal before
                 // serializing.
-                if (cPlan.ContainsChannelType(ModulationType.CommDigital))
+                if (cPlan.ContainsChannelType(ModulationType.NTSC))
                 {
 					if (!CNFrequencyValidating(txtNoiseFloor))
 					{
@@ -233,21 +233,21 @@ namespace Solvelix.Products.VelnoTra
                     // thresholds. Index i addresses the same mode in both arrays.
                     for (int i = 0; i < DemodModeManager.GetAvailableModTypes(device.DeviceModel).Length; i++)
                     {
-                        localProfile.profileAlarms[i].alarms[(int)CHAlarms.VideoRFLevel].LowFail		= localThresholds[i].thresholder[(int)CHThresholds.RFLevel].LowFail;
-                        localProfile.profileAlarms[i].alarms[(int)CHAlarms.VideoRFLevel].UpperFail		= localThresholds[i].thresholder[(int)CHThresholds.RFLevel].UpperFail;
-                        localProfile.profileAlarms[i].alarms[(int)CHAlarms.PilotLevel].LowFail			= localThresholds[i].thresholder[(int)CHThresholds.AVRatio].LowFail;
-                        localProfile.profileAlarms[i].alarms[(int)CHAlarms.PilotLevel].UpperFail		= localThresholds[i].thresholder[(int)CHThresholds.AVRatio].UpperFail;
-                        localProfile.profileAlarms[i].alarms[(int)CHAlarms.CNR].LowFail				= localThresholds[i].thresholder[(int)CHThresholds.CNR].LowFail;
+                        localProfile.profileAlarms[i].alarms[(int)TestType.RFLevel].LowFail		= localThresholds[i].thresholder[(int)ThresholdType.ChannelLevel].LowFail;
+                        localProfile.profileAlarms[i].alarms[(int)TestType.RFLevel].UpperFail		= localThresholds[i].thresholder[(int)ThresholdType.ChannelLevel].UpperFail;
+                        localProfile.profileAlarms[i].alarms[(int)TestType.PilotLevel].LowFail			= localThresholds[i].thresholder[(int)ThresholdType.PilotLevel].LowFail;
+                        localProfile.profileAlarms[i].alarms[(int)TestType.PilotLevel].UpperFail		= localThresholds[i].thresholder[(int)ThresholdType.PilotLevel].UpperFail;
+                        localProfile.profileAlarms[i].alarms[(int)TestType.Mer].LowFail				= localThresholds[i].thresholder[(int)ThresholdType.Mer].LowFail;
                         
-                        localProfile.profileAlarms[i].alarms[(int)CHAlarms.Margin].LowFail				= localThresholds[i].thresholder[(int)CHThresholds.Margin].LowFail;
-                        localProfile.profileAlarms[i].alarms[(int)CHAlarms.EVM].UpperFail				= localThresholds[i].thresholder[(int)CHThresholds.EVM].UpperFail;
+                        localProfile.profileAlarms[i].alarms[(int)TestType.Margin].LowFail				= localThresholds[i].thresholder[(int)ThresholdType.Margin].LowFail;
+                        localProfile.profileAlarms[i].alarms[(int)TestType.Evm].UpperFail				= localThresholds[i].thresholder[(int)ThresholdType.Evm].UpperFail;
 
                         // The BER limit is built from a mantissa held in UpperWarn and an exponent
                         // held in UpperFail. For example, 1.0 and 6 give 1.0 × 10^-6.
-                        localProfile.profileAlarms[i].alarms[(int)CHAlarms.PostFecBer].UpperFail		= localThresholds[i].thresholder[(int)CHThresholds.BERPost].UpperWarn
-																										* Math.Pow(10.0, (0 - localThresholds[i].thresholder[(int)CHThresholds.BERPost].UpperFail));
-                        localProfile.profileAlarms[i].alarms[(int)CHAlarms.PreFecBer].UpperFail		= localThresholds[i].thresholder[(int)CHThresholds.BERPre].UpperWarn
-																										* Math.Pow(10.0, (0 - localThresholds[i].thresholder[(int)CHThresholds.BERPre].UpperFail));
+                        localProfile.profileAlarms[i].alarms[(int)TestType.PostFecBer].UpperFail		= localThresholds[i].thresholder[(int)ThresholdType.PostFec].UpperWarn
+																										* Math.Pow(10.0, (0 - localThresholds[i].thresholder[(int)ThresholdType.PostFec].UpperFail));
+                        localProfile.profileAlarms[i].alarms[(int)TestType.PreFecBer].UpperFail		= localThresholds[i].thresholder[(int)ThresholdType.PreFec].UpperWarn
+																										* Math.Pow(10.0, (0 - localThresholds[i].thresholder[(int)ThresholdType.PreFec].UpperFail));
                     }
 
                     // Display new profile 
@@ -481,29 +481,29 @@ namespace Solvelix.Products.VelnoTra
                 lstProfilePlan.SelectedItem = localProfile.ChannelPlan;
             }
             txtAIDesc.Text = localProfile.ProfileDesc;
-            a2vRFLevel.Name = localProfile.profileAlarms[i].alarms[(int)CHAlarms.VideoRFLevel].OptionName;
-            a2vRFLevel.Enable = localProfile.profileAlarms[i].alarms[(int)CHAlarms.VideoRFLevel].Enabled;
-            a2vRFLevel.Low = localProfile.profileAlarms[i].alarms[(int)CHAlarms.VideoRFLevel].LowFail.ToString(Types.VelnoTraCulture);
-            a2vRFLevel.High = localProfile.profileAlarms[i].alarms[(int)CHAlarms.VideoRFLevel].UpperFail.ToString(Types.VelnoTraCulture);
-            a2vPilotLevel.Name = localProfile.profileAlarms[i].alarms[(int)CHAlarms.PilotLevel].OptionName;
-            a2vPilotLevel.Enable = localProfile.profileAlarms[i].alarms[(int)CHAlarms.PilotLevel].Enabled;
-            a2vPilotLevel.Low = localProfile.profileAlarms[i].alarms[(int)CHAlarms.PilotLevel].LowFail.ToString(Types.VelnoTraCulture);
-            a2vPilotLevel.High = localProfile.profileAlarms[i].alarms[(int)CHAlarms.PilotLevel].UpperFail.ToString(Types.VelnoTraCulture);
-            a1lMER.Name = localProfile.profileAlarms[i].alarms[(int)CHAlarms.CNR].OptionName;
-            a1lMER.Enable = localProfile.profileAlarms[i].alarms[(int)CHAlarms.CNR].Enabled;
-            a1lMER.Low = localProfile.profileAlarms[i].alarms[(int)CHAlarms.CNR].LowFail.ToString(Types.VelnoTraCulture);
-            a1lMargin.Name = localProfile.profileAlarms[i].alarms[(int)CHAlarms.Margin].OptionName;
-            a1lMargin.Enable = localProfile.profileAlarms[i].alarms[(int)CHAlarms.Margin].Enabled;
-            a1lMargin.Low = localProfile.profileAlarms[i].alarms[(int)CHAlarms.Margin].LowFail.ToString(Types.VelnoTraCulture);
-            a1uEVM.Name = localProfile.profileAlarms[i].alarms[(int)CHAlarms.EVM].OptionName;
-            a1uEVM.Enable = localProfile.profileAlarms[i].alarms[(int)CHAlarms.EVM].Enabled;
-            a1uEVM.High = localProfile.profileAlarms[i].alarms[(int)CHAlarms.EVM].UpperFail.ToString(Types.VelnoTraCulture);
-            a1lPreFecBer.Name = localProfile.profileAlarms[i].alarms[(int)CHAlarms.PreFecBer].OptionName;
-            a1lPreFecBer.Enable = localProfile.profileAlarms[i].alarms[(int)CHAlarms.PreFecBer].Enabled;
-            a1lPreFecBer.High = localProfile.profileAlarms[i].alarms[(int)CHAlarms.PreFecBer].UpperFail.ToString(Types.VelnoTraCulture);
-            a1lPostFecBer.Name = localProfile.profileAlarms[i].alarms[(int)CHAlarms.PostFecBer].OptionName;
-            a1lPostFecBer.Enable = localProfile.profileAlarms[i].alarms[(int)CHAlarms.PostFecBer].Enabled;
-            a1lPostFecBer.High = localProfile.profileAlarms[i].alarms[(int)CHAlarms.PostFecBer].UpperFail.ToString(Types.VelnoTraCulture);
+            a2vRFLevel.Name = localProfile.profileAlarms[i].alarms[(int)TestType.RFLevel].OptionName;
+            a2vRFLevel.Enable = localProfile.profileAlarms[i].alarms[(int)TestType.RFLevel].Enabled;
+            a2vRFLevel.Low = localProfile.profileAlarms[i].alarms[(int)TestType.RFLevel].LowFail.ToString(Types.VelnoTraCulture);
+            a2vRFLevel.High = localProfile.profileAlarms[i].alarms[(int)TestType.RFLevel].UpperFail.ToString(Types.VelnoTraCulture);
+            a2vPilotLevel.Name = localProfile.profileAlarms[i].alarms[(int)TestType.PilotLevel].OptionName;
+            a2vPilotLevel.Enable = localProfile.profileAlarms[i].alarms[(int)TestType.PilotLevel].Enabled;
+            a2vPilotLevel.Low = localProfile.profileAlarms[i].alarms[(int)TestType.PilotLevel].LowFail.ToString(Types.VelnoTraCulture);
+            a2vPilotLevel.High = localProfile.profileAlarms[i].alarms[(int)TestType.PilotLevel].UpperFail.ToString(Types.VelnoTraCulture);
+            a1lMER.Name = localProfile.profileAlarms[i].alarms[(int)TestType.Mer].OptionName;
+            a1lMER.Enable = localProfile.profileAlarms[i].alarms[(int)TestType.Mer].Enabled;
+            a1lMER.Low = localProfile.profileAlarms[i].alarms[(int)TestType.Mer].LowFail.ToString(Types.VelnoTraCulture);
+            a1lMargin.Name = localProfile.profileAlarms[i].alarms[(int)TestType.Margin].OptionName;
+            a1lMargin.Enable = localProfile.profileAlarms[i].alarms[(int)TestType.Margin].Enabled;
+            a1lMargin.Low = localProfile.profileAlarms[i].alarms[(int)TestType.Margin].LowFail.ToString(Types.VelnoTraCulture);
+            a1uEVM.Name = localProfile.profileAlarms[i].alarms[(int)TestType.Evm].OptionName;
+            a1uEVM.Enable = localProfile.profileAlarms[i].alarms[(int)TestType.Evm].Enabled;
+            a1uEVM.High = localProfile.profileAlarms[i].alarms[(int)TestType.Evm].UpperFail.ToString(Types.VelnoTraCulture);
+            a1lPreFecBer.Name = localProfile.profileAlarms[i].alarms[(int)TestType.PreFecBer].OptionName;
+            a1lPreFecBer.Enable = localProfile.profileAlarms[i].alarms[(int)TestType.PreFecBer].Enabled;
+            a1lPreFecBer.High = localProfile.profileAlarms[i].alarms[(int)TestType.PreFecBer].UpperFail.ToString(Types.VelnoTraCulture);
+            a1lPostFecBer.Name = localProfile.profileAlarms[i].alarms[(int)TestType.PostFecBer].OptionName;
+            a1lPostFecBer.Enable = localProfile.profileAlarms[i].alarms[(int)TestType.PostFecBer].Enabled;
+            a1lPostFecBer.High = localProfile.profileAlarms[i].alarms[(int)TestType.PostFecBer].UpperFail.ToString(Types.VelnoTraCulture);
         }
 
         /// <summary>
@@ -521,40 +521,40 @@ namespace Solvelix.Products.VelnoTra
 
                 // Any difference between the controls and the stored values for the previously
                 // shown mode marks the profile for saving. The BER controls are not compared here.
-                if (localProfile.profileAlarms[prevProfileMode].alarms[(int)CHAlarms.VideoRFLevel].Enabled != a2vRFLevel.Enable)
+                if (localProfile.profileAlarms[prevProfileMode].alarms[(int)TestType.RFLevel].Enabled != a2vRFLevel.Enable)
                     saveProfile = true;
 
-                if (localProfile.profileAlarms[prevProfileMode].alarms[(int)CHAlarms.VideoRFLevel].LowFail != Convert.ToDouble(a2vRFLevel.Low, Types.VelnoTraCulture))
+                if (localProfile.profileAlarms[prevProfileMode].alarms[(int)TestType.RFLevel].LowFail != Convert.ToDouble(a2vRFLevel.Low, Types.VelnoTraCulture))
                     saveProfile = true;
 
-                if (localProfile.profileAlarms[prevProfileMode].alarms[(int)CHAlarms.VideoRFLevel].UpperFail != Convert.ToDouble(a2vRFLevel.High, Types.VelnoTraCulture))
+                if (localProfile.profileAlarms[prevProfileMode].alarms[(int)TestType.RFLevel].UpperFail != Convert.ToDouble(a2vRFLevel.High, Types.VelnoTraCulture))
                     saveProfile = true;
 
-                if (localProfile.profileAlarms[prevProfileMode].alarms[(int)CHAlarms.PilotLevel].Enabled != a2vPilotLevel.Enable)
+                if (localProfile.profileAlarms[prevProfileMode].alarms[(int)TestType.PilotLevel].Enabled != a2vPilotLevel.Enable)
                     saveProfile = true;
 
-                if (localProfile.profileAlarms[prevProfileMode].alarms[(int)CHAlarms.PilotLevel].LowFail != Convert.ToDouble(a2vPilotLevel.Low, Types.VelnoTraCulture))
+                if (localProfile.profileAlarms[prevProfileMode].alarms[(int)TestType.PilotLevel].LowFail != Convert.ToDouble(a2vPilotLevel.Low, Types.VelnoTraCulture))
                     saveProfile = true;
 
-                if (localProfile.profileAlarms[prevProfileMode].alarms[(int)CHAlarms.PilotLevel].UpperFail != Convert.ToDouble(a2vPilotLevel.High, Types.VelnoTraCulture))
+                if (localProfile.profileAlarms[prevProfileMode].alarms[(int)TestType.PilotLevel].UpperFail != Convert.ToDouble(a2vPilotLevel.High, Types.VelnoTraCulture))
                     saveProfile = true;
 
-                if (localProfile.profileAlarms[prevProfileMode].alarms[(int)CHAlarms.CNR].Enabled != a1lMER.Enable)
+                if (localProfile.profileAlarms[prevProfileMode].alarms[(int)TestType.Mer].Enabled != a1lMER.Enable)
                     saveProfile = true;
 
-                if (localProfile.profileAlarms[prevProfileMode].alarms[(int)CHAlarms.CNR].LowFail != Convert.ToDouble(a1lMER.Low, Types.VelnoTraCulture))
+                if (localProfile.profileAlarms[prevProfileMode].alarms[(int)TestType.Mer].LowFail != Convert.ToDouble(a1lMER.Low, Types.VelnoTraCulture))
                     saveProfile = true;
 
-                if (localProfile.profileAlarms[prevProfileMode].alarms[(int)CHAlarms.Margin].Enabled != a1lMargin.Enable)
+                if (localProfile.profileAlarms[prevProfileMode].alarms[(int)TestType.Margin].Enabled != a1lMargin.Enable)
                     saveProfile = true;
 
-                if (localProfile.profileAlarms[prevProfileMode].alarms[(int)CHAlarms.Margin].LowFail != Convert.ToDouble(a1lMargin.Low, Types.VelnoTraCulture))
+                if (localProfile.profileAlarms[prevProfileMode].alarms[(int)TestType.Margin].LowFail != Convert.ToDouble(a1lMargin.Low, Types.VelnoTraCulture))
                     saveProfile = true;
 
-                if (localProfile.profileAlarms[prevProfileMode].alarms[(int)CHAlarms.EVM].Enabled != a1uEVM.Enable)
+                if (localProfile.profileAlarms[prevProfileMode].alarms[(int)TestType.Evm].Enabled != a1uEVM.Enable)
                     saveProfile = true;
 
-                if (localProfile.profileAlarms[prevProfileMode].alarms[(int)CHAlarms.EVM].UpperFail != Convert.ToDouble(a1uEVM.High, Types.VelnoTraCulture))
+                if (localProfile.profileAlarms[prevProfileMode].alarms[(int)TestType.Evm].UpperFail != Convert.ToDouble(a1uEVM.High, Types.VelnoTraCulture))
                     saveProfile = true;
 
                 // When the user has cancelled, the stored values are written back to the controls

@@ -89,21 +89,21 @@ namespace Solvelix.Products.VelnoTra
 
             // Each radio button carries its unit in Tag, so the chosen unit can be read back from
             // whichever button is checked.
-            rdoDbm.Tag = Types.LevelMeasurementUnits.LMU_dBm;
-            rdoDbmv.Tag = Types.LevelMeasurementUnits.LMU_dBmV;
-            rdoDbuv.Tag = Types.LevelMeasurementUnits.LMU_dBuV;
+            rdoDbm.Tag = Types.LevelMeasurementUnits.dBm;
+            rdoDbmv.Tag = Types.LevelMeasurementUnits.dBmV;
+            rdoDbuv.Tag = Types.LevelMeasurementUnits.dBuV;
 
             // Picks the profile extension from the device model. Any model not listed here falls
             // through to AIext.
             switch (device.DeviceModel)
             {
-                case Types.DemodType.DVB_T2:
+                case Types.DemodType.Board1077:
                     this.m_profileExt = Types.A2ext;
                     break;
-                case Types.DemodType.ISDBT_2_SEG_1TUNER:
+                case Types.DemodType.AD1300:
                     this.m_profileExt = Types.A3ext;
                     break;
-                case Types.DemodType.ISDBT_1_SEG_2TUNER:
+                case Types.DemodType.DTU236A:
                     this.m_profileExt = Types.A4ext;
                     break;
                 default:
@@ -172,7 +172,7 @@ namespace Solvelix.Products.VelnoTra
         private Types.DifferentialDecoder m_differentialDecoder = Types.DifferentialDecoder.MaximumLikelihood;
         private const double ROLLOFF_A = 1.15; //Rolloff Factor used when rolloff = Type A in Spectral Density
         private const double ROLLOFF_C = 1.13; //Rolloff Factor used when rolloff = Type C in Spectral Density
-        private const Types.InterleaverDepth m_iDepth = Types.InterleaverDepth.I12_J17; //Interleave Depth used in Spectral Density
+        private const Types.InterleaverDepth m_iDepth = Types.InterleaverDepth.ID_12_17; //Interleave Depth used in Spectral Density
         // Test Point Mode
         private bool m_testPointEnabled;
         private int m_testPointOffset;

@@ -72,13 +72,13 @@ namespace Solvelix.Products.VelnoTra
       {
          get {
             if (this.rdoDbm.Checked)
-               return LevelMeasurementUnits.Dbm;
+               return LevelMeasurementUnits.dBm;
             else if(this.rdoDbmv.Checked)
-               return LevelMeasurementUnits.Dbmv;
+               return LevelMeasurementUnits.dBmV;
             else if(this.rdoDbuv.Checked)
-               return LevelMeasurementUnits.Dbuv;
+               return LevelMeasurementUnits.dBuV;
             else 
-               return LevelMeasurementUnits.NONE;
+               return LevelMeasurementUnits.Unknown;
          }
          // NONE or any other value leaves the radio buttons as they are, so the getter keeps
          // returning the previously checked unit.
@@ -86,13 +86,13 @@ namespace Solvelix.Products.VelnoTra
          {
             switch(value)
             {
-               case LevelMeasurementUnits.Dbm:
+               case LevelMeasurementUnits.dBm:
                   rdoDbm.Checked = true;
                   break;
-               case LevelMeasurementUnits.Dbmv:
+               case LevelMeasurementUnits.dBmV:
                   rdoDbmv.Checked = true;
                   break;
-               case LevelMeasurementUnits.Dbuv:
+               case LevelMeasurementUnits.dBuV:
                   rdoDbuv.Checked = true;
                   break;
                default:
@@ -504,7 +504,7 @@ namespace Solvelix.Products.VelnoTra
 
          ChannelDetectDialog dlg = new ChannelDetectDialog(cPlan);
          //set the pfr or velnotra thing
-         dlg.SettingsMode = DeviceFamily.COFDM;
+         dlg.SettingsMode = DeviceFamily.Cofdm;
          
          dlg.RemoteIO = remoteIO;
 
@@ -641,9 +641,9 @@ namespace Solvelix.Products.VelnoTra
             // Constellations other than QPSK, 16QAM and 64QAM fall back to entry 0.
             if (board1077Settings.Constellation == Constellation.QPSK)
                cmbConstellation.SelectedIndex = 1;
-            else if(board1077Settings.Constellation == Constellation.Q16QAM)
+            else if(board1077Settings.Constellation == Constellation.QAM16)
                cmbConstellation.SelectedIndex = 2;
-            else if(board1077Settings.Constellation == Constellation.Q64QAM)
+            else if(board1077Settings.Constellation == Constellation.QAM64)
                cmbConstellation.SelectedIndex = 3;
             else
                cmbConstellation.SelectedIndex = 0;

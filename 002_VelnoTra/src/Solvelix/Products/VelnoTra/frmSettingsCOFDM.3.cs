@@ -122,7 +122,7 @@ namespace Solvelix.Products.VelnoTra
             }
             else if (this.rdoDbm.Checked)
             {
-                if (remoteSettings.DeviceOhm == DeviceOhm.Ohm75)
+                if (remoteSettings.DeviceOhm == DeviceOhm.Device75Ohm)
                 {
                     GetThresholds(RFLevel.MEASURE_75OHM);
                 }
@@ -338,32 +338,32 @@ namespace Solvelix.Products.VelnoTra
             // becomes 1:30:00. Negative input gives a negative span, and non-numeric input throws.
             if ((string)txtPreFECHrs.Tag != txtPreFECHrs.Text || (string)txtPreFECMin.Tag != txtPreFECMin.Text || (string)txtPreFECSec.Tag != txtPreFECSec.Text)
             {
-                remoteSettings.berResetWindow.TimeCollections[(int)BerCollection.PreFEC].BerTimeObjects =
+                remoteSettings.berResetWindow.TimeCollections[(int)BerType.PreFec].BerTimeObjects =
                     new TimeSpan(Convert.ToInt32(txtPreFECHrs.Text, VelnoTraCulture), Convert.ToInt32(txtPreFECMin.Text, VelnoTraCulture), Convert.ToInt32(txtPreFECSec.Text, VelnoTraCulture)
                     );
                 // The display name is written again each time the window is rebuilt.
-                remoteSettings.berResetWindow.TimeCollections[(int)BerCollection.PreFEC].Name = "Pre-FEC";
+                remoteSettings.berResetWindow.TimeCollections[(int)BerType.PreFec].Name = "Pre-FEC";
             }
             if ((string)txtPostFECHrs.Tag != txtPostFECHrs.Text || (string)txtPostFECMin.Tag != txtPostFECMin.Text || (string)txtPostFECSec.Tag != txtPostFECSec.Text)
             {
-                remoteSettings.berResetWindow.TimeCollections[(int)BerCollection.PostFEC].BerTimeObjects =
+                remoteSettings.berResetWindow.TimeCollections[(int)BerType.PostFec].BerTimeObjects =
                     new TimeSpan(Convert.ToInt32(txtPostFECHrs.Text, VelnoTraCulture), Convert.ToInt32(txtPostFECMin.Text, VelnoTraCulture), Convert.ToInt32(txtPostFECSec.Text, VelnoTraCulture)
                     );
-                remoteSettings.berResetWindow.TimeCollections[(int)BerCollection.PostFEC].Name = "Post-FEC";
+                remoteSettings.berResetWindow.TimeCollections[(int)BerType.PostFec].Name = "Post-FEC";
             }
             if ((string)txtPERHrs.Tag != txtPERHrs.Text || (string)txtPERMin.Tag != txtPERMin.Text || (string)txtPERSec.Tag != txtPERSec.Text)
             {
-                remoteSettings.berResetWindow.TimeCollections[(int)BerCollection.PER].BerTimeObjects =
+                remoteSettings.berResetWindow.TimeCollections[(int)BerType.Per].BerTimeObjects =
                     new TimeSpan(Convert.ToInt32(txtPERHrs.Text, VelnoTraCulture), Convert.ToInt32(txtPERMin.Text, VelnoTraCulture), Convert.ToInt32(txtPERSec.Text, VelnoTraCulture)
                     );
-                remoteSettings.berResetWindow.TimeCollections[(int)BerCollection.PER].Name = "P.E.R.";
+                remoteSettings.berResetWindow.TimeCollections[(int)BerType.Per].Name = "P.E.R.";
             }
             if ((string)txtErrorHrs.Tag != txtErrorHrs.Text || (string)txtErrorMin.Tag != txtErrorMin.Text || (string)txtErrorSec.Tag != txtErrorSec.Text)
             {
-                remoteSettings.berResetWindow.TimeCollections[(int)BerCollection.ErrorSec].BerTimeObjects =
+                remoteSettings.berResetWindow.TimeCollections[(int)BerType.ErrorSec].BerTimeObjects =
                     new TimeSpan(Convert.ToInt32(txtErrorHrs.Text, VelnoTraCulture), Convert.ToInt32(txtErrorMin.Text, VelnoTraCulture), Convert.ToInt32(txtErrorSec.Text, VelnoTraCulture)
                     );
-                remoteSettings.berResetWindow.TimeCollections[(int)BerCollection.ErrorSec].Name = "Error Secs.";
+                remoteSettings.berResetWindow.TimeCollections[(int)BerType.ErrorSec].Name = "Error Secs.";
             }
         }
 
@@ -600,7 +600,7 @@ namespace Solvelix.Products.VelnoTra
                 SaveChannelPlan(lstChannelPlan.SelectedItem.ToString(), true);
             }
             dlgChannelPlan dialogChannelPlan = new dlgChannelPlan();
-            dialogChannelPlan.SettingsMode = DeviceFamily.Cable;
+            dialogChannelPlan.SettingsMode = DeviceFamily.Cofdm;
             dialogChannelPlan.RemoteIO = remoteIO;
             dialogChannelPlan.DefaultPlanDirectory = cPlan.DefaultDir;
             dialogChannelPlan.ShowDialog();

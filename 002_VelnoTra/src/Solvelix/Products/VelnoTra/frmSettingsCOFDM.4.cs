@@ -30,7 +30,7 @@ namespace Solvelix.Products.VelnoTra
             if (frmAdd.DialogResult == DialogResult.OK)
             {
                 Types.ModulationType tempModType = Types.ModulationType.COFDM;
-                Types.Bandwidth newBandwidth = Types.Bandwidth.SixMhz;
+                Types.Bandwidth newBandwidth = Types.Bandwidth._6MHz;
                 if (frmAdd.NewType == 1)
                 {
                     tempModType = Types.ModulationType.PAL;
@@ -270,17 +270,17 @@ namespace Solvelix.Products.VelnoTra
         private static Types.Bandwidth BandwidthToEnum(string description)
         {
             // Unrecognised text falls back to 8 MHz.
-            Types.Bandwidth tempIndex = Types.Bandwidth.EightMhz;
+            Types.Bandwidth tempIndex = Types.Bandwidth._8MHz;
             switch (description)
             {
                 case ("8 MHz"):
-                    tempIndex = Types.Bandwidth.EightMhz;
+                    tempIndex = Types.Bandwidth._8MHz;
                     break;
                 case ("7 MHz"):
-                    tempIndex = Types.Bandwidth.SevenMhz;
+                    tempIndex = Types.Bandwidth._7MHz;
                     break;
                 case ("6 MHz"):
-                    tempIndex = Types.Bandwidth.SixMhz;
+                    tempIndex = Types.Bandwidth._6MHz;
                     break;
             }
             return tempIndex;

@@ -277,7 +277,7 @@ namespace Solvelix.Products.VelnoTra
 				// Analog carrier mode shows the carrier frequency, not the center;
 				// alreadySubtracted records which of the two txtFreq holds so the offset is
 				// applied or removed exactly once.
-				if (cmbBroadcast.SelectedItem.ToString() == Tools.GetEnumDescription(VelnoTra.Settings.Types.ModulationType.Analog))
+				if (cmbBroadcast.SelectedItem.ToString() == Tools.GetEnumDescription(VelnoTra.Settings.Types.ModulationType.PAL))
 				{
 					if (!alreadySubtracted)
 					{
@@ -322,7 +322,7 @@ namespace Solvelix.Products.VelnoTra
 
 				// When already in carrier mode, the old offset is removed with prevBandwidth
 				// before the new one is applied with the newly selected bandwidth.
-				if (cmbBroadcast.SelectedItem.ToString() == Tools.GetEnumDescription(VelnoTra.Settings.Types.ModulationType.Analog))
+				if (cmbBroadcast.SelectedItem.ToString() == Tools.GetEnumDescription(VelnoTra.Settings.Types.ModulationType.PAL))
 				{
 					if (alreadySubtracted || forceFlag)
 					{

@@ -1,57 +1,16 @@
-namespace VelnoTra.Settings
+namespace Solvelix.Products.VelnoTra.Settings
 {
-    using VelnoTra;
     using System;
+    using System.Security.Permissions;
     using System.IO;
     using System.Windows.Forms;
     using System.Xml.Serialization;
 
     /// <summary>
-    /// Alarm thresholds for one mode within a profile.
-    /// </summary>
-    [Serializable]
-    public class Profile
-    {
-        [XmlElement("Alarms")]
-        public Thresholds.Threshold[] alarms;
-
-        public Profile()
-        {
-        }
-
-        public Profile(int numberOfThresholds)
-        {
-            this.Initialize(numberOfThresholds);
-        }
-
-        public void Initialize(int numberOfThresholds)
-        {
-            this.alarms = new Thresholds.Threshold[numberOfThresholds];
-            for (int i = 0; i < this.alarms.Length; i++)
-            {
-                this.alarms[i] = new VelnoTra.Settings.Thresholds.Threshold();
-            }
-        }
-
-        /// <summary>
-        /// Deep copy: each Threshold is rebuilt through its copy constructor, so editing the copy
-        /// leaves prevProfile untouched.
-        /// </summary>
-        public Profile(Profile prevProfile)
-        {
-            this.alarms = new VelnoTra.Settings.Thresholds.Threshold[prevProfile.alarms.Length];
-            for (int i = 0; i < alarms.Length; i++)
-            {
-                this.alarms[i] = new VelnoTra.Settings.Thresholds.Threshold(prevProfile.alarms[i]);
-            }
-        }
-    }
-
-    /// <summary>
     /// A saved alarm profile: one Profile per mode, with its channel plan and description.
     /// </summary>
     [Serializable]
-    public class Profiles : ICloneable
+    public class Profiles : MarshalByRefObject, ICloneable
     {
         private const int MAX_PROFILE_MODES = 14;
         private const int MAX_PROFILE_THRESHOLDS = 7;
@@ -62,6 +21,12 @@ namespace VelnoTra.Settings
 
         [XmlElement("ProfileDesc")]
         public string ProfileDesc { get; set; }
+
+        /// <summary>
+        /// The folder that holds the AIPath folder of saved profiles.
+        /// </summary>
+        [XmlIgnore]
+        public string DefaultDir { get; set; }
 
         public Profiles()
         {
@@ -137,7 +102,7 @@ namespace VelnoTra.Settings
         {	//serializer defaults
             // outDir is joined to filename with nothing in between, so AIPath must end in a
             // separator, or filename must start with one.
-            string outDir = Paths.Settings + @"\" + VelnoTra.Settings.Types.AIPath;
+            string outDir = DefaultDir + @"\" + Types.AIPath;
 
             string file = outDir + filename;
 
@@ -164,7 +129,7 @@ namespace VelnoTra.Settings
         {
             Profiles profiles = null;
 
-            string dir = Paths.Settings + @"\" + VelnoTra.Settings.Types.AIPath;
+            string dir = DefaultDir + @"\" + Types.AIPath;
             if (Directory.Exists(dir))
             {
                 FileInfo fi = new FileInfo(dir + filename);
@@ -211,6 +176,13 @@ namespace VelnoTra.Settings
                 // and numberOfThresholds.
                 this.profileAlarms = profiles.profileAlarms;
             }
+        }
+    
+        [SecurityPermission(SecurityAction.LinkDemand, Flags = SecurityPermissionFlag.Infrastructure)]
+        public override object InitializeLifetimeService()
+        {
+            // Never expire this object
+            return null;
         }
     }
 }

@@ -3,13 +3,26 @@ using System.IO;
 using System.Windows.Forms;
 using System.Collections;
 using System.Management;
+using System.Security.Permissions;
 
-namespace VelnoTra.Components {
-	public class FilesystemUtil {
+namespace Solvelix.Products.VelnoTra.Settings {
+	/// <summary>
+	/// File access on the server's machine, published by the server as "RemoteIO" so that
+	/// clients read and write its plans, profiles, logs and recordings.
+	/// </summary>
+	public class RemoteTypes : MarshalByRefObject {
 
 		public string DefaultDir { get; set; }
 
-	  public FilesystemUtil() {
+	  public RemoteTypes() {
+
+		}
+
+		[ SecurityPermission( SecurityAction.LinkDemand, Flags = SecurityPermissionFlag.Infrastructure ) ]
+		public override object InitializeLifetimeService() {
+
+			// Never expire this object
+			return null;
 
 		}
 
@@ -201,11 +214,11 @@ namespace VelnoTra.Components {
 
 			Removable = 2,
 
-			LocalDisk = 3,
+			Local = 3,
 
 			Network = 4,
 
-			CD = 5,
+			CdRom = 5,
 
 			RAMDrive = 6,
 

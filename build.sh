@@ -1,0 +1,20 @@
+#!/usr/bin/env bash
+# Builds every part of VelnoTra and runs the tests: bash build.sh
+# Needs the .NET SDK, mono (mono-devel), xvfb-run and gcc.
+set -euo pipefail
+cd "$(dirname "$0")"
+
+dotnet build VelnoTra.sln -c Release -nologo -v quiet
+
+export MONO_IOMAP=all
+runner="$HOME/.nuget/packages/xunit.runner.console/2.9.3/tools/net48/xunit.console.exe"
+set +e
+xvfb-run -a mono "$runner" bin/VelnoTra.Tests.dll -noshadow -parallel none | tee bin/test-output.txt
+status=${PIPESTATUS[0]}
+set -e
+summary=$(grep -oE "Total: [0-9]+, Errors: [0-9]+, Failed: [0-9]+" bin/test-output.txt | tail -n 1)
+total=$(echo "$summary" | sed -E 's/Total: ([0-9]+).*/\1/')
+errors=$(echo "$summary" | sed -E 's/.*Errors: ([0-9]+).*/\1/')
+failed=$(echo "$summary" | sed -E 's/.*Failed: ([0-9]+)/\1/')
+echo "$((total - failed)) passed, $((failed + errors)) failed"
+exit $status
