@@ -85,7 +85,8 @@ namespace Solvelix.Products.VelnoTra
                 WellKnownObjectMode.Singleton);
             
             remoteFileIO = new Solvelix.Products.VelnoTra.Settings.RemoteTypes();
-            remoteFileIO.DefaultDir = System.Windows.Forms.Application.StartupPath;
+            // The server's folder. (Under mono-service, Application.StartupPath is mono-service's own.)
+            remoteFileIO.DefaultDir = AppDomain.CurrentDomain.BaseDirectory.TrimEnd(System.IO.Path.DirectorySeparatorChar);
             RemotingServices.Marshal(remoteFileIO, "RemoteIO");
 
             SpawnGarleRioDetectThread();
@@ -299,7 +300,7 @@ namespace Solvelix.Products.VelnoTra
                             {
                                 ObjRef Ref = RemotingServices.Marshal((MarshalByRefObject)foundDevice, "VelnoTra" + GetEnumDescription(foundDevice.DeviceModel) + foundDevice.DeviceSerial.ToString(Settings.Types.VelnoTraCulture), foundDevice.GetType());
                                 DeviceContainer deviceContainer = new DeviceContainer(foundDevice, Ref);
-                                foundDevice.SetRemoteDirectory(System.Windows.Forms.Application.StartupPath);
+                                foundDevice.SetRemoteDirectory(remoteFileIO.DefaultDir);
                                 m_DeviceCounts.Add(new CDeviceId(foundDevice.DeviceModel, foundDevice.DeviceSerial, CDeviceId.ConnectionStatus.Identified));
                                 m_InitializedDevices.Add(deviceContainer);
                                 LogMessage("Device Added: " + foundDevice.DeviceSerial);
