@@ -38,7 +38,7 @@ namespace Solvelix
         /// value, including the last, is followed by a delimiter before the CRLF, so {"a", null}
         /// gives "a",, plus CRLF under en-US.
         /// </summary>
-        public static string GenerateCSVRow(ICollection<string> data)
+        public static string GenerateCSVRow(params ICollection<string> data)
         {
             StringBuilder b = new StringBuilder();
             string delimiter = Tools.Delimiter;

@@ -88,11 +88,11 @@ namespace Solvelix.GuiComponents.Diagrams
                                                             new HistogramSettings(Tools.GetEnumDescription(HistogramType.RFLevel), Solvelix.Products.VelnoTra.Properties.Resources.strDbmvName, -35, 55, (int)HistogramType.RFLevel, false),
                                                             new HistogramSettings(Tools.GetEnumDescription(HistogramType.RFTilt), "dBc", -20, 10, (int)HistogramType.RFTilt, false),
                                                             new HistogramSettings(Tools.GetEnumDescription(HistogramType.TotalScope), "%ms", 0, 16, (int)HistogramType.TotalScope, false),
-                                                            new HistogramSettings(Tools.GetEnumDescription(HistogramType.DigitalMER), "dB", 0, 50, (int)HistogramType.DigitalMER, false),
+                                                            new HistogramSettings(Tools.GetEnumDescription(HistogramType.Mer), "dB", 0, 50, (int)HistogramType.Mer, false),
                                                             new HistogramSettings(Tools.GetEnumDescription(HistogramType.AdjacentChannel), "dB", 0, 20, (int)HistogramType.AdjacentChannel, false),
-                                                            new HistogramSettings(Tools.GetEnumDescription(HistogramType.BERPreViterbi), "", 0.000000001, 0.001, (int)HistogramType.BERPreViterbi, true),
-                                                            new HistogramSettings(Tools.GetEnumDescription(HistogramType.BERPreRS), "", 0.00000000095, 0.001, (int)HistogramType.BERPreRS, true),
-                                                            new HistogramSettings(Tools.GetEnumDescription(HistogramType.BERPostRS), "errs/sec", 0, 20, (int)HistogramType.BERPostRS, false),
+                                                            new HistogramSettings(Tools.GetEnumDescription(HistogramType.PreFec), "", 0.000000001, 0.001, (int)HistogramType.PreFec, true),
+                                                            new HistogramSettings(Tools.GetEnumDescription(HistogramType.PostFec), "", 0.00000000095, 0.001, (int)HistogramType.PostFec, true),
+                                                            new HistogramSettings(Tools.GetEnumDescription(HistogramType.ErrorSec), "errs/sec", 0, 20, (int)HistogramType.ErrorSec, false),
                                                             new HistogramSettings(Tools.GetEnumDescription(HistogramType.SNRMean), "", -0.1, 1, (int)HistogramType.SNRMean, false),
                                                             new HistogramSettings(Tools.GetEnumDescription(HistogramType.SNRMin), "", -0.1, 1, (int)HistogramType.SNRMin, false),
                                                             new HistogramSettings(Tools.GetEnumDescription(HistogramType.BERMER), "", 0.00000000095, 0.001, (int)HistogramType.BERMER, true)
@@ -118,11 +118,11 @@ namespace Solvelix.GuiComponents.Diagrams
                                                             {
                                                             new HistogramSettings(Tools.GetEnumDescription(HistogramType.RFLevel), Solvelix.Products.VelnoTra.Properties.Resources.strDbmvName, -30, 50, (int)HistogramType.RFLevel, false),
                                                             new HistogramSettings(Tools.GetEnumDescription(HistogramType.TotalScope), "%ms", 0, 16, (int)HistogramType.TotalScope, false),
-                                                            new HistogramSettings(Tools.GetEnumDescription(HistogramType.DigitalMER), "dB", 0, 50, (int)HistogramType.DigitalMER, false),
+                                                            new HistogramSettings(Tools.GetEnumDescription(HistogramType.Mer), "dB", 0, 50, (int)HistogramType.Mer, false),
                                                             new HistogramSettings(Tools.GetEnumDescription(HistogramType.AdjacentChannel), "dB", 0, 20, (int)HistogramType.AdjacentChannel, false),
-                                                            new HistogramSettings(Tools.GetEnumDescription(HistogramType.BERPreViterbi), "test", 0.00000000095, 0.001, (int)HistogramType.BERPreViterbi, true),
-                                                            new HistogramSettings(Tools.GetEnumDescription(HistogramType.BERPreRS), "test", 0.00000000095, 0.001, (int)HistogramType.BERPreRS, true),
-                                                            new HistogramSettings(Tools.GetEnumDescription(HistogramType.BERPostRS), "errs/sec", 0, 20, (int)HistogramType.BERPostRS, false),
+                                                            new HistogramSettings(Tools.GetEnumDescription(HistogramType.PreFec), "test", 0.00000000095, 0.001, (int)HistogramType.PreFec, true),
+                                                            new HistogramSettings(Tools.GetEnumDescription(HistogramType.PostFec), "test", 0.00000000095, 0.001, (int)HistogramType.PostFec, true),
+                                                            new HistogramSettings(Tools.GetEnumDescription(HistogramType.ErrorSec), "errs/sec", 0, 20, (int)HistogramType.ErrorSec, false),
                                                             new HistogramSettings(Tools.GetEnumDescription(HistogramType.SNRMean), "", -0.1, 1, (int)HistogramType.SNRMean,false)
                                                             };
 

@@ -2,12 +2,9 @@ using System;
 using System.Drawing;
 using System.ComponentModel;
 using System.Windows.Forms;
-using Solvelix.MathHelpers;
 using Solvelix.GuiComponents.Diagrams;
-using Steema.TeeChart.Themes;
 using Solvelix.BoardsAndChips.RFXDevice;
 using Steema.TeeChart.Styles;
-using Solvelix.Utils;
 
 namespace Solvelix.Products.VelnoTra
 {

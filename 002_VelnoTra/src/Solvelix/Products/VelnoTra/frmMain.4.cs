@@ -756,14 +756,14 @@ namespace Solvelix.Products.VelnoTra
 					vwbMer.Value = (double)mer;
 					vwbMer1.Value = (double)mer;
 
-					SetHistogramValue(HistogramType.Hist_MER, (float)(double)mer);
+					SetHistogramValue(HistogramType.Mer, (float)(double)mer);
 				} 
 				else 
 				{
 					vwbMer.Value = 0;
 					vwbMer1.Value = 0;
 
-					SetHistogramValue(HistogramType.Hist_MER, 0);
+					SetHistogramValue(HistogramType.Mer, 0);
 				}
 			}
 		}
@@ -778,14 +778,14 @@ namespace Solvelix.Products.VelnoTra
 					vwbEvm.Value = (double)evm;
 					vwbEvm1.Value = (double)evm;
 
-					SetHistogramValue(HistogramType.Hist_EVM, (float)(double)evm);
+					SetHistogramValue(HistogramType.Evm, (float)(double)evm);
 				} 
 				else 
 				{
 					vwbEvm.Value = (double)0;
 					vwbEvm1.Value = (double)0;
 
-					SetHistogramValue(HistogramType.Hist_EVM, 0);
+					SetHistogramValue(HistogramType.Evm, 0);
 				}
 			}
 		}
@@ -800,14 +800,14 @@ namespace Solvelix.Products.VelnoTra
 					vwbMargin.Value = (double)margin;
 					vwbMargin1.Value = (double)margin;
 
-					SetHistogramValue(HistogramType.Hist_Margin, (float)(double)margin);
+					SetHistogramValue(HistogramType.Margin, (float)(double)margin);
 				} 
 				else 
 				{
 					vwbMargin.Value = 0;
 					vwbMargin1.Value = 0;
 
-					SetHistogramValue(HistogramType.Hist_Margin, 0);
+					SetHistogramValue(HistogramType.Margin, 0);
 				}
 			}
 		}
@@ -828,7 +828,7 @@ namespace Solvelix.Products.VelnoTra
 
 				vwbChannelLevel.Value = tempLevel;
 
-				SetHistogramValue(HistogramType.Hist_ChannelPower, Convert.ToSingle(tempLevel));
+				SetHistogramValue(HistogramType.RFLevel, Convert.ToSingle(tempLevel));
 			}
 		}
 
@@ -842,7 +842,7 @@ namespace Solvelix.Products.VelnoTra
 			{
 				vwbPilotLevel.Value = (double)level;
 
-				SetHistogramValue(HistogramType.Hist_PilotPower, (float)(double)level);
+				SetHistogramValue(HistogramType.PilotLevel, (float)(double)level);
 			}
 		}
 
@@ -867,7 +867,7 @@ namespace Solvelix.Products.VelnoTra
 			if((double)preFec <= 0)
 				preFec = 1E-9;
 
-			SetHistogramValue(HistogramType.Hist_PreFEC, (float)(double)preFec);
+			SetHistogramValue(HistogramType.PreFec, (float)(double)preFec);
 		}
 
 
@@ -890,7 +890,7 @@ namespace Solvelix.Products.VelnoTra
 			if((double)postFec <= 0)
 				postFec = 1E-9;
 
-			SetHistogramValue(HistogramType.Hist_PostFEC, (float)(double)postFec);
+			SetHistogramValue(HistogramType.PostFec, (float)(double)postFec);
 		}
 
 
@@ -908,7 +908,7 @@ namespace Solvelix.Products.VelnoTra
 			bePER.SetTimeTimeSpan((TimeSpan)theTime);
 			bePER.SetWindowTimeSpan(myBerManager.WindowTimePer);
 
-			SetHistogramValue(HistogramType.Hist_PER, (float)(double)per);
+			SetHistogramValue(HistogramType.Per, (float)(double)per);
 		}
 
 
@@ -931,7 +931,7 @@ namespace Solvelix.Products.VelnoTra
 			if((double)pn23 <= 0)
 				pn23 = 1E-9;
 
-			SetHistogramValue(HistogramType.Hist_PN23, (float)(double)pn23);
+			SetHistogramValue(HistogramType.PN23, (float)(double)pn23);
 		}
 
 
@@ -945,12 +945,12 @@ namespace Solvelix.Products.VelnoTra
 			if ( errorSec is System.Single )
 			{
 				beErrorSec.Value = (float)errorSec;
-				SetHistogramValue(HistogramType.Hist_ErrorSec, (float)errorSec);
+				SetHistogramValue(HistogramType.ErrorSec, (float)errorSec);
 			}
 			else
 			{
 				beErrorSec.Value = (System.Int32)errorSec;
-				SetHistogramValue(HistogramType.Hist_ErrorSec, (System.Int32)errorSec);
+				SetHistogramValue(HistogramType.ErrorSec, (System.Int32)errorSec);
 			}
 
 			beErrorSec.SetTimeTimeSpan((TimeSpan)theTime);
@@ -971,7 +971,7 @@ namespace Solvelix.Products.VelnoTra
 			beBurstES.SetTimeTimeSpan((TimeSpan)theTime);
 			beBurstES.SetWindowTimeSpan(myBerManager.WindowTimeBurstES);
 
-			SetHistogramValue(HistogramType.Hist_BurstES, (float)burstES);
+			SetHistogramValue(HistogramType.BurstES, (float)burstES);
 		}
 
 		public void SetBitErrors(object cErrors, object uErrors, object bErrors, object symbolRate) 
@@ -993,7 +993,7 @@ namespace Solvelix.Products.VelnoTra
 		{
 			// While the spectrum manager is running, the channel power histogram uses the last
 			// spectrum-derived value instead of the value passed in.
-			if(spectrumManager != null && spectrumManager.Sleep == false && type == HistogramType.Hist_ChannelPower) 
+			if(spectrumManager != null && spectrumManager.Sleep == false && type == HistogramType.RFLevel) 
 			{
 				// Get the channel power from the spectrum for the pilot fine frequency
 				value = m_LastHistogramValueRf;
@@ -1003,14 +1003,14 @@ namespace Solvelix.Products.VelnoTra
 			if(double.IsNaN(value))
 				return;
 
-			if(type == HistogramType.Hist_ChannelPower && m_Settings.LimitMeasureUnits == LevelMeasurementUnits.dBuV)
+			if(type == HistogramType.RFLevel && m_Settings.LimitMeasureUnits == LevelMeasurementUnits.dBuV)
 			{
 				// In the dBmV to dBuV mode, the channel power is converted before it is drawn.
 				float DbuvVersion = (float)RFLevel.convertDbmv2Dbuv((double)(float)(float)value);
 				Histogram1.Draw((int)type, DbuvVersion);
 				Histogram2.Draw((int)type, DbuvVersion);
 			}
-			else if(type == HistogramType.Hist_ChannelPower && m_Settings.LimitMeasureUnits == LevelMeasurementUnits.dBm)
+			else if(type == HistogramType.RFLevel && m_Settings.LimitMeasureUnits == LevelMeasurementUnits.dBm)
 			{
 				// In the 75/200 ohm mode, the 75 ohm measure offset is converted to a whole number
 				// and subtracted from the value.
@@ -1024,7 +1024,7 @@ namespace Solvelix.Products.VelnoTra
 			}
 
 			// Save off the last spectrum-derived value for later use
-			if(spectrumManager != null && spectrumManager.Sleep == true && type == HistogramType.Hist_ChannelPower) 
+			if(spectrumManager != null && spectrumManager.Sleep == true && type == HistogramType.RFLevel) 
 			{
 				m_LastHistogramValueRf = (float)value;
 			}

@@ -1,4 +1,4 @@
-namespace VelnoTra.Properties {
+namespace Solvelix.Products.VelnoTra.Properties {
     /// <summary>
     ///   A strongly-typed resource class, for looking up localized strings, etc.
     /// </summary>
@@ -26,7 +26,7 @@ namespace VelnoTra.Properties {
         internal static global::System.Resources.ResourceManager ResourceManager {
             get {
                 if (object.ReferenceEquals(resourceMan, null)) {
-                    global::System.Resources.ResourceManager temp = new global::System.Resources.ResourceManager("VelnoTra.Properties.Resources", typeof(Resources).Assembly);
+                    global::System.Resources.ResourceManager temp = new global::System.Resources.ResourceManager("Solvelix.Products.VelnoTra.Properties.Resources", typeof(Resources).Assembly);
                     resourceMan = temp;
                 }
                 return resourceMan;
@@ -98,6 +98,15 @@ namespace VelnoTra.Properties {
         internal static string strDbuvName {
             get {
                 return ResourceManager.GetString("strDbuvName", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to .
+        /// </summary>
+        internal static string strEmpty {
+            get {
+                return ResourceManager.GetString("strEmpty", resourceCulture);
             }
         }
         

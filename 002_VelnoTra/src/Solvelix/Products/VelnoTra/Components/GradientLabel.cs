@@ -4,7 +4,7 @@ using System.Windows.Forms;
 using System.Drawing;
 using System.Drawing.Drawing2D;
 
-namespace VelnoTra.Components
+namespace Solvelix.Products.VelnoTra.Components
 {
     public class GradientLabel : Label
 	{	
