@@ -9,7 +9,7 @@ dotnet build VelnoTra.sln -c Release -nologo -v quiet
 export MONO_IOMAP=all
 runner="$HOME/.nuget/packages/xunit.runner.console/2.9.3/tools/net48/xunit.console.exe"
 set +e
-xvfb-run -a mono "$runner" bin/VelnoTra.Tests.dll -noshadow -parallel none | tee bin/test-output.txt
+xvfb-run -a mono "$runner" bin/VelnoTra.Tests.dll -noshadow -noappdomain -parallel none | tee bin/test-output.txt
 status=${PIPESTATUS[0]}
 set -e
 summary=$(grep -oE "Total: [0-9]+, Errors: [0-9]+, Failed: [0-9]+" bin/test-output.txt | tail -n 1)
