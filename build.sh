@@ -4,9 +4,19 @@
 set -euo pipefail
 cd "$(dirname "$0")"
 
+# The device stand-in (stubs/device): the boards' native libraries, built from C into bin/,
+# with its device list next to them.
+mkdir -p bin
+for lib in Board1043:board1043 Board1049:board1049 Board1077:board1077 Board1187:board1187 GarleRioDetection:detection; do
+  gcc -std=gnu11 -O2 -fPIC -shared -fvisibility=hidden -o "bin/lib${lib%%:*}.so" \
+    "stubs/device/${lib##*:}.c" stubs/device/device.c -lm -lpthread
+done
+cp stubs/device/devices.txt bin/devices.txt
+
 dotnet build VelnoTra.sln -c Release -nologo -v quiet
 
 export MONO_IOMAP=all
+export LD_LIBRARY_PATH="$PWD/bin${LD_LIBRARY_PATH:+:$LD_LIBRARY_PATH}"
 runner="$HOME/.nuget/packages/xunit.runner.console/2.9.3/tools/net48/xunit.console.exe"
 set +e
 xvfb-run -a mono "$runner" bin/VelnoTra.Tests.dll -noshadow -parallel none | tee bin/test-output.txt

@@ -4,6 +4,7 @@ using System.IO;
 using System.Threading;
 using Solvelix.BoardsAndChips.RFXDevice;
 using Solvelix.Products.VelnoTra;
+using Settings = Solvelix.Products.VelnoTra.Settings;
 
 namespace Solvelix.BoardsAndChips
 {
@@ -36,9 +37,10 @@ namespace Solvelix.BoardsAndChips
         private System.DateTime lastConnectedTime = new System.DateTime(1L);
         /// <summary>
         /// Evm, Mer and Margin compare against this field, but nothing in this class ever updates
-        /// it after construction.
+        /// it. It starts at tick 0, as Board1049's status times do, so they read the board from
+        /// the first call.
         /// </summary>
-        private System.DateTime lastEstSnrTime = System.DateTime.Now;
+        private System.DateTime lastEstSnrTime = new System.DateTime(0L);
 
         #region Public Events
 
@@ -140,13 +142,13 @@ namespace Solvelix.BoardsAndChips
 
         #region Public Fields
         /// <summary>
-        /// A fixed constant that is not read from the board. It is lower than TunerMinimum.
+        /// A fixed constant that is not read from the board.
         /// </summary>
         public double TunerMaximum
         {
             get
             {
-                return 53;
+                return 865;
             }
         }
 
@@ -157,7 +159,7 @@ namespace Solvelix.BoardsAndChips
         {
             get
             {
-                return 865;
+                return 53;
             }
         }
 
@@ -501,6 +503,19 @@ namespace Solvelix.BoardsAndChips
             System.Boolean functionReturnValue = Board1043API.B1043DemodGetStatus2(m_CardIndex);
             mutex.ReleaseMutex();
             return functionReturnValue;
+        }
+
+        /// <summary>
+        /// This board's driver has no tap register calls, as on Board1049.
+        /// </summary>
+        public bool GetTapRegisters(int tapType, ref byte[] TapsArray)
+        {
+            throw new NotImplementedException();
+        }
+
+        public uint GetTapByteCount(int tapType)
+        {
+            throw new NotImplementedException();
         }
 
         /// <summary>
@@ -1355,8 +1370,7 @@ namespace Solvelix.BoardsAndChips
         {
             get
             {
-                // Because lastEstSnrTime is never updated, this branch runs on every call once 250
-                // ms have passed since construction. Before that, lastEstSnr is still 0.
+                // Because lastEstSnrTime is never updated, this branch runs on every call.
                 TimeSpan diffTime = DateTime.Now.Subtract(lastEstSnrTime);
                 if (diffTime.TotalMilliseconds > 250)
                 {
@@ -1592,6 +1606,18 @@ namespace Solvelix.BoardsAndChips
 
         public void EnableReadings(bool bEnable)
         {
+        }
+
+        /// <summary>
+        /// Reads the demodulator's SNR estimate, in the same 1/256 dB units Evm reads. The board
+        /// has one carrier, so carrier stays 0.
+        /// </summary>
+        public SnrMeasurement GetSnr()
+        {
+            SnrMeasurement snrMeasurement = new SnrMeasurement();
+            this.DemodGetStatus1();
+            snrMeasurement.snr = DemodStatusEstSNR / 256.0;
+            return snrMeasurement;
         }
 
         /// <summary>

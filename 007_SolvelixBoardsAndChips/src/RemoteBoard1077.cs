@@ -18,6 +18,37 @@ namespace Solvelix.BoardsAndChips
             return Convert.ToBase64String(ShortArrayToByteArray(tmp));
         }
 
+        /// <summary>
+        /// The FFE, DFE and tap readings are packed the same way as the symbols.
+        /// </summary>
+        public string DemodGetFFEEncoded(short FfeArrayLength)
+        {
+            short[] tmp = new short[FfeArrayLength];
+            DemodGetFFE(out tmp, FfeArrayLength);
+            return Convert.ToBase64String(ShortArrayToByteArray(tmp));
+        }
+
+        public string DemodGetDFEEncoded(short DfeArrayLength)
+        {
+            short[] tmp = new short[DfeArrayLength];
+            DemodGetDFE(out tmp, DfeArrayLength);
+            return Convert.ToBase64String(ShortArrayToByteArray(tmp));
+        }
+
+        public string DemodGetCorrectedTapsEncoded(short TapsArrayLength)
+        {
+            short[] tmp = new short[TapsArrayLength];
+            GetCorrectedTaps(out tmp, TapsArrayLength);
+            return Convert.ToBase64String(ShortArrayToByteArray(tmp));
+        }
+
+        public string DemodGetRawTapsEncoded(short TapsArrayLength)
+        {
+            short[] tmp = new short[TapsArrayLength];
+            GetRawTaps(out tmp, TapsArrayLength);
+            return Convert.ToBase64String(ShortArrayToByteArray(tmp));
+        }
+
         private byte[] ShortArrayToByteArray(short[] inArray)
         {
             int outIndex = 0;

@@ -2,7 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 
-namespace VelnoTra.Devices.Shared
+namespace Solvelix.Utils
 {
     // http://en.wikipedia.org/wiki/Polynomial_regression
 
