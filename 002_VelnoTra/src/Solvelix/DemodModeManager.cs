@@ -97,6 +97,21 @@ namespace Solvelix
         }
 
         /// <summary>
+        /// Board 1077 (COFDM) broadcast modes, in the order of its settings screen.
+        /// </summary>
+        private static ModulationType[] Board1077
+        {
+            get
+            {
+                return new[]
+                {
+                    ModulationType.COFDM,
+                    ModulationType.PAL
+                };
+            }
+        }
+
+        /// <summary>
         /// Sets the current demod type.
         /// </summary>
         public static DemodType DemodType
@@ -199,7 +214,10 @@ namespace Solvelix
                 // DTU237 shares the DTU-236 mode list, both here and in GetAvailableModTypes.
                 case DemodType.DTU237:
                 case DemodType.DTU236:
+                case DemodType.DTU236A:
                     return arrayLookup(Dtu236, modType);
+                case DemodType.Board1077:
+                    return arrayLookup(Board1077, modType);
                 default:
                     return -1;
             }
@@ -241,7 +259,10 @@ namespace Solvelix
                     return Dtu235;
                 case DemodType.DTU237:       // Fall through
                 case DemodType.DTU236:
+                case DemodType.DTU236A:
                     return Dtu236;
+                case DemodType.Board1077:
+                    return Board1077;
                 default:
                     // Callers must handle null for unlisted device types.
                     Console.Out.WriteLine("Returning null");

@@ -439,7 +439,7 @@ namespace Solvelix.Products.VelnoTra
 						// BOTH fails only when the value lies strictly between LowFail and
 						// UpperFail, and a value equal to a bound passes. For eQAMAUTO, slot 1
 						// checks only the low bound.
-						if (thresholds.profileAlarms[modeIndex].alarms[ai].Type == Thresholds.eType.BOTH)
+						if (thresholds.profileAlarms[modeIndex].alarms[ai].Type == Thresholds.eType.FourWay)
 						{
 							if (channel.ModulationType == Types.ModulationType.eQAMAUTO && ai == 1)
 							{
@@ -462,7 +462,7 @@ namespace Solvelix.Products.VelnoTra
 						}
 						// Changed test to success on "<=" instead of "<" see RDa10925 (Low)
 						// and "<" instead of "<=" RDa12725 (High).
-						else if (thresholds.profileAlarms[modeIndex].alarms[ai].Type == Thresholds.eType.HIGH)
+						else if (thresholds.profileAlarms[modeIndex].alarms[ai].Type == Thresholds.eType.TwoHigh)
 						{
 							// HIGH fails below UpperFail, and a value equal to UpperFail passes.
 							if (ch_result[ai][0] < thresholds.profileAlarms[modeIndex].alarms[ai].UpperFail)
@@ -471,7 +471,7 @@ namespace Solvelix.Products.VelnoTra
 							}
 							channelTestResults[ai] = new ChannelTestResult.Test(((Types.TestType)ai), testFailed, ch_result[ai][0]);
 						}
-						else if (thresholds.profileAlarms[modeIndex].alarms[ai].Type == Thresholds.eType.LOW)
+						else if (thresholds.profileAlarms[modeIndex].alarms[ai].Type == Thresholds.eType.TwoLow)
 						{
 							// LOW fails above LowFail, and a value equal to LowFail passes.
 							if (ch_result[ai][0] > thresholds.profileAlarms[modeIndex].alarms[ai].LowFail)

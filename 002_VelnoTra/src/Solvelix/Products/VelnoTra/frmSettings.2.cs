@@ -514,23 +514,23 @@ namespace Solvelix.Products.VelnoTra
                 // Alarm types are set here by slot and not read from the controls. Slots 2 and 4
                 // are lower limits and slots 3, 5 and 6 are upper limits. Only the side that
                 // matches the type is written.
-                this.localProfile.profileAlarms[this.prevProfileMode].alarms[2].Type = Thresholds.eType.LOWERLIMIT;
+                this.localProfile.profileAlarms[this.prevProfileMode].alarms[2].Type = Thresholds.eType.TwoLow;
                 this.localProfile.profileAlarms[this.prevProfileMode].alarms[2].OptionName = this.a1lMER.Tag.ToString();
                 this.localProfile.profileAlarms[this.prevProfileMode].alarms[2].Enabled = this.a1lMER.Enable;
                 this.localProfile.profileAlarms[this.prevProfileMode].alarms[2].LowFail = Convert.ToDouble(this.a1lMER.Low, VelnoTraCulture);
-                this.localProfile.profileAlarms[this.prevProfileMode].alarms[4].Type = Thresholds.eType.LOWERLIMIT;
+                this.localProfile.profileAlarms[this.prevProfileMode].alarms[4].Type = Thresholds.eType.TwoLow;
                 this.localProfile.profileAlarms[this.prevProfileMode].alarms[4].OptionName = this.a1lMargin.Tag.ToString();
                 this.localProfile.profileAlarms[this.prevProfileMode].alarms[4].Enabled = this.a1lMargin.Enable;
                 this.localProfile.profileAlarms[this.prevProfileMode].alarms[4].LowFail = Convert.ToDouble(this.a1lMargin.Low, VelnoTraCulture);
-                this.localProfile.profileAlarms[this.prevProfileMode].alarms[3].Type = Thresholds.eType.UPPERLIMIT;
+                this.localProfile.profileAlarms[this.prevProfileMode].alarms[3].Type = Thresholds.eType.TwoHigh;
                 this.localProfile.profileAlarms[this.prevProfileMode].alarms[3].OptionName = this.a1uEVM.Tag.ToString();
                 this.localProfile.profileAlarms[this.prevProfileMode].alarms[3].Enabled = this.a1uEVM.Enable;
                 this.localProfile.profileAlarms[this.prevProfileMode].alarms[3].UpperFail = Convert.ToDouble(this.a1uEVM.High, VelnoTraCulture);
-                this.localProfile.profileAlarms[this.prevProfileMode].alarms[5].Type = Thresholds.eType.UPPERLIMIT;
+                this.localProfile.profileAlarms[this.prevProfileMode].alarms[5].Type = Thresholds.eType.TwoHigh;
                 this.localProfile.profileAlarms[this.prevProfileMode].alarms[5].OptionName = this.a1lPreFecBer.Tag.ToString();
                 this.localProfile.profileAlarms[this.prevProfileMode].alarms[5].Enabled = this.a1lPreFecBer.Enable;
                 this.localProfile.profileAlarms[this.prevProfileMode].alarms[5].UpperFail = Convert.ToDouble(this.a1lPreFecBer.High, VelnoTraCulture);
-                this.localProfile.profileAlarms[this.prevProfileMode].alarms[6].Type = Thresholds.eType.UPPERLIMIT;
+                this.localProfile.profileAlarms[this.prevProfileMode].alarms[6].Type = Thresholds.eType.TwoHigh;
                 this.localProfile.profileAlarms[this.prevProfileMode].alarms[6].OptionName = this.a1lPostFecBer.Tag.ToString();
                 this.localProfile.profileAlarms[this.prevProfileMode].alarms[6].Enabled = this.a1lPostFecBer.Enable;
                 this.localProfile.profileAlarms[this.prevProfileMode].alarms[6].UpperFail = Convert.ToDouble(this.a1lPostFecBer.High, VelnoTraCulture);

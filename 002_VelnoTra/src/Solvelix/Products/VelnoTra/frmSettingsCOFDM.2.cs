@@ -359,19 +359,19 @@ namespace Solvelix.Products.VelnoTra
             localProfile.profileAlarms[prevProfileMode].alarms[0].LowFail = Convert.ToDouble(a2vRFLevel.Low, VelnoTraCulture);
             localProfile.profileAlarms[prevProfileMode].alarms[0].UpperFail = Convert.ToDouble(a2vRFLevel.High, VelnoTraCulture);
             //converted to att MER
-            localProfile.profileAlarms[prevProfileMode].alarms[1].Type = Thresholds.eType.VIDEO;
+            localProfile.profileAlarms[prevProfileMode].alarms[1].Type = Thresholds.eType.TwoLow;
             localProfile.profileAlarms[prevProfileMode].alarms[1].OptionName = a1lMER.Tag.ToString();
             localProfile.profileAlarms[prevProfileMode].alarms[1].Enabled = a1lMER.Enable;
             localProfile.profileAlarms[prevProfileMode].alarms[1].LowFail = Convert.ToDouble(a1lMER.Low, VelnoTraCulture);
             
             //ATT MARGIN
-            localProfile.profileAlarms[prevProfileMode].alarms[3].Type = Thresholds.eType.VIDEO;
+            localProfile.profileAlarms[prevProfileMode].alarms[3].Type = Thresholds.eType.TwoLow;
             localProfile.profileAlarms[prevProfileMode].alarms[3].OptionName = a1lMargin.Tag.ToString();
             localProfile.profileAlarms[prevProfileMode].alarms[3].Enabled = a1lMargin.Enable;
             localProfile.profileAlarms[prevProfileMode].alarms[3].LowFail = Convert.ToDouble(a1lMargin.Low, VelnoTraCulture);
 
             //ATT EVM
-            localProfile.profileAlarms[prevProfileMode].alarms[2].Type = Thresholds.eType.AUDIO;
+            localProfile.profileAlarms[prevProfileMode].alarms[2].Type = Thresholds.eType.TwoHigh;
             
             localProfile.profileAlarms[prevProfileMode].alarms[2].OptionName = a1uEVM.Tag.ToString();
             localProfile.profileAlarms[prevProfileMode].alarms[2].Enabled = a1uEVM.Enable;
