@@ -26,8 +26,7 @@ namespace Solvelix.BoardsAndChips
         private RecordProgressDelegate recordProgressCallback;
         private RecordStatusDelegate recordStatusCallback;
         /// <summary>
-        /// Invoked directly by DisconnectClient with no null check, so a caller must assign it
-        /// before DisconnectClient is used.
+        /// Invoked directly by DisconnectClient with no null check; the constructor assigns it.
         /// </summary>
         public FrequencyDelegate DisconnectClientCallback;
         private double lastEstSnr;
@@ -101,8 +100,7 @@ namespace Solvelix.BoardsAndChips
             }
         }
         /// <summary>
-        /// Raises disconnect through the public delegate field, not through the event; nothing in
-        /// this class assigns that field.
+        /// Raises disconnect through the public delegate field, not through the event.
         /// </summary>
         public void DisconnectClient()
         {
@@ -181,6 +179,7 @@ namespace Solvelix.BoardsAndChips
             communicationErrorCallback = new CommunicationErrorDelegate(CommunicationErrorCallbackHandler);
             recordProgressCallback = new RecordProgressDelegate(RecordProgressCallbackHandler);
             recordStatusCallback = new RecordStatusDelegate(RecordErrorCallbackHandler);
+            DisconnectClientCallback = new FrequencyDelegate(DisconnectClientCallbackHandler);
             // -1 marks "no card selected" until Initialize or InitializeSerial runs; board calls
             // made before then pass -1 to the native layer.
             m_CardIndex = -1;

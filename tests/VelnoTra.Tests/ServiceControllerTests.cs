@@ -64,11 +64,19 @@ namespace VelnoTra.Tests
         }
 
         /// <summary>
-        /// The messages the controller has written so far. Mono's local event log keeps one file per
-        /// entry, numbered; the message follows the "ReplacementStrings" line (none yet while the
-        /// file is written).
+        /// The messages the controller has written so far.
         /// </summary>
         public List<string> Messages()
+        {
+            return Messages(logDir, "VelnoTraServiceController");
+        }
+
+        /// <summary>
+        /// The messages a source has written to the event log kept in logDir. Mono's local event
+        /// log keeps one file per entry, numbered; the message follows the "ReplacementStrings"
+        /// line (none yet while the file is written).
+        /// </summary>
+        public static List<string> Messages(string logDir, string source)
         {
             string dir = Path.Combine(logDir, "Application");
             if (!Directory.Exists(dir))
@@ -80,7 +88,7 @@ namespace VelnoTra.Tests
                 .Select(f => File.ReadAllLines(f))
                 .Select(entry => new { source = entry.FirstOrDefault(l => l.StartsWith("Source: ")), message = entry.SkipWhile(l => !l.StartsWith("ReplacementStrings")).ElementAtOrDefault(1) })
                 .TakeWhile(entry => entry.message != null)
-                .Where(entry => entry.source == "Source: VelnoTraServiceController")
+                .Where(entry => entry.source == "Source: " + source)
                 .Select(entry => entry.message)
                 .ToList();
         }

@@ -109,7 +109,7 @@ namespace VelnoTra.Tests
         [Fact]
         public void CalculateFrequencyFindsTheChannelInTheTemplatePlan()
         {
-            WriteTemplate("US Cable" + Types.CPext, new DemodChannel(Types.ModulationType.QAM64B, "14", 123000000, ""));
+            WriteTemplate(dir, "US Cable" + Types.CPext, new DemodChannel(Types.ModulationType.QAM64B, "14", 123000000, ""));
             CalculateFrequency calc = new CalculateFrequency();
 
             Assert.Equal(123000000, calc.Calculate(dir, "US Cable" + Types.CPext, "14").Frequency);
@@ -162,7 +162,7 @@ namespace VelnoTra.Tests
             Assert.Equal(-60, RFLevel.getConversion(Types.LevelMeasurementUnits.dBmV, Types.LevelMeasurementUnits.dBuV, Types.DeviceOhm.Device75Ohm), 6);
         }
 
-        private void WriteTemplate(string name, params DemodChannel[] channels)
+        internal static void WriteTemplate(string dir, string name, params DemodChannel[] channels)
         {
             ChannelPlan plan = new ChannelPlan();
             foreach (DemodChannel channel in channels)

@@ -1,0 +1,275 @@
+extern alias server;
+
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Runtime.Remoting;
+using System.Threading;
+using Solvelix.BoardsAndChips.RFXDevice;
+using Solvelix.Products.VelnoTra;
+using Solvelix.Products.VelnoTra.Settings;
+using Xunit;
+
+namespace VelnoTra.Tests
+{
+    /// <summary>
+    /// The one RfxServer of the test process, started as the service starts it, on a device list
+    /// of its own (VELNOTRA_DEVICES) and with its event log kept in files (MONO_EVENTLOG_TYPE).
+    /// Remoting channels are per process, so every test that needs the server joins this
+    /// collection: [Collection(ServerCollection.Name)], taking ServerFixture in its constructor.
+    /// Clients reach the server at Url (tcp://127.0.0.1:4243/) through its own TCP channel.
+    /// </summary>
+    public class ServerFixture : IDisposable
+    {
+        public const string Url = "tcp://127.0.0.1:4243/";
+        public const int Timeout = 15000;
+        public const double Noise = -50.0;
+
+        /// <summary>
+        /// A channel on air: its line in the device list, and what a board tuned to it reads.
+        /// </summary>
+        public class OnAir
+        {
+            public readonly DemodChannel Channel;
+            public readonly double Level, Mer;
+            public readonly string Line;
+
+            public OnAir(DemodChannel channel, string modulation, double level, double mer)
+            {
+                Channel = channel;
+                Level = level;
+                Mer = mer;
+                Line = string.Format(Types.VelnoTraCulture, "channel {0} {1} {2} {3}", channel.Frequency, modulation, level, mer);
+            }
+        }
+
+        public static readonly OnAir Vsb8 = new OnAir(new DemodChannel(Types.ModulationType.VSB8, "2", 57000000, ""), "VSB8", 4.5, 31.2);
+        public static readonly OnAir Qam256B = new OnAir(new DemodChannel(Types.ModulationType.QAM256B, "12", 207000000, ""), "QAM256B", -3.0, 35.6);
+        public static readonly OnAir Qam64B = new OnAir(new DemodChannel(Types.ModulationType.QAM64B, "13", 213000000, ""), "QAM64B", 0.5, 33.0);
+        public static readonly OnAir Cofdm = new OnAir(new CofdmDemodChannel(Types.Bandwidth._8MHz, Types.ModulationType.COFDM, "25", 506000000, ""), "COFDM:QAM64:2/3:1/4", -6.0, 27.5);
+        public static readonly OnAir[] Channels = { Vsb8, Qam256B, Qam64B, Cofdm };
+
+        /// <summary>
+        /// The boards on the list, one of each type, as DeviceCounts lists them; TestedOn[i] is a
+        /// channel on air that Devices[i] locks on.
+        /// </summary>
+        public static readonly CDeviceId[] Devices = {
+            new CDeviceId(Types.DemodType.DTA134, 104300101, CDeviceId.ConnectionStatus.Identified),
+            new CDeviceId(Types.DemodType.DTU234, 104900102, CDeviceId.ConnectionStatus.Identified),
+            new CDeviceId(Types.DemodType.Board1077, 107700103, CDeviceId.ConnectionStatus.Identified),
+            new CDeviceId(Types.DemodType.DTU236A, 118700104, CDeviceId.ConnectionStatus.Identified) };
+        public static readonly OnAir[] TestedOn = { Vsb8, Qam256B, Cofdm, Vsb8 };
+
+        public readonly string Dir = TestFolder.Create();
+        public readonly RfxServer Server;
+        private readonly string list;
+        private readonly string previousList = Environment.GetEnvironmentVariable("VELNOTRA_DEVICES");
+        private readonly string previousLog = Environment.GetEnvironmentVariable("MONO_EVENTLOG_TYPE");
+
+        public ServerFixture()
+        {
+            list = Path.Combine(Dir, "devices.txt");
+            WriteList(Devices);
+            Environment.SetEnvironmentVariable("VELNOTRA_DEVICES", list);
+            Environment.SetEnvironmentVariable("MONO_EVENTLOG_TYPE", "local:" + Path.Combine(Dir, "eventlog"));
+            Server = new RfxServer(new server::Win.CWinEventLog("VelnoTraServer"));
+            Assert.True(WaitForDevices(), "the server did not list the devices");
+        }
+
+        /// <summary>
+        /// A proxy for what the server publishes under uri, as a client in another process gets it.
+        /// </summary>
+        public static T Get<T>(string uri)
+        {
+            return (T)Activator.GetObject(typeof(T), Url + uri);
+        }
+
+        /// <summary>
+        /// Where a board is published: "VelnoTra" + its type's description + its serial.
+        /// </summary>
+        public static string BoardUri(CDeviceId device)
+        {
+            return "VelnoTra" + RfxServer.GetEnumDescription(device.type) + device.serialNum;
+        }
+
+        public static List<CDeviceId> Listed()
+        {
+            return Get<DeviceCounts>("DeviceCounts").devices;
+        }
+
+        /// <summary>
+        /// Writes the device list with these boards (and further lines), and every channel on air.
+        /// </summary>
+        public void WriteList(IEnumerable<CDeviceId> devices, params string[] lines)
+        {
+            File.WriteAllLines(list, devices.Select(d => "device " + RfxServer.GetEnumDescription(d.type) + " " + d.serialNum)
+                .Concat(lines)
+                .Concat(new[] { "noise " + Noise.ToString(Types.VelnoTraCulture) })
+                .Concat(Channels.Select(c => c.Line)));
+        }
+
+        /// <summary>
+        /// Type, serial and status of each device, in order.
+        /// </summary>
+        public static List<string> Describe(IEnumerable<CDeviceId> devices)
+        {
+            return devices.Select(d => d.type + " " + d.serialNum + " " + d.status).OrderBy(d => d).ToList();
+        }
+
+        /// <summary>
+        /// Waits until DeviceCounts lists exactly the fixture's devices, each Identified.
+        /// </summary>
+        public bool WaitForDevices()
+        {
+            return SpinWait.SpinUntil(() => Describe(Listed()).SequenceEqual(Describe(Devices)), Timeout);
+        }
+
+        /// <summary>
+        /// What the server has written to its event log so far.
+        /// </summary>
+        public List<string> Messages()
+        {
+            return TrayFixture.Messages(Path.Combine(Dir, "eventlog"), "VelnoTraServer");
+        }
+
+        public void Dispose()
+        {
+            // As when the service controller passes on a suspend: detection stops and the boards
+            // are let go, so the next tests have the device stand-in to themselves.
+            Server.IpcMessageReceived("SuspendWindowsEvent");
+            SpinWait.SpinUntil(() => Listed().Count == 0, Timeout);
+            Server.Dispose();
+            Environment.SetEnvironmentVariable("VELNOTRA_DEVICES", previousList);
+            Environment.SetEnvironmentVariable("MONO_EVENTLOG_TYPE", previousLog);
+            Directory.Delete(Dir, true);
+        }
+    }
+
+    [CollectionDefinition(Name)]
+    public class ServerCollection : ICollectionFixture<ServerFixture>
+    {
+        public const string Name = "Server";
+    }
+
+    /// <summary>
+    /// The server (003) through its remoting endpoints, as the client reaches them.
+    /// </summary>
+    [Collection(ServerCollection.Name)]
+    public class ServerTests
+    {
+        private readonly ServerFixture fixture;
+
+        public ServerTests(ServerFixture fixture)
+        {
+            this.fixture = fixture;
+        }
+
+        [Fact]
+        public void DeviceCountsListsTheDetectedDevicesAsIdentified()
+        {
+            Assert.Equal(ServerFixture.Describe(ServerFixture.Devices), ServerFixture.Describe(ServerFixture.Listed()));
+        }
+
+        /// <summary>
+        /// Each board answers at "VelnoTra" + description + serial as the client connects to it
+        /// (frmMain.ConnectToDevice), locks on a listed channel and reads its MER.
+        /// </summary>
+        [Fact]
+        public void EachBoardIsPublishedUnderItsTypeAndSerialAndLocksOnAListedChannel()
+        {
+            for (int i = 0; i < ServerFixture.Devices.Length; i++)
+            {
+                CDeviceId device = ServerFixture.Devices[i];
+                IVelnoTraDevice board = (IVelnoTraDevice)ServerFixture.Get<IRemoteVelnoTraDevice>(ServerFixture.BoardUri(device));
+                Assert.Equal(device.serialNum, board.DeviceSerial);
+                Assert.Equal(device.type, board.DeviceModel);
+
+                board.TuneChannel(ServerFixture.TestedOn[i].Channel, null);
+                Assert.Equal(Types.LockMode.Locked, board.IsLocked);
+                Assert.Equal(ServerFixture.TestedOn[i].Mer, board.Mer, 1);
+                Assert.Equal(64, Convert.FromBase64String(((IRemoteVelnoTraDevice)board).DemodGetSymbolsEncoded(32)).Length);
+            }
+        }
+
+        /// <summary>
+        /// The channel dlgAdd asks for by number, which it takes as a COFDM channel.
+        /// </summary>
+        [Fact]
+        public void CalculateFrequencyAnswersWithTheChannelOfATemplatePlan()
+        {
+            SettingsTests.WriteTemplate(fixture.Dir, "dvbt" + Types.CPext, ServerFixture.Cofdm.Channel);
+            CalculateFrequency calculate = ServerFixture.Get<CalculateFrequency>("CalculateFrequency");
+            CofdmDemodChannel channel = calculate.Calculate(fixture.Dir, "dvbt" + Types.CPext, "25") as CofdmDemodChannel;
+            Assert.NotNull(channel);
+            Assert.Equal(506000000, channel.Frequency);
+        }
+
+        [Fact]
+        public void RemoteIOCreatesFilesOnTheServer()
+        {
+            RemoteTypes io = ServerFixture.Get<RemoteTypes>("RemoteIO");
+            string file = Path.Combine(fixture.Dir, "a.ts");
+            io.Create(file);
+            Assert.True(File.Exists(file));
+            Assert.True(io.FileExists(file));
+        }
+
+        private static bool Answers(IVelnoTraDevice board)
+        {
+            try
+            {
+                return board.DeviceSerial != 0;
+            }
+            catch (RemotingException)
+            {
+                return false;
+            }
+        }
+
+        /// <summary>
+        /// The detect thread drops a board taken off the list: gone from DeviceCounts, its
+        /// endpoint disconnected. Put back, it is published again.
+        /// </summary>
+        [Fact]
+        public void ADeviceTakenOffTheListIsDroppedByTheDetectThread()
+        {
+            CDeviceId gone = ServerFixture.Devices[0];
+            IVelnoTraDevice board = (IVelnoTraDevice)ServerFixture.Get<IRemoteVelnoTraDevice>(ServerFixture.BoardUri(gone));
+            Assert.True(Answers(board));
+            try
+            {
+                fixture.WriteList(ServerFixture.Devices.Skip(1));
+                Assert.True(SpinWait.SpinUntil(() => !Answers(board), ServerFixture.Timeout));
+                Assert.DoesNotContain(ServerFixture.Listed(), d => d.serialNum == gone.serialNum);
+                Assert.Equal(ServerFixture.Devices.Length - 1, ServerFixture.Listed().Count);
+            }
+            finally
+            {
+                fixture.WriteList(ServerFixture.Devices);
+                Assert.True(fixture.WaitForDevices());
+            }
+            Assert.True(Answers(board));
+        }
+
+        /// <summary>
+        /// A board number no DemodType describes has no board assembly to load: the failure is
+        /// logged and the device is not listed.
+        /// </summary>
+        [Fact]
+        public void ADeviceWithNoBoardAssemblyIsLoggedAndNotListed()
+        {
+            try
+            {
+                fixture.WriteList(ServerFixture.Devices, "device 9999 999900001");
+                Assert.True(SpinWait.SpinUntil(() => fixture.Messages().Any(m => m.StartsWith("DetectHW General Failure: DTU281")), ServerFixture.Timeout));
+                Assert.DoesNotContain(ServerFixture.Listed(), d => d.serialNum == 999900001);
+            }
+            finally
+            {
+                fixture.WriteList(ServerFixture.Devices);
+            }
+            Assert.True(fixture.WaitForDevices());
+        }
+    }
+}
