@@ -43,6 +43,8 @@ namespace Solvelix.Products.VelnoTra
             public void SerializeCollection(string fileName)
             {
                 FileInfo fiCollectionData = new FileInfo(SettingsManager.SettingsDirectory + @"\" + Types.IPPath + fileName + Types.IPext);
+                // The first save makes the history's folder; nothing else creates it.
+                Directory.CreateDirectory(fiCollectionData.DirectoryName);
                 // The read-only bit is cleared first so StreamWriter can overwrite an existing
                 // file; XOR flips only that bit because it was just tested as set.
                 if (fiCollectionData.Exists) if ((fiCollectionData.Attributes & FileAttributes.ReadOnly) == FileAttributes.ReadOnly) fiCollectionData.Attributes ^= FileAttributes.ReadOnly;

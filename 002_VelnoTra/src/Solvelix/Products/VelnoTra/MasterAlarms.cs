@@ -191,10 +191,8 @@ namespace Solvelix.Products.VelnoTra
                                     if (loggableSender.Option == HistogramType.PilotLevel || (int)loggableSender.Option == (int)HistogramType.RFLevel)
                                     {
                                         // The frequency is given in MHz minus 1.75, e.g.
-                                        // 61,250,000 Hz gives "59.500". The channel-number column
-                                        // is absent here, so the row has one field fewer than the
-                                        // header.
-                                        tempStreamFile.Write(Tools.GenerateCSVRow(dateString, DateTime.Now.ToString("hh:mm:ss tt", CultureInfo.CurrentUICulture), ((channel.Frequency / 1000000) - 1.75).ToString("##0.000", CultureInfo.CurrentUICulture), Tools.GetEnumDescription(channel.ModulationType), loggableSender.Option == HistogramType.PilotLevel ? "C/N Ratio" : (int)loggableSender.Option == (int)HistogramType.RFLevel ? "Video Carrier Level" : Tools.GetEnumDescription(loggableSender.Option), (Math.Round(loggableSender.Value, 1)).ToString(CultureInfo.CurrentUICulture), message));
+                                        // 61,250,000 Hz gives "59.500".
+                                        tempStreamFile.Write(Tools.GenerateCSVRow(dateString, DateTime.Now.ToString("hh:mm:ss tt", CultureInfo.CurrentUICulture), channel.ChannelNumber.ToString(CultureInfo.CurrentUICulture), ((channel.Frequency / 1000000.0) - 1.75).ToString("##0.000", CultureInfo.CurrentUICulture), Tools.GetEnumDescription(channel.ModulationType), loggableSender.Option == HistogramType.PilotLevel ? "C/N Ratio" : (int)loggableSender.Option == (int)HistogramType.RFLevel ? "Video Carrier Level" : Tools.GetEnumDescription(loggableSender.Option), (Math.Round(loggableSender.Value, 1)).ToString(CultureInfo.CurrentUICulture), message));
                                     }
                                 }
                                 else if (channel.ModulationType == ModulationType.PSK8)
@@ -217,10 +215,10 @@ namespace Solvelix.Products.VelnoTra
                                             {
                                                 output = value.ToString("0.0e00", CultureInfo.CurrentUICulture);
                                             }
-                                            tempStreamFile.Write(Tools.GenerateCSVRow(dateString, DateTime.Now.ToString("hh:mm:ss tt", CultureInfo.CurrentUICulture), channel.ChannelNumber.ToString(CultureInfo.CurrentUICulture), (channel.Frequency / 1000000).ToString("##0.000", CultureInfo.CurrentUICulture), Tools.GetEnumDescription(channel.ModulationType), Tools.GetEnumDescription(loggableSender.Option), output, message));
+                                            tempStreamFile.Write(Tools.GenerateCSVRow(dateString, DateTime.Now.ToString("hh:mm:ss tt", CultureInfo.CurrentUICulture), channel.ChannelNumber.ToString(CultureInfo.CurrentUICulture), (channel.Frequency / 1000000.0).ToString("##0.000", CultureInfo.CurrentUICulture), Tools.GetEnumDescription(channel.ModulationType), Tools.GetEnumDescription(loggableSender.Option), output, message));
                                         }
                                         else
-                                            tempStreamFile.Write(Tools.GenerateCSVRow(dateString, DateTime.Now.ToString("hh:mm:ss tt", CultureInfo.CurrentUICulture), channel.ChannelNumber.ToString(CultureInfo.CurrentUICulture), (channel.Frequency / 1000000).ToString("##0.000", CultureInfo.CurrentUICulture), Tools.GetEnumDescription(channel.ModulationType), Tools.GetEnumDescription(loggableSender.Option), (Math.Round(loggableSender.Value, 1)).ToString(CultureInfo.CurrentUICulture), message));
+                                            tempStreamFile.Write(Tools.GenerateCSVRow(dateString, DateTime.Now.ToString("hh:mm:ss tt", CultureInfo.CurrentUICulture), channel.ChannelNumber.ToString(CultureInfo.CurrentUICulture), (channel.Frequency / 1000000.0).ToString("##0.000", CultureInfo.CurrentUICulture), Tools.GetEnumDescription(channel.ModulationType), Tools.GetEnumDescription(loggableSender.Option), (Math.Round(loggableSender.Value, 1)).ToString(CultureInfo.CurrentUICulture), message));
                                     }
 
                                 }
@@ -230,7 +228,7 @@ namespace Solvelix.Products.VelnoTra
                                     // MHz offset as NTSC.
                                     if ((int)loggableSender.Option == (int)HistogramType.RFLevel)
                                     {
-                                        tempStreamFile.Write(Tools.GenerateCSVRow(dateString, DateTime.Now.ToString("hh:mm:ss tt", CultureInfo.CurrentUICulture), channel.ChannelNumber.ToString(CultureInfo.CurrentUICulture), ((channel.Frequency / 1000000) - 1.75).ToString("##0.000", CultureInfo.CurrentUICulture), Tools.GetEnumDescription(channel.ModulationType), Tools.GetEnumDescription(loggableSender.Option), (Math.Round(loggableSender.Value, 1)).ToString(CultureInfo.CurrentUICulture), message));
+                                        tempStreamFile.Write(Tools.GenerateCSVRow(dateString, DateTime.Now.ToString("hh:mm:ss tt", CultureInfo.CurrentUICulture), channel.ChannelNumber.ToString(CultureInfo.CurrentUICulture), ((channel.Frequency / 1000000.0) - 1.75).ToString("##0.000", CultureInfo.CurrentUICulture), Tools.GetEnumDescription(channel.ModulationType), Tools.GetEnumDescription(loggableSender.Option), (Math.Round(loggableSender.Value, 1)).ToString(CultureInfo.CurrentUICulture), message));
                                     }
                                 }
                                 else if (channel.ModulationType != ModulationType.QAM64 || channel.ModulationType != ModulationType.QAM256)
@@ -249,10 +247,10 @@ namespace Solvelix.Products.VelnoTra
                                             {
                                                 output = value.ToString("0.0e00", CultureInfo.CurrentUICulture);
                                             }
-                                            tempStreamFile.Write(Tools.GenerateCSVRow(dateString, DateTime.Now.ToString("hh:mm:ss tt", CultureInfo.CurrentUICulture), channel.ChannelNumber.ToString(CultureInfo.CurrentUICulture), (channel.Frequency / 1000000).ToString("##0.000", CultureInfo.CurrentUICulture), Tools.GetEnumDescription(channel.ModulationType), Tools.GetEnumDescription(loggableSender.Option), output, message));
+                                            tempStreamFile.Write(Tools.GenerateCSVRow(dateString, DateTime.Now.ToString("hh:mm:ss tt", CultureInfo.CurrentUICulture), channel.ChannelNumber.ToString(CultureInfo.CurrentUICulture), (channel.Frequency / 1000000.0).ToString("##0.000", CultureInfo.CurrentUICulture), Tools.GetEnumDescription(channel.ModulationType), Tools.GetEnumDescription(loggableSender.Option), output, message));
                                         }
                                         else
-                                            tempStreamFile.Write(Tools.GenerateCSVRow(dateString, DateTime.Now.ToString("hh:mm:ss tt", CultureInfo.CurrentUICulture), channel.ChannelNumber.ToString(CultureInfo.CurrentUICulture), (channel.Frequency / 1000000).ToString("##0.000", CultureInfo.CurrentUICulture), Tools.GetEnumDescription(channel.ModulationType), Tools.GetEnumDescription(loggableSender.Option), (Math.Round(loggableSender.Value, 1)).ToString(CultureInfo.CurrentUICulture), message));
+                                            tempStreamFile.Write(Tools.GenerateCSVRow(dateString, DateTime.Now.ToString("hh:mm:ss tt", CultureInfo.CurrentUICulture), channel.ChannelNumber.ToString(CultureInfo.CurrentUICulture), (channel.Frequency / 1000000.0).ToString("##0.000", CultureInfo.CurrentUICulture), Tools.GetEnumDescription(channel.ModulationType), Tools.GetEnumDescription(loggableSender.Option), (Math.Round(loggableSender.Value, 1)).ToString(CultureInfo.CurrentUICulture), message));
                                     }
                                 }
 

@@ -276,7 +276,7 @@ namespace Solvelix.Products.VelnoTra
                             rowData.Add(channel.ChannelNumber.ToString(CultureInfo.CurrentUICulture));
                             // NTSC frequency is shown 1.75 MHz below the channel frequency,
                             // matching the alarm log.
-                            rowData.Add(((channel.Frequency / 1000000) - 1.75).ToString("##0.000",CultureInfo.CurrentUICulture));
+                            rowData.Add(((channel.Frequency / 1000000.0) - 1.75).ToString("##0.000",CultureInfo.CurrentUICulture));
                             rowData.Add(Tools.GetEnumDescription(channel.ModulationType));
                         }
                         else
@@ -284,7 +284,7 @@ namespace Solvelix.Products.VelnoTra
                             rowData.Add(dateString);
                             rowData.Add(DateTime.Now.ToString("hh:mm:ss tt", CultureInfo.CurrentUICulture));
                             rowData.Add(channel.ChannelNumber.ToString(CultureInfo.CurrentUICulture));
-                            rowData.Add((channel.Frequency / 1000000).ToString("##0.000", CultureInfo.CurrentUICulture));
+                            rowData.Add((channel.Frequency / 1000000.0).ToString("##0.000", CultureInfo.CurrentUICulture));
                             rowData.Add(Tools.GetEnumDescription(channel.ModulationType));
 
                             

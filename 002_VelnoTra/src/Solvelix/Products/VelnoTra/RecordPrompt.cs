@@ -904,9 +904,9 @@ namespace Solvelix.Products.VelnoTra
             {
                 this.rfxDevice.ExecuteStop();
             }
-            // A user stop is reported as NoError, without waiting for a status event from the
+            // A user stop is reported as Done, without waiting for a status event from the
             // device.
-            this.RecordComplete(Common.DemodRecordStatus.NoError);
+            this.RecordComplete(Common.DemodRecordStatus.Done);
         }
 
         private void ButtonStateRecord(bool value)
@@ -956,7 +956,7 @@ namespace Solvelix.Products.VelnoTra
             {
                 // A failed start goes through the same completion path. That path unsubscribes,
                 // re-enables the controls and clears isRecording.
-                this.RecordComplete(Common.DemodRecordStatus.FailedCreateOutputFile);
+                this.RecordComplete(Common.DemodRecordStatus.CouldNotCreateFile);
             }
         }
 

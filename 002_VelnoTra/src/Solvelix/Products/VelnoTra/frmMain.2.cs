@@ -8,7 +8,6 @@ using System.Threading;
 using Solvelix.GuiComponents;
 using Solvelix.BoardsAndChips.RFXDevice;
 using Solvelix.Products.VelnoTra.Settings;
-using Solvelix.Products.VelnoTra.Settings.ProductSettings;
 using Solvelix.Products.VelnoTra.Components;
 
 namespace Solvelix.Products.VelnoTra

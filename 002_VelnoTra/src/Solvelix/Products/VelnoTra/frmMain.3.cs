@@ -18,7 +18,6 @@ using Solvelix.GuiComponents;
 using Solvelix.GuiComponents.Diagrams;
 using Solvelix.Products.VelnoTra.Settings;
 using Solvelix.Products.VelnoTra;
-using RfmCommon;
 using System.Runtime.Remoting.Channels.Tcp;
 using System.Runtime.Remoting.Channels;
 using System.Runtime.Serialization.Formatters;

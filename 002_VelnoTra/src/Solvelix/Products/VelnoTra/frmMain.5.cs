@@ -296,8 +296,6 @@ namespace Solvelix.Products.VelnoTra
 
         #region backbone code
 
-        delegate void ConnectNoPromptHandler();
-
         /// <summary>
         /// Connects only when a device was chosen; cancelling the choice leaves the current state
         /// unchanged.
