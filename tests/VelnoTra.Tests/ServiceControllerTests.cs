@@ -48,11 +48,12 @@ namespace VelnoTra.Tests
         private readonly string logDir = TestFolder.Create();
         private readonly string logType = Environment.GetEnvironmentVariable("MONO_EVENTLOG_TYPE");
         public readonly CIpcClient Client;
+        private readonly Thread tray;
 
         public TrayFixture()
         {
             Environment.SetEnvironmentVariable("MONO_EVENTLOG_TYPE", "local:" + logDir);
-            Thread tray = new Thread(() => new TrayServiceController());
+            tray = new Thread(() => new TrayServiceController());
             tray.SetApartmentState(ApartmentState.STA);
             tray.IsBackground = true;
             tray.Start();
@@ -95,6 +96,10 @@ namespace VelnoTra.Tests
 
         public void Dispose()
         {
+            // Ends the controller's message loop, as its Exit menu item does, so that its pipe
+            // server is closed before the test run ends.
+            System.Windows.Forms.Application.Exit();
+            tray.Join(10000);
             Environment.SetEnvironmentVariable("MONO_EVENTLOG_TYPE", logType);
             Directory.Delete(logDir, true);
         }
