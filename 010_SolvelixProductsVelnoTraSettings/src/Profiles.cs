@@ -28,8 +28,15 @@ namespace Solvelix.Products.VelnoTra.Settings
         [XmlIgnore]
         public string DefaultDir { get; set; }
 
+        /// <summary>
+        /// Starts with empty names and the full grid of MAX_PROFILE_MODES modes by
+        /// MAX_PROFILE_THRESHOLDS alarms, which the settings screens fill by index.
+        /// </summary>
         public Profiles()
         {
+            this.ChannelPlan = "";
+            this.ProfileDesc = "";
+            this.Initialize(MAX_PROFILE_MODES, MAX_PROFILE_THRESHOLDS);
         }
 
         public Profiles(int numberOfModes, int numberOfThresholds)

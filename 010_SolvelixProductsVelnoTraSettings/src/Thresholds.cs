@@ -235,6 +235,8 @@ namespace Solvelix.Products.VelnoTra.Settings
 			{
 				threshold[ i ] = new Threshold();
 			}
+			// One blank entry per measured value, which callers fill by index.
+			Initialize((int)Types.ThresholdType.Count);
 		}
 
 		[ XmlElement( "Threshold", typeof( Threshold ) ) ]

@@ -51,7 +51,7 @@ namespace Solvelix.Products.VelnoTra.Settings
         /// <summary>
         /// The index of each measured value in Thresholds.thresholder.
         /// </summary>
-        public enum ThresholdType { ChannelLevel, PilotLevel, Mer, Evm, Margin, PreFec, PostFec, Per, ErrorSec, BurstEs, Pn23, Count }
+        public enum ThresholdType { ChannelLevel, PilotLevel, Evm, Mer, Margin, PreFec, PostFec, Per, ErrorSec, BurstEs, Pn23, Count }
         public enum SpectrumMode {
             [Description("Channel Spectrum")]                               Channel    = 0,
             [Description("Adjacent Spectrum")]                              Adjacent   = 1,

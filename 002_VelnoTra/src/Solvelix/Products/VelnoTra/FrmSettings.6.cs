@@ -2,6 +2,7 @@ using System;
 using System.Windows.Forms;
 using Solvelix.BoardsAndChips.RFXDevice;
 using Solvelix.Products.VelnoTra.Settings;
+using static Solvelix.Products.VelnoTra.Settings.Types;
 using Solvelix.Products.VelnoTra.Properties;
 
 namespace Solvelix.Products.VelnoTra

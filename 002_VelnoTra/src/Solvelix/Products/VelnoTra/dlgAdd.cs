@@ -531,9 +531,8 @@ namespace Solvelix.Products.VelnoTra
 							channel.Frequency=(int)(m_velnotraDevice.TunerMinimum * 1000000);
 						}
 						this.txtAddFreq.Text = (channel.Frequency/1000000.0).ToString("##0.000",VelnoTraCulture);
-						// This relies on the Bandwidth enum order matching cmbBand's items: 8, 7,
-						// 6 MHz.
-						cmbBand.SelectedIndex = (int)channel.Bandwidth;															
+						// cmbBand's items run 8, 7, 6 MHz, and a Bandwidth value is its MHz.
+						cmbBand.SelectedIndex = 8 - (int)channel.Bandwidth;															
 					}
 					catch(Exception )
 					{

@@ -3,11 +3,9 @@ using System.ComponentModel;
 using System.Resources;
 using System.Runtime.CompilerServices;
 using System.Windows.Forms;
-using Solvelix.Products.VelnoTra.Dialog.Settings;
 using Solvelix.Products.VelnoTra.Properties;
 using Solvelix.Products.VelnoTra.Settings;
 using static Solvelix.Products.VelnoTra.Settings.Types;
-using Solvelix.Products.VelnoTra.UserControls.Settings;
 
 namespace Solvelix.Products.VelnoTra
 {
@@ -557,9 +555,8 @@ namespace Solvelix.Products.VelnoTra
             else
             {
                 this.v4tPilotLevel.HideItems(state: true);
-                // The mode whose enum value is 0 keeps the pilot-level row visible in the digital
-                // layout.
-                if ((int)DemodModeManager.GetEnum(cmbMode.Text) == 0)
+                // 8VSB keeps the pilot-level row visible in the digital layout.
+                if (DemodModeManager.GetEnum(cmbMode.Text) == ModulationType.VSB8)
                 {
                     this.v4tPilotLevel.Visible = true;
                     this.lblPilotLevel.Visible = true;

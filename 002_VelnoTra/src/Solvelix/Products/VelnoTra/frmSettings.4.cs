@@ -379,7 +379,8 @@ namespace Solvelix.Products.VelnoTra
             // ATSCCNR shows frequencies as carrier frequency rather than center frequency.
             // Switching to it or away from it moves the displayed value by 1.75 MHz exactly once,
             // tracked by alreadySubtracted.
-            if (cmbModType.SelectedIndex == DemodModeManager.GetIndex(ModulationType.NTSC))
+            // Matched by mode, since GetIndex gives 0 for a mode the device lacks.
+            if (cmbModType.SelectedItem != null && DemodModeManager.GetEnum(cmbModType.SelectedItem.ToString()) == ModulationType.NTSC)
             {
                 CNEnabled = true;
                 //The Carrier Frequency is equal to the Center Frequency - 1.75MHz.

@@ -14,6 +14,7 @@ using System.Resources;
 using Steema.TeeChart.Styles;
 
 using Solvelix.Products.VelnoTra.Settings;
+using static Solvelix.Products.VelnoTra.Settings.Types;
 using ModulationType = Solvelix.Products.VelnoTra.Settings.Types.ModulationType;
 using Solvelix.BoardsAndChips.RFXDevice;
 using Solvelix.Products.VelnoTra.Properties;

@@ -618,22 +618,23 @@ namespace Solvelix.Products.VelnoTra
       }
 
       /// <summary>
-      /// The direct cast throws if DeviceSettings is of another type. A null value skips the block.
+      /// The direct cast throws if DeviceSettings is of another type. A null value keeps the
+      /// default settings object and skips the block.
       /// </summary>
       private void SetAdditionalDeviceSettings(MasterSettings cs)
       {
          //if 1077
-         board1077Settings = (Board1077AdditionalDeviceSettings)cs.DeviceSettings;
-         if (board1077Settings != null)
+         board1077Settings = (Board1077AdditionalDeviceSettings)cs.DeviceSettings ?? board1077Settings;
+         if (cs.DeviceSettings != null)
          {
-            // The value 255 maps to combo entry 0; any other value n maps to entry n+1 because of
+            // HardwareDefault maps to combo entry 0; any other value n maps to entry n+1 because of
             // that leading entry. For example, a value of 2 selects entry 3.
-            if ((int)board1077Settings.Fft == 255)
+            if (board1077Settings.Fft == Fft.HardwareDefault)
                cmbTransmission.SelectedIndex = 0;
             else
                cmbTransmission.SelectedIndex = (int)board1077Settings.Fft+1;
 
-            if ((int)board1077Settings.GuardInterval == 255)
+            if (board1077Settings.GuardInterval == Guard.HardwareDefault)
                cmbGuardInterval.SelectedIndex = 0;
             else
                cmbGuardInterval.SelectedIndex = (int)board1077Settings.GuardInterval+1;
@@ -648,17 +649,17 @@ namespace Solvelix.Products.VelnoTra
             else
                cmbConstellation.SelectedIndex = 0;
 
-            if ((int)board1077Settings.CodeRate == 255)
+            if (board1077Settings.CodeRate == Coderate.HardwareDefault)
                cmbCodeRate.SelectedIndex = 0;
             else
                cmbCodeRate.SelectedIndex = (int)board1077Settings.CodeRate+1;
 
-            if ((int)board1077Settings.Hierarchy == 255)
+            if (board1077Settings.Hierarchy == Hierarchy.HardwareDefault)
                cmbHierarchy.SelectedIndex = 0;
             else
                cmbHierarchy.SelectedIndex = (int)board1077Settings.Hierarchy+1;
 
-            if ((int)board1077Settings.Mirror == 255)
+            if (board1077Settings.Mirror == Mirror.HardwareDefault)
                cmbMirroring.SelectedIndex = 0;
             else
                cmbMirroring.SelectedIndex = (int)board1077Settings.Mirror+1;
@@ -696,8 +697,8 @@ namespace Solvelix.Products.VelnoTra
 
       /// <summary>
       /// Check boxes are matched to LogSettingsObj by their order in grpLogOptions.Controls, and
-      /// other controls are skipped. Reordering the boxes, or having more boxes than entries,
-      /// breaks this mapping.
+      /// other controls are skipped. Slots 1 and 7 have no box on this page (GetLogSettings never
+      /// writes them), so they are stepped over. Reordering the boxes breaks this mapping.
       /// </summary>
       private void SetLogSettings(MasterSettings cs)
       {
@@ -708,6 +709,7 @@ namespace Solvelix.Products.VelnoTra
             CheckBox box = ctrl as CheckBox;
             if(box != null)
             {
+               if (i == 1 || i == 7) i++;
                box.Checked = cs.logSettings.LogSettingsObj[i].Enabled;
                i++;
             }

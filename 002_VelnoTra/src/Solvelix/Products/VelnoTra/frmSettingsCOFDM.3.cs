@@ -3,7 +3,6 @@ using System.Windows.Forms;
 using System.IO;
 using Solvelix.Products.VelnoTra.Settings;
 using System.ComponentModel;
-using Solvelix.Products.VelnoTra.Serialize;
 using static Solvelix.Products.VelnoTra.Settings.Types;
 using Solvelix.Products.VelnoTra.Properties;
 

@@ -35,7 +35,8 @@ namespace Solvelix.Products.VelnoTra
                 {
                     tempModType = Types.ModulationType.PAL;
                 }
-                newBandwidth = (Types.Bandwidth)frmAdd.NewBand;
+                // The dialog's band list runs 8, 7, 6 MHz, and a Bandwidth value is its MHz.
+                newBandwidth = (Types.Bandwidth)(8 - frmAdd.NewBand);
                 cPlan.Add(new CofdmDemodChannel(newBandwidth, tempModType, frmAdd.NewChannel, frmAdd.NewFreq, frmAdd.NewDesc));
                 // SortChannels returns a new collection, so cPlan is reassigned to the sorted
                 // plan. prevChanNum is then cleared because its old index may now point at a
@@ -176,17 +177,9 @@ namespace Solvelix.Products.VelnoTra
                         broadcastIndex = Types.DvbtModes.Pal;
                     }
                     cmbBroadcast.SelectedIndex = (int)broadcastIndex;
-                    if (cmbBroadcast.SelectedItem.ToString() == "PAL")
-                    {
-                        // The PAL bandwidth list starts one entry later in the enum than the COFDM
-                        // list, so the stored Bandwidth value is shifted down by one to match its
-                        // combo position.
-                        cmbBandwidth.SelectedIndex = (int)tempCofdmChan.Bandwidth - 1;
-                    }
-                    else
-                    {
-                        cmbBandwidth.SelectedIndex = (int)tempCofdmChan.Bandwidth;
-                    }
+                    // The COFDM and PAL lists hold different bandwidths, so the entry is picked by
+                    // its text, which BandwidthToEnum reads back.
+                    cmbBandwidth.SelectedItem = Tools.GetEnumDescription(tempCofdmChan.Bandwidth);
                     if (cmbBandwidth.SelectedItem != null)
                     {
                         prevBandwidth = cmbBandwidth.SelectedItem.ToString();
@@ -701,7 +694,7 @@ namespace Solvelix.Products.VelnoTra
             pnlMode.Enabled = flag;
         }
 
-        private static int BroadcastToIndex(string mode)
+        private int BroadcastToIndex(string mode)
         {
             int retIndex = 0;
             if (mode == "PAL")

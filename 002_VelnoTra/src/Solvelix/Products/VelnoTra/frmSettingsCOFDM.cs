@@ -4,11 +4,7 @@ using System;
 using System.ComponentModel;
 using System.Windows.Forms;
 
-using Solvelix.Utilities.Logging;
-using Solvelix.Utilities.RemoteIO.Client;
-using Solvelix.Products.VelnoTra.Utilities;
 using Solvelix.Products.VelnoTra.Settings;
-using Solvelix.Products.VelnoTra.System;
 
 #endregion
 
@@ -195,10 +191,9 @@ namespace Solvelix.Products.VelnoTra
 
         public ChannelPlan cPlan;
         public Profiles remoteProfile;
-        public MasterSettings Settings { get; set; }
         /// <summary>
-        /// These fields are created up front, while cPlan, remoteProfile and Settings stay null
-        /// until assigned from outside.
+        /// These fields are created up front, while cPlan and remoteProfile stay null until
+        /// assigned from outside. The Settings property reads and replaces remoteSettings.
         /// </summary>
         public MasterSettings remoteSettings = new MasterSettings();
         /// <summary>
