@@ -18,11 +18,25 @@ dotnet build VelnoTra.sln -c Release -nologo -v quiet
 export MONO_IOMAP=all
 export LD_LIBRARY_PATH="$PWD/bin${LD_LIBRARY_PATH:+:$LD_LIBRARY_PATH}"
 runner="$HOME/.nuget/packages/xunit.runner.console/2.9.3/tools/net48/xunit.console.exe"
+# Under Mono the runner can stay alive after its summary, when a pipe thread is still blocked in
+# a read; it is ended then, and the result is taken from the summary.
 set +e
-xvfb-run -a mono "$runner" bin/VelnoTra.Tests.dll -noshadow -noappdomain -parallel none | tee bin/test-output.txt
-status=${PIPESTATUS[0]}
+setsid xvfb-run -a mono "$runner" bin/VelnoTra.Tests.dll -noshadow -noappdomain -parallel none > bin/test-output.txt 2>&1 &
+runner_pid=$!
+tail -f --pid=$runner_pid bin/test-output.txt &
+waited=0
+while kill -0 $runner_pid 2>/dev/null; do
+  if grep -q "=== TEST EXECUTION SUMMARY ===" bin/test-output.txt; then
+    waited=$((waited + 1))
+    if [ $waited -gt 30 ]; then kill -- -$runner_pid 2>/dev/null; break; fi
+  fi
+  sleep 1
+done
+wait $runner_pid 2>/dev/null
 set -e
 summary=$(grep -oE "Total: [0-9]+, Errors: [0-9]+, Failed: [0-9]+" bin/test-output.txt | tail -n 1)
+status=1
+if [ -n "$summary" ] && echo "$summary" | grep -q "Errors: 0, Failed: 0"; then status=0; fi
 total=$(echo "$summary" | sed -E 's/Total: ([0-9]+).*/\1/')
 errors=$(echo "$summary" | sed -E 's/.*Errors: ([0-9]+).*/\1/')
 failed=$(echo "$summary" | sed -E 's/.*Failed: ([0-9]+)/\1/')
