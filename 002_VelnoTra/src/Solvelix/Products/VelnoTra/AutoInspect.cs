@@ -218,8 +218,8 @@ namespace Solvelix.Products.VelnoTra
 					MessageBox.Show("AutoInspectThreadStart: modeIndex == -1");
 				}
 
-				if (channel.ModulationType == Types.ModulationType.eWGMBH_ALL ||
-					channel.ModulationType == Types.ModulationType.eWGMBH_PSIP)
+				if (channel.ModulationType == Types.ModulationType.COFDM ||
+					channel.ModulationType == Types.ModulationType.PAL)
 				{
 					// When the channel is not a CofdmDemodChannel, the as cast yields null.
 					channelTestResults = new ChannelTestResult((object)channel as CofdmDemodChannel);
@@ -285,8 +285,8 @@ namespace Solvelix.Products.VelnoTra
 						// These modes use a different slot layout: 1 is MER, 2 is EVM and 3 is
 						// margin. The other modes use 1 for pilot level, 2 for MER, 3 for EVM, 4
 						// for margin, and 5 and 6 for pre- and post-FEC.
-						if (channel.ModulationType == Types.ModulationType.eWGMBH_ALL ||
-							channel.ModulationType == Types.ModulationType.eWGMBH_PSIP)
+						if (channel.ModulationType == Types.ModulationType.COFDM ||
+							channel.ModulationType == Types.ModulationType.PAL)
 						{
 							if (thresholds.profileAlarms[modeIndex].alarms[0].Enabled == true)
 							{

@@ -381,6 +381,9 @@ namespace Solvelix.Products.VelnoTra
 					{
 						System.Threading.Thread.Sleep(100);
 					}
+					// Disposed here, on the thread that made its progress form; the next pass
+					// replaces it.
+					autoInspect.Dispose();
 
 					lastInspect = DateTime.Now;
 					// Example: with Interval = 15 and an inspection ending at 8:02:00 PM, the next

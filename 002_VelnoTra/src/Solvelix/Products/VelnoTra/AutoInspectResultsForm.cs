@@ -106,9 +106,9 @@ namespace Solvelix.Products.VelnoTra
             {
                 // Writes UTF-16 and overwrites any existing file of the same name.
                 System.IO.StreamWriter file = new System.IO.StreamWriter(d.FileName, false, UnicodeEncoding.Unicode);
-                // Only the OFDM family uses the two-profile layout. Every other family uses the
+                // Only the Cofdm family uses the two-profile layout. Every other family uses the
                 // 8vsb layout.
-                if (m_results.DeviceFamily == Types.DeviceFamily.OFDM)
+                if (m_results.DeviceFamily == Types.DeviceFamily.Cofdm)
                 {
                     file.Write(GenerateCSVReportCofdm());
                 }
@@ -150,32 +150,32 @@ namespace Solvelix.Products.VelnoTra
         {
             switch (deviceFamily)
             {
-                case Types.DeviceFamily.VSB:
+                case Types.DeviceFamily.EdgeFamily:
                     return new string[]{
                                         Tools.GetEnumDescription(Types.ModulationType.VSB8), 
-                                        Tools.GetEnumDescription(Types.ModulationType.VSB16),
-                                        Tools.GetEnumDescription(Types.ModulationType.QAM64B), 
+                                        Tools.GetEnumDescription(Types.ModulationType.QAM64B),
+                                        Tools.GetEnumDescription(Types.ModulationType.QAM256B), 
+                                        Tools.GetEnumDescription(Types.ModulationType.NTSC)
+                                        };
+                case Types.DeviceFamily.Cofdm:
+                    return new string[]{
+                                        Tools.GetEnumDescription(Types.ModulationType.COFDM), 
                                         Tools.GetEnumDescription(Types.ModulationType.PAL)
                                         };
-                case Types.DeviceFamily.OFDM:
-                    return new string[]{
-                                        Tools.GetEnumDescription(Types.ModulationType.ISDB1), 
-                                        Tools.GetEnumDescription(Types.ModulationType.ISDB2)
-                                        };
-                case Types.DeviceFamily.COFDM:
-                case Types.DeviceFamily.QAMDTV:
+                case Types.DeviceFamily.ATSC_QAM_B_ON_LAN:
+                case Types.DeviceFamily.ATSC_QAM_B:
                     return new string[]{
                                         Tools.GetEnumDescription(Types.ModulationType.VSB8), 
-                                        Tools.GetEnumDescription(Types.ModulationType.VSB16),
                                         Tools.GetEnumDescription(Types.ModulationType.QAM64B),
-                                        Tools.GetEnumDescription(Types.ModulationType.PAL),
-                                        Tools.GetEnumDescription(Types.ModulationType.QAM16),
-                                        Tools.GetEnumDescription(Types.ModulationType.QAM32),
-                                        Tools.GetEnumDescription(Types.ModulationType.QAM64),
-                                        Tools.GetEnumDescription(Types.ModulationType.QAM128),
-                                        Tools.GetEnumDescription(Types.ModulationType.QAM256),
-                                        Tools.GetEnumDescription(Types.ModulationType.QPSK),
-                                        Tools.GetEnumDescription(Types.ModulationType.ISDB3)                                        
+                                        Tools.GetEnumDescription(Types.ModulationType.QAM256B),
+                                        Tools.GetEnumDescription(Types.ModulationType.NTSC),
+                                        Tools.GetEnumDescription(Types.ModulationType.QAM16A),
+                                        Tools.GetEnumDescription(Types.ModulationType.QAM32A),
+                                        Tools.GetEnumDescription(Types.ModulationType.QAM64A),
+                                        Tools.GetEnumDescription(Types.ModulationType.QAM128A),
+                                        Tools.GetEnumDescription(Types.ModulationType.QAM256A),
+                                        Tools.GetEnumDescription(Types.ModulationType.QAM64C),
+                                        Tools.GetEnumDescription(Types.ModulationType.QAM256C)                                        
                                         };
                 default:
                     return null;
@@ -328,9 +328,9 @@ namespace Solvelix.Products.VelnoTra
                 // file can hold fewer rows than Count.
                 if (m_results[i] != null && m_results[i].testsResults != null)
                 {
-                    // PAL channels are exported 1,750,000 Hz below their stored frequency. For
-                    // example, 55,250,000 Hz becomes 53,500,000 Hz, written as "53.50".
-                    int freq = (m_results[i].ModulationType == Types.ModulationType.PAL) ? m_results[i].Frequency - 1750000 : m_results[i].Frequency;
+                    // NTSC channels are exported 1,750,000 Hz below their stored frequency. For
+                    // example, 57,000,000 Hz becomes 55,250,000 Hz, written as "55.25".
+                    int freq = (m_results[i].ModulationType == Types.ModulationType.NTSC) ? m_results[i].Frequency - 1750000 : m_results[i].Frequency;
                     // dsc chooses which profile's alarms decide each column. A measured value is
                     // written only when its test result exists and that profile has the alarm
                     // enabled; otherwise the cell is "--".
@@ -385,12 +385,12 @@ namespace Solvelix.Products.VelnoTra
         }
 
         /// <summary>
-        /// ISDB2 reads the second profile, and every other type reads the first. This matches the
+        /// PAL reads the second profile, and every other type reads the first. This matches the
         /// two threshold pairs in the COFDM report.
         /// </summary>
         private static int BroadcastTypeToIndex(Types.ModulationType channel)
         {
-            if (channel == Types.ModulationType.ISDB2)
+            if (channel == Types.ModulationType.PAL)
                 return 1;
 
             return 0;
@@ -444,11 +444,11 @@ namespace Solvelix.Products.VelnoTra
                 if (m_results[i] != null && m_results[i].testsResults != null)
                 {
                     double freq;
-                    // ISDB2 frequencies pass through Tools.ConvertToPalFreq with the channel
+                    // PAL frequencies pass through Tools.ConvertToPalFreq with the channel
                     // bandwidth. All other types are exported as stored.
-                    if (m_results[i].ModulationType == Types.ModulationType.ISDB2)
+                    if (m_results[i].ModulationType == Types.ModulationType.PAL)
                     {
-                        freq = Tools.ConvertToPalFreq(m_results[i].Frequency, m_results[i].Bandwidth);
+                        freq = Tools.ConvertToPalFreq(m_results[i].Frequency / 1E6, m_results[i].Bandwidth) * 1E6;
                     }
                     else
                     {

@@ -15,8 +15,8 @@ namespace Solvelix.Products.VelnoTra
 
     #region variables
 
-    // results
-    [XmlElement("SingleChannelTestResult", typeof(Test))]
+    // results; an empty slot is written as a nil element, so every test reads back into its own slot
+    [XmlElement("SingleChannelTestResult", typeof(Test), IsNullable = true)]
     public Test[] testsResults;
     private Types.Bandwidth bandwidth;
     public Types.Bandwidth Bandwidth
@@ -101,6 +101,7 @@ namespace Solvelix.Products.VelnoTra
       this.Description = testedChannel.Description;
       this.Frequency = testedChannel.Frequency;
       this.ModulationType = testedChannel.ModulationType;
+      this.Bandwidth = (Types.Bandwidth)testedChannel.ChannelBandwidth;
     }
     /// <summary>
     /// Same as the DemodChannel constructor but also copies the COFDM bandwidth.

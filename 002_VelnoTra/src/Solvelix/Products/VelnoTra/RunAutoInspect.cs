@@ -384,8 +384,11 @@ namespace Solvelix.Products.VelnoTra
 		private void autoInspect_InspectionComplete(object sender, EventArgs e)
 		{
 			// The results are cloned, so the results form gets a copy taken at completion rather
-			// than the live object.
-			AutoInspectResultsForm form = new AutoInspectResultsForm((AutoInspectResults)this.autoInspect.Results.Clone());
+			// than the live object; the copy takes the device family set through Mode, as the
+			// batch run's results do.
+			AutoInspectResults results = (AutoInspectResults)this.autoInspect.Results.Clone();
+			results.DeviceFamily = mode;
+			AutoInspectResultsForm form = new AutoInspectResultsForm(results);
 			// Fresh results start unsaved, while results opened from a file are marked saved in
 			// cmdViewResults_Click.
 			form.Saved = false;

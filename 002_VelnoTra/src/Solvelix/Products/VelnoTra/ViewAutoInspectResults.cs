@@ -568,7 +568,7 @@ namespace Solvelix.Products.VelnoTra
                 {
                     sb.Append(string.Format(Types.VelnoTraCulture,"{0},{1},{2},{3},{4},{5},{6},{7},{8}", results[i].ChannelNumber.ToString(Types.VelnoTraCulture),
                                                                     results[i].ModulationType, results[i].Bandwidth, ((results[i].ModulationType == ModulationType.PAL ? 
-                                                                    Tools.ConvertToPalFreq(results[i].Frequency/1e6,results[i].Bandwidth.ToString()) : results[i].Frequency)/1E6).ToString("###0.00", Types.VelnoTraCulture),
+                                                                    Tools.ConvertToPalFreq(results[i].Frequency/1e6,results[i].Bandwidth.ToString())*1E6 : results[i].Frequency)/1E6).ToString("###0.00", Types.VelnoTraCulture),
                                                                     (results[i].testsResults.Length >= 0 && results[i].testsResults[0] != null && results.UsedProfile.profileAlarms[BroadcastTypeToIndex(results[i].ModulationType)].alarms[0].Enabled ? 
                                                                     results[i].testsResults[0].Result.ToString("00.0", Types.VelnoTraCulture) : "--"),
                                                                     (results[i].testsResults.Length >= 1 && results[i].testsResults[1] != null && results.UsedProfile.profileAlarms[BroadcastTypeToIndex(results[i].ModulationType)].alarms[2].Enabled ? 
@@ -827,7 +827,7 @@ namespace Solvelix.Products.VelnoTra
 					}
 					else
 					{
-						for(int i=0; i<(results.DeviceFamily == DeviceFamily.EdgeFamily ? DemodModeManager.GetAvailableModTypes(DemodType.DTA134).Length : DemodModeManager.GetAvailableModTypes(DemodType.DTU234).Length); i++)
+						for(int i=0; i<(results.DeviceFamily == DeviceFamily.EdgeFamily ? DemodModeManager.GetAvailableModTypes(DemodType.DTA134).Length : DemodModeManager.GetAvailableModTypes(DemodType.DTU236A).Length); i++)
 						{
 							SetupThresholdResults(g, string.Format(Types.VelnoTraCulture,resources.GetObject("Report.Threshold.RfLevel") as string,MeasureLabel), stringSize, offsetR, ref offsetY,
 								rowOffset, columnOffset - 50, /*captionFont*/ mainTitle, /*valueFont*/ mainresults, brush,
@@ -977,7 +977,7 @@ namespace Solvelix.Products.VelnoTra
 						SetupModType(g, results[i].Bandwidth.ToString(),
 							ref offsetR, offsetY, columnOffset, mainresults,brush,offsetBroadcast);
 						SetupFrequency(g, ((results[i].ModulationType == ModulationType.PAL ? 
-							Tools.ConvertToPalFreq(results[i].Frequency/1e6,results[i].Bandwidth.ToString()) : results[i].Frequency)/1E6).ToString("###0.00", Types.VelnoTraCulture),
+							Tools.ConvertToPalFreq(results[i].Frequency/1e6,results[i].Bandwidth.ToString())*1E6 : results[i].Frequency)/1E6).ToString("###0.00", Types.VelnoTraCulture),
 							ref offsetR, offsetY, columnOffset, mainresults,brush,offsetFrequency);
 						SetupTest(g, i, ref offsetR, offsetY, columnOffset, mainresults,brush,failedBrush, 0,offsetRfLevel,"#0.0");
 						SetupTest(g, i, ref offsetR, offsetY, columnOffset, mainresults,brush,failedBrush, 1,offsetMer,"#0.0");
@@ -1129,12 +1129,12 @@ namespace Solvelix.Products.VelnoTra
 				offsetY += stringSize.Height + rowOffset;
 
 				int minOffsetX = -50, maxOffsetX = -50;
-				// The pair count comes from the NTSC list by default, the QAM list for the two QAM
-				// families and the COFDM list for Cofdm.
+				// The pair count comes from the DTA-134 list by default, the DTU-236A list for the
+				// two QAM families and the Board1077 list for Cofdm.
 				int minMaxCount = DemodModeManager.GetAvailableModTypes(DemodType.DTA134).Length;
 				if(results.DeviceFamily == DeviceFamily.ATSC_QAM_B_ON_LAN || results.DeviceFamily == DeviceFamily.ATSC_QAM_B)
 				{
-					minMaxCount = DemodModeManager.GetAvailableModTypes(DemodType.DTU234).Length;
+					minMaxCount = DemodModeManager.GetAvailableModTypes(DemodType.DTU236A).Length;
 				}
 				else if(results.DeviceFamily == DeviceFamily.Cofdm)
 				{
@@ -1182,7 +1182,7 @@ namespace Solvelix.Products.VelnoTra
 				}
 				else
 				{
-					for(int i=0; i<(results.DeviceFamily == DeviceFamily.EdgeFamily ? DemodModeManager.GetAvailableModTypes(DemodType.DTA134).Length : DemodModeManager.GetAvailableModTypes(DemodType.DTU234).Length); i++)
+					for(int i=0; i<(results.DeviceFamily == DeviceFamily.EdgeFamily ? DemodModeManager.GetAvailableModTypes(DemodType.DTA134).Length : DemodModeManager.GetAvailableModTypes(DemodType.DTU236A).Length); i++)
 					{
 						SetupThresholdResults(g, string.Format(Types.VelnoTraCulture,resources.GetObject("Report.Threshold.RfLevel") as string,MeasureLabel), stringSize, offsetX, ref offsetY,
 							rowOffset, columnOffset - 50, /*captionFont*/ mainTitle, /*valueFont*/ mainresults, brush,
@@ -1307,7 +1307,7 @@ namespace Solvelix.Products.VelnoTra
 						SetupBandType(g, results[i].Bandwidth.ToString(),
 							ref offsetX, offsetY, columnOffset, mainresults,brush,offsetBroadcast);
 						SetupFrequency(g, ((results[i].ModulationType == ModulationType.PAL ? 
-							Tools.ConvertToPalFreq(results[i].Frequency/1e6, results[i].Bandwidth.ToString()) : results[i].Frequency)/1E6).ToString("###0.00", Types.VelnoTraCulture),
+							Tools.ConvertToPalFreq(results[i].Frequency/1e6, results[i].Bandwidth.ToString())*1E6 : results[i].Frequency)/1E6).ToString("###0.00", Types.VelnoTraCulture),
 							ref offsetX, offsetY, columnOffset, mainresults,brush,offsetFrequency);
 						SetupTest(g, i, ref offsetX, offsetY, columnOffset, mainresults,brush,failedBrush, 0,offsetRfLevel,"#0.0");
 						SetupTest(g, i, ref offsetX, offsetY, columnOffset, mainresults,brush,failedBrush, 1,offsetMer,"#0.0");
@@ -1716,7 +1716,7 @@ namespace Solvelix.Products.VelnoTra
 				if(this.results.DeviceFamily == DeviceFamily.Cofdm)
 				{
 					totalLength += g.MeasureString(((results[i].ModulationType == ModulationType.PAL ? 
-						Tools.ConvertToPalFreq(results[i].Frequency/1e6, results[i].Bandwidth.ToString()) : results[i].Frequency)/1E6).ToString("###0.00",Types.VelnoTraCulture),valueFont);
+						Tools.ConvertToPalFreq(results[i].Frequency/1e6, results[i].Bandwidth.ToString())*1E6 : results[i].Frequency)/1E6).ToString("###0.00",Types.VelnoTraCulture),valueFont);
 				}
 				else
 				{
