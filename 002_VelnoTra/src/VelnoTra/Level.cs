@@ -1,5 +1,6 @@
-using VelnoTra.Settings;
-using LevelMeasurementUnits = VelnoTra.Settings.Types.LevelMeasurementUnits;
+using Solvelix;
+using Solvelix.Products.VelnoTra.Settings;
+using LevelMeasurementUnits = Solvelix.Products.VelnoTra.Settings.Types.LevelMeasurementUnits;
 using System.Collections.Generic;
 
 namespace VelnoTra

@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Linq;
 using System.IO;
 using VelnoTra.Devices.Shared;
+using Solvelix.Utils;
 
 namespace VelnoTra.Devices.Dtu238Calibration
 {

@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Text;
 using VelnoTra.Devices.Interface;
+using VelnoTra.Devices.Shared;
 
 namespace VelnoTra.Devices.Interface
 {
@@ -15,6 +16,8 @@ namespace VelnoTra.Devices.Interface
         byte[] Checksum { get; }
         byte[] GetTransmitData();
         /// <summary>
+        /// By default the data is split into packets of at most 16 bytes, each preceded by
+        /// prefixCount copies of the prefix byte, which is 0x2b twice by default.
         /// Each packet carries prefixCount copies of prefix followed by at most maxPacketSize bytes
         /// of transmit data, so the defaults give packets of up to 18 bytes.
         /// </summary>

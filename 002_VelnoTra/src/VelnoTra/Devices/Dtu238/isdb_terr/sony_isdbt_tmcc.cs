@@ -1,9 +1,3 @@
-using VelnoTra.Configuration;
-using VelnoTra.Devices.Shared.DeviceArgs;
-using VelnoTra.Exceptions;
-using VelnoTra.Measurements;
-using VelnoTra.Settings;
-
 namespace VelnoTra.Devices.Dtu238.isdb_terr
 {
     /// <summary>

@@ -1,8 +1,5 @@
 using System;
-using VelnoTra.Configuration;
 using VelnoTra.Devices.Shared;
-using VelnoTra.Exceptions;
-using VelnoTra.Utilities;
 
 namespace VelnoTra.Devices.Dtu238.tuner.ter_cable_ascot3.refcode
 {
