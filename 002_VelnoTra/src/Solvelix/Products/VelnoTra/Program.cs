@@ -21,8 +21,10 @@ namespace Solvelix.Products.VelnoTra
             {
                 // Attaches to the launching console so Console output appears when the tool is
                 // started from a command prompt. This has no effect when it is started from
-                // Explorer.
-                AttachConsole(ATTACH_PARENT_PROCESS);
+                // Explorer. Elsewhere (Mono) there is no kernel32 and the output goes to the
+                // console anyway.
+                if (Environment.OSVersion.Platform == PlatformID.Win32NT)
+                    AttachConsole(ATTACH_PARENT_PROCESS);
                 // Work around to preserve log file names historically
                 ErrorLogging.LogFileName = "VelnoTra.log";
                 // Unhandled exceptions on the UI thread go to ExceptionHandler instead of the
