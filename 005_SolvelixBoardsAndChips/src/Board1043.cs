@@ -1493,13 +1493,13 @@ namespace Solvelix.BoardsAndChips
         {
             get
             {
-                return false;
+                return Board1043API.B1043IsDongled(m_CardIndex);
             }
         }
 
         public bool DongleBoard(string dongleXml)
         {
-            return true;
+            return Board1043API.B1043DongleBoard(m_CardIndex, dongleXml);
         }
 
         public bool GetRawTaps(out short[] tapsArray, short tapsArrayLength)

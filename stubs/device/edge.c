@@ -310,8 +310,8 @@ EXPORT int32_t FN(GetBitRate)(int32_t index)
 	reading_t r = card_read(c);
 	return (int32_t)lrint(bit_rate(c, &r));
 }
+#endif
 
 /* The stand-in is never activated: it refuses every activation file. */
 EXPORT BOOL FN(DongleBoard)(int32_t index, const char *xml) { return 0; }
 EXPORT BOOL FN(IsDongled)(int32_t index) { return 0; }
-#endif

@@ -1,5 +1,7 @@
 using System;
+using System.IO;
 using System.Linq;
+using System.Reflection;
 using System.Runtime.Remoting.Channels;
 using System.Windows.Forms;
 using Solvelix.GuiComponents;
@@ -38,8 +40,23 @@ namespace VelnoTra.Tests
             return Find<ToolBar>("tbMainToolBar").Buttons.Cast<ToolBarButton>().Single(b => b.Name == name);
         }
 
+        /// <summary>Clicks a toolbar button.</summary>
+        public void Click(string name)
+        {
+            typeof(ToolBar).GetMethod("OnButtonClick", BindingFlags.NonPublic | BindingFlags.Instance)
+                .Invoke(Find<ToolBar>("tbMainToolBar"), new object[] { new ToolBarButtonClickEventArgs(Button(name)) });
+        }
+
         public void Dispose()
         {
+            // Disconnected first, the window still runs what the poller handed it before it
+            // stopped; then it closes.
+            if (Button("tbbDisconnect").Enabled)
+            {
+                Click("tbbDisconnect");
+                for (DateTime until = DateTime.Now.AddMilliseconds(500); DateTime.Now < until; System.Threading.Thread.Sleep(20))
+                    Application.DoEvents();
+            }
             Form.Close();
             Form.Dispose();
             ChannelServices.UnregisterChannel(ChannelServices.GetChannel("tcp"));
@@ -63,6 +80,37 @@ namespace VelnoTra.Tests
                     main.Find<TabControl>("tcTabControl").TabPages.Cast<TabPage>().Select(p => p.Text));
                 Assert.Equal("No channel", main.Find<ChannelStatusBar>("sbStatusBar").Panels[1].Text);
                 Assert.Equal("GarleRio VelnoTra", main.Form.Text);
+            }
+        }
+
+        /// <summary>Ctrl+P saves a picture of the window where the user chooses, as PNG by default.</summary>
+        [Fact]
+        public void SnapshotWritesAPictureOfTheWindow()
+        {
+            string dir = TestFolder.Create();
+            string file = Path.Combine(dir, "snap.png");
+            try
+            {
+                using (MainWindow main = new MainWindow())
+                using (SettingsScreenTests.Answers answers = new SettingsScreenTests.Answers())
+                {
+                    // The picture is taken from the screen, where the whole window must be.
+                    main.Form.Location = new System.Drawing.Point(0, 0);
+                    answers.Expect("DialogForm", f =>
+                    {
+                        f.Controls.OfType<ComboBox>().Single(c => c.GetType() == typeof(ComboBox) && !c.Text.Contains("Snapshots")).Text = file;
+                        f.Controls.OfType<Button>().Single(b => b.Text == "Save").PerformClick();
+                    });
+                    typeof(Control).GetMethod("OnKeyDown", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(main.Form, new object[] { new KeyEventArgs(Keys.Control | Keys.P) });
+
+                    Assert.Equal(0, answers.Left);
+                }
+                byte[] png = File.ReadAllBytes(file);
+                Assert.Equal(new byte[] { 0x89, (byte)'P', (byte)'N', (byte)'G' }, png.Take(4));
+            }
+            finally
+            {
+                Directory.Delete(dir, true);
             }
         }
     }

@@ -1,10 +1,14 @@
 extern alias server;
 
 using System;
+using System.Collections;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Runtime.Remoting;
+using System.Runtime.Remoting.Channels;
+using System.Runtime.Remoting.Channels.Tcp;
+using System.Runtime.Serialization.Formatters;
 using System.Threading;
 using Solvelix.BoardsAndChips.RFXDevice;
 using Solvelix.Products.VelnoTra;
@@ -18,13 +22,18 @@ namespace VelnoTra.Tests
     /// of its own (VELNOTRA_DEVICES) and with its event log kept in files (MONO_EVENTLOG_TYPE).
     /// Remoting channels are per process, so every test that needs the server joins this
     /// collection: [Collection(ServerCollection.Name)], taking ServerFixture in its constructor.
-    /// Clients reach the server at Url (tcp://127.0.0.1:4243/) through its own TCP channel.
+    /// Clients reach the server at Url (tcp://127.0.0.1:4243/) through its own TCP channel. The
+    /// server registers that channel under the name the client window registers its own under when
+    /// it loads ("tcp"), so here the server listens under a name of its own instead, and on
+    /// 127.0.0.1 only: no server answers at another local address such as 127.0.0.2.
     /// </summary>
     public class ServerFixture : IDisposable
     {
         public const string Url = "tcp://127.0.0.1:4243/";
         public const int Timeout = 15000;
         public const double Noise = -50.0;
+        /// <summary>The calibration date of every board on the list.</summary>
+        public static readonly DateTime CalDate = new DateTime(2019, 3, 12);
 
         /// <summary>
         /// A channel on air: its line in the device list, and what a board tuned to it reads.
@@ -66,6 +75,8 @@ namespace VelnoTra.Tests
         private readonly string list;
         private readonly string previousList = Environment.GetEnvironmentVariable("VELNOTRA_DEVICES");
         private readonly string previousLog = Environment.GetEnvironmentVariable("MONO_EVENTLOG_TYPE");
+        private readonly IChannel serverChannel;
+        private readonly TcpChannel channel;
 
         public ServerFixture()
         {
@@ -73,7 +84,17 @@ namespace VelnoTra.Tests
             WriteList(Devices);
             Environment.SetEnvironmentVariable("VELNOTRA_DEVICES", list);
             Environment.SetEnvironmentVariable("MONO_EVENTLOG_TYPE", "local:" + Path.Combine(Dir, "eventlog"));
+            // A remoting call of an earlier test may have loaded the runtime's default client
+            // channel under that name.
+            if (ChannelServices.GetChannel("tcp") != null)
+                ChannelServices.UnregisterChannel(ChannelServices.GetChannel("tcp"));
             Server = new RfxServer(new server::Win.CWinEventLog("VelnoTraServer"));
+            serverChannel = ChannelServices.GetChannel("tcp");
+            Assert.True(serverChannel != null, "the server could not listen on its port (another server running?)");
+            ChannelServices.UnregisterChannel(serverChannel);
+            channel = new TcpChannel(new Hashtable { { "name", "server" }, { "port", "4243" }, { "bindTo", "127.0.0.1" } },
+                new BinaryClientFormatterSinkProvider(), new BinaryServerFormatterSinkProvider { TypeFilterLevel = TypeFilterLevel.Full });
+            ChannelServices.RegisterChannel(channel, false);
             Assert.True(WaitForDevices(), "the server did not list the devices");
         }
 
@@ -103,7 +124,7 @@ namespace VelnoTra.Tests
         /// </summary>
         public void WriteList(IEnumerable<CDeviceId> devices, params string[] lines)
         {
-            File.WriteAllLines(list, devices.Select(d => "device " + RfxServer.GetEnumDescription(d.type) + " " + d.serialNum)
+            File.WriteAllLines(list, devices.Select(d => "device " + RfxServer.GetEnumDescription(d.type) + " " + d.serialNum + " " + CalDate.ToString("yyyy-MM-dd", Types.VelnoTraCulture))
                 .Concat(lines)
                 .Concat(new[] { "noise " + Noise.ToString(Types.VelnoTraCulture) })
                 .Concat(Channels.Select(c => c.Line)));
@@ -139,6 +160,9 @@ namespace VelnoTra.Tests
             // are let go, so the next tests have the device stand-in to themselves.
             Server.IpcMessageReceived("SuspendWindowsEvent");
             SpinWait.SpinUntil(() => Listed().Count == 0, Timeout);
+            // The server lets go of its channel itself.
+            ChannelServices.UnregisterChannel(channel);
+            ChannelServices.RegisterChannel(serverChannel, false);
             Server.Dispose();
             Environment.SetEnvironmentVariable("VELNOTRA_DEVICES", previousList);
             Environment.SetEnvironmentVariable("MONO_EVENTLOG_TYPE", previousLog);

@@ -45,7 +45,7 @@ namespace VelnoTra.Tests
         /// type name it names, fills it in and presses its button. Other windows (the detection
         /// progress) are left to close by themselves.
         /// </summary>
-        private sealed class Answers : IDisposable
+        internal sealed class Answers : IDisposable
         {
             private readonly Queue<KeyValuePair<string, Action<Form>>> queue = new Queue<KeyValuePair<string, Action<Form>>>();
             private readonly Timer timer = new Timer { Interval = 50 };

@@ -473,7 +473,7 @@ namespace Solvelix.Products.VelnoTra
 		private void updateAdditionalSettings()
 		{
 			AdditionalDeviceSettings deviceSettings = m_Device.DeviceSettings;
-			if(m_Device.DeviceModel == DemodType.VELNOTRA8X7 && deviceSettings != null)
+			if(m_Device.DeviceModel == DemodType.Board1077 && deviceSettings != null)
 			{
 				m_ParentForm.BeginInvoke(new frmMain.SetValue(m_ParentForm.SetBoard1077AdditionalDeviceSettings), new Object[]{deviceSettings});
 			}
@@ -571,7 +571,7 @@ namespace Solvelix.Products.VelnoTra
             }
             if ((int)model != -1)
             {
-                if (model == DemodType.VELNOTRA8X7)
+                if (model == DemodType.Board1077)
                 {
                     iterCount = 2;
                 }
@@ -717,7 +717,7 @@ namespace Solvelix.Products.VelnoTra
             }
             if (this.m_Enabled)
             {
-                if (m_Device.DeviceModel == DemodType.VELNOTRA8X7)
+                if (m_Device.DeviceModel == DemodType.Board1077)
                 {
                     m_ParentForm.BeginInvoke(new frmMain.SetValue4(m_ParentForm.SetBitErrors), new Object[] { ber, packetError, totalPacketCount, symbolRate });
                 }

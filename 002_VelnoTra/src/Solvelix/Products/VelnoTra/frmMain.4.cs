@@ -336,6 +336,8 @@ namespace Solvelix.Products.VelnoTra
 
 				// Turn off the device status update timer
 				ActivatedHardwareTimer.Enabled = false;
+				// and the attenuation freeze, which calls the device
+				timerFreezeAttenuation.Stop();
 
 				SetUIMode();
 			}
@@ -358,37 +360,37 @@ namespace Solvelix.Products.VelnoTra
 			// Only connect to device if we are already not connected to a device
 			if(rfmDevice == null)
 			{
-				// Connect to the device using .Net remoting if using remote devices
-				if (System.Configuration.ConfigurationManager.AppSettings["Remote"] == null || Boolean.Parse(System.Configuration.ConfigurationManager.AppSettings["Remote"]))
-				{
-					// The service URI uses TCP port 4243. Its path is "VelnoTra", the type
-					// description and the serial number joined together.
-					strServicePath = string.Format(Types.VelnoTraCulture, "tcp://{0}:{1}/{2}{3}", DeviceIPAddress, 4243, "VelnoTra" + Tools.GetEnumDescription(DeviceType), DeviceSerial);
-					// Activator.GetObject only builds a proxy. The first call through the proxy is
-					// what reaches the server, so connection errors appear on the calls below.
-					rfmDevice = (IVelnoTraDevice)Activator.GetObject(typeof(IRemoteVelnoTraDevice), strServicePath);
-
-					// Set this device to transmit the spectrum with the image correction filter inverted
-					if(rfmDevice != null) 
-					{
-						rfmDevice.InvertMeasurementSpectrum(true);
-						rfmDevice.IsStatisticsPollingEnabled();
-
-						// Statistics polling is switched on only for VelnoTra4 and switched off for
-						// every other model.
-						if(rfmDevice.DeviceModel == DemodType.DTU236A)
-							rfmDevice.StatisticsPollingEnable(true);
-						else
-							rfmDevice.StatisticsPollingEnable(false);
-					}
-
-					// Check to see if another client has done a disconnect, and we have to disconnect as well
-					SetupFrequencyUpdate();
-					SetupDisconnectClient();
-				}
-
 				try 
 				{
+					// Connect to the device using .Net remoting if using remote devices
+					if (System.Configuration.ConfigurationManager.AppSettings["Remote"] == null || Boolean.Parse(System.Configuration.ConfigurationManager.AppSettings["Remote"]))
+					{
+						// The service URI uses TCP port 4243. Its path is "VelnoTra", the type
+						// description and the serial number joined together.
+						strServicePath = string.Format(Types.VelnoTraCulture, "tcp://{0}:{1}/{2}{3}", DeviceIPAddress, 4243, "VelnoTra" + Tools.GetEnumDescription(DeviceType), DeviceSerial);
+						// Activator.GetObject only builds a proxy. The first call through the proxy is
+						// what reaches the server, so connection errors appear on the calls below.
+						rfmDevice = (IVelnoTraDevice)Activator.GetObject(typeof(IRemoteVelnoTraDevice), strServicePath);
+
+						// Set this device to transmit the spectrum with the image correction filter inverted
+						if(rfmDevice != null) 
+						{
+							rfmDevice.InvertMeasurementSpectrum(true);
+							rfmDevice.IsStatisticsPollingEnabled();
+
+							// Statistics polling is switched on only for VelnoTra4 and switched off for
+							// every other model.
+							if(rfmDevice.DeviceModel == DemodType.DTU236A)
+								rfmDevice.StatisticsPollingEnable(true);
+							else
+								rfmDevice.StatisticsPollingEnable(false);
+						}
+
+						// Check to see if another client has done a disconnect, and we have to disconnect as well
+						SetupFrequencyUpdate();
+						SetupDisconnectClient();
+					}
+
 					if (rfmDevice == null)
 					{
 						returnChannel = null;

@@ -373,11 +373,11 @@ namespace Solvelix.Products.VelnoTra {
 						mainPoller.DrawOnlineSpectrumData = true;
 					}
 
-					// try to make sure the current channel is not null (i.e. not connected)
-					if (channelPlan == null || channelPlan.Count == 0) {
-						sbStatusBar.CurrentChannel = null;
-					}
 					myBerManager.Sleep = false;
+				}
+				// try to make sure the current channel is not null (i.e. not connected)
+				if (channelPlan == null || channelPlan.Count == 0) {
+					sbStatusBar.CurrentChannel = null;
 				}
 				if( tcTabControl.SelectedTab != tbModulationScheme ) {
 					sbStatusBar.DisableLocks = false;
