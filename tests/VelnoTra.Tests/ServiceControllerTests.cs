@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Concurrent;
 using System.Collections.Generic;
+using System.Diagnostics;
 using System.IO;
 using System.Linq;
 using System.Threading;
@@ -39,27 +40,25 @@ namespace VelnoTra.Tests
     }
 
     /// <summary>
-    /// Runs the service controller in this process, with its event log kept in files
-    /// (MONO_EVENTLOG_TYPE), and a pipe client connected to it as the server would be.
+    /// Runs the service controller in a process of its own (TrayHost), with its event log kept in
+    /// files (MONO_EVENTLOG_TYPE), and a pipe client connected to it as the server would be.
     /// </summary>
     public class TrayFixture : IDisposable
     {
         public const string Pipe = @"\\.\pipe\IpcVelnoTraServer";
         private readonly string logDir = TestFolder.Create();
-        private readonly string logType = Environment.GetEnvironmentVariable("MONO_EVENTLOG_TYPE");
         public readonly CIpcClient Client;
-        private readonly Thread tray;
+        private readonly Process tray;
 
         public TrayFixture()
         {
-            Environment.SetEnvironmentVariable("MONO_EVENTLOG_TYPE", "local:" + logDir);
-            tray = new Thread(() => new TrayServiceController());
-            tray.SetApartmentState(ApartmentState.STA);
-            tray.IsBackground = true;
-            tray.Start();
+            ProcessStartInfo start = new ProcessStartInfo("mono", Path.Combine(Path.GetDirectoryName(typeof(TrayFixture).Assembly.Location), "TrayHost.exe"));
+            start.UseShellExecute = false;
+            start.EnvironmentVariables["MONO_EVENTLOG_TYPE"] = "local:" + logDir;
+            tray = Process.Start(start);
 
             // The controller starts the service once at start-up; that call's entry comes first.
-            SpinWait.SpinUntil(() => Messages().Count > 0, 10000);
+            SpinWait.SpinUntil(() => Messages().Count > 0, 20000);
             Client = new CIpcClient(Pipe);
             SpinWait.SpinUntil(() => Client.SendMessage(""), 10000);
         }
@@ -96,11 +95,8 @@ namespace VelnoTra.Tests
 
         public void Dispose()
         {
-            // Ends the controller's message loop, as its Exit menu item does, so that its pipe
-            // server is closed before the test run ends.
-            System.Windows.Forms.Application.Exit();
-            tray.Join(10000);
-            Environment.SetEnvironmentVariable("MONO_EVENTLOG_TYPE", logType);
+            tray.Kill();
+            tray.WaitForExit(10000);
             Directory.Delete(logDir, true);
         }
     }
