@@ -4,6 +4,7 @@ using System.Collections;
 using System.Xml.Serialization;
 using System.Xml;
 using System.Security.Permissions;
+using System.Runtime.Remoting;
 
 namespace Solvelix.Products.VelnoTra.Settings
 {
@@ -123,6 +124,17 @@ namespace Solvelix.Products.VelnoTra.Settings
 		//----------------------------------------------------------
 		public void Add(DemodChannel channel) 
 		{
+			// A channel made by a client reaches a plan kept on the server as a proxy, whose
+			// values the XML serializer reads wrongly under Mono; the plan keeps a copy of it.
+			if (RemotingServices.IsTransparentProxy(channel))
+			{
+				CofdmDemodChannel cofdm = channel as CofdmDemodChannel;
+				if (cofdm != null)
+					channel = new CofdmDemodChannel(cofdm.Bandwidth, cofdm.ModulationType, cofdm.ChannelNumber, cofdm.Frequency, cofdm.Description);
+				else
+					channel = new DemodChannel(channel.ModulationType, channel.ChannelNumber, channel.Frequency, channel.Description,
+						channel.DifferentialDecoder, channel.ChannelBandwidth, channel.SymbolRate);
+			}
 			m_Channels.Add(channel);
 		}
 

@@ -1,7 +1,9 @@
 using System;
+using System.Drawing;
 using System.Globalization;
 using System.IO;
 using System.Linq;
+using System.Reflection;
 using System.Threading;
 using System.Windows.Forms;
 using Solvelix;
@@ -17,7 +19,7 @@ using Xunit;
 namespace VelnoTra.Tests
 {
     /// <summary>
-    /// The client's alarm and interval logs, its connect prompt and its spectrum sweep (002).
+    /// The client's interval log, its connect prompt and its spectrum sweep (002).
     /// </summary>
     public class ClientLogsAndPromptsTests : IDisposable
     {
@@ -36,39 +38,6 @@ namespace VelnoTra.Tests
         private static string Today()
         {
             return DateTime.Now.ToString("yyyy-MM-dd", Types.VelnoTraCulture);
-        }
-
-        /// <summary>
-        /// Wired as frmMain wires it: a reading crossing an enabled threshold writes one row per
-        /// change of state to the day's alarm file, and the master indicator shows the failure.
-        /// </summary>
-        [Fact]
-        public void MasterAlarmsLogsEachChangeOfAnEnabledTest()
-        {
-            MasterAlarms alarms = new MasterAlarms(new MasterAlarmDisplay());
-            Thresholds thresholds = new Thresholds();
-            thresholds.Initialize(11);
-            thresholds.thresholder[(int)HistogramType.Mer].Enabled = true;
-            alarms.AlarmThresholds = thresholds;
-            alarms.LogPath = dir;
-            alarms.Channel = new DemodChannel(Types.ModulationType.VSB8, "14", 473250000, "");
-
-            ValueWithBar mer = new ValueWithBar { Text = "MER", Option = HistogramType.Mer, RangeMin = 0, RangeMax = 40, LimitLowFail = 15, LimitLowPass = 18, LimitHighPass = 40, LimitHighFail = 40 };
-            mer.CreateControl();
-            mer.ThresholdPassed += alarms.OnThresholdPassed;
-
-            mer.Value = 12.04;
-            Assert.False(alarms.MasterAlarmIndicator);
-            mer.Value = 11;
-            mer.Value = 30;
-            Assert.True(alarms.MasterAlarmIndicator);
-
-            string[] lines = File.ReadAllLines(Path.Combine(dir, "logs", "alarm", DateTime.Now.ToString("yyyy-MM-dd", CultureInfo.CurrentUICulture) + ".csv"));
-            Assert.Equal(3, lines.Length);
-            Assert.Equal(new[] { "\"Date\"", "\"Time\"", "\"Channel\"", "\"Frequency\"", "\"Modulation Type\"", "\"Test\"", "\"Value\"", "\"Event\"", "" }, Fields(lines[0]));
-            string[] fail = Fields(lines[1]);
-            Assert.Equal(new[] { "\"14\"", "\"473.250\"", "\"" + Tools.GetEnumDescription(Types.ModulationType.VSB8) + "\"", "\"MER\"", "\"" + 12.0.ToString(CultureInfo.CurrentUICulture) + "\"", "\"Fail\"" }, fail.Skip(2).Take(6));
-            Assert.Equal("\"Good\"", Fields(lines[2])[7]);
         }
 
         /// <summary>
@@ -237,6 +206,135 @@ namespace VelnoTra.Tests
                 board.Uninitialize();
                 Measurement.Units = previousUnits;
                 Environment.SetEnvironmentVariable("VELNOTRA_DEVICES", previousList);
+            }
+        }
+    }
+
+    /// <summary>
+    /// The alarm log and the clean-up of old logs as the main window runs them for a device of
+    /// the test server.
+    /// </summary>
+    [Collection(ServerCollection.Name)]
+    public class DeviceLogsTests : IDisposable
+    {
+        private static readonly CDeviceId Dta134 = ServerFixture.Devices[0];
+        private readonly string dir = TestFolder.Create();
+        private readonly IVelnoTraDevice board = (IVelnoTraDevice)ServerFixture.Get<IRemoteVelnoTraDevice>(ServerFixture.BoardUri(Dta134));
+
+        public DeviceLogsTests(ServerFixture fixture)
+        {
+        }
+
+        public void Dispose()
+        {
+            Directory.Delete(dir, true);
+        }
+
+        private static string[] Fields(string line)
+        {
+            return line.Split(new[] { Tools.Delimiter }, StringSplitOptions.None);
+        }
+
+        /// <summary>
+        /// Wired as frmMain wires it (the MER bar's limits and the alarm thresholds from the
+        /// device's settings, the alarm log switched on): the board's MER on the channel on air
+        /// fails the limit set, so the alarm is written to the day's alarm file and the master
+        /// alarm shows red. With the alarm log switched off the alarm still shows, and nothing is
+        /// written.
+        /// </summary>
+        [Fact]
+        public void AReadingFailingAThresholdIsLoggedAndShownAsTheMasterAlarm()
+        {
+            MasterSettings settings = new MasterSettings();
+            settings.DeSerializeCollection(Path.Combine(Path.GetDirectoryName(typeof(frmMain).Assembly.Location), "xml"), "settings" + Types.MSext);
+            settings.alarmSettings.Enabled = true;
+            Thresholds.Threshold limit = settings.thresholds[0].thresholder[(int)Types.ThresholdType.Mer];
+            limit.Enabled = true;
+            limit.LowFail = 35;
+            limit.LowWarn = 38;
+
+            MasterAlarmDisplay display = new MasterAlarmDisplay();
+            display.CreateControl();
+            MasterAlarms alarms = new MasterAlarms(display)
+            {
+                AlarmThresholds = (Thresholds)settings.thresholds[0].Clone(),
+                Enabled = settings.alarmSettings.Enabled,
+                LogPath = dir,
+                Channel = ServerFixture.Vsb8.Channel
+            };
+            ValueWithBar mer = new ValueWithBar { Text = "MER", Option = HistogramType.Mer, RangeMin = 0, RangeMax = 40, LimitLowFail = limit.LowFail, LimitLowPass = limit.LowWarn, LimitHighPass = limit.UpperWarn, LimitHighFail = limit.UpperFail };
+            mer.CreateControl();
+            mer.ThresholdPassed += alarms.OnThresholdPassed;
+
+            board.TuneChannel(ServerFixture.Vsb8.Channel, null);
+            mer.Value = board.Mer;
+            Assert.False(alarms.MasterAlarmIndicator);
+            Assert.Equal(Color.Red, display.BackColor);
+
+            string file = Path.Combine(dir, "logs", "alarm", DateTime.Now.ToString("yyyy-MM-dd", CultureInfo.CurrentUICulture) + ".csv");
+            string[] lines = File.ReadAllLines(file);
+            Assert.Equal(2, lines.Length);
+            Assert.Equal(new[] { "\"Date\"", "\"Time\"", "\"Channel\"", "\"Frequency\"", "\"Modulation Type\"", "\"Test\"", "\"Value\"", "\"Event\"", "" }, Fields(lines[0]));
+            Assert.Equal(new[] { "\"2\"", "\"57.000\"", "\"" + Tools.GetEnumDescription(Types.ModulationType.VSB8) + "\"", "\"MER\"", "\"" + ServerFixture.Vsb8.Mer.ToString(CultureInfo.CurrentUICulture) + "\"", "\"Fail\"" }, Fields(lines[1]).Skip(2).Take(6));
+
+            alarms.Enabled = false;
+            mer.Value = 39;
+            Assert.True(alarms.MasterAlarmIndicator);
+            Assert.Equal(Color.Green, display.BackColor);
+            mer.Value = board.Mer;
+            Assert.Equal(Color.Red, display.BackColor);
+            Assert.Equal(2, File.ReadAllLines(file).Length);
+        }
+
+        private string OldAndNewLog(string kind, out string recent)
+        {
+            string folder = Path.Combine(dir, board.DeviceSerial.ToString(Types.VelnoTraCulture), "logs", kind);
+            Directory.CreateDirectory(folder);
+            string old = Path.Combine(folder, "old.csv");
+            recent = Path.Combine(folder, "recent.csv");
+            File.WriteAllText(old, "");
+            File.WriteAllText(recent, "");
+            File.SetLastWriteTime(old, DateTime.Now.AddDays(-31));
+            File.SetLastWriteTime(recent, DateTime.Now.AddDays(-29));
+            return old;
+        }
+
+        /// <summary>
+        /// Run by frmMain when a device is connected (ConnectNoPrompt): the alarm and interval
+        /// logs of the device older than the days they are kept for are deleted, those of a log
+        /// that is switched off are left.
+        /// </summary>
+        [Fact]
+        public void LogsOlderThanTheyAreKeptForAreDeletedWhenTheDeviceIsConnected()
+        {
+            string recentAlarm, recentInterval;
+            string oldAlarm = OldAndNewLog("alarm", out recentAlarm);
+            string oldInterval = OldAndNewLog("interval", out recentInterval);
+            MasterSettings settings = new MasterSettings();
+            settings.alarmSettings.Enabled = true;
+            settings.alarmSettings.StoreFor = TimeSpan.FromDays(30);
+            settings.logSettings.LogEnabled = false;
+            settings.logSettings.LogStoreFor = TimeSpan.FromDays(30);
+
+            using (frmMain main = new frmMain())
+            {
+                Action connected = () =>
+                {
+                    foreach (string method in new[] { "CheckStoreForLog", "CheckStoreForAlarmLog" })
+                        typeof(frmMain).GetMethod(method, BindingFlags.NonPublic | BindingFlags.Instance).Invoke(main, null);
+                };
+                typeof(frmMain).GetField("rfmDevice", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(main, board);
+                typeof(frmMain).GetField("clientSettings", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(main, new ClientSettings { LogPath = dir });
+                typeof(frmMain).GetField("m_Settings", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(main, settings);
+                connected();
+                Assert.False(File.Exists(oldAlarm));
+                Assert.True(File.Exists(recentAlarm));
+                Assert.True(File.Exists(oldInterval));
+
+                settings.logSettings.LogEnabled = true;
+                connected();
+                Assert.False(File.Exists(oldInterval));
+                Assert.True(File.Exists(recentInterval));
             }
         }
     }

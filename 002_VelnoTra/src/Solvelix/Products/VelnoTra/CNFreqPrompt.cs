@@ -67,7 +67,6 @@ namespace Solvelix.Products.VelnoTra
 			// 
 			// btnAccept
 			// 
-			this.btnAccept.DialogResult = System.Windows.Forms.DialogResult.OK;
 			this.btnAccept.Location = new System.Drawing.Point(16, 88);
 			this.btnAccept.Name = "btnAccept";
 			this.btnAccept.Size = new System.Drawing.Size(232, 23);
@@ -147,6 +146,9 @@ namespace Solvelix.Products.VelnoTra
 			{
 				this.frequency = value;
 				this.ErrorFlag = false;
+				// The prompt closes from here, once a frequency is taken: under Mono a button's
+				// DialogResult closes its form before the Click handler has run.
+				this.DialogResult = DialogResult.OK;
 			}
 		}
 

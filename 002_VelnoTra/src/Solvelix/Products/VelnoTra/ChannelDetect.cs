@@ -152,7 +152,8 @@ namespace Solvelix.Products.VelnoTra
 
 		/// <summary>
 		/// Types are counted in a first pass and filled in a second, in the fixed priority order
-		/// used by the generic search. The result is null when nothing is selected.
+		/// used by the generic search. The result is null when nothing is selected. The types are
+		/// those ChannelDetectDialog offers, under the names it stores its check boxes by.
 		/// </summary>
 		private ModulationType[] TypesToCheckFor()
 		{
@@ -160,34 +161,34 @@ namespace Solvelix.Products.VelnoTra
 			
 			int count = 0;
 
-			if( ShouldCheckModulationType( ModulationType.NTSCTVJ  ) )
+			if( ShouldCheckModulationType( ModulationType.VSB8 ) )
 				count++;
-			if( ShouldCheckModulationType( ModulationType.NTSCTVM ) )
+			if( ShouldCheckModulationType( ModulationType.QAM64B ) )
 				count++;
-			if( ShouldCheckModulationType( ModulationType.NTSCTVUSA ) )
+			if( ShouldCheckModulationType( ModulationType.QAM256B ) )
 				count++;
 
 			if( ShouldCheckModulationType( ModulationType.NTSC ) )
 				count++;
 
-			if( ShouldCheckModulationType( ModulationType.VSB8 ))
+			if( ShouldCheckModulationType( ModulationType.COFDM ))
 				count++;
-			if( ShouldCheckModulationType( ModulationType.VSB16 ) )
+			if( ShouldCheckModulationType( ModulationType.PAL ) )
 				count++;
-			if( ShouldCheckModulationType( ModulationType.DSS ) )
+			if( ShouldCheckModulationType( ModulationType.QAM16A ) )
 				count++;
 
-			if( ShouldCheckModulationType( ModulationType.QAM16 ) )
+			if( ShouldCheckModulationType( ModulationType.QAM32A ) )
 				count++;
-			if( ShouldCheckModulationType( ModulationType.QAM32 ) )
+			if( ShouldCheckModulationType( ModulationType.QAM64A ) )
 				count++;
-			if( ShouldCheckModulationType( ModulationType.QAM64 ) )
+			if( ShouldCheckModulationType( ModulationType.QAM128A ) )
 				count++;
-			if( ShouldCheckModulationType( ModulationType.QAM128 ) )
+			if( ShouldCheckModulationType( ModulationType.QAM256A ) )
 				count++;
-			if( ShouldCheckModulationType( ModulationType.QAM256 ) )
+			if( ShouldCheckModulationType( ModulationType.QAM64C ) )
 				count++;
-			if( ShouldCheckModulationType( ModulationType.QAM512 ) )
+			if( ShouldCheckModulationType( ModulationType.QAM256C ) )
 				count++;
 
 			if( count > 0 )
@@ -196,35 +197,35 @@ namespace Solvelix.Products.VelnoTra
 
 				count = 0;
 
-				if( ShouldCheckModulationType( ModulationType.NTSCTVJ  ) )
-					ret[ count++ ] = ModulationType.NTSCTVJ;
-				if( ShouldCheckModulationType( ModulationType.NTSCTVM ) )
-					ret[ count++ ] = ModulationType.NTSCTVM;
-				if( ShouldCheckModulationType( ModulationType.NTSCTVUSA ) )
-					ret[ count++ ] = ModulationType.NTSCTVUSA;
+				if( ShouldCheckModulationType( ModulationType.VSB8 ) )
+					ret[ count++ ] = ModulationType.VSB8;
+				if( ShouldCheckModulationType( ModulationType.QAM64B ) )
+					ret[ count++ ] = ModulationType.QAM64B;
+				if( ShouldCheckModulationType( ModulationType.QAM256B ) )
+					ret[ count++ ] = ModulationType.QAM256B;
 
 				if( ShouldCheckModulationType( ModulationType.NTSC ) )
 					ret[ count++ ] = ModulationType.NTSC;
 
-				if( ShouldCheckModulationType( ModulationType.VSB8 ))
-					ret[ count++ ] = ModulationType.VSB8;
-				if( ShouldCheckModulationType( ModulationType.VSB16 ) )
-					ret[ count++ ] = ModulationType.VSB16;
-				if( ShouldCheckModulationType( ModulationType.DSS ) )
-					ret[ count++ ] = ModulationType.DSS;
+				if( ShouldCheckModulationType( ModulationType.COFDM ))
+					ret[ count++ ] = ModulationType.COFDM;
+				if( ShouldCheckModulationType( ModulationType.PAL ) )
+					ret[ count++ ] = ModulationType.PAL;
+				if( ShouldCheckModulationType( ModulationType.QAM16A ) )
+					ret[ count++ ] = ModulationType.QAM16A;
 
-				if( ShouldCheckModulationType( ModulationType.QAM16 ) )
-					ret[ count++ ] = ModulationType.QAM16;
-				if( ShouldCheckModulationType( ModulationType.QAM32 ) )
-					ret[ count++ ] = ModulationType.QAM32;
-				if( ShouldCheckModulationType( ModulationType.QAM64 ) )
-					ret[ count++ ] = ModulationType.QAM64;
-				if( ShouldCheckModulationType( ModulationType.QAM128 ) )
-					ret[ count++ ] = ModulationType.QAM128;
-				if( ShouldCheckModulationType( ModulationType.QAM256 ) )
-					ret[ count++ ] = ModulationType.QAM256;
-				if( ShouldCheckModulationType( ModulationType.QAM512 ) )
-					ret[ count++ ] = ModulationType.QAM512;
+				if( ShouldCheckModulationType( ModulationType.QAM32A ) )
+					ret[ count++ ] = ModulationType.QAM32A;
+				if( ShouldCheckModulationType( ModulationType.QAM64A ) )
+					ret[ count++ ] = ModulationType.QAM64A;
+				if( ShouldCheckModulationType( ModulationType.QAM128A ) )
+					ret[ count++ ] = ModulationType.QAM128A;
+				if( ShouldCheckModulationType( ModulationType.QAM256A ) )
+					ret[ count++ ] = ModulationType.QAM256A;
+				if( ShouldCheckModulationType( ModulationType.QAM64C ) )
+					ret[ count++ ] = ModulationType.QAM64C;
+				if( ShouldCheckModulationType( ModulationType.QAM256C ) )
+					ret[ count++ ] = ModulationType.QAM256C;
 			}
 
 			return ret;
@@ -253,13 +254,13 @@ namespace Solvelix.Products.VelnoTra
 			// need to figure out the channel bandwdith based on it's modulation type.
 			switch (currentChannel.ModulationType)
 			{
-				case ModulationType.DSS:
-				case ModulationType.QAM128:
-				case ModulationType.QAM16:
-				case ModulationType.QAM32:
-				case ModulationType.QAM64:
-					// DSS, QAM16, QAM32, QAM64 and QAM128 get a bandwidth of 8. Every other type,
-					// including QAM256, QAM512, the ATSC types and all NTSC types, gets 6.
+				case ModulationType.QAM256A:
+				case ModulationType.QAM128A:
+				case ModulationType.QAM16A:
+				case ModulationType.QAM32A:
+				case ModulationType.QAM64A:
+					// The annex-A (DVB-C) QAM types get a bandwidth of 8. Every other type,
+					// including the annex-B and -C QAM types, 8VSB and the analog types, gets 6.
 					currentChannel.ChannelBandwidth = 8;
 					break;
 				default:

@@ -136,7 +136,6 @@ namespace Solvelix.Products.VelnoTra
 			// 
 			// btnAccept
 			// 
-			this.btnAccept.DialogResult = System.Windows.Forms.DialogResult.OK;
 			this.btnAccept.Location = new System.Drawing.Point(223, 263);
 			this.btnAccept.Name = "btnAccept";
 			this.btnAccept.Size = new System.Drawing.Size(88, 23);
@@ -620,6 +619,9 @@ namespace Solvelix.Products.VelnoTra
 			ErrorFlag = false;
 			SetMinLevel();
 			calculateSelectedChannels();
+			// The dialog closes from here, once the entry is taken: under Mono a button's
+			// DialogResult closes its form before the Click handler has run.
+			DialogResult = DialogResult.OK;
 		}
 
 		private void calculateSelectedChannels()
@@ -801,8 +803,8 @@ namespace Solvelix.Products.VelnoTra
 
 		private void dlgChannelDetect_Closing(object sender, System.ComponentModel.CancelEventArgs e)
 		{
-			// Clicking the accept button closes the form through its DialogResult, so this flag is
-			// what keeps the dialog open after the validation message in btnAccept_Click.
+			// Set by the validation message in btnAccept_Click, this flag keeps the dialog open
+			// when it is closed otherwise (Cancel clears it first).
 			if (ErrorFlag == true)
 			{
 				e.Cancel = true;

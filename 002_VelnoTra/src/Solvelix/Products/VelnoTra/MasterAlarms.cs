@@ -151,9 +151,10 @@ namespace Solvelix.Products.VelnoTra
                 {
                     if (previousState[senderIndex] != singleAlarm[senderIndex])
                     {
-                        // With no log path or no channel, the change is not written but
-                        // previousState is still updated, so it will not be logged later.
-                        if (!String.IsNullOrEmpty(LogPath) && channel !=null)
+                        // With no log path, no channel or the alarm log switched off, the change
+                        // is not written but previousState is still updated, so it will not be
+                        // logged later.
+                        if (!String.IsNullOrEmpty(LogPath) && channel !=null && enabled)
                         {
                             string dateString;
                             string message = "No Error";

@@ -99,7 +99,6 @@ namespace Solvelix.Products.VelnoTra
 				// 
 				// btnOk
 				// 
-				this.btnOk.DialogResult = System.Windows.Forms.DialogResult.OK;
 				this.btnOk.Location = new System.Drawing.Point(15, 176);
 				this.btnOk.Name = "btnOk";
 				this.btnOk.Size = new System.Drawing.Size(218, 23);
@@ -467,6 +466,10 @@ namespace Solvelix.Products.VelnoTra
 			}
 			// An out-of-range frequency is clamped to the tuner limit and ErrorFlag is cleared.
 			// The dialog therefore still closes with OK and returns the clamped value.
+			// The dialog closes from here, once the entry is taken: under Mono a button's
+			// DialogResult closes its form before the Click handler has run.
+			this.ErrorFlag = false;
+			this.DialogResult = DialogResult.OK;
 			if (double.Parse(this.txtAddFreq.Text, VelnoTraCulture) < m_velnotraDevice.TunerMinimum)
 			{
 				this.txtAddFreq.Text = m_velnotraDevice.TunerMinimum.ToString("##0.000", VelnoTraCulture);
@@ -864,8 +867,7 @@ namespace Solvelix.Products.VelnoTra
 		}
 
 		/// <summary>
-		/// Cancelling Closing while ErrorFlag is set keeps the dialog open after the OK button's
-		/// DialogResult has been applied.
+		/// Cancelling Closing while ErrorFlag is set keeps the dialog open after a refused entry.
 		/// </summary>
 		private void dlgAdd_Closing(object sender, System.ComponentModel.CancelEventArgs e)
 		{

@@ -71,7 +71,6 @@ namespace Solvelix.Products.VelnoTra
             // 
             // btnAccept
             // 
-            this.btnAccept.DialogResult = System.Windows.Forms.DialogResult.OK;
             this.btnAccept.Location = new System.Drawing.Point(16, 88);
             this.btnAccept.Name = "btnAccept";
             this.btnAccept.Size = new System.Drawing.Size(200, 23);
@@ -170,8 +169,7 @@ namespace Solvelix.Products.VelnoTra
 
         private void btnAccept_Click(object sender, System.EventArgs e)
         {
-            // Both a name and a selection are required; ErrorFlag makes Closing cancel, so the
-            // dialog stays open despite DialogResult.OK.
+            // Both a name and a selection are required; without them the dialog stays open.
             if (txtAddPlan.Text.Length == 0 || cmbAddBand.SelectedIndex < 0)
             {
                 MessageBox.Show("You have not set the proper values for the plan. Both are required.", "Error Creating Plan", MessageBoxButtons.OK, MessageBoxIcon.Exclamation);
@@ -180,6 +178,9 @@ namespace Solvelix.Products.VelnoTra
             else
             {
                 ErrorFlag = false;
+                // The dialog closes from here, once the entry is taken: under Mono a button's
+                // DialogResult closes its form before the Click handler has run.
+                DialogResult = DialogResult.OK;
             }
         }
 

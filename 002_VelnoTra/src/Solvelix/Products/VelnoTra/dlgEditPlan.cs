@@ -61,7 +61,6 @@ namespace Solvelix.Products.VelnoTra
 			// 
 			// btnAccept
 			// 
-			this.btnAccept.DialogResult = System.Windows.Forms.DialogResult.OK;
 			this.btnAccept.Location = new System.Drawing.Point(16, 88);
 			this.btnAccept.Name = "btnAccept";
 			this.btnAccept.Size = new System.Drawing.Size(200, 23);
@@ -141,14 +140,19 @@ namespace Solvelix.Products.VelnoTra
 
 		private void btnAccept_Click(object sender, System.EventArgs e)
 		{
-			// A new name is required; ErrorFlag keeps the dialog open despite DialogResult.OK.
+			// A new name is required; without one the dialog stays open.
 			if (txtChangePlan.Text.Length == 0)
 			{
 				MessageBox.Show("You have not entered a new name.", "Error Changing Name", MessageBoxButtons.OK, MessageBoxIcon.Exclamation);
 				this.ErrorFlag = true;
 			}
 			else
+			{
 				this.ErrorFlag = false;
+				// The dialog closes from here, once the name is taken: under Mono a button's
+				// DialogResult closes its form before the Click handler has run.
+				this.DialogResult = DialogResult.OK;
+			}
 		}
 
 		private void dlgEditPlan_Closing(object sender, System.ComponentModel.CancelEventArgs e)

@@ -56,7 +56,6 @@ namespace Solvelix.Products.VelnoTra
 			// 
 			// btnAccept
 			// 
-			btnAccept.DialogResult = System.Windows.Forms.DialogResult.OK;
 			btnAccept.Location = new System.Drawing.Point(16, 56);
 			btnAccept.Name = "btnAccept";
 			btnAccept.Size = new System.Drawing.Size(200, 23);
@@ -122,7 +121,12 @@ namespace Solvelix.Products.VelnoTra
 				this.ErrorFlag = true;
 			}
 			else// no errors, allow them to move on
+			{
 				this.ErrorFlag = false;
+				// The dialog closes from here, once the name is taken: under Mono a button's
+				// DialogResult closes its form before the Click handler has run.
+				this.DialogResult = DialogResult.OK;
+			}
 		}
 
 		private void dlgProfile_Closing(object sender, System.ComponentModel.CancelEventArgs e)

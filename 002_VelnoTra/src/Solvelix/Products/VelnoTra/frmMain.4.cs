@@ -579,17 +579,13 @@ namespace Solvelix.Products.VelnoTra
 		{
 			try 
 			{
-				if(m_Settings != null && m_Settings.alarmSettings.Enabled && Directory.Exists(GetClientLogPath() + Types.ALPath)) 
+				if(m_Settings != null && m_Settings.alarmSettings.Enabled && Directory.Exists(GetClientLogPath() + "\\" + Types.ALPath)) 
 				{
-					// GetFiles is given a relative folder, so the current directory must be the
-					// client log path first. The paths it returns are relative to that folder.
-					Directory.SetCurrentDirectory(this.GetClientLogPath());
-
-					string [] files = Directory.GetFiles(Types.ALPath);
+					string [] files = Directory.GetFiles(GetClientLogPath() + "\\" + Types.ALPath);
 
 					foreach(String file in files)
 					{
-						FileInfo fileInfo = new FileInfo(GetClientLogPath() + file);
+						FileInfo fileInfo = new FileInfo(file);
 						// A file is deleted when it was created at or before now minus StoreFor.
 						if(DateTime.Now.Subtract(m_Settings.alarmSettings.StoreFor) >= fileInfo.CreationTime)
 							fileInfo.Delete();
@@ -610,15 +606,13 @@ namespace Solvelix.Products.VelnoTra
 		{
 			try 
 			{
-				if(m_Settings != null && m_Settings.logSettings.LogEnabled && Directory.Exists(GetClientLogPath()+Types.ILPath)) 
+				if(m_Settings != null && m_Settings.logSettings.LogEnabled && Directory.Exists(GetClientLogPath()+"\\"+Types.ILPath)) 
 				{
-					Directory.SetCurrentDirectory(GetClientLogPath());
-
-					string [] files = Directory.GetFiles(Types.ILPath);
+					string [] files = Directory.GetFiles(GetClientLogPath()+"\\"+Types.ILPath);
 					
 					foreach(string file in files)
 					{
-						FileInfo fileInfo = new FileInfo(GetClientLogPath() + file);
+						FileInfo fileInfo = new FileInfo(file);
 						// A file is deleted when it was created at or before now minus
 						// LogStoreFor.
 						if(DateTime.Now.Subtract(m_Settings.logSettings.LogStoreFor) >= fileInfo.CreationTime)

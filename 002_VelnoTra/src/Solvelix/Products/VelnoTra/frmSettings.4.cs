@@ -124,9 +124,9 @@ namespace Solvelix.Products.VelnoTra
             clientSettings.LogPath = txtLogPath.Text;
         }
 
-        const int DBMV_LEVEL = 0;
-        const int DBM_LEVEL = 1;
-        const int DBUV_LEVEL = 2;
+        const int DBMV_LEVEL = (int)LevelMeasurementUnits.dBmV;
+        const int DBM_LEVEL = (int)LevelMeasurementUnits.dBm;
+        const int DBUV_LEVEL = (int)LevelMeasurementUnits.dBuV;
         /// <summary>
         /// These constants are cast to LevelMeasurementUnits, so they must match that enum's
         /// values. When no radio button is checked, the stored unit stays unchanged.

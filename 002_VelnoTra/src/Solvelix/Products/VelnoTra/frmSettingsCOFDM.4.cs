@@ -176,7 +176,12 @@ namespace Solvelix.Products.VelnoTra
                     {
                         broadcastIndex = Types.DvbtModes.Pal;
                     }
+                    // A change of broadcast type gives the selected channels the first bandwidth
+                    // of the new list (cmbBroadcast_SelectedIndexChanged); the channel shown keeps
+                    // its own.
+                    Types.Bandwidth bandwidth = tempCofdmChan.Bandwidth;
                     cmbBroadcast.SelectedIndex = (int)broadcastIndex;
+                    tempCofdmChan.Bandwidth = bandwidth;
                     // The COFDM and PAL lists hold different bandwidths, so the entry is picked by
                     // its text, which BandwidthToEnum reads back.
                     cmbBandwidth.SelectedItem = Tools.GetEnumDescription(tempCofdmChan.Bandwidth);
