@@ -1124,11 +1124,11 @@ namespace Solvelix.BoardsAndChips
                     // listed falls back to the QAM64 threshold of 15.2.
                     switch (this.modType)
                     {
-                        case ModulationType.QAM64:
+                        case ModulationType.QAM64B:
                             num2 = 15.2;
                             break;
 
-                        case ModulationType.QAM256:
+                        case ModulationType.QAM256B:
                             num2 = 18.5;
                             break;
 
@@ -1455,7 +1455,7 @@ namespace Solvelix.BoardsAndChips
 
         public ModulationType SetModulationType(ModulationType modType, int bandwidth)
         {
-            return ModulationType.QAM64;
+            return ModulationType.QAM64B;
         }
 
         public float GetMerTest()

@@ -281,9 +281,9 @@ namespace VelnoTra.Tests
             Assert.Equal(Types.ModulationType.None, DemodModeManager.GetEnum(""));
 
             DemodModeManager.DemodType = Types.DemodType.DTU234;
-            Assert.Equal(2, DemodModeManager.GetIndex(Types.ModulationType.QAM256));
+            Assert.Equal(2, DemodModeManager.GetIndex(Types.ModulationType.QAM256B));
             // A mode the device lacks falls back to its first position.
-            Assert.Equal(0, DemodModeManager.GetIndex(Types.ModulationType.NTSC));
+            Assert.Equal(0, DemodModeManager.GetIndex(Types.ModulationType.COFDM));
         }
     }
 }

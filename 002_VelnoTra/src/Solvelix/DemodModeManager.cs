@@ -33,9 +33,9 @@ namespace Solvelix
                 return new[]
                 {
                     ModulationType.VSB8,                    // device index: 0
-                    ModulationType.QAM64,           // device index: 2
-                    ModulationType.QAM256,          // device index: 3
-                    ModulationType.Undetermined              // device index: 11
+                    ModulationType.QAM64B,          // device index: 2
+                    ModulationType.QAM256B,         // device index: 3
+                    ModulationType.NTSC                      // device index: 11
                 };
             }
         }
@@ -50,9 +50,9 @@ namespace Solvelix
                 return new[]
                 {
                     ModulationType.VSB8,                    // device index: 0
-                    ModulationType.QAM64,           // device index: 2
-                    ModulationType.QAM256,          // device index: 3
-                    ModulationType.Undetermined              // device index: 11
+                    ModulationType.QAM64B,          // device index: 2
+                    ModulationType.QAM256B,         // device index: 3
+                    ModulationType.NTSC                      // device index: 11
                 };
             }
         }
@@ -82,16 +82,16 @@ namespace Solvelix
                 return new[]
                 {
                     ModulationType.VSB8,                    // device index: 0
-                    ModulationType.QAM64,           // device index: 2
-                    ModulationType.QAM256,          // device index: 3
-                    ModulationType.Undetermined,            // device index: 11
-                    ModulationType.OFDM_8MHz,       // device index: 4
-                    ModulationType.OFDM_7MHz,       // device index: 5
-                    ModulationType.QAM16,           // device index: 6
-                    ModulationType.QAM32,           // device index: 7
-                    ModulationType.QAM128,          // device index: 8
-                    ModulationType.BPSK,            // device index: 9
-                    ModulationType.QPSK                     // device index: 10
+                    ModulationType.QAM64B,          // device index: 2
+                    ModulationType.QAM256B,         // device index: 3
+                    ModulationType.NTSC,                    // device index: 11
+                    ModulationType.QAM16A,          // device index: 4
+                    ModulationType.QAM32A,          // device index: 5
+                    ModulationType.QAM64A,          // device index: 6
+                    ModulationType.QAM128A,         // device index: 7
+                    ModulationType.QAM256A,         // device index: 8
+                    ModulationType.QAM64C,          // device index: 9
+                    ModulationType.QAM256C                  // device index: 10
                 };
             }
         }
@@ -231,11 +231,11 @@ namespace Solvelix
         {
             switch (modType)
             {
-                case ModulationType.OFDM_8MHz:
-                case ModulationType.OFDM_7MHz:
-                case ModulationType.QAM16:
-                case ModulationType.QAM32:
-                case ModulationType.QAM128:
+                case ModulationType.QAM16A:
+                case ModulationType.QAM32A:
+                case ModulationType.QAM64A:
+                case ModulationType.QAM128A:
+                case ModulationType.QAM256A:
                     return true;
                 default:
                     return false;

@@ -276,11 +276,11 @@ namespace Solvelix.Products.VelnoTra
             {
                 switch (DemodModeManager.GetEnum(cmbModType.SelectedItem.ToString()))
                 {
-                    case ModulationType.QAM64:
+                    case ModulationType.QAM16A:
+                    case ModulationType.QAM32A:
                     case ModulationType.QAM64A:
-                    case ModulationType.QAM128:
+                    case ModulationType.QAM128A:
                     case ModulationType.QAM256A:
-                    case ModulationType.QAM1024:
                         m = true;
                         break;
                 }
@@ -298,11 +298,11 @@ namespace Solvelix.Products.VelnoTra
             {
                 switch (modType)
                 {
-                    case ModulationType.QAM64:
+                    case ModulationType.QAM16A:
+                    case ModulationType.QAM32A:
                     case ModulationType.QAM64A:
-                    case ModulationType.QAM128:
+                    case ModulationType.QAM128A:
                     case ModulationType.QAM256A:
-                    case ModulationType.QAM1024:
                     case ModulationType.QAM64C:
                     case ModulationType.QAM256C:
                         m = true;
@@ -327,11 +327,11 @@ namespace Solvelix.Products.VelnoTra
 
             switch (DemodModeManager.GetEnum(cmbModType.SelectedItem.ToString()))
             {
-                case ModulationType.QAM64:
+                case ModulationType.QAM16A:
+                case ModulationType.QAM32A:
                 case ModulationType.QAM64A:
-                case ModulationType.QAM128:
+                case ModulationType.QAM128A:
                 case ModulationType.QAM256A:
-                case ModulationType.QAM1024:
                 case ModulationType.QAM64C:
                 case ModulationType.QAM256C:
                     retVal = true;
