@@ -1103,17 +1103,15 @@ namespace Solvelix.BoardsAndChips
             mutex.WaitOne();
             try
             {
-                // If FileName is null or invalid, this throws ArgumentException, which the catch
-                // does not handle. The finally block still calls the native record, and the
-                // exception then propagates with the mutex still held.
                 FileInfo fInfo = new FileInfo(FileName);
                 if (!fInfo.Directory.Exists)
                 {
                     Directory.CreateDirectory(fInfo.Directory.ToString());
                 }
             }
-            catch (System.IO.DirectoryNotFoundException)
+            catch (Exception)
             {
+                // Any directory failure (missing, a file in the way, no access, invalid name).
                 // This false is always overwritten by the finally block, so a directory failure
                 // does not, by itself, make the method return false.
                 functionReturnValue = false;

@@ -881,7 +881,7 @@ namespace Solvelix.BoardsAndChips
                     }
                 }
             }
-            catch (DirectoryNotFoundException)
+            catch (Exception)
             {
                 flag = false;
             }
@@ -891,8 +891,6 @@ namespace Solvelix.BoardsAndChips
                 // failed. Its result overwrites the flag set in the catch block.
                 flag = Board1049API.B1049ExecuteRecord(this.m_CardIndex, FileName, lngPackets);
             }
-            // Exceptions other than DirectoryNotFoundException, such as a null FileName, escape
-            // before this line and leave the mutex held.
             this.mutex.ReleaseMutex();
             return flag;
         }

@@ -1269,7 +1269,7 @@ namespace Solvelix.BoardsAndChips
 					}
 				}
 			}
-			catch (DirectoryNotFoundException)
+			catch (Exception)
 			{
 				Resp = false;
 			}

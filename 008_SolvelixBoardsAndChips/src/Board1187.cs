@@ -637,7 +637,7 @@ namespace Solvelix.BoardsAndChips
                     }
                 }
             }
-            catch (DirectoryNotFoundException)
+            catch (Exception)
             {
                 flag = false;
             }

@@ -148,13 +148,24 @@ namespace Solvelix.Products.VelnoTra.Settings {
 
 			} catch (Exception ex) {
 
-				// Any WMI failure ends the scan, returning the drives gathered so far, possibly
-				// none.
+				// Any WMI failure ends the scan with the drives gathered so far, possibly none.
 				Exception temp = ex;
 
 				while (temp != null) {
 
 					temp = temp.InnerException;
+
+				}
+
+			}
+
+			// Without WMI (Mono) the system's drives are listed instead, named as WMI names them,
+			// without the trailing separator (on Linux the root "/" is the drive with no name).
+			if (list.Count == 0) {
+
+				foreach (System.IO.DriveInfo drive in System.IO.DriveInfo.GetDrives()) {
+
+					list.Add(new DriveInfo(drive.Name.TrimEnd(Path.DirectorySeparatorChar), (DriveType) drive.DriveType));
 
 				}
 

@@ -687,11 +687,17 @@ int record_start(card_t *c, const char *file, int64_t packets)
 {
 	recording_t *rec;
 	reading_t r = card_read(c);
+	char path[4096], *p;
 
 	record_stop(c);
 	if (!file || !strncasecmp(file, "UDP", 3) || (rec = calloc(1, sizeof *rec)) == NULL)
 		return 0;
-	if ((rec->file = fopen(file, "wb")) == NULL) {
+	/* the program names the file the Windows way, with backslashes */
+	snprintf(path, sizeof path, "%s", file);
+	for (p = path; *p; p++)
+		if (*p == '\\')
+			*p = '/';
+	if ((rec->file = fopen(path, "wb")) == NULL) {
 		free(rec);
 		return 0;
 	}
