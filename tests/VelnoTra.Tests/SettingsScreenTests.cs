@@ -53,12 +53,12 @@ namespace VelnoTra.Tests
 
         /// <summary>
         /// Answers the modal windows a click opens, in order: each answer waits for a window whose
-        /// type name it names, fills it in and presses its button. Other windows (the detection
-        /// progress) are left to close by themselves.
+        /// type name it names (and, if given, until it is ready), fills it in and presses its
+        /// button. Other windows (the detection progress) are left to close by themselves.
         /// </summary>
         internal sealed class Answers : IDisposable
         {
-            private readonly Queue<KeyValuePair<string, Action<Form>>> queue = new Queue<KeyValuePair<string, Action<Form>>>();
+            private readonly Queue<Tuple<string, Func<Form, bool>, Action<Form>>> queue = new Queue<Tuple<string, Func<Form, bool>, Action<Form>>>();
             private readonly Timer timer = new Timer { Interval = 50 };
 
             public Answers()
@@ -67,16 +67,16 @@ namespace VelnoTra.Tests
                 {
                     if (queue.Count == 0)
                         return;
-                    Form open = Application.OpenForms.Cast<Form>().LastOrDefault(f => f.Modal && f.GetType().Name == queue.Peek().Key);
-                    if (open != null)
-                        queue.Dequeue().Value(open);
+                    Form open = Application.OpenForms.Cast<Form>().LastOrDefault(f => f.Modal && f.GetType().Name == queue.Peek().Item1);
+                    if (open != null && queue.Peek().Item2(open))
+                        queue.Dequeue().Item3(open);
                 };
                 timer.Start();
             }
 
-            public Answers Expect(string formType, Action<Form> answer)
+            public Answers Expect(string formType, Action<Form> answer, Func<Form, bool> ready = null)
             {
-                queue.Enqueue(new KeyValuePair<string, Action<Form>>(formType, answer));
+                queue.Enqueue(Tuple.Create(formType, ready ?? (f => true), answer));
                 return this;
             }
 
@@ -93,12 +93,12 @@ namespace VelnoTra.Tests
             }
         }
 
-        private static T Find<T>(Control root, string name) where T : Control
+        internal static T Find<T>(Control root, string name) where T : Control
         {
             return (T)root.Controls.Find(name, true).Single();
         }
 
-        private static void Click(Control root, string button)
+        internal static void Click(Control root, string button)
         {
             Find<Button>(root, button).PerformClick();
         }

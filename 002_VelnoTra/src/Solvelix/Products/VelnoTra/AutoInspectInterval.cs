@@ -524,6 +524,7 @@ namespace Solvelix.Products.VelnoTra
 			ViewAutoInspectResults autoInspectResultsView = new ViewAutoInspectResults();
 
 			autoInspectResultsView.Results = autoInspectResults;
+			autoInspectResultsView.Mode = m_deviceFamily;
 			autoInspectResultsView.CanSave = true;
 			autoInspectResultsView.ShowDialog();
 		}
