@@ -148,7 +148,8 @@ namespace Solvelix.Products.VelnoTra.Settings {
 
 			} catch (Exception ex) {
 
-				// Any WMI failure ends the scan with the drives gathered so far, possibly none.
+				// Any WMI failure ends the scan, returning the drives gathered so far, possibly
+				// none.
 				Exception temp = ex;
 
 				while (temp != null) {
