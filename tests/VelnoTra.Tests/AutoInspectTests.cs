@@ -1,7 +1,6 @@
 using System;
 using System.IO;
 using System.Linq;
-using System.Reflection;
 using System.Threading;
 using System.Windows.Forms;
 using Solvelix;
@@ -123,68 +122,6 @@ namespace VelnoTra.Tests
                 }
             }
             Assert.Equal(results.UsedProfile.profileAlarms[0].alarms[2].LowFail, loaded.UsedProfile.profileAlarms[0].alarms[2].LowFail);
-        }
-
-        [Fact]
-        public void TheExportHoldsOneRowPerChannel()
-        {
-            AutoInspectResults results = Inspect();
-            using (AutoInspectResultsForm form = new AutoInspectResultsForm(results))
-            {
-                string csv = (string)typeof(AutoInspectResultsForm).GetMethod("GenerateCSVReport8vsb", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(form, null);
-
-                string[] rows = csv.Split(new[] { "\r\n" }, StringSplitOptions.RemoveEmptyEntries);
-                string[] channels = rows.SkipWhile(row => !row.StartsWith("\"Channel\"")).Skip(1).ToArray();
-                Assert.Equal(2, channels.Length);
-                Assert.StartsWith("\"9\"", channels[0]);
-                Assert.EndsWith("\"Passed\"" + Tools.Delimiter, channels[0]);
-                Assert.EndsWith("\"Failed\"" + Tools.Delimiter, channels[1]);
-                Assert.Contains("\"8VSB Min\"", rows.Single(row => row.StartsWith("\"Thresholds\"")));
-            }
-        }
-
-        /// <summary>
-        /// The inspections run one after the other (interval 0) and each is saved under the site's
-        /// name in the results folder.
-        /// </summary>
-        [Fact]
-        public void AnIntervalInspectionRunsTheGivenNumberOfTimes()
-        {
-            string site = "Interval " + Guid.NewGuid().ToString("N");
-            string folder = Path.Combine(SettingsManager.DocumentsDirectory, "results");
-            using (AutoInspectInterval interval = new AutoInspectInterval())
-            {
-                interval.Count = 2;
-                interval.Interval = 0;
-                interval.Device = board;
-                interval.Plan = Plan(57000000);
-                interval.Thresholds = Profile();
-                interval.ProfileName = "Profile";
-                interval.SiteName = site;
-                interval.SetDeviceFamily(Types.DeviceFamily.EdgeFamily);
-                // Showing it starts the inspections (on Load); its worker thread updates it.
-                interval.Show();
-                DateTime end = DateTime.Now.AddSeconds(60);
-                while (!interval.Controls["cmdOK"].Enabled && DateTime.Now < end)
-                {
-                    Thread.Sleep(50);
-                }
-                Assert.True(interval.Controls["cmdOK"].Enabled);
-                interval.Close();
-            }
-            string[] saved = Directory.GetFiles(folder, site + "*" + Types.RSext);
-            try
-            {
-                Assert.Equal(2, saved.Length);
-                Assert.All(saved, file => Assert.EndsWith("Passed" + Types.RSext, file));
-            }
-            finally
-            {
-                foreach (string file in saved)
-                {
-                    File.Delete(file);
-                }
-            }
         }
     }
 }

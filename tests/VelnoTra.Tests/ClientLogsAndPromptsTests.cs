@@ -30,7 +30,7 @@ namespace VelnoTra.Tests
             Directory.Delete(dir, true);
         }
 
-        private static string[] Fields(string line)
+        internal static string[] Fields(string line)
         {
             return line.Split(new[] { Tools.Delimiter }, StringSplitOptions.None);
         }
@@ -219,7 +219,7 @@ namespace VelnoTra.Tests
     {
         private static readonly CDeviceId Dta134 = ServerFixture.Devices[0];
         private readonly string dir = TestFolder.Create();
-        private readonly IVelnoTraDevice board = (IVelnoTraDevice)ServerFixture.Get<IRemoteVelnoTraDevice>(ServerFixture.BoardUri(Dta134));
+        private readonly IVelnoTraDevice board = ServerFixture.Board(Dta134);
 
         public DeviceLogsTests(ServerFixture fixture)
         {
@@ -228,11 +228,6 @@ namespace VelnoTra.Tests
         public void Dispose()
         {
             Directory.Delete(dir, true);
-        }
-
-        private static string[] Fields(string line)
-        {
-            return line.Split(new[] { Tools.Delimiter }, StringSplitOptions.None);
         }
 
         /// <summary>
@@ -246,7 +241,7 @@ namespace VelnoTra.Tests
         public void AReadingFailingAThresholdIsLoggedAndShownAsTheMasterAlarm()
         {
             MasterSettings settings = new MasterSettings();
-            settings.DeSerializeCollection(Path.Combine(Path.GetDirectoryName(typeof(frmMain).Assembly.Location), "xml"), "settings" + Types.MSext);
+            settings.DeSerializeCollection(Path.Combine(SettingsScreenTests.Bin, "xml"), "settings" + Types.MSext);
             settings.alarmSettings.Enabled = true;
             Thresholds.Threshold limit = settings.thresholds[0].thresholder[(int)Types.ThresholdType.Mer];
             limit.Enabled = true;
@@ -274,8 +269,8 @@ namespace VelnoTra.Tests
             string file = Path.Combine(dir, "logs", "alarm", DateTime.Now.ToString("yyyy-MM-dd", CultureInfo.CurrentUICulture) + ".csv");
             string[] lines = File.ReadAllLines(file);
             Assert.Equal(2, lines.Length);
-            Assert.Equal(new[] { "\"Date\"", "\"Time\"", "\"Channel\"", "\"Frequency\"", "\"Modulation Type\"", "\"Test\"", "\"Value\"", "\"Event\"", "" }, Fields(lines[0]));
-            Assert.Equal(new[] { "\"2\"", "\"57.000\"", "\"" + Tools.GetEnumDescription(Types.ModulationType.VSB8) + "\"", "\"MER\"", "\"" + ServerFixture.Vsb8.Mer.ToString(CultureInfo.CurrentUICulture) + "\"", "\"Fail\"" }, Fields(lines[1]).Skip(2).Take(6));
+            Assert.Equal(new[] { "\"Date\"", "\"Time\"", "\"Channel\"", "\"Frequency\"", "\"Modulation Type\"", "\"Test\"", "\"Value\"", "\"Event\"", "" }, ClientLogsAndPromptsTests.Fields(lines[0]));
+            Assert.Equal(new[] { "\"2\"", "\"57.000\"", "\"" + Tools.GetEnumDescription(Types.ModulationType.VSB8) + "\"", "\"MER\"", "\"" + ServerFixture.Vsb8.Mer.ToString(CultureInfo.CurrentUICulture) + "\"", "\"Fail\"" }, ClientLogsAndPromptsTests.Fields(lines[1]).Skip(2).Take(6));
 
             alarms.Enabled = false;
             mer.Value = 39;

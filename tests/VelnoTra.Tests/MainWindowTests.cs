@@ -101,7 +101,7 @@ namespace VelnoTra.Tests
                         f.Controls.OfType<ComboBox>().Single(c => c.GetType() == typeof(ComboBox) && !c.Text.Contains("Snapshots")).Text = file;
                         f.Controls.OfType<Button>().Single(b => b.Text == "Save").PerformClick();
                     });
-                    typeof(Control).GetMethod("OnKeyDown", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(main.Form, new object[] { new KeyEventArgs(Keys.Control | Keys.P) });
+                    MonitoringTests.Press(main.Form, Keys.Control | Keys.P);
 
                     Assert.Equal(0, answers.Left);
                 }

@@ -47,12 +47,13 @@ namespace VelnoTra.Tests
                 Directory.Delete(folder, true);
         }
 
-        private static bool Until(Func<bool> condition)
+        /// <summary>Waits, keeping the windows going, until the condition holds or the time is up.</summary>
+        internal static bool Until(Func<bool> condition, int timeout = ServerFixture.Timeout)
         {
             Stopwatch watch = Stopwatch.StartNew();
             while (!condition())
             {
-                if (watch.ElapsedMilliseconds > ServerFixture.Timeout)
+                if (watch.ElapsedMilliseconds > timeout)
                     return false;
                 Application.DoEvents();
                 Thread.Sleep(20);
@@ -62,21 +63,7 @@ namespace VelnoTra.Tests
 
         private static IVelnoTraDevice Board(CDeviceId device)
         {
-            return (IVelnoTraDevice)ServerFixture.Get<IRemoteVelnoTraDevice>(ServerFixture.BoardUri(device));
-        }
-
-        /// <summary>Whether the server still publishes the board.</summary>
-        private static bool Published(IVelnoTraDevice board)
-        {
-            try
-            {
-                board.DoesExist();
-                return true;
-            }
-            catch (System.Runtime.Remoting.RemotingException)
-            {
-                return false;
-            }
+            return ServerFixture.Board(device);
         }
 
         private static string Listed(CDeviceId device)
@@ -90,14 +77,10 @@ namespace VelnoTra.Tests
             return (string)box.GetType().GetField("msgbox_text", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(box);
         }
 
-        private static void Click(Form form, string button)
+        /// <summary>As a user presses the keys on the control.</summary>
+        internal static void Press(Control control, Keys keys)
         {
-            ((Button)form.Controls.Find(button, true).Single()).PerformClick();
-        }
-
-        private static void Press(Form form, Keys keys)
-        {
-            typeof(Control).GetMethod("OnKeyDown", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(form, new object[] { new KeyEventArgs(keys) });
+            typeof(Control).GetMethod("OnKeyDown", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(control, new object[] { new KeyEventArgs(keys) });
         }
 
         /// <summary>
@@ -107,7 +90,7 @@ namespace VelnoTra.Tests
         private void Prepare(CDeviceId device, string settingsExtension, string planExtension, DemodChannel[] channels)
         {
             MasterSettings settings = new MasterSettings();
-            settings.DeSerializeCollection(Path.Combine(Path.GetDirectoryName(typeof(frmMain).Assembly.Location), "xml"), "settings" + settingsExtension);
+            settings.DeSerializeCollection(Path.Combine(SettingsScreenTests.Bin, "xml"), "settings" + settingsExtension);
             settings.CurrentPlan = Plan;
             string folder = Path.Combine(SettingsManager.SettingsDirectory, device.serialNum.ToString(Types.VelnoTraCulture));
             Directory.CreateDirectory(folder);
@@ -134,12 +117,12 @@ namespace VelnoTra.Tests
                 Search(f);
                 if (!Until(() => devices.Items.Count == ServerFixture.Devices.Length))
                 {
-                    Click(f, "cmdCancel");
+                    SettingsScreenTests.Click(f, "cmdCancel");
                     return;
                 }
                 listed.AddRange(devices.Items.Cast<string>());
                 devices.SelectedItem = Listed(device);
-                Click(f, "cmdConnect");
+                SettingsScreenTests.Click(f, "cmdConnect");
                 if (then != null)
                     then();
             });
@@ -150,7 +133,7 @@ namespace VelnoTra.Tests
         {
             ComboBox address = (ComboBox)prompt.Controls.Find("cmbIpAddress", true).Single();
             address.Text = server;
-            typeof(Control).GetMethod("OnKeyDown", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(address, new object[] { new KeyEventArgs(Keys.Enter) });
+            Press(address, Keys.Enter);
         }
 
         private MainWindow Open()
@@ -372,7 +355,7 @@ namespace VelnoTra.Tests
                 ComboBox devices = (ComboBox)f.Controls.Find("cmbDevice", true).Single();
                 Search(f, "127.0.0.2");
                 refused = Until(() => message.Text == "Connection refused" && devices.Items.Count == 0);
-                Click(f, "cmdCancel");
+                SettingsScreenTests.Click(f, "cmdCancel");
             });
 
             main.Click("tbbConnect");
@@ -397,7 +380,7 @@ namespace VelnoTra.Tests
             AnswerPrompt(answers, Dta134, new List<string>(), () =>
             {
                 fixture.WriteList(ServerFixture.Devices.Skip(1));
-                gone = SpinWait.SpinUntil(() => !Published(Board(Dta134)), ServerFixture.Timeout);
+                gone = SpinWait.SpinUntil(() => !ServerFixture.Published(Board(Dta134)), ServerFixture.Timeout);
             });
             answers.Expect("MessageBoxForm", f => { failure = MessageText(f); f.Controls.OfType<Button>().Single().PerformClick(); });
             try

@@ -1,8 +1,6 @@
 using System;
-using System.Diagnostics;
 using System.IO;
 using System.Linq;
-using System.Threading;
 using System.Windows.Forms;
 using Solvelix.BoardsAndChips.RFXDevice;
 using Solvelix.Products.VelnoTra;
@@ -24,13 +22,13 @@ namespace VelnoTra.Tests
 
         public RecordTests(ServerFixture fixture)
         {
-            IVelnoTraDevice board = (IVelnoTraDevice)ServerFixture.Get<IRemoteVelnoTraDevice>(ServerFixture.BoardUri(ServerFixture.Devices[0]));
+            IVelnoTraDevice board = ServerFixture.Board(ServerFixture.Devices[0]);
             board.TuneChannel(ServerFixture.Vsb8.Channel, null);
             prompt.RecordingDevice = board;
             prompt.RecordPath = dir + "\\" + Types.RCPath;
             prompt.ModType = ServerFixture.Vsb8.Channel.ModulationType;
             prompt.Show();
-            Assert.True(Until(() => Find<TextBox>("txtBitrate").Text.Length > 0), "the prompt showed no bitrate");
+            Assert.True(MonitoringTests.Until(() => Find<TextBox>("txtBitrate").Text.Length > 0), "the prompt showed no bitrate");
         }
 
         public void Dispose()
@@ -40,22 +38,9 @@ namespace VelnoTra.Tests
             Directory.Delete(dir, true);
         }
 
-        private static bool Until(Func<bool> condition)
-        {
-            Stopwatch watch = Stopwatch.StartNew();
-            while (!condition())
-            {
-                if (watch.ElapsedMilliseconds > ServerFixture.Timeout)
-                    return false;
-                Application.DoEvents();
-                Thread.Sleep(20);
-            }
-            return true;
-        }
-
         private T Find<T>(string name) where T : Control
         {
-            return (T)prompt.Controls.Find(name, true).Single();
+            return SettingsScreenTests.Find<T>(prompt, name);
         }
 
         private string Status
@@ -76,7 +61,7 @@ namespace VelnoTra.Tests
         {
             int bitrate = int.Parse(Find<TextBox>("txtBitrate").Text);
             RecordOneSecond("one");
-            Assert.True(Until(() => Status == "Status: Recording Complete"), Status);
+            Assert.True(MonitoringTests.Until(() => Status == "Status: Recording Complete"), Status);
 
             byte[] data = File.ReadAllBytes(Path.Combine(dir, "recordings", "one" + Types.RCext));
             Assert.Equal(0, data.Length % 188);

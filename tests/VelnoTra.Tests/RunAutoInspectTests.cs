@@ -2,7 +2,6 @@ using System;
 using System.IO;
 using System.Linq;
 using System.Text;
-using System.Threading;
 using System.Windows.Forms;
 using Solvelix;
 using Solvelix.BoardsAndChips.RFXDevice;
@@ -22,7 +21,7 @@ namespace VelnoTra.Tests
     {
         private readonly string dir = TestFolder.Create();
         private readonly RemoteTypes io = ServerFixture.Get<RemoteTypes>("RemoteIO");
-        private readonly IVelnoTraDevice board = (IVelnoTraDevice)ServerFixture.Get<IRemoteVelnoTraDevice>(ServerFixture.BoardUri(ServerFixture.Devices[0]));
+        private readonly IVelnoTraDevice board = ServerFixture.Board(ServerFixture.Devices[0]);
         private readonly RunAutoInspect run;
 
         public RunAutoInspectTests(ServerFixture fixture)
@@ -64,17 +63,6 @@ namespace VelnoTra.Tests
             SettingsScreenTests.Click(prompt, "cmdOK");
         }
 
-        private static bool Until(Func<bool> condition)
-        {
-            DateTime end = DateTime.Now.AddSeconds(60);
-            while (!condition() && DateTime.Now < end)
-            {
-                Application.DoEvents();
-                Thread.Sleep(20);
-            }
-            return condition();
-        }
-
         /// <summary>
         /// The results window comes up on the inspection's thread when it ends; its export writes
         /// a row per channel, passed or failed as the profile's thresholds say.
@@ -100,13 +88,14 @@ namespace VelnoTra.Tests
                     })));
                 SettingsScreenTests.Click(run, "cmdRunAutoInspect");
 
-                Assert.True(Until(() => File.Exists(csv)));
+                Assert.True(MonitoringTests.Until(() => File.Exists(csv), 60000));
             }
             // Closed on its own thread once the export there has ended.
             results.Invoke(new Action(results.Close));
 
             string[] rows = File.ReadAllLines(csv, Encoding.Unicode);
             Assert.Contains("\"Springfield\"", rows.Single(row => row.StartsWith("\"Site\"")));
+            Assert.Contains("\"8VSB Min\"", rows.Single(row => row.StartsWith("\"Thresholds\"")));
             string[] channels = rows.SkipWhile(row => !row.StartsWith("\"Channel\"")).Skip(1).ToArray();
             Assert.Equal(2, channels.Length);
             Assert.StartsWith("\"2\"", channels[0]);

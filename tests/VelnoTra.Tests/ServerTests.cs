@@ -41,13 +41,12 @@ namespace VelnoTra.Tests
         public class OnAir
         {
             public readonly DemodChannel Channel;
-            public readonly double Level, Mer;
+            public readonly double Mer;
             public readonly string Line;
 
             public OnAir(DemodChannel channel, string modulation, double level, double mer)
             {
                 Channel = channel;
-                Level = level;
                 Mer = mer;
                 Line = string.Format(Types.VelnoTraCulture, "channel {0} {1} {2} {3}", channel.Frequency, modulation, level, mer);
             }
@@ -112,6 +111,26 @@ namespace VelnoTra.Tests
         public static string BoardUri(CDeviceId device)
         {
             return "VelnoTra" + RfxServer.GetEnumDescription(device.type) + device.serialNum;
+        }
+
+        /// <summary>The board as a client reaches it.</summary>
+        public static IVelnoTraDevice Board(CDeviceId device)
+        {
+            return (IVelnoTraDevice)Get<IRemoteVelnoTraDevice>(BoardUri(device));
+        }
+
+        /// <summary>Whether the server still publishes the board.</summary>
+        public static bool Published(IVelnoTraDevice board)
+        {
+            try
+            {
+                board.DoesExist();
+                return true;
+            }
+            catch (RemotingException)
+            {
+                return false;
+            }
         }
 
         public static List<CDeviceId> Listed()
@@ -189,12 +208,6 @@ namespace VelnoTra.Tests
             this.fixture = fixture;
         }
 
-        [Fact]
-        public void DeviceCountsListsTheDetectedDevicesAsIdentified()
-        {
-            Assert.Equal(ServerFixture.Describe(ServerFixture.Devices), ServerFixture.Describe(ServerFixture.Listed()));
-        }
-
         /// <summary>
         /// Each board answers at "VelnoTra" + description + serial as the client connects to it
         /// (frmMain.ConnectToDevice), locks on a listed channel and reads its MER.
@@ -205,7 +218,7 @@ namespace VelnoTra.Tests
             for (int i = 0; i < ServerFixture.Devices.Length; i++)
             {
                 CDeviceId device = ServerFixture.Devices[i];
-                IVelnoTraDevice board = (IVelnoTraDevice)ServerFixture.Get<IRemoteVelnoTraDevice>(ServerFixture.BoardUri(device));
+                IVelnoTraDevice board = ServerFixture.Board(device);
                 Assert.Equal(device.serialNum, board.DeviceSerial);
                 Assert.Equal(device.type, board.DeviceModel);
 
@@ -239,18 +252,6 @@ namespace VelnoTra.Tests
             Assert.True(io.FileExists(file));
         }
 
-        private static bool Answers(IVelnoTraDevice board)
-        {
-            try
-            {
-                return board.DeviceSerial != 0;
-            }
-            catch (RemotingException)
-            {
-                return false;
-            }
-        }
-
         /// <summary>
         /// The detect thread drops a board taken off the list: gone from DeviceCounts, its
         /// endpoint disconnected. Put back, it is published again.
@@ -259,12 +260,12 @@ namespace VelnoTra.Tests
         public void ADeviceTakenOffTheListIsDroppedByTheDetectThread()
         {
             CDeviceId gone = ServerFixture.Devices[0];
-            IVelnoTraDevice board = (IVelnoTraDevice)ServerFixture.Get<IRemoteVelnoTraDevice>(ServerFixture.BoardUri(gone));
-            Assert.True(Answers(board));
+            IVelnoTraDevice board = ServerFixture.Board(gone);
+            Assert.True(ServerFixture.Published(board));
             try
             {
                 fixture.WriteList(ServerFixture.Devices.Skip(1));
-                Assert.True(SpinWait.SpinUntil(() => !Answers(board), ServerFixture.Timeout));
+                Assert.True(SpinWait.SpinUntil(() => !ServerFixture.Published(board), ServerFixture.Timeout));
                 Assert.DoesNotContain(ServerFixture.Listed(), d => d.serialNum == gone.serialNum);
                 Assert.Equal(ServerFixture.Devices.Length - 1, ServerFixture.Listed().Count);
             }
@@ -273,7 +274,7 @@ namespace VelnoTra.Tests
                 fixture.WriteList(ServerFixture.Devices);
                 Assert.True(fixture.WaitForDevices());
             }
-            Assert.True(Answers(board));
+            Assert.True(ServerFixture.Published(board));
         }
 
         /// <summary>

@@ -27,7 +27,7 @@ namespace VelnoTra.Tests
         private static readonly CDeviceId Dta134 = ServerFixture.Devices[0];
         private static readonly CDeviceId Cofdm = ServerFixture.Devices[2];
         /// <summary>The client's folder, which holds the default settings (frmMain's DefaultDir).</summary>
-        private static readonly string Bin = Path.GetDirectoryName(typeof(frmMain).Assembly.Location);
+        internal static readonly string Bin = Path.GetDirectoryName(typeof(frmMain).Assembly.Location);
 
         private readonly string dir = TestFolder.Create();
         private readonly RemoteTypes io = ServerFixture.Get<RemoteTypes>("RemoteIO");
@@ -112,7 +112,7 @@ namespace VelnoTra.Tests
         /// <summary>The board as the client reaches it, with its plans in this test's folder.</summary>
         private IVelnoTraDevice Board(CDeviceId device)
         {
-            IVelnoTraDevice board = (IVelnoTraDevice)ServerFixture.Get<IRemoteVelnoTraDevice>(ServerFixture.BoardUri(device));
+            IVelnoTraDevice board = ServerFixture.Board(device);
             board.SetRemoteDirectory(dir);
             boards.Add(board);
             return board;
@@ -155,9 +155,7 @@ namespace VelnoTra.Tests
         /// <summary>A template plan, in the folder the create and detect dialogs offer them from.</summary>
         private void SaveTemplate(string name, string extension, params DemodChannel[] channels)
         {
-            SavePlan(name, extension, channels);
-            Directory.CreateDirectory(Path.Combine(dir, "xml", "default"));
-            File.Move(PlanFile(name, extension), Path.Combine(dir, "xml", "default", name + extension));
+            SettingsTests.WriteTemplate(dir, name + extension, channels);
         }
 
         private string PlanFile(string name, string extension)
