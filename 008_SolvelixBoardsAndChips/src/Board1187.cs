@@ -518,18 +518,13 @@ namespace Solvelix.BoardsAndChips
 
         public int TuneChannel(DemodChannel channel, AdditionalDeviceSettings settings)
         {
-            this.mutex.WaitOne();
             // A null channel leaves the tuner unchanged, and the current frequency is still
             // returned.
-            if (channel != null)
+            if (channel == null)
             {
-                this.ChannelBandwidth = channel.ChannelBandwidth;
-                this.TunerFrequencyHz = channel.Frequency;
-                this.DemodSetAcquire((short)channel.ModulationType, channel.Frequency);
-                this.modType = channel.ModulationType;
+                return this.TunerFrequencyHz;
             }
-            this.mutex.ReleaseMutex();
-            return this.TunerFrequencyHz;
+            return this.TuneChannel(channel.Frequency, channel.ModulationType, channel.ChannelBandwidth);
         }
 
         public int TuneChannel(int frequency, ModulationType modType, int bandwidth)

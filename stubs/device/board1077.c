@@ -12,8 +12,6 @@
 
 #include <math.h>
 
-#define CARD(index, fail) card_t *c = card_at(index); if (!c) return fail
-#define BOOL int32_t
 #define CARRIER_FIRST 100
 #define CARRIER_LAST 6000
 #define CARRIER_STEP 100
@@ -45,49 +43,12 @@ EXPORT BOOL B1077Uninitialize(int32_t index) { return card_close(index); }
 EXPORT BOOL B1077DoesExist(int32_t index) { return card_exists(index); }
 EXPORT int32_t B1077GetCardIndex(int64_t serial) { return card_index(serial); }
 
-EXPORT BOOL B1077GetSerialNumber(int32_t index, int64_t *serial)
-{
-	card_t *c = card_slot(index);
-
-	*serial = c ? c->serial : 0;
-	return c != NULL;
-}
-
-EXPORT BOOL B1077GetCalTime(int32_t index, int64_t *time)
-{
-	card_t *c = card_slot(index);
-
-	*time = c ? device_caltime(c->serial) : 0;
-	return *time != 0;
-}
-
-EXPORT BOOL B1077RegisterRecordProgressHandle(int32_t index, progress_cb cb)
-{
-	card_t *c = card_slot(index);
-
-	return c ? (c->on_progress = cb, 1) : 0;
-}
-
-EXPORT BOOL B1077RegisterRecordStatusHandle(int32_t index, status_cb cb)
-{
-	card_t *c = card_slot(index);
-
-	return c ? (c->on_status = cb, 1) : 0;
-}
-
-EXPORT BOOL B1077RegisterCommunicationErrorHandle(int32_t index, error_cb cb)
-{
-	card_t *c = card_slot(index);
-
-	return c ? (c->on_error = cb, 1) : 0;
-}
-
-EXPORT BOOL B1077RegisterFrequencyHandle(int32_t index, frequency_cb cb)
-{
-	card_t *c = card_slot(index);
-
-	return c ? (c->on_frequency = cb, 1) : 0;
-}
+EXPORT BOOL B1077GetSerialNumber(int32_t index, int64_t *serial) { return card_serial(index, serial); }
+EXPORT BOOL B1077GetCalTime(int32_t index, int64_t *time) { return card_caltime(index, time); }
+EXPORT BOOL B1077RegisterRecordProgressHandle(int32_t index, progress_cb cb) { return card_register_progress(index, cb); }
+EXPORT BOOL B1077RegisterRecordStatusHandle(int32_t index, status_cb cb) { return card_register_status(index, cb); }
+EXPORT BOOL B1077RegisterCommunicationErrorHandle(int32_t index, error_cb cb) { return card_register_error(index, cb); }
+EXPORT BOOL B1077RegisterFrequencyHandle(int32_t index, frequency_cb cb) { return card_register_frequency(index, cb); }
 
 EXPORT int32_t B1077GetTunerFrequencyHz(int32_t index) { CARD(index, 0); return c->freq; }
 
@@ -187,12 +148,7 @@ EXPORT BOOL B1077SaveCalData(int32_t index) { return 0; }
 EXPORT BOOL B1077DongleBoard(int32_t index, const char *xml) { return 0; }
 EXPORT BOOL B1077IsDongled(int32_t index) { return 0; }
 
-/* the stand-in's own version; it has no driver and no FPGA */
-EXPORT void B1077Versions(int32_t index, int32_t *dll, int32_t *driver, int32_t *xilinx)
-{
-	*dll = 1;
-	*driver = *xilinx = 0;
-}
+EXPORT void B1077Versions(int32_t index, int32_t *dll, int32_t *driver, int32_t *xilinx) { card_versions(dll, driver, xilinx); }
 
 EXPORT BOOL B1077ExecuteRecord(int32_t index, const char *file, int64_t packets)
 {
@@ -202,12 +158,7 @@ EXPORT BOOL B1077ExecuteRecord(int32_t index, const char *file, int64_t packets)
 
 EXPORT BOOL B1077ExecuteStop(int32_t index) { CARD(index, 0); record_stop(c); return 1; }
 
-EXPORT int32_t B1077GetBitRate(int32_t index)
-{
-	CARD(index, 0);
-	reading_t r = card_read(c);
-	return (int32_t)lrint(bit_rate(c, &r));
-}
+EXPORT int32_t B1077GetBitRate(int32_t index) { return card_bit_rate(index); }
 
 EXPORT uint8_t B1077StatisticsPollingEnable(int32_t index, BOOL on) { CARD(index, 0); c->polling = on != 0; return 1; }
 EXPORT uint8_t B1077IsStatisticsPollingEnabled(int32_t index) { CARD(index, 0); return (uint8_t)c->polling; }

@@ -15,8 +15,6 @@
 #include <stdlib.h>
 #include <string.h>
 
-#define CARD(index, fail) card_t *c = card_at(index); if (!c) return fail
-#define BOOL int32_t
 #define EEPROM_SIZE 256
 #define CALIBRATION_OFFSET 0x80
 #define PILOT_DB 11.3	/* the ATSC pilot sits this far below the channel power */
@@ -91,18 +89,18 @@ static void calibration_image(card_t *c, image_t *im)
 /* The level at the measurement frequency, and the pilot of a VSB channel there. */
 static double measured(card_t *c, int pilot)
 {
-	listed_channel ch[256];
+	listed_channel ch[MAX_CHANNELS];
 	double noise;
-	int n = list_channels(ch, 256, &noise);
+	int n;
 
-	if (pilot) {
-		for (int i = 0; i < n; i++)
-			if ((ch[i].mod == MOD_VSB8 || ch[i].mod == MOD_VSB16) &&
-			    llabs(c->meas_freq - ch[i].freq) <= 3000000)
-				return ch[i].level - PILOT_DB;
-		return noise;
-	}
-	return level_at(c->meas_freq, 0);
+	if (!pilot)
+		return level_at(c->meas_freq, 0);
+	n = list_channels(ch, MAX_CHANNELS, &noise);
+	for (int i = 0; i < n; i++)
+		if ((ch[i].mod == MOD_VSB8 || ch[i].mod == MOD_VSB16) &&
+		    llabs(c->meas_freq - ch[i].freq) <= 3000000)
+			return ch[i].level - PILOT_DB;
+	return noise;
 }
 
 EXPORT uint8_t B1187Initialize(int32_t index) { return (uint8_t)card_open(index); }
@@ -110,41 +108,11 @@ EXPORT uint8_t B1187Uninitialize(int32_t index) { return (uint8_t)card_close(ind
 EXPORT uint8_t B1187DoesExist(int32_t index) { return (uint8_t)card_exists(index); }
 EXPORT int32_t B1187GetCardIndex(int64_t serial) { return card_index(serial); }
 
-EXPORT uint8_t B1187GetSerialNumber(int32_t index, int64_t *serial)
-{
-	card_t *c = card_slot(index);
-
-	*serial = c ? c->serial : 0;
-	return c != NULL;
-}
-
-EXPORT uint8_t B1187RegisterRecordProgressHandle(int32_t index, progress_cb cb)
-{
-	card_t *c = card_slot(index);
-
-	return c ? (c->on_progress = cb, 1) : 0;
-}
-
-EXPORT uint8_t B1187RegisterRecordStatusHandle(int32_t index, status_cb cb)
-{
-	card_t *c = card_slot(index);
-
-	return c ? (c->on_status = cb, 1) : 0;
-}
-
-EXPORT uint8_t B1187RegisterCommunicationErrorHandle(int32_t index, error_cb cb)
-{
-	card_t *c = card_slot(index);
-
-	return c ? (c->on_error = cb, 1) : 0;
-}
-
-EXPORT uint8_t B1187RegisterFrequencyHandle(int32_t index, frequency_cb cb)
-{
-	card_t *c = card_slot(index);
-
-	return c ? (c->on_frequency = cb, 1) : 0;
-}
+EXPORT uint8_t B1187GetSerialNumber(int32_t index, int64_t *serial) { return (uint8_t)card_serial(index, serial); }
+EXPORT uint8_t B1187RegisterRecordProgressHandle(int32_t index, progress_cb cb) { return (uint8_t)card_register_progress(index, cb); }
+EXPORT uint8_t B1187RegisterRecordStatusHandle(int32_t index, status_cb cb) { return (uint8_t)card_register_status(index, cb); }
+EXPORT uint8_t B1187RegisterCommunicationErrorHandle(int32_t index, error_cb cb) { return (uint8_t)card_register_error(index, cb); }
+EXPORT uint8_t B1187RegisterFrequencyHandle(int32_t index, frequency_cb cb) { return (uint8_t)card_register_frequency(index, cb); }
 
 EXPORT int32_t B1187GetTunerFrequencyHz(int32_t index) { CARD(index, 0); return c->freq; }
 
@@ -212,8 +180,7 @@ EXPORT double B1187GetPilotLevel(int32_t index) { CARD(index, 0); return measure
 EXPORT uint8_t B1187GetCalibratedLevel(int32_t index, double *rf, double *nb, double *pilot)
 {
 	CARD(index, 0);
-	*rf = measured(c, 0);
-	*nb = measured(c, 0);
+	*rf = *nb = measured(c, 0);
 	*pilot = measured(c, 1);
 	return 1;
 }
@@ -235,19 +202,15 @@ EXPORT uint8_t B1187DemodGetSymbols(int32_t index, int16_t *symbols, int16_t len
 	return (uint8_t)fill_symbols(c, &r, symbols, length);
 }
 
-EXPORT uint8_t B1187GetCorrectedTaps(int32_t index, int16_t *taps, int16_t length)
+static uint8_t read_taps(int32_t index, int16_t *taps, int16_t length)
 {
 	CARD(index, 0);
 	reading_t r = card_read(c);
 	return (uint8_t)fill_taps(c, &r, taps, length);
 }
 
-EXPORT uint8_t B1187GetRawTaps(int32_t index, int16_t *taps, int16_t length)
-{
-	CARD(index, 0);
-	reading_t r = card_read(c);
-	return (uint8_t)fill_taps(c, &r, taps, length);
-}
+EXPORT uint8_t B1187GetCorrectedTaps(int32_t index, int16_t *taps, int16_t length) { return read_taps(index, taps, length); }
+EXPORT uint8_t B1187GetRawTaps(int32_t index, int16_t *taps, int16_t length) { return read_taps(index, taps, length); }
 
 /* The feed-forward equaliser holds the main tap, 1.0; the feedback one has none. */
 EXPORT uint8_t B1187DemodGetFFE(int32_t index, double *taps, int16_t length)
@@ -347,19 +310,8 @@ EXPORT uint8_t B1187ExecuteRecord(int32_t index, const char *file, int64_t packe
 
 EXPORT void B1187ExecuteStop(int32_t index) { CARD(index, ); record_stop(c); }
 
-EXPORT int32_t B1187GetBitRate(int32_t index)
-{
-	CARD(index, 0);
-	reading_t r = card_read(c);
-	return (int32_t)lrint(bit_rate(c, &r));
-}
-
-/* the stand-in's own version; it has no driver and no FPGA */
-EXPORT void B1187Versions(int32_t index, int32_t *dll, int32_t *driver, int32_t *xilinx)
-{
-	*dll = 1;
-	*driver = *xilinx = 0;
-}
+EXPORT int32_t B1187GetBitRate(int32_t index) { return card_bit_rate(index); }
+EXPORT void B1187Versions(int32_t index, int32_t *dll, int32_t *driver, int32_t *xilinx) { card_versions(dll, driver, xilinx); }
 
 /* The stand-in is never activated: it refuses every activation file, and taking a licence
    off leaves it as it is. */

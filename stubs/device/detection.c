@@ -7,29 +7,27 @@
  */
 #include "device.h"
 
-#define MAX_LISTED 64
-
 const int board_number = 0;
 
 EXPORT int32_t GARLERIO_DEVICE_GetDtuDeviceCount(void)
 {
-	listed_device d[MAX_LISTED];
+	listed_device d[MAX_DEVICES];
 
-	return list_devices(d, MAX_LISTED);
+	return list_devices(d, MAX_DEVICES);
 }
 
 EXPORT int64_t GARLERIO_DEVICE_GetDeviceSerial(int32_t index)
 {
-	listed_device d[MAX_LISTED];
-	int n = list_devices(d, MAX_LISTED);
+	listed_device d[MAX_DEVICES];
+	int n = list_devices(d, MAX_DEVICES);
 
 	return index >= 0 && index < n ? d[index].serial : 0;
 }
 
 EXPORT int32_t GARLERIO_DEVICE_GetDeviceType(int32_t index)
 {
-	listed_device d[MAX_LISTED];
-	int n = list_devices(d, MAX_LISTED);
+	listed_device d[MAX_DEVICES];
+	int n = list_devices(d, MAX_DEVICES);
 
 	return index >= 0 && index < n ? d[index].board : 0;
 }

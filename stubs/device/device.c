@@ -30,8 +30,6 @@
 #include <time.h>
 #include <unistd.h>
 
-#define MAX_DEVICES 64
-#define MAX_CHANNELS 256
 #define LOCK_RANGE 250000	/* Hz between the tuner and a channel for the demodulator to lock */
 #define NOISE_DEFAULT -60.0	/* dBmV when the list has no noise line */
 #define SYMBOL_SCALE 12000.0	/* outermost ideal symbol value */
@@ -234,26 +232,30 @@ double list_temperature(void)
 	return t;
 }
 
-static int listed(int64_t serial)
+/* The listed device of this board type with the serial, into *out; 0 when it is not listed. */
+static int find_device(int64_t serial, listed_device *out)
 {
 	listed_device d[MAX_DEVICES];
 	int n = list_devices(d, MAX_DEVICES);
 
 	for (int i = 0; i < n; i++)
 		if (d[i].serial == serial && d[i].board == board_number)
-			return 1;
+			return *out = d[i], 1;
 	return 0;
+}
+
+static int listed(int64_t serial)
+{
+	listed_device d;
+
+	return find_device(serial, &d);
 }
 
 int64_t device_caltime(int64_t serial)
 {
-	listed_device d[MAX_DEVICES];
-	int n = list_devices(d, MAX_DEVICES);
+	listed_device d;
 
-	for (int i = 0; i < n; i++)
-		if (d[i].serial == serial && d[i].board == board_number)
-			return d[i].caltime;
-	return 0;
+	return find_device(serial, &d) ? d.caltime : 0;
 }
 
 /* The slot of a listed serial, given a free slot the first time; -1 when it is not listed. */
@@ -353,6 +355,66 @@ int card_close(int index)
 	return 1;
 }
 
+/* What the boards' exports of the same name share: serial, calibration time and callbacks
+   belong to the slot, open or not. */
+int card_serial(int index, int64_t *serial)
+{
+	card_t *c = card_slot(index);
+
+	*serial = c ? c->serial : 0;
+	return c != NULL;
+}
+
+int card_caltime(int index, int64_t *time)
+{
+	card_t *c = card_slot(index);
+
+	*time = c ? device_caltime(c->serial) : 0;
+	return *time != 0;
+}
+
+int card_register_progress(int index, progress_cb cb)
+{
+	card_t *c = card_slot(index);
+
+	return c ? (c->on_progress = cb, 1) : 0;
+}
+
+int card_register_status(int index, status_cb cb)
+{
+	card_t *c = card_slot(index);
+
+	return c ? (c->on_status = cb, 1) : 0;
+}
+
+int card_register_error(int index, error_cb cb)
+{
+	card_t *c = card_slot(index);
+
+	return c ? (c->on_error = cb, 1) : 0;
+}
+
+int card_register_frequency(int index, frequency_cb cb)
+{
+	card_t *c = card_slot(index);
+
+	return c ? (c->on_frequency = cb, 1) : 0;
+}
+
+int32_t card_bit_rate(int index)
+{
+	CARD(index, 0);
+	reading_t r = card_read(c);
+	return (int32_t)lrint(bit_rate(c, &r));
+}
+
+/* the stand-in's own version; it has no driver and no FPGA */
+void card_versions(int32_t *dll, int32_t *driver, int32_t *xilinx)
+{
+	*dll = 1;
+	*driver = *xilinx = 0;
+}
+
 int modulation_points(int mod, int *vsb)
 {
 	const modulation_t *m = find_modulation(mod);
@@ -362,13 +424,10 @@ int modulation_points(int mod, int *vsb)
 }
 
 /* The level the input sees at freq: the channel whose band holds it, else the noise floor. */
-double level_at(int64_t freq, int bandwidth_mhz)
+static double level_in(const listed_channel *ch, int n, double noise, int64_t freq, int bandwidth_mhz)
 {
-	listed_channel ch[MAX_CHANNELS];
-	double noise, level;
-	int n = list_channels(ch, MAX_CHANNELS, &noise);
+	double level = noise;
 
-	level = noise;
 	for (int i = 0; i < n; i++) {
 		const modulation_t *m = find_modulation(ch[i].mod);
 		int bw = ch[i].mod == MOD_COFDM && bandwidth_mhz ? bandwidth_mhz : m->bandwidth;
@@ -377,6 +436,15 @@ double level_at(int64_t freq, int bandwidth_mhz)
 			level = ch[i].level;
 	}
 	return level;
+}
+
+double level_at(int64_t freq, int bandwidth_mhz)
+{
+	listed_channel ch[MAX_CHANNELS];
+	double noise;
+	int n = list_channels(ch, MAX_CHANNELS, &noise);
+
+	return level_in(ch, n, noise, freq, bandwidth_mhz);
 }
 
 static int param_clash(int staged, int listed_value, int none1, int none2)
@@ -410,7 +478,7 @@ reading_t card_read(card_t *c)
 	double noise;
 	int n = list_channels(ch, MAX_CHANNELS, &noise);
 
-	r.level = level_at(c->freq, c->param[P_BANDWIDTH]);
+	r.level = level_in(ch, n, noise, c->freq, c->param[P_BANDWIDTH]);
 	for (int i = 0; i < n && !r.locked; i++) {
 		if (c->mod == MOD_NONE || ch[i].mod != c->mod || llabs(ch[i].freq - c->freq) > LOCK_RANGE)
 			continue;
@@ -575,18 +643,17 @@ void count_errors(card_t *c, const reading_t *r)
 	double bits = bit_rate(c, r) * seconds;
 	int n = r->vsb ? 207 : (c->mod == MOD_QAM64B || c->mod == MOD_QAM256B) ? 128 : 204;
 	int t = r->vsb ? 10 : n == 128 ? 3 : 8;
-	double failed;
 
 	c->err_time = now;
 	c->pre_ber = r->locked ? error_rate(r->points, r->vsb, r->mer) : 0.5;
 	/* the inner (trellis or Viterbi) decoder is counted as 6 dB of MER */
 	c->post_ber = r->locked ? error_rate(r->points, r->vsb, r->mer + 6) : 0.5;
-	failed = block_failure(c->post_ber, n, t);
 	if (!r->locked) {
 		c->cerr = c->uerr = c->perr = 0;
 		c->berr = 0;
 		return;
 	}
+	double failed = block_failure(c->post_ber, n, t);
 	c->berr = take(&c->carry_bits, bits * c->pre_ber);
 	int64_t unc = take(&c->carry_uncorrected, bits * c->post_ber * failed);
 	int64_t cor = take(&c->carry_corrected, bits * c->post_ber * (1 - failed));

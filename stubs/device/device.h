@@ -15,8 +15,12 @@
 #include <stdint.h>
 
 #define EXPORT __attribute__((visibility("default")))
+#define CARD(index, fail) card_t *c = card_at(index); if (!c) return fail
+#define BOOL int32_t
 
 #define MAX_CARDS 8
+#define MAX_DEVICES 64
+#define MAX_CHANNELS 256
 
 /* The tuner AGC: codes per dB above AGC_ZERO_DBMV, and the input attenuator's step. */
 #define AGC_ZERO_DBMV -40.0
@@ -109,6 +113,14 @@ card_t *card_at(int index);		/* open slot */
 int card_exists(int index);
 int card_open(int index);
 int card_close(int index);
+int card_serial(int index, int64_t *serial);
+int card_caltime(int index, int64_t *time);
+int card_register_progress(int index, progress_cb cb);
+int card_register_status(int index, status_cb cb);
+int card_register_error(int index, error_cb cb);
+int card_register_frequency(int index, frequency_cb cb);
+int32_t card_bit_rate(int index);
+void card_versions(int32_t *dll, int32_t *driver, int32_t *xilinx);
 
 reading_t card_read(card_t *c);
 double level_at(int64_t freq, int bandwidth_mhz);

@@ -14,9 +14,6 @@
 #include <string.h>
 #include <unistd.h>
 
-#define CARD(index, fail) card_t *c = card_at(index); if (!c) return fail
-#define BOOL int32_t
-
 /* The SNR estimate in 1/256 dB that the board class's Mer turns back into the channel's MER:
    it adds (SNR - 15) / 3 on the 1043 and (SNR - 15) / 3.5 on the 1049. */
 static int16_t estimated_snr(double mer)
@@ -31,21 +28,8 @@ EXPORT BOOL FN(Uninitialize)(int32_t index) { return card_close(index); }
 EXPORT BOOL FN(DoesExist)(int32_t index) { return card_exists(index); }
 EXPORT int32_t FN(GetCardIndex)(int64_t serial) { return card_index(serial); }
 
-EXPORT BOOL FN(GetSerialNumber)(int32_t index, int64_t *serial)
-{
-	card_t *c = card_slot(index);
-
-	*serial = c ? c->serial : 0;
-	return c != NULL;
-}
-
-EXPORT BOOL FN(GetCalTime)(int32_t index, int64_t *time)
-{
-	card_t *c = card_slot(index);
-
-	*time = c ? device_caltime(c->serial) : 0;
-	return *time != 0;
-}
+EXPORT BOOL FN(GetSerialNumber)(int32_t index, int64_t *serial) { return card_serial(index, serial); }
+EXPORT BOOL FN(GetCalTime)(int32_t index, int64_t *time) { return card_caltime(index, time); }
 
 EXPORT int32_t FN(GetTunerFrequencyHz)(int32_t index) { CARD(index, 0); return c->freq; }
 
@@ -177,13 +161,15 @@ EXPORT BOOL FN(DemodGetSymbols)(int32_t index, int16_t *symbols, int16_t length)
 	return fill_symbols(c, &r, symbols, length);
 }
 
-/* The feed-forward equaliser holds the main tap; the feedback one has none. */
-EXPORT BOOL FN(DemodGetFFE)(int32_t index, int16_t *taps, int16_t length)
+static BOOL read_taps(int32_t index, int16_t *taps, int16_t length)
 {
 	CARD(index, 0);
 	reading_t r = card_read(c);
 	return fill_taps(c, &r, taps, length);
 }
+
+/* The feed-forward equaliser holds the main tap; the feedback one has none. */
+EXPORT BOOL FN(DemodGetFFE)(int32_t index, int16_t *taps, int16_t length) { return read_taps(index, taps, length); }
 
 EXPORT BOOL FN(DemodGetDFE)(int32_t index, int16_t *taps, int16_t length)
 {
@@ -193,19 +179,8 @@ EXPORT BOOL FN(DemodGetDFE)(int32_t index, int16_t *taps, int16_t length)
 	return r.locked;
 }
 
-EXPORT BOOL FN(GetCorrectedTaps)(int32_t index, int16_t *taps, int16_t length)
-{
-	CARD(index, 0);
-	reading_t r = card_read(c);
-	return fill_taps(c, &r, taps, length);
-}
-
-EXPORT BOOL FN(GetRawTaps)(int32_t index, int16_t *taps, int16_t length)
-{
-	CARD(index, 0);
-	reading_t r = card_read(c);
-	return fill_taps(c, &r, taps, length);
-}
+EXPORT BOOL FN(GetCorrectedTaps)(int32_t index, int16_t *taps, int16_t length) { return read_taps(index, taps, length); }
+EXPORT BOOL FN(GetRawTaps)(int32_t index, int16_t *taps, int16_t length) { return read_taps(index, taps, length); }
 
 /* no microcode has been loaded into the stand-in's demodulator */
 EXPORT BOOL FN(DemodGetVersion)(int32_t index, int16_t *microcode, int16_t *script, int16_t *config, int16_t *chip)
@@ -251,33 +226,10 @@ EXPORT int64_t FN(FlashWrite)(int32_t index, int64_t address, const int16_t *dat
 
 EXPORT void FN(FlashErase)(int32_t index) { }
 
-/* the stand-in's own version; it has no driver and no FPGA */
-EXPORT void FN(Versions)(int32_t index, int32_t *dll, int32_t *driver, int32_t *xilinx)
-{
-	*dll = 1;
-	*driver = *xilinx = 0;
-}
-
-EXPORT BOOL FN(RegisterRecordProgressHandle)(int32_t index, progress_cb cb)
-{
-	card_t *c = card_slot(index);
-
-	return c ? (c->on_progress = cb, 1) : 0;
-}
-
-EXPORT BOOL FN(RegisterRecordStatusHandle)(int32_t index, status_cb cb)
-{
-	card_t *c = card_slot(index);
-
-	return c ? (c->on_status = cb, 1) : 0;
-}
-
-EXPORT BOOL FN(RegisterCommunicationErrorHandle)(int32_t index, error_cb cb)
-{
-	card_t *c = card_slot(index);
-
-	return c ? (c->on_error = cb, 1) : 0;
-}
+EXPORT void FN(Versions)(int32_t index, int32_t *dll, int32_t *driver, int32_t *xilinx) { card_versions(dll, driver, xilinx); }
+EXPORT BOOL FN(RegisterRecordProgressHandle)(int32_t index, progress_cb cb) { return card_register_progress(index, cb); }
+EXPORT BOOL FN(RegisterRecordStatusHandle)(int32_t index, status_cb cb) { return card_register_status(index, cb); }
+EXPORT BOOL FN(RegisterCommunicationErrorHandle)(int32_t index, error_cb cb) { return card_register_error(index, cb); }
 
 EXPORT uint8_t FN(StatisticsPollingEnable)(int32_t index, BOOL on) { CARD(index, 0); c->polling = on != 0; return 1; }
 EXPORT uint8_t FN(IsStatisticsPollingEnabled)(int32_t index) { CARD(index, 0); return (uint8_t)c->polling; }
@@ -290,12 +242,7 @@ EXPORT void FN(SetIo50Ohm)(int32_t index, BOOL on) { CARD(index, ); c->ohm50 = o
 EXPORT BOOL FN(GetIoLvdsOut)(int32_t index) { CARD(index, 0); return c->lvds; }
 EXPORT void FN(SetIoLvdsOut)(int32_t index, BOOL on) { CARD(index, ); c->lvds = on != 0; }
 #else
-EXPORT BOOL FN(RegisterFrequencyHandle)(int32_t index, frequency_cb cb)
-{
-	card_t *c = card_slot(index);
-
-	return c ? (c->on_frequency = cb, 1) : 0;
-}
+EXPORT BOOL FN(RegisterFrequencyHandle)(int32_t index, frequency_cb cb) { return card_register_frequency(index, cb); }
 
 /* the equaliser's taps date from the last lock; the stand-in keeps no date */
 EXPORT BOOL FN(GetEqTime)(int32_t index, int64_t *time)
@@ -304,12 +251,7 @@ EXPORT BOOL FN(GetEqTime)(int32_t index, int64_t *time)
 	return 0;
 }
 
-EXPORT int32_t FN(GetBitRate)(int32_t index)
-{
-	CARD(index, 0);
-	reading_t r = card_read(c);
-	return (int32_t)lrint(bit_rate(c, &r));
-}
+EXPORT int32_t FN(GetBitRate)(int32_t index) { return card_bit_rate(index); }
 #endif
 
 /* The stand-in is never activated: it refuses every activation file. */
