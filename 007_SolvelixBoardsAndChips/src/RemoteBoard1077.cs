@@ -23,28 +23,28 @@ namespace Solvelix.BoardsAndChips
         /// </summary>
         public string DemodGetFFEEncoded(short FfeArrayLength)
         {
-            short[] tmp = new short[FfeArrayLength];
+            short[] tmp;
             DemodGetFFE(out tmp, FfeArrayLength);
             return Convert.ToBase64String(ShortArrayToByteArray(tmp));
         }
 
         public string DemodGetDFEEncoded(short DfeArrayLength)
         {
-            short[] tmp = new short[DfeArrayLength];
+            short[] tmp;
             DemodGetDFE(out tmp, DfeArrayLength);
             return Convert.ToBase64String(ShortArrayToByteArray(tmp));
         }
 
         public string DemodGetCorrectedTapsEncoded(short TapsArrayLength)
         {
-            short[] tmp = new short[TapsArrayLength];
+            short[] tmp;
             GetCorrectedTaps(out tmp, TapsArrayLength);
             return Convert.ToBase64String(ShortArrayToByteArray(tmp));
         }
 
         public string DemodGetRawTapsEncoded(short TapsArrayLength)
         {
-            short[] tmp = new short[TapsArrayLength];
+            short[] tmp;
             GetRawTaps(out tmp, TapsArrayLength);
             return Convert.ToBase64String(ShortArrayToByteArray(tmp));
         }
