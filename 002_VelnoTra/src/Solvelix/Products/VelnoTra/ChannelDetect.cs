@@ -252,21 +252,9 @@ namespace Solvelix.Products.VelnoTra
 			currentChannel.ModulationType = modType;
 
 			// need to figure out the channel bandwdith based on it's modulation type.
-			switch (currentChannel.ModulationType)
-			{
-				case ModulationType.QAM256A:
-				case ModulationType.QAM128A:
-				case ModulationType.QAM16A:
-				case ModulationType.QAM32A:
-				case ModulationType.QAM64A:
-					// The annex-A (DVB-C) QAM types get a bandwidth of 8. Every other type,
-					// including the annex-B and -C QAM types, 8VSB and the analog types, gets 6.
-					currentChannel.ChannelBandwidth = 8;
-					break;
-				default:
-					currentChannel.ChannelBandwidth = 6;
-					break;
-			}
+			// The annex-A (DVB-C) QAM types get a bandwidth of 8. Every other type,
+			// including the annex-B and -C QAM types, 8VSB and the analog types, gets 6.
+			currentChannel.ChannelBandwidth = DemodModeManager.IsQamA(currentChannel.ModulationType) ? (byte)8 : (byte)6;
 
 			// see if the channel is locked.
 			if( CheckLock( currentChannel ) )

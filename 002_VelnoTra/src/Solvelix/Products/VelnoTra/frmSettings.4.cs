@@ -274,16 +274,7 @@ namespace Solvelix.Products.VelnoTra
             bool m = false;
             try
             {
-                switch (DemodModeManager.GetEnum(cmbModType.SelectedItem.ToString()))
-                {
-                    case ModulationType.QAM16A:
-                    case ModulationType.QAM32A:
-                    case ModulationType.QAM64A:
-                    case ModulationType.QAM128A:
-                    case ModulationType.QAM256A:
-                        m = true;
-                        break;
-                }
+                m = DemodModeManager.IsQamA(DemodModeManager.GetEnum(cmbModType.SelectedItem.ToString()));
             }
             catch
             { 
@@ -293,52 +284,18 @@ namespace Solvelix.Products.VelnoTra
 
         private bool IsAnnexAOrC(ModulationType modType)
         {
-            bool m = false;
-            try
-            {
-                switch (modType)
-                {
-                    case ModulationType.QAM16A:
-                    case ModulationType.QAM32A:
-                    case ModulationType.QAM64A:
-                    case ModulationType.QAM128A:
-                    case ModulationType.QAM256A:
-                    case ModulationType.QAM64C:
-                    case ModulationType.QAM256C:
-                        m = true;
-                        break;
-                }
-            }
-            catch
-            { 
-            }
-            return m;
+            return DemodModeManager.IsQamA(modType) || modType == ModulationType.QAM64C || modType == ModulationType.QAM256C;
         }
 
         private bool IsQamSelected()
         {
-            bool retVal = false;
-             
             // QAM modes count only on the QAM lab and field models, and only when a modulation
             // type is selected. Any other model returns false before SelectedItem is read.
             if ((device.DeviceModel != DemodType.QAM_LAB && device.DeviceModel != DemodType.QAM_FIELD) || 
                    (cmbModType.SelectedIndex < 0))
                 return false;
 
-            switch (DemodModeManager.GetEnum(cmbModType.SelectedItem.ToString()))
-            {
-                case ModulationType.QAM16A:
-                case ModulationType.QAM32A:
-                case ModulationType.QAM64A:
-                case ModulationType.QAM128A:
-                case ModulationType.QAM256A:
-                case ModulationType.QAM64C:
-                case ModulationType.QAM256C:
-                    retVal = true;
-			        break;
-			}
-
-            return retVal;
+            return IsAnnexAOrC(DemodModeManager.GetEnum(cmbModType.SelectedItem.ToString()));
         }
 
         private void lstChannelPlan_SelectedIndexChanged(object sender, System.EventArgs e)
