@@ -142,45 +142,31 @@ namespace Solvelix.Products.VelnoTra
         }
 
         /// <summary>
-        /// Returns the modulation names in the order used for the threshold column pairs. An
+        /// Returns the modulation names in the order used for the threshold column pairs: the mode
+        /// list of the family's device, whose positions GetIndex gives the rows. An
         /// unlisted family returns null, and GenerateCSVHeader enumerates the result directly, so
         /// only these four families can be exported.
         /// </summary>
         private static string[] GetMods(Types.DeviceFamily deviceFamily)
         {
+            Types.DemodType type;
             switch (deviceFamily)
             {
                 case Types.DeviceFamily.EdgeFamily:
-                    return new string[]{
-                                        Tools.GetEnumDescription(Types.ModulationType.VSB8), 
-                                        Tools.GetEnumDescription(Types.ModulationType.QAM64B),
-                                        Tools.GetEnumDescription(Types.ModulationType.QAM256B), 
-                                        Tools.GetEnumDescription(Types.ModulationType.NTSC)
-                                        };
+                    type = Types.DemodType.DTA134;
+                    break;
                 case Types.DeviceFamily.Cofdm:
-                    return new string[]{
-                                        Tools.GetEnumDescription(Types.ModulationType.COFDM), 
-                                        Tools.GetEnumDescription(Types.ModulationType.PAL)
-                                        };
+                    type = Types.DemodType.Board1077;
+                    break;
                 case Types.DeviceFamily.ATSC_QAM_B_ON_LAN:
                 case Types.DeviceFamily.ATSC_QAM_B:
-                    return new string[]{
-                                        Tools.GetEnumDescription(Types.ModulationType.VSB8), 
-                                        Tools.GetEnumDescription(Types.ModulationType.QAM64B),
-                                        Tools.GetEnumDescription(Types.ModulationType.QAM256B),
-                                        Tools.GetEnumDescription(Types.ModulationType.NTSC),
-                                        Tools.GetEnumDescription(Types.ModulationType.QAM16A),
-                                        Tools.GetEnumDescription(Types.ModulationType.QAM32A),
-                                        Tools.GetEnumDescription(Types.ModulationType.QAM64A),
-                                        Tools.GetEnumDescription(Types.ModulationType.QAM128A),
-                                        Tools.GetEnumDescription(Types.ModulationType.QAM256A),
-                                        Tools.GetEnumDescription(Types.ModulationType.QAM64C),
-                                        Tools.GetEnumDescription(Types.ModulationType.QAM256C)                                        
-                                        };
+                    type = Types.DemodType.DTU236A;
+                    break;
                 default:
                     return null;
 
             }
+            return Array.ConvertAll(DemodModeManager.GetAvailableModTypes(type), m => Tools.GetEnumDescription(m));
         }
 
         /// <summary>
