@@ -203,24 +203,8 @@ namespace Solvelix
         {
             // Returns the position within the current device's list, or -1 when the device type is
             // not one of the listed ones.
-            switch (DemodModeManager.m_deviceType)
-            {
-                case DemodType.DTA134:
-                    return arrayLookup(Dtu134, modType);
-                case DemodType.DTU234:
-                    return arrayLookup(Dtu234, modType);
-                case DemodType.DTU235:
-                    return arrayLookup(Dtu235, modType);
-                // DTU237 shares the DTU-236 mode list, both here and in GetAvailableModTypes.
-                case DemodType.DTU237:
-                case DemodType.DTU236:
-                case DemodType.DTU236A:
-                    return arrayLookup(Dtu236, modType);
-                case DemodType.Board1077:
-                    return arrayLookup(Board1077, modType);
-                default:
-                    return -1;
-            }
+            ModulationType[] modes = ModesFor(DemodModeManager.m_deviceType);
+            return modes == null ? -1 : arrayLookup(modes, modType);
         }
 
         /// <summary>
@@ -249,6 +233,20 @@ namespace Solvelix
         /// <param name="type">A device type</param>
         public static ModulationType[] GetAvailableModTypes(DemodType type)
         {
+            ModulationType[] modes = ModesFor(type);
+            if (modes == null)
+            {
+                // Callers must handle null for unlisted device types.
+                Console.Out.WriteLine("Returning null");
+            }
+            return modes;
+        }
+
+        /// <summary>
+        /// The mode list of a device type, or null for an unlisted one.
+        /// </summary>
+        private static ModulationType[] ModesFor(DemodType type)
+        {
             switch (type)
             {
                 case DemodType.DTA134:
@@ -264,8 +262,6 @@ namespace Solvelix
                 case DemodType.Board1077:
                     return Board1077;
                 default:
-                    // Callers must handle null for unlisted device types.
-                    Console.Out.WriteLine("Returning null");
                     return null;
             }
         }
