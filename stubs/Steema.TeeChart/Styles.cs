@@ -243,7 +243,8 @@ namespace Steema.TeeChart.Styles
             return min <= max;
         }
 
-        internal abstract void Draw(Graphics g, Axis horizontal, Axis vertical, Rectangle plot);
+        /// <summary>Draws the points of one snapshot, the one the chart took its axis ranges from.</summary>
+        internal abstract void Draw(Graphics g, Axis horizontal, Axis vertical, Rectangle plot, double[] x, double[] y, Color[] colors);
     }
 
     public class Points : Series
@@ -255,11 +256,8 @@ namespace Steema.TeeChart.Styles
 
         public SeriesPointer Pointer { get; }
 
-        internal override void Draw(Graphics g, Axis horizontal, Axis vertical, Rectangle plot)
+        internal override void Draw(Graphics g, Axis horizontal, Axis vertical, Rectangle plot, double[] x, double[] y, Color[] colors)
         {
-            double[] x, y;
-            Color[] colors;
-            Snapshot(out x, out y, out colors);
             if (!Pointer.Visible)
                 return;
             for (int i = 0; i < x.Length; i++)
@@ -288,11 +286,8 @@ namespace Steema.TeeChart.Styles
         public HorizontalAxis HorizAxis { get; set; }
 
         /// <summary>Joins the points in order; each segment takes the colour of its end point.</summary>
-        internal override void Draw(Graphics g, Axis horizontal, Axis vertical, Rectangle plot)
+        internal override void Draw(Graphics g, Axis horizontal, Axis vertical, Rectangle plot, double[] x, double[] y, Color[] colors)
         {
-            double[] x, y;
-            Color[] colors;
-            Snapshot(out x, out y, out colors);
             PointF previous = PointF.Empty;
             bool havePrevious = false;
             for (int i = 0; i < x.Length; i++)
@@ -338,11 +333,8 @@ namespace Steema.TeeChart.Styles
             return any;
         }
 
-        internal override void Draw(Graphics g, Axis horizontal, Axis vertical, Rectangle plot)
+        internal override void Draw(Graphics g, Axis horizontal, Axis vertical, Rectangle plot, double[] x, double[] y, Color[] colors)
         {
-            double[] x, y;
-            Color[] colors;
-            Snapshot(out x, out y, out colors);
             if (x.Length == 0)
                 return;
             // Each bar gets its share of the plot width, cut to BarWidthPercent; at least 1 pixel.
