@@ -185,7 +185,12 @@ namespace VelnoTra.Tests
             Server.Dispose();
             Environment.SetEnvironmentVariable("VELNOTRA_DEVICES", previousList);
             Environment.SetEnvironmentVariable("MONO_EVENTLOG_TYPE", previousLog);
-            Directory.Delete(Dir, true);
+            // The last event-log entry of the stopping server may still be being written.
+            SpinWait.SpinUntil(() =>
+            {
+                try { Directory.Delete(Dir, true); return true; }
+                catch (IOException) { return false; }
+            }, Timeout);
         }
     }
 

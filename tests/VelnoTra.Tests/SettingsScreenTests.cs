@@ -67,7 +67,15 @@ namespace VelnoTra.Tests
                 {
                     if (queue.Count == 0)
                         return;
-                    Form open = Application.OpenForms.Cast<Form>().LastOrDefault(f => f.Modal && f.GetType().Name == queue.Peek().Item1);
+                    Form open;
+                    try
+                    {
+                        open = Application.OpenForms.Cast<Form>().LastOrDefault(f => f.Modal && f.GetType().Name == queue.Peek().Item1);
+                    }
+                    catch (InvalidOperationException)
+                    {
+                        return; // another thread opened or closed a form meanwhile: look again on the next tick
+                    }
                     if (open != null && queue.Peek().Item2(open))
                         queue.Dequeue().Item3(open);
                 };
