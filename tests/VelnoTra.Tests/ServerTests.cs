@@ -185,12 +185,14 @@ namespace VelnoTra.Tests
             Server.Dispose();
             Environment.SetEnvironmentVariable("VELNOTRA_DEVICES", previousList);
             Environment.SetEnvironmentVariable("MONO_EVENTLOG_TYPE", previousLog);
-            // The last event-log entry of the stopping server may still be being written.
-            SpinWait.SpinUntil(() =>
+            // The last event-log entry of the stopping server may still be being written;
+            // a folder that stays undeletable still fails the clean-up with its error.
+            if (!SpinWait.SpinUntil(() =>
             {
                 try { Directory.Delete(Dir, true); return true; }
                 catch (IOException) { return false; }
-            }, Timeout);
+            }, Timeout))
+                Directory.Delete(Dir, true);
         }
     }
 
