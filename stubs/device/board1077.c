@@ -15,6 +15,9 @@
 #define CARRIER_FIRST 100
 #define CARRIER_LAST 6000
 #define CARRIER_STEP 100
+/* The client tunes the board 434.5 kHz below the frequency whose narrowband level it reads
+   (OFFSET_COFDM of its spectrum sweep). */
+#define NB_OFFSET -434500
 
 const int board_number = 1077;
 
@@ -55,7 +58,8 @@ EXPORT int32_t B1077GetTunerFrequencyHz(int32_t index) { CARD(index, 0); return 
 EXPORT void B1077SetTunerFrequencyHz(int32_t index, int64_t frequency)
 {
 	CARD(index, );
-	c->freq = c->meas_freq = (int)frequency;
+	c->freq = (int)frequency;
+	c->nb_freq = c->freq - NB_OFFSET;
 }
 
 EXPORT int32_t B1077GetLockStatus(int32_t index) { CARD(index, 0); return card_read(c).locked ? 2 : 0; }
@@ -127,8 +131,8 @@ EXPORT int32_t B1077GetSnr(int32_t index)
 }
 
 EXPORT double B1077GetChannelLevel(int32_t index) { CARD(index, 0); return card_read(c).level; }
-EXPORT double B1077GetNbLevel(int32_t index) { CARD(index, 0); return level_at(c->freq, c->param[P_BANDWIDTH]); }
-EXPORT int16_t B1077GetAdcNbRssi(int32_t index) { CARD(index, 0); return (int16_t)level_at(c->freq, c->param[P_BANDWIDTH]); }
+EXPORT double B1077GetNbLevel(int32_t index) { CARD(index, 0); return level_at(c->nb_freq, c->param[P_BANDWIDTH]); }
+EXPORT int16_t B1077GetAdcNbRssi(int32_t index) { CARD(index, 0); return (int16_t)level_at(c->nb_freq, c->param[P_BANDWIDTH]); }
 EXPORT int16_t B1077GetAdcWbRssi(int32_t index) { CARD(index, 0); return (int16_t)card_read(c).level; }
 EXPORT int16_t B1077GetAdcTunerAGC(int32_t index) { CARD(index, 0); return agc_reading(c, c->freq); }
 EXPORT int16_t B1077GetAdcFineAGC(int32_t index) { CARD(index, 0); return 0; }	/* the IF stage is not used */

@@ -5,9 +5,12 @@
  *
  * Acquire codes are ModulationType values. The demodulator locks when the tuner is within
  * 250 kHz of a listed channel of the acquired modulation; FLock and RLock then read true.
- * Levels are measured at the measurement frequency, which follows the tuner until
- * SetMeasurementFrequency moves it. The board's three calibration EEPROMs (I2C 0xA8, 0xAA,
- * 0xAE) hold curves that turn the RF AGC reading (device.c, agc_reading) back into dBmV.
+ * Levels are read at the measurement frequency, which follows the tuner until
+ * SetMeasurementFrequency moves it. The narrowband level is read where the client expects it:
+ * 2.7 MHz below the tuner (the client tunes 2.7 MHz above the frequency it reads, as for the
+ * other boards) and 2.7 MHz above a measurement frequency (its sweep sets that PILOT_OFFSET
+ * below the frequency it reads). The board's three calibration EEPROMs (I2C 0xA8, 0xAA, 0xAE)
+ * hold curves that turn the RF AGC reading (device.c, agc_reading) back into dBmV.
  */
 #include "device.h"
 
@@ -18,6 +21,7 @@
 #define EEPROM_SIZE 256
 #define CALIBRATION_OFFSET 0x80
 #define PILOT_DB 11.3	/* the ATSC pilot sits this far below the channel power */
+#define NB_OFFSET 2700000
 
 const int board_number = 1187;
 
@@ -120,12 +124,14 @@ EXPORT void B1187SetTunerFrequencyHz(int32_t index, int32_t frequency)
 {
 	CARD(index, );
 	c->freq = c->meas_freq = frequency;
+	c->nb_freq = frequency - NB_OFFSET;
 }
 
 EXPORT uint8_t B1187SetMeasurementFrequency(int32_t index, int32_t frequency)
 {
 	CARD(index, 0);
 	c->meas_freq = frequency;
+	c->nb_freq = frequency + NB_OFFSET;
 	return 1;
 }
 
@@ -136,6 +142,7 @@ EXPORT uint8_t B1187DemodSetAcquire(int32_t index, int16_t mode, int32_t frequen
 	CARD(index, 0);
 	c->mod = mode;
 	c->freq = c->meas_freq = frequency;
+	c->nb_freq = frequency - NB_OFFSET;
 	return 1;
 }
 
@@ -174,18 +181,19 @@ EXPORT int16_t B1187GetDemodStatusRfAgc(int32_t index) { CARD(index, 0); return 
 EXPORT int16_t B1187GetDemodStatusIfAgc(int32_t index) { CARD(index, 0); return 0; }	/* the IF stage is not used */
 
 EXPORT double B1187GetWbLevel(int32_t index) { CARD(index, 0); return measured(c, 0); }
-EXPORT double B1187GetNbLevel(int32_t index) { CARD(index, 0); return measured(c, 0); }
+EXPORT double B1187GetNbLevel(int32_t index) { CARD(index, 0); return level_at(c->nb_freq, 0); }
 EXPORT double B1187GetPilotLevel(int32_t index) { CARD(index, 0); return measured(c, 1); }
 
 EXPORT uint8_t B1187GetCalibratedLevel(int32_t index, double *rf, double *nb, double *pilot)
 {
 	CARD(index, 0);
-	*rf = *nb = measured(c, 0);
+	*rf = measured(c, 0);
+	*nb = level_at(c->nb_freq, 0);
 	*pilot = measured(c, 1);
 	return 1;
 }
 
-EXPORT int16_t B1187GetAdcNbRssi(int32_t index) { CARD(index, 0); return (int16_t)measured(c, 0); }
+EXPORT int16_t B1187GetAdcNbRssi(int32_t index) { CARD(index, 0); return (int16_t)level_at(c->nb_freq, 0); }
 EXPORT int16_t B1187GetAdcWbRssi(int32_t index) { CARD(index, 0); return (int16_t)measured(c, 0); }
 EXPORT int16_t B1187GetAdcTemperature(int32_t index) { CARD(index, 0); return (int16_t)list_temperature(); }
 

@@ -32,7 +32,7 @@
 
 #define LOCK_RANGE 250000	/* Hz between the tuner and a channel for the demodulator to lock */
 #define NOISE_DEFAULT -60.0	/* dBmV when the list has no noise line */
-#define SYMBOL_SCALE 12000.0	/* outermost ideal symbol value */
+#define SYMBOL_RANGE 128.0	/* the diagrams' grid spans +-128: ideal points in its cells' middles */
 #define MAIN_TAP 8192
 
 typedef struct {
@@ -555,15 +555,15 @@ static int16_t clip(double v)
 int fill_symbols(card_t *c, const reading_t *r, int16_t *out, int count)
 {
 	int levels = r->vsb ? r->points : (int)lrint(sqrt(r->points));
-	double step = levels > 1 ? SYMBOL_SCALE / (levels - 1) : 0;
+	double step = levels > 1 ? SYMBOL_RANGE / levels : 0;	/* half the points' spacing */
 	/* mean energy of the ideal points, per dimension used */
 	double energy = step * step * (levels * levels - 1) / 3.0 * (r->vsb ? 1 : 2);
 	double sigma = sqrt(energy / pow(10, r->mer / 10) / (r->vsb ? 1 : 2));
 
 	for (int i = 0; i + 1 < count; i += 2) {
 		if (!r->locked || levels < 2) {
-			out[i] = clip(gaussian(c) * SYMBOL_SCALE / 2);
-			out[i + 1] = clip(gaussian(c) * SYMBOL_SCALE / 2);
+			out[i] = clip(gaussian(c) * SYMBOL_RANGE / 2);
+			out[i + 1] = clip(gaussian(c) * SYMBOL_RANGE / 2);
 			continue;
 		}
 		double ideal_i = (2 * (int)(uniform(c) * levels) - (levels - 1)) * step;

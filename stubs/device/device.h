@@ -76,7 +76,9 @@ typedef struct card {
 	int64_t serial;		/* 0: slot free */
 	int open;
 	int freq;		/* tuner frequency, Hz */
-	int meas_freq;		/* measurement frequency (spectrum), Hz */
+	int meas_freq;		/* measurement frequency (1187), Hz */
+	int nb_freq;		/* where the narrowband detector sits, Hz: the frequency the client tuned
+				   (or set to measure at) less the offset it tunes the board with */
 	int mod;		/* acquired ModulationType */
 	int param[P_COUNT];	/* staged COFDM parameters (1077) */
 	int atten, ext_agc, ohm50, lvds, eq_off, auto_reacq, polling, invert, monitor;

@@ -14,6 +14,10 @@
 #include <string.h>
 #include <unistd.h>
 
+/* The client tunes these boards 2.7 MHz above the frequency whose narrowband level it reads
+   (OFFSET_DIGITAL of its spectrum sweep, its noise floor and its analog carriers). */
+#define NB_OFFSET 2700000
+
 /* The SNR estimate in 1/256 dB that the board class's Mer turns back into the channel's MER:
    it adds (SNR - 15) / 3 on the 1043 and (SNR - 15) / 3.5 on the 1049. */
 static int16_t estimated_snr(double mer)
@@ -36,7 +40,8 @@ EXPORT int32_t FN(GetTunerFrequencyHz)(int32_t index) { CARD(index, 0); return c
 EXPORT void FN(SetTunerFrequencyHz)(int32_t index, int32_t frequency)
 {
 	CARD(index, );
-	c->freq = c->meas_freq = frequency;
+	c->freq = frequency;
+	c->nb_freq = frequency - NB_OFFSET;
 }
 
 EXPORT int32_t FN(GetChannelFrequency)(int32_t index, int32_t band, int32_t channel)
@@ -51,7 +56,7 @@ EXPORT int32_t FN(TuneChannel)(int32_t index, int32_t band, int32_t channel)
 
 	CARD(index, 0);
 	if (frequency)
-		c->freq = c->meas_freq = frequency;
+		c->freq = frequency, c->nb_freq = frequency - NB_OFFSET;
 	return c->freq;
 }
 
@@ -63,8 +68,8 @@ EXPORT BOOL FN(DemodSetAcquire)(int32_t index, int16_t mode)
 }
 
 EXPORT double FN(GetChannelLevel)(int32_t index) { CARD(index, 0); return card_read(c).level; }
-EXPORT double FN(GetNbLevel)(int32_t index) { CARD(index, 0); return level_at(c->freq, 0); }
-EXPORT int16_t FN(GetAdcNbRssi)(int32_t index) { CARD(index, 0); return (int16_t)level_at(c->freq, 0); }
+EXPORT double FN(GetNbLevel)(int32_t index) { CARD(index, 0); return level_at(c->nb_freq, 0); }
+EXPORT int16_t FN(GetAdcNbRssi)(int32_t index) { CARD(index, 0); return (int16_t)level_at(c->nb_freq, 0); }
 EXPORT int16_t FN(GetAdcWbRssi)(int32_t index) { CARD(index, 0); return (int16_t)card_read(c).level; }
 EXPORT int16_t FN(GetAdcTunerAGC)(int32_t index) { CARD(index, 0); return agc_reading(c, c->freq); }
 EXPORT int16_t FN(GetAdcFineAGC)(int32_t index) { CARD(index, 0); return 0; }	/* the IF stage is not used */

@@ -174,13 +174,7 @@ namespace VelnoTra.Tests
             board.TuneChannel(new DemodChannel(Types.ModulationType.QAM256B, "12", 207000000, ""), null);
             short[] taps;
             board.GetCorrectedTaps(out taps, 368);
-            byte[] data = Convert.FromBase64String(board.DemodGetCorrectedTapsEncoded(368));
-            short[] decoded = new short[data.Length / 2];
-            for (int i = 0; i < decoded.Length; i++)
-            {
-                decoded[i] = (short)((data[i * 2] << 8) + data[i * 2 + 1]);
-            }
-            Assert.Equal(taps, decoded);
+            Assert.Equal(taps, ServerTests.Decode(board.DemodGetCorrectedTapsEncoded(368)));
             Assert.Single(taps, t => t != 0);
             board.Uninitialize();
         }

@@ -155,55 +155,78 @@ namespace VelnoTra.Tests
         }
 
         /// <summary>
-        /// Set up as frmMain sets it for a DTA-134: the channel sweep spans the channel and
-        /// 0.5 MHz each side, and each level read from the board is drawn in the chosen unit.
+        /// Sweeps the 8VSB channel at frequency as frmMain sets the sweep up for the board, until
+        /// the first six points are drawn on display; gives their frequencies (MHz) and levels.
         /// </summary>
-        [Fact]
-        public void SpectrumSweepSpansTheChannelAndDrawsLevelsInTheChosenUnit()
+        private static double[][] FirstPoints(IVelnoTraDevice board, int frequency, Spectrum display)
         {
-            string list = Path.Combine(dir, "devices.txt");
-            File.WriteAllLines(list, new[] { "device 1043 4302", "noise -50.0" });
-            string previousList = Environment.GetEnvironmentVariable("VELNOTRA_DEVICES");
-            Environment.SetEnvironmentVariable("VELNOTRA_DEVICES", list);
-            Types.LevelMeasurementUnits previousUnits = Measurement.Units;
-            Board1043 board = new Board1043();
-            SpectrumManagerPrevious manager = null;
+            SpectrumManager manager = board is Board1187 ? (SpectrumManager)new SpectrumManager236a(board, display) : new SpectrumManagerPrevious(board, display);
             try
             {
-                Assert.True(board.InitializeSerial(4302));
-                DeviceSettings.TunerMinimum = 44000000;
-                DeviceSettings.TunerMaximum = 885000000;
-                Measurement.Units = Types.LevelMeasurementUnits.dBuV;
-                Spectrum display = new Spectrum();
-                manager = new SpectrumManagerPrevious(board, display);
-                manager.Frequency = 57000000;
+                manager.Frequency = frequency;
                 manager.ModulationType = Types.ModulationType.VSB8;
                 manager.DeviceFamily = Types.DeviceFamily.EdgeFamily;
+                manager.UseOffset = true;
                 manager.ChannelWidth = 6000000;
                 manager.SetSpectrumMode(Types.SpectrumMode.Channel);
-
-                Assert.Equal(51.5, display.Chart.Axes.Bottom.Minimum, 6);
-                Assert.Equal(62.5, display.Chart.Axes.Bottom.Maximum, 6);
-                Assert.Equal("Span = 6.0 MHz, Interval = 100 KHz, RBW = 280 KHz", display.Chart.Header.Lines[1]);
-
                 Steema.TeeChart.Styles.Series sweep = display.Chart.Series[0];
-                for (int wait = 0; wait < 50 && sweep.Count == 0; wait++)
-                {
-                    Thread.Sleep(100);
-                }
+                Assert.True(MonitoringTests.Until(() => sweep.Count >= 6, 20000));
                 manager.Sleep = true;
-                Assert.NotEqual(0, sweep.Count);
-                Assert.Equal(53.6, sweep.XValues[0], 3);
-                Assert.Equal(-50.0 + 60.0, sweep.YValues[0], 3);
+                return new[] { Enumerable.Range(0, 6).Select(i => Math.Round(sweep.XValues[i], 3)).ToArray(), Enumerable.Range(0, 6).Select(i => sweep.YValues[i]).ToArray() };
             }
             finally
             {
-                if (manager != null)
+                manager.Sleep = true;
+                manager.KillThread = true;
+            }
+        }
+
+        /// <summary>
+        /// Set up as frmMain sets it for a DTA-134 (SpectrumManagerPrevious, which tunes 2.7 MHz
+        /// above the frequency it draws) and a DTU-236A (SpectrumManager236a, which sets the
+        /// measurement frequency 2.7 MHz below it): the channel sweep spans the channel and
+        /// 0.5 MHz each side, each level read from the board is drawn in the chosen unit, and the
+        /// listed channel (54-60 MHz) is drawn across its own band, both edges included.
+        /// </summary>
+        [Fact]
+        public void SpectrumSweepDrawsTheChannelAcrossItsOwnBandInTheChosenUnit()
+        {
+            string list = Path.Combine(dir, "devices.txt");
+            File.WriteAllLines(list, new[] { "device 1043 4302", "device 1187 8702", "noise -50.0", "channel 57000000 VSB8 4.5 31.2" });
+            string previousList = Environment.GetEnvironmentVariable("VELNOTRA_DEVICES");
+            Environment.SetEnvironmentVariable("VELNOTRA_DEVICES", list);
+            Types.LevelMeasurementUnits previousUnits = Measurement.Units;
+            const double noise = -50.0 + 60.0, channel = 4.5 + 60.0;
+            IVelnoTraDevice[] boards = { new Board1043(), new Board1187() };
+            long[] serials = { 4302, 8702 };
+            try
+            {
+                DeviceSettings.TunerMinimum = 44000000;
+                DeviceSettings.TunerMaximum = 885000000;
+                Measurement.Units = Types.LevelMeasurementUnits.dBuV;
+                for (int b = 0; b < boards.Length; b++)
                 {
-                    manager.Sleep = true;
-                    manager.KillThread = true;
+                    Assert.True(boards[b].InitializeSerial(serials[b]));
+                    Spectrum display = new Spectrum();
+                    double[][] lower = FirstPoints(boards[b], 57000000, display);
+                        Assert.Equal(51.5, display.Chart.Axes.Bottom.Minimum, 6);
+                    Assert.Equal(62.5, display.Chart.Axes.Bottom.Maximum, 6);
+                    Assert.Equal("Span = 6.0 MHz, Interval = 100 KHz, RBW = 280 KHz", display.Chart.Header.Lines[1]);
+                    Assert.Equal(new[] { 53.6, 53.7, 53.8, 53.9, 54.0, 54.1 }, lower[0]);
+                    Assert.Equal(new[] { noise, noise, noise, noise, channel, channel }, lower[1]);
+
+                    // the empty channel above starts with the listed channel's upper edge
+                    double[][] upper = FirstPoints(boards[b], 63000000, new Spectrum());
+                    Assert.Equal(new[] { 59.6, 59.7, 59.8, 59.9, 60.0, 60.1 }, upper[0]);
+                    Assert.Equal(new[] { channel, channel, channel, channel, channel, noise }, upper[1]);
                 }
-                board.Uninitialize();
+            }
+            finally
+            {
+                foreach (IVelnoTraDevice board in boards)
+                {
+                    board.Uninitialize();
+                }
                 Measurement.Units = previousUnits;
                 Environment.SetEnvironmentVariable("VELNOTRA_DEVICES", previousList);
             }

@@ -5,14 +5,17 @@ using System.Collections;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
+using System.Reflection;
 using System.Runtime.Remoting;
 using System.Runtime.Remoting.Channels;
 using System.Runtime.Remoting.Channels.Tcp;
 using System.Runtime.Serialization.Formatters;
 using System.Threading;
 using Solvelix.BoardsAndChips.RFXDevice;
+using Solvelix.GuiComponents.Diagrams;
 using Solvelix.Products.VelnoTra;
 using Solvelix.Products.VelnoTra.Settings;
+using Steema.TeeChart;
 using Xunit;
 
 namespace VelnoTra.Tests
@@ -216,12 +219,33 @@ namespace VelnoTra.Tests
         }
 
         /// <summary>
+        /// The symbols as RfmPoller decodes them from their text form.
+        /// </summary>
+        internal static short[] Decode(string text)
+        {
+            return (short[])typeof(RfmPoller).GetMethod("DecodeString", BindingFlags.NonPublic | BindingFlags.Static).Invoke(null, new object[] { text });
+        }
+
+        /// <summary>
+        /// Values that lie in groups: a new group where the next value is more than 4 away.
+        /// </summary>
+        private static int Groups(IEnumerable<short> values)
+        {
+            short[] sorted = values.OrderBy(v => v).ToArray();
+            return 1 + sorted.Skip(1).Where((v, i) => v - sorted[i] > 4).Count();
+        }
+
+        /// <summary>
         /// Each board answers at "VelnoTra" + description + serial as the client connects to it
-        /// (frmMain.ConnectToDevice), locks on a listed channel and reads its MER.
+        /// (frmMain.ConnectToDevice), locks on a listed channel and reads its MER; its symbols lie
+        /// inside the constellation's axes (the scaling factor of these boards' families is 1),
+        /// the in-phase values around the modulation's levels (8VSB 8, 256-QAM 16, 64-QAM 8).
         /// </summary>
         [Fact]
         public void EachBoardIsPublishedUnderItsTypeAndSerialAndLocksOnAListedChannel()
         {
+            int[] levels = { 8, 16, 8, 8 };
+            TChart constellation = (TChart)new ConstellationDiagram().Controls[0];
             for (int i = 0; i < ServerFixture.Devices.Length; i++)
             {
                 CDeviceId device = ServerFixture.Devices[i];
@@ -232,7 +256,14 @@ namespace VelnoTra.Tests
                 board.TuneChannel(ServerFixture.TestedOn[i].Channel, null);
                 Assert.Equal(Types.LockMode.Locked, board.IsLocked);
                 Assert.Equal(ServerFixture.TestedOn[i].Mer, board.Mer, 1);
-                Assert.Equal(64, Convert.FromBase64String(((IRemoteVelnoTraDevice)board).DemodGetSymbolsEncoded(32)).Length);
+                short[] symbols = Decode(((IRemoteVelnoTraDevice)board).DemodGetSymbolsEncoded(2000));
+                Assert.Equal(2000, symbols.Length);
+                short[] inPhase = symbols.Where((v, k) => k % 2 == 0).ToArray(), quadrature = symbols.Where((v, k) => k % 2 == 1).ToArray();
+                foreach (short extreme in new[] { inPhase.Min(), inPhase.Max() })
+                    Assert.InRange(extreme, constellation.Axes.Bottom.Minimum, constellation.Axes.Bottom.Maximum);
+                foreach (short extreme in new[] { quadrature.Min(), quadrature.Max() })
+                    Assert.InRange(extreme, constellation.Axes.Left.Minimum, constellation.Axes.Left.Maximum);
+                Assert.Equal(levels[i], Groups(inPhase));
             }
         }
 
