@@ -292,7 +292,9 @@ namespace VelnoTra.Tests
         /// channel's bandwidth, changed on the screen, reach the board when it is tuned as the
         /// main window tunes it after OK (the plan reloaded, the demodulator settings passed):
         /// the guard interval the screen sets is not the one the channel on air is sent with, so
-        /// the board no longer locks.
+        /// the board no longer locks. A device's first-connect settings show Auto in the six
+        /// demodulator lists, and after OK the board locks on the channel on air (64-QAM, 2/3,
+        /// 1/4: none of them the lists' first values).
         /// </summary>
         [Fact]
         public void CofdmSettingsAndBandwidthReachTheBoardAsTheMainWindowTunesIt()
@@ -300,6 +302,18 @@ namespace VelnoTra.Tests
             IVelnoTraDevice board = Board(Cofdm);
             CofdmDemodChannel channel = new CofdmDemodChannel(Types.Bandwidth._7MHz, Types.ModulationType.COFDM, "25", ServerFixture.Cofdm.Channel.Frequency, "");
             SavePlan("Mux", Types.C2ext, channel);
+            frmSettingsCOFDM first = OpenCofdm(board, Settings(Cofdm, "Mux", Types.M2ext));
+            foreach (string list in new[] { "cmbTransmission", "cmbGuardInterval", "cmbConstellation", "cmbCodeRate", "cmbHierarchy", "cmbMirroring" })
+                Assert.Equal("Auto", Find<ComboBox>(first, list).Text);
+            using (Answers answers = new Answers())
+            {
+                answers.ExpectMessage("OK");
+                Click(first, "btnOk");
+                Assert.Equal(0, answers.Left);
+            }
+            board.TuneChannel(channel, first.Settings.DeviceSettings);
+            Assert.Equal(Types.LockMode.Locked, board.IsLocked);
+
             MasterSettings settings = Settings(Cofdm, "Mux", Types.M2ext);
             settings.DeviceSettings = new Board1077AdditionalDeviceSettings
             {
