@@ -55,8 +55,10 @@ EXPORT int32_t FN(TuneChannel)(int32_t index, int32_t band, int32_t channel)
 	int frequency = channel_frequency(band, channel);
 
 	CARD(index, 0);
-	if (frequency)
-		c->freq = frequency, c->nb_freq = frequency - NB_OFFSET;
+	if (frequency) {
+		c->freq = frequency;
+		c->nb_freq = frequency - NB_OFFSET;
+	}
 	return c->freq;
 }
 

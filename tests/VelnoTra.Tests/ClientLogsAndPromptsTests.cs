@@ -209,7 +209,7 @@ namespace VelnoTra.Tests
                     Assert.True(boards[b].InitializeSerial(serials[b]));
                     Spectrum display = new Spectrum();
                     double[][] lower = FirstPoints(boards[b], 57000000, display);
-                        Assert.Equal(51.5, display.Chart.Axes.Bottom.Minimum, 6);
+                    Assert.Equal(51.5, display.Chart.Axes.Bottom.Minimum, 6);
                     Assert.Equal(62.5, display.Chart.Axes.Bottom.Maximum, 6);
                     Assert.Equal("Span = 6.0 MHz, Interval = 100 KHz, RBW = 280 KHz", display.Chart.Header.Lines[1]);
                     Assert.Equal(new[] { 53.6, 53.7, 53.8, 53.9, 54.0, 54.1 }, lower[0]);

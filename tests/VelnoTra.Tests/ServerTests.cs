@@ -219,7 +219,7 @@ namespace VelnoTra.Tests
         }
 
         /// <summary>
-        /// The symbols as RfmPoller decodes them from their text form.
+        /// An array (symbols, taps) as RfmPoller decodes it from its text form.
         /// </summary>
         internal static short[] Decode(string text)
         {
