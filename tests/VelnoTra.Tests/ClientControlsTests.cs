@@ -1,6 +1,8 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using System.Threading;
+using System.Windows.Forms;
 using Solvelix;
 using Solvelix.Components;
 using Solvelix.GuiComponents;
@@ -230,6 +232,31 @@ namespace VelnoTra.Tests
         public void ChannelResponseRefusesTooFewTaps()
         {
             Assert.Throws<Solvelix.Exceptions.ArrayTooSmallException>(() => new ChannelResponse().Draw(new short[100], 5380000));
+        }
+
+        /// <summary>
+        /// A sweep sets Origin from its own thread: the chart's repaint is still asked for on the
+        /// chart's thread (under Mono an invalidate from another thread corrupts the paint).
+        /// </summary>
+        [Fact]
+        public void SpectrumOriginSetFromASweepThreadRepaintsOnTheChartsThread()
+        {
+            using (Form form = new Form())
+            {
+                Spectrum display = new Spectrum { Dock = DockStyle.Fill };
+                form.Controls.Add(display);
+                form.Show();
+                Application.DoEvents();
+                List<int> askedBy = new List<int>();
+                display.Chart.Invalidated += (sender, e) => askedBy.Add(Thread.CurrentThread.ManagedThreadId);
+
+                Thread sweep = new Thread(() => display.Origin = -60);
+                sweep.Start();
+                sweep.Join();
+
+                Assert.True(MonitoringTests.Until(() => askedBy.Count > 0, 5000));
+                Assert.Equal(new[] { Thread.CurrentThread.ManagedThreadId }, askedBy.Distinct());
+            }
         }
 
         [Fact]

@@ -28,7 +28,8 @@ namespace Solvelix.GuiComponents.Diagrams
         }
 
         /// <summary>
-        /// Level the bars of both sweeps stand on.
+        /// Level the bars of both sweeps stand on. A sweep sets it from its own thread: the
+        /// repaint is then posted to the chart's thread.
         /// </summary>
         public double Origin
         {
@@ -37,7 +38,10 @@ namespace Solvelix.GuiComponents.Diagrams
             {
                 channelSweep.Origin = value;
                 bandSweep.Origin = value;
-                spectrumChart.Invalidate();
+                if (spectrumChart.IsHandleCreated && spectrumChart.InvokeRequired)
+                    spectrumChart.BeginInvoke(new MethodInvoker(spectrumChart.Invalidate));
+                else
+                    spectrumChart.Invalidate();
             }
         }
 
