@@ -29,7 +29,7 @@ namespace Solvelix.GuiComponents.Diagrams
 
         /// <summary>
         /// Level the bars of both sweeps stand on. A sweep sets it from its own thread: the
-        /// repaint is then posted to the chart's thread.
+        /// series' repaint posts it to the chart's thread.
         /// </summary>
         public double Origin
         {
@@ -38,10 +38,7 @@ namespace Solvelix.GuiComponents.Diagrams
             {
                 channelSweep.Origin = value;
                 bandSweep.Origin = value;
-                if (spectrumChart.IsHandleCreated && spectrumChart.InvokeRequired)
-                    spectrumChart.BeginInvoke(new MethodInvoker(spectrumChart.Invalidate));
-                else
-                    spectrumChart.Invalidate();
+                channelSweep.Repaint();
             }
         }
 
