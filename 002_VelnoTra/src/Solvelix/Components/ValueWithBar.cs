@@ -219,6 +219,7 @@ namespace Solvelix.Components
             set
             {
                 m_BackColor = value;
+                base.BackColor = value;
                 foreach (Control ctrl in Controls)
                     ctrl.BackColor = m_BackColor;
 
