@@ -339,9 +339,9 @@ namespace Solvelix.GuiComponents
         /// <param name="primaryColor">the primary color of the bar</param>
         private void DrawBar(PaintEventArgs e, int startingPos, int stoppingPos, Color primaryColor)
         {
-            // Returns early when the span is empty, since a gradient brush cannot be built on a
-            // rectangle with no width.
-            if (stoppingPos - startingPos <= 0)
+            // Returns early when the span or the step height is empty, since a gradient brush
+            // cannot be built on a rectangle with no width or height.
+            if (stoppingPos - startingPos <= 0 || m_StepHeight <= 0)
                 return;
             ColorBlend colors = new ColorBlend(4);
             Rectangle rect = new Rectangle(startingPos, 10, stoppingPos, m_StepHeight);
@@ -398,14 +398,20 @@ namespace Solvelix.GuiComponents
         private void UpdateRangeBars()
         {
             int outOfWidthArea = 0;  // the amount of the bar (in pixels) that we're displaying outside of the width of the control
+            if (m_RangeMax <= m_RangeMin)
+                return;
             double scale = (double)Width / (m_RangeMax - m_RangeMin);
 
             // Segments are pixel offsets from the left edge. When RangeMin lies above a low limit,
-            // that segment keeps whatever value it had before.
+            // that segment starts at the left edge.
             if (m_RangeMin <= m_LimitLowFail)
                 m_SegFailLow = Convert.ToInt32(scale * Math.Abs(m_RangeMin - m_LimitLowFail));
+            else
+                m_SegFailLow = 0;
             if (m_RangeMin <= m_LimitLowPass)
                 m_SegWarnLow = Convert.ToInt32(scale * Math.Abs(m_RangeMin - m_LimitLowPass));
+            else
+                m_SegWarnLow = 0;
             if (m_RangeMax <= m_LimitHighPass)
             {
                 // we need to handle a situation here where you've got a jagged range (something like barely half a mountain above zero)
