@@ -182,9 +182,9 @@ namespace Solvelix.GuiComponents.Diagrams
                     {
                         for (y = 0; y < 6; y++)
                         {
-                            // The high block starts at tempx 65 (hiCtr 0, y 0) and reaches 279.
+                            // The high block starts at tempx 33 (hiCtr 0, y 0) and reaches 247.
                             // Its taps are scaled by -1/4.
-                            tempx = (hiCtr * 6 + y + 16) * 2 + 33;
+                            tempx = (hiCtr * 6 + y + 16) * 2 + 1;
                             DftData[tempx] = EchoTaps[hiCtr * 24 + y + 65] / -4D;
                             DftData[tempx + 1] = EchoTaps[hiCtr * 24 + y + 12 + 65] / -4D;
                         }
