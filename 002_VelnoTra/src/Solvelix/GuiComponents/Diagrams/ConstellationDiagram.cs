@@ -30,6 +30,7 @@ namespace Solvelix.GuiComponents.Diagrams
 			// Required for Windows.Forms Class Composition Designer support
 			//
 			InitializeComponent();
+			SetSeriesCount(progressiveDepth);
 			// The control starts in 8VSB mode, and ChangeDrawMode applies the matching grid.
 			constellationMode = ConstellationMode.EightVsb;
 			ChangeDrawMode();
@@ -426,7 +427,7 @@ namespace Solvelix.GuiComponents.Diagrams
 			set
 			{
 				// Wraps the index back to 0 so it never goes past MAX_SERIES - 1.
-				if (value >= MAX_SERIES)
+				if (value >= MAX_SERIES || value >= ConstellationChart.Series.Count)
 				{
 					m_seriesIndex = 0;
 				}
@@ -479,7 +480,7 @@ namespace Solvelix.GuiComponents.Diagrams
 				}
 				pointHistory.Add(symbolData);
 				// Only the newest progressiveDepth frames are kept; the oldest is dropped first.
-				if (pointHistory.Count > progressiveDepth)
+				while (pointHistory.Count > progressiveDepth)
 				{
 					pointHistory.RemoveAt(0);
 				}
