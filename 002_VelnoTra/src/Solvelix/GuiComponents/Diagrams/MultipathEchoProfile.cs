@@ -321,11 +321,17 @@ namespace Solvelix.GuiComponents.Diagrams
 
                 savingTaps = true;
 
-                // Create a taps file based on the raw Int16's.  The taps file is
-                // for reference only and cannot be used to reload the actual waveform.
-                rfmDevice.CreateTapsFile(strTapsFileName, Types.VelnoTraCulture, echoTaps, this.IsQam);
-                this.saveTaps = false;
-                savingTaps = false;
+                try
+                {
+                    // Create a taps file based on the raw Int16's.  The taps file is
+                    // for reference only and cannot be used to reload the actual waveform.
+                    rfmDevice.CreateTapsFile(strTapsFileName, Types.VelnoTraCulture, echoTaps, this.IsQam);
+                }
+                finally
+                {
+                    this.saveTaps = false;
+                    savingTaps = false;
+                }
             }
         }
 
@@ -346,6 +352,9 @@ namespace Solvelix.GuiComponents.Diagrams
               
                 this.isDirty = true;
                 rfmDevice.GetEqEchoGridRange(ref minGrid, ref maxGrid, this.IsQam);
+                // Boards with no range of their own leave 0..0, and the axis keeps its own range.
+                if (minGrid < maxGrid)
+                    SetGridRange(minGrid, maxGrid);
                 tChart2.Series[0].Clear();
                 // chartData has two columns (delay, strength), so Length / 2 is the row count.
                 for (int i = 0; i < (chartData.Length / 2); i++)
