@@ -49,6 +49,7 @@ namespace Solvelix.GuiComponents
                 truncatedString = truncatedString.Substring(0, truncatedString.Length - 1);
             }
 
+            g1.Dispose();
             return truncatedString;
         }
 
