@@ -175,7 +175,7 @@ namespace Solvelix.Products.VelnoTra
 			}
 			set
 			{
-				chkEnable.Checked = value;
+				chkEnable.Enabled = value;
 
 				if (value)
 					EnableButtons(chkEnable.Checked);
@@ -386,7 +386,7 @@ namespace Solvelix.Products.VelnoTra
 			}
 			set
 			{
-				chkEnable.Checked = value;
+				chkEnable.Enabled = value;
 
 				if (value)
 					EnableButtons(chkEnable.Checked);
