@@ -2,6 +2,7 @@ using System;
 
 using System.Drawing;
 using System.ComponentModel;
+using System.Globalization;
 using System.Windows.Forms;
 
 using Solvelix.Products.VelnoTra.Settings;
@@ -213,7 +214,7 @@ namespace Solvelix.Products.VelnoTra
 			{
 				//Format Number in Sci notation
 
-				string num = Convert.ToDouble(value, Types.VelnoTraCulture).ToString("0.###e+0");
+				string num = Convert.ToDouble(value, Types.VelnoTraCulture).ToString("0.###e+0", CultureInfo.InvariantCulture);
 				string [] myValues = num.Split((char)'e');
 				
 				//First value
