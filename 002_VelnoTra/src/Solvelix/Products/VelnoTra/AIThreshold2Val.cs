@@ -240,7 +240,7 @@ namespace Solvelix.Products.VelnoTra
 		{
 			set
 			{
-				chkEnable.Checked = value;
+				chkEnable.Enabled = value;
 				if(value == true)
 					EnableButtons(chkEnable.Checked);
 				else
