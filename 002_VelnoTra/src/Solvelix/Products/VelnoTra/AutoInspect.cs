@@ -216,6 +216,7 @@ namespace Solvelix.Products.VelnoTra
 				if (modeIndex == -1) 
 				{
 					MessageBox.Show("AutoInspectThreadStart: modeIndex == -1");
+					continue;
 				}
 
 				if (channel.ModulationType == Types.ModulationType.COFDM ||
