@@ -329,7 +329,14 @@ namespace Solvelix.Products.VelnoTra
 			mainThread = new System.Threading.Thread(new System.Threading.ThreadStart(ThreadStartFunc));
 			mainThread.IsBackground = true;
 			mainThread.Name = "Auto Inspect Intervals - Main Thread";
+			this.Closed += new System.EventHandler(this.AutoInspectInterval_Closed);
 			mainThread.Start();
+		}
+
+		private void AutoInspectInterval_Closed(object sender, System.EventArgs e)
+		{
+			if (mainThread != null && mainThread.IsAlive)
+				mainThread.Abort();
 		}
 
 		private void ListResults()
@@ -362,11 +369,11 @@ namespace Solvelix.Products.VelnoTra
 			// running any inspection.
 			while (count > 0)
 			{
-				// These labels are set from the worker thread, not the UI thread; any change here
-				// has to keep that in mind.
-				lblInspectionsRemaining.Text = count.ToString(Settings.Types.VelnoTraCulture);
-				lblLastInspectTime.Text = lastInspect.ToString("T", Settings.Types.VelnoTraCulture);
-				lblNextInspectTime.Text = nextInspect.ToString("T", Settings.Types.VelnoTraCulture);
+				// These labels are updated from the worker thread through SetText, which passes
+				// the change to the UI thread.
+				SetText(lblInspectionsRemaining, count.ToString(Settings.Types.VelnoTraCulture));
+				SetText(lblLastInspectTime, lastInspect.ToString("T", Settings.Types.VelnoTraCulture));
+				SetText(lblNextInspectTime, nextInspect.ToString("T", Settings.Types.VelnoTraCulture));
 
 				if (nextInspect < DateTime.Now)
 				{
@@ -397,7 +404,7 @@ namespace Solvelix.Products.VelnoTra
 					TimeSpan tsUntil = nextInspect.Subtract(DateTime.Now);
 					// Only the hours, minutes and seconds parts are shown, so a wait of a day or
 					// more shows just its remainder.
-					lblTimeUntil.Text = tsUntil.Hours.ToString("00", Settings.Types.VelnoTraCulture) + ":" + tsUntil.Minutes.ToString("00", Settings.Types.VelnoTraCulture) + ":" + tsUntil.Seconds.ToString("00", Settings.Types.VelnoTraCulture);
+					SetText(lblTimeUntil, tsUntil.Hours.ToString("00", Settings.Types.VelnoTraCulture) + ":" + tsUntil.Minutes.ToString("00", Settings.Types.VelnoTraCulture) + ":" + tsUntil.Seconds.ToString("00", Settings.Types.VelnoTraCulture));
 					System.Threading.Thread.Sleep(500);
 				}
 
@@ -411,23 +418,38 @@ namespace Solvelix.Products.VelnoTra
 			// reported as "Complete".
 			if (autoInspect == null || autoInspect.Aborted == false)
 			{
-				lblStatus.Text = "Complete";
-				lblInspectionsRemaining.Text = count.ToString(Settings.Types.VelnoTraCulture);
-				lblLastInspectTime.Text = lastInspect.ToString("T", Settings.Types.VelnoTraCulture);
-				lblNextInspectTime.Text = "Complete";
+				SetText(lblStatus, "Complete");
+				SetText(lblInspectionsRemaining, count.ToString(Settings.Types.VelnoTraCulture));
+				SetText(lblLastInspectTime, lastInspect.ToString("T", Settings.Types.VelnoTraCulture));
+				SetText(lblNextInspectTime, "Complete");
 			}
 			else
 			{
-				lblStatus.Text = "Aborted";
-				lblInspectionsRemaining.Text = count.ToString(Settings.Types.VelnoTraCulture);
-				lblLastInspectTime.Text = lastInspect.ToString("T", Settings.Types.VelnoTraCulture);
-				lblNextInspectTime.Text = "Aborted";
+				SetText(lblStatus, "Aborted");
+				SetText(lblInspectionsRemaining, count.ToString(Settings.Types.VelnoTraCulture));
+				SetText(lblLastInspectTime, lastInspect.ToString("T", Settings.Types.VelnoTraCulture));
+				SetText(lblNextInspectTime, "Aborted");
 			}
 
 			// OK becomes usable only after the loop has finished, and Cancel is turned off from
 			// then on.
+			this.Invoke(new MethodInvoker(FinishButtons));
+		}
+
+		private void FinishButtons()
+		{
 			cmdOK.Enabled = true;
 			cmdCancel.Enabled = false;
+		}
+
+		private delegate void SetTextCallback(Control control, string text);
+
+		private void SetText(Control control, string text)
+		{
+			if (control.InvokeRequired)
+				control.Invoke(new SetTextCallback(SetText), new object[] { control, text });
+			else
+				control.Text = text;
 		}
 
 		private void cmdCancel_Click(object sender, System.EventArgs e)
@@ -477,8 +499,12 @@ namespace Solvelix.Products.VelnoTra
 			autoInspectResults.SerializeCollection(SettingsManager.DocumentsDirectory + @"\"+ Settings.Types.RSPath + resultsFileName + Settings.Types.RSext);
 			
 			// Only the base name is listed; delete and view rebuild the full path from it, so the
-			// name format must stay the same in all three places.
-			lstResults.Items.Add(resultsFileName);
+			// name format must stay the same in all three places. The inspection's thread passes
+			// it to the UI thread.
+			if (lstResults.InvokeRequired)
+				lstResults.Invoke(new MethodInvoker(delegate { lstResults.Items.Add(resultsFileName); }));
+			else
+				lstResults.Items.Add(resultsFileName);
 		}
 
 		private void cmdDeleteSelected_Click(object sender, System.EventArgs e)
