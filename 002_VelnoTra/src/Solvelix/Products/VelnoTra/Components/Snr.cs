@@ -70,9 +70,8 @@ namespace Solvelix.Products.VelnoTra.Components
 			poller = new Thread(new ThreadStart(SnrThread));
 			poller.Name = "Signal-To-Noise";
 			poller.IsBackground = true;
-			poller.Start();
-
 			isRunning = true;
+			poller.Start();
 		}
 
 		public void Stop()
@@ -80,7 +79,7 @@ namespace Solvelix.Products.VelnoTra.Components
 			if ((poller != null) && (isRunning))
 			{
 				// Holding the mutex while aborting means the poller can't be inside its locked
-				// tune-read-plot block, so the abort never lands partway through a measurement.
+				// tune-read block, so the abort never lands partway through a measurement.
 				mutex.WaitOne();
 				poller.Abort();
 				mutex.ReleaseMutex();
@@ -102,18 +101,29 @@ namespace Solvelix.Products.VelnoTra.Components
 
 				if (device != null)
 				{
-					// The tune, read and chart update happen under one lock, so a graph clear or
-					// Stop can't fall between them.
+					// The tune and read happen under one lock, so Stop can't fall between them;
+					// the chart update is handed to the UI thread.
 					mutex.WaitOne();
 
 					device.TunerFrequencyHz = frequency;
 
-					snrGraph.Chart.Axes.Left.Title.Caption = GetUnitLabel(Measurement.Units);
+					Types.LevelMeasurementUnits units = Measurement.Units;
 					SnrMeasurement snr = device.GetSnr();
 
 					Thread.Sleep(10);
-					UpdateSnrGraph(snr);
-					UpdateSnrAverage(snr, Measurement.Units);
+					try
+					{
+						BeginInvoke(new System.Windows.Forms.MethodInvoker(delegate
+						{
+							snrGraph.Chart.Axes.Left.Title.Caption = GetUnitLabel(units);
+							UpdateSnrGraph(snr);
+							UpdateSnrAverage(snr, units);
+						}));
+					}
+					catch (InvalidOperationException)
+					{
+						// The graph's window is gone: the program is closing.
+					}
 
 					mutex.ReleaseMutex();
 				}
