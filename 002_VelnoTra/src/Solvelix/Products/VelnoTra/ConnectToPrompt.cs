@@ -106,8 +106,7 @@ namespace Solvelix.Products.VelnoTra
         private Label lblMessage;
 		
 		/// <summary>
-		/// Guards cmbDevice and m_EditIpAddress, which are used by both the polling thread and the
-		/// UI handlers.
+		/// Guards m_EditIpAddress, which is read by the polling thread and set by the UI handlers.
 		/// </summary>
 		private Mutex m_Mutex = new Mutex();
 		
@@ -336,6 +335,18 @@ namespace Solvelix.Products.VelnoTra
 			EnableIpSearch(true);
 		}
 
+		private string ReadIpAddress()
+		{
+			string address = "";
+			Invoke((MethodInvoker)delegate { address = cmbIpAddress.Text; });
+			return address;
+		}
+
+		private void SetMessage(string text)
+		{
+			BeginInvoke((MethodInvoker)delegate { lblMessage.Text = text; });
+		}
+
 		/// <summary>
 		/// Called from the polling thread. Asks the remote DeviceCounts object at the typed address
 		/// on TCP port 4243.
@@ -344,20 +355,27 @@ namespace Solvelix.Products.VelnoTra
 		{
 			try
 			{
-				lblMessage.Text = "Searching for DTU devices...";
+				SetMessage("Searching for DTU devices...");
+				string address = ReadIpAddress();
 				// GetObject only builds a proxy; the network call happens when devices is read, so
-				// socket errors come from the next line.
-				Solvelix.BoardsAndChips.RFXDevice.DeviceCounts DevCount = (Solvelix.BoardsAndChips.RFXDevice.DeviceCounts)Activator.GetObject(typeof(Solvelix.BoardsAndChips.RFXDevice.DeviceCounts), string.Format(Types.VelnoTraCulture, @"tcp://{0}:{1}/{2}", cmbIpAddress.Text, 4243, "DeviceCounts"));
+				// socket errors come from reading devices below.
+				Solvelix.BoardsAndChips.RFXDevice.DeviceCounts DevCount = (Solvelix.BoardsAndChips.RFXDevice.DeviceCounts)Activator.GetObject(typeof(Solvelix.BoardsAndChips.RFXDevice.DeviceCounts), string.Format(Types.VelnoTraCulture, @"tcp://{0}:{1}/{2}", address, 4243, "DeviceCounts"));
+				System.Collections.Generic.List<Solvelix.BoardsAndChips.RFXDevice.CDeviceId> devices = DevCount.devices;
 
 				// The list is rebuilt only when the count changes; a different set of the same
 				// size keeps the old entries and selection.
-				if (cmbDevice.Items.Count != DevCount.devices.Count)
+				Invoke((MethodInvoker)delegate
 				{
-					cmbDevice.Items.Clear();
-					UpdateDevices(DevCount.devices);
-					if (cmbDevice.Items.Count != 0)
-						cmbDevice.SelectedIndex = 0;
-				}
+					if (m_EditIpAddress || cmbIpAddress.Text != address)
+						return;
+					if (cmbDevice.Items.Count != devices.Count)
+					{
+						cmbDevice.Items.Clear();
+						UpdateDevices(devices);
+						if (cmbDevice.Items.Count != 0)
+							cmbDevice.SelectedIndex = 0;
+					}
+				});
 			}
 			catch(System.Net.Sockets.SocketException exp)
 			{
@@ -365,21 +383,21 @@ namespace Solvelix.Products.VelnoTra
 				// refused.
 				switch (exp.ErrorCode)
 				{
-					case 10054: lblMessage.Text = "Connection Forcibly Close: Server was stopped while connected";
+					case 10054: SetMessage("Connection Forcibly Close: Server was stopped while connected");
 						break;
-					case 10061: lblMessage.Text = "Connection Refused: Server may need restarting";
+					case 10061: SetMessage("Connection Refused: Server may need restarting");
 						break;
-					default: lblMessage.Text = exp.Message;
+					default: SetMessage(exp.Message);
 						break;
 				}
-				cmbDevice.Items.Clear();
+				BeginInvoke((MethodInvoker)delegate { cmbDevice.Items.Clear(); });
 				// After a socket failure the next poll comes about three seconds later instead of
 				// one.
 				Thread.Sleep(2000);
 			}
 			catch(Exception e) 
 			{
-				lblMessage.Text = e.Message;
+				SetMessage(e.Message);
 			}
 		}
 
@@ -509,9 +527,9 @@ namespace Solvelix.Products.VelnoTra
 
 		private void SetupDeviceList()
 		{
-			if ( cmbIpAddress.Text.Length == 0 )
+			if ( ReadIpAddress().Length == 0 )
 			{
-				lblMessage.Text = "You must enter an IP address or\r\ncomputer name of a machine running VelnoTra Server";
+				SetMessage("You must enter an IP address or\r\ncomputer name of a machine running VelnoTra Server");
 			}
 			else 
 			{
@@ -534,8 +552,8 @@ namespace Solvelix.Products.VelnoTra
 		}
 
 		/// <summary>
-		/// Polls about once a second until m_GenerateDeviceList is cleared, holding the mutex for
-		/// each pass.
+		/// Polls about once a second until m_GenerateDeviceList is cleared, reading the edit flag
+		/// under the mutex on each pass, or until the prompt's window is gone.
 		/// </summary>
 		private void ThreadDtuList()
 		{
@@ -543,13 +561,22 @@ namespace Solvelix.Products.VelnoTra
 			while ( m_GenerateDeviceList )
 			{
 				m_Mutex.WaitOne();
+				bool editing = m_EditIpAddress;
+				m_Mutex.ReleaseMutex();
 				
-				if (!m_EditIpAddress) 
+				if (!editing) 
 				{
-					SetupDeviceList();
+					try
+					{
+						SetupDeviceList();
+					}
+					catch (InvalidOperationException)
+					{
+						// The prompt's window is gone, so there is nothing left to fill.
+						m_GenerateDeviceList = false;
+					}
 				}
 				
-				m_Mutex.ReleaseMutex();
 				Thread.Sleep(1000);
 			}
 		}
