@@ -28,6 +28,9 @@ namespace Solvelix.Products.VelnoTra
             // Serializes writers so two threads never interleave entries in the same file; the
             // mutex is held until the end of the method.
             myMutex.WaitOne();
+            StreamWriter outFile = null;
+            try
+            {
 
             // An empty or null LogFileName falls back to App.log in the documents directory.
             string appLogFileName = string.IsNullOrEmpty(LogFileName) ? "App.log" : LogFileName;
@@ -35,7 +38,7 @@ namespace Solvelix.Products.VelnoTra
 			Exception exBase;
 
 			// open the application log file for appending existing information
-            StreamWriter outFile = new StreamWriter(SettingsManager.DocumentsDirectory + "\\" + appLogFileName, true);
+            outFile = new StreamWriter(SettingsManager.DocumentsDirectory + "\\" + appLogFileName, true);
 
 			// Length is captured when this FileInfo is first read, so bytes written by this call
 			// may not be counted in the size check.
@@ -72,6 +75,9 @@ namespace Solvelix.Products.VelnoTra
 
 					// read all lines from the log file
 					String data = inFile.ReadToEnd();
+					// keep only the most recent part of the log
+					if (data.Length > MaximumLogFileSize)
+						data = data.Substring(data.Length - MaximumLogFileSize);
 					// The reader must be closed before the file is reopened for overwriting.
 					inFile.Close();
 
@@ -83,8 +89,12 @@ namespace Solvelix.Products.VelnoTra
 
 			}
 			outFile.Close();
-
-            myMutex.ReleaseMutex();
+            }
+            finally
+            {
+                if (outFile != null) outFile.Close();
+                myMutex.ReleaseMutex();
+            }
 		}
 	}
 }
