@@ -299,9 +299,8 @@ namespace Solvelix.Products.VelnoTra
                             for (int i = 0; i < MAX_LOGS; i++)
                             {
                                 
-                                     // values[i] is dereferenced before the null check on the next
-                                     // line, so an empty slot throws NullReferenceException.
-                                     if ((values[i].Option != HistogramType.PilotLevel) && (values[i].Option != HistogramType.BurstES)&&(values[i].Option != HistogramType.PN23))
+                                     // Empty slots are skipped, since their option is unknown.
+                                     if (values[i] != null && (values[i].Option != HistogramType.PilotLevel) && (values[i].Option != HistogramType.BurstES)&&(values[i].Option != HistogramType.PN23))
                                 {
                                         
                                     if (values[i] != null && log.LogSettingsObj[d].Enabled && !values[i].InHibitLogging)
@@ -338,9 +337,10 @@ namespace Solvelix.Products.VelnoTra
                         else if (channel.ModulationType == ModulationType.PSK16)
                         {
 
-                            for (int i = 0; i < MAX_LOGS; i++)
+                            // 16PSK shares the 8PSK header, which omits Pilot Level, BurstES and PN-23.
+                            for (int i = 0; i < MAX_LOGS - 3; i++)
                             {
-                                // For 16PSK only slot 0 can hold a value; the other ten columns
+                                // For 16PSK only slot 0 can hold a value; the other seven columns
                                 // are always "--".
                                 if (i < 1)
                                 {
