@@ -509,7 +509,7 @@ namespace Solvelix.Products.VelnoTra
             // kept and the size follows the new bitrate. A bitrate of zero makes the rate, the
             // limit and the count all zero.
             totalSeconds = GetSecondsTotal();
-            packetCount = (int)(PACKETS_PER_SECOND * totalSeconds);
+            packetCount = (long)(PACKETS_PER_SECOND * totalSeconds);
 
             this.Init(); // Call initilization.
         }
@@ -525,10 +525,10 @@ namespace Solvelix.Products.VelnoTra
             RecordPrompt.IsValidNumber(txtSec);
             // Any field that isn't a number has already been reset to "0". For example, 1, 30 and
             // 5 give 3600 + 1800 + 5 = 5405 seconds, capped at MAX_TIME.
-            totalSeconds = int.Parse(txtHours.Text, Solvelix.Products.VelnoTra.Settings.Types.VelnoTraCulture) * 60 * 60 +
-                           int.Parse(txtMin.Text, Solvelix.Products.VelnoTra.Settings.Types.VelnoTraCulture) * 60 +
-                           int.Parse(txtSec.Text, Solvelix.Products.VelnoTra.Settings.Types.VelnoTraCulture);
-            totalSeconds = (totalSeconds > MAX_TIME) ? MAX_TIME : totalSeconds;
+            double seconds = double.Parse(txtHours.Text, Solvelix.Products.VelnoTra.Settings.Types.VelnoTraCulture) * 60 * 60 +
+                           double.Parse(txtMin.Text, Solvelix.Products.VelnoTra.Settings.Types.VelnoTraCulture) * 60 +
+                           double.Parse(txtSec.Text, Solvelix.Products.VelnoTra.Settings.Types.VelnoTraCulture);
+            totalSeconds = (seconds > MAX_TIME) ? MAX_TIME : (int)seconds;
 
             return totalSeconds;
         }
@@ -704,7 +704,7 @@ namespace Solvelix.Products.VelnoTra
                 // For some weird reason, text was being updated too often which
                 // caused an infinte loop (check is in place now to only update
                 // on new values).
-                packetCount = (int)Math.Round(total * PACKETS_PER_SECOND);
+                packetCount = (long)Math.Round(total * PACKETS_PER_SECOND);
 
                 System.TimeSpan time = new System.TimeSpan(0, 0, (int)total);
 
@@ -848,7 +848,14 @@ namespace Solvelix.Products.VelnoTra
             {
                 // A name starting with "UDP," skips the path, size, extension and overwrite checks
                 // and is recorded with a packet count of 0.
-                this.RecordStart(txtFileName.Text, 0);
+                if (this.rfxDevice == null)
+                {
+                    MessageBox.Show("No recording device is available.", "No device");
+                }
+                else
+                {
+                    this.RecordStart(txtFileName.Text, 0);
+                }
             }
             else if (RecordPath == null || RecordPath.Length == 0)
             {
@@ -1062,6 +1069,20 @@ namespace Solvelix.Products.VelnoTra
         private void UpdateBitrate()
         {
             int bitrate = GetBitrate();
+            try
+            {
+                this.BeginInvoke(new ApplyBitrateHandler(this.ApplyBitrate), new object[] { bitrate });
+            }
+            catch (InvalidOperationException)
+            {
+                // The prompt was closed while the device was asked.
+            }
+        }
+
+        private delegate void ApplyBitrateHandler(int bitrate);
+
+        private void ApplyBitrate(int bitrate)
+        {
             this.txtBitrate.Text = bitrate.ToString();
             this.UpdateBitrates(bitrate);
         }
