@@ -250,6 +250,7 @@ namespace Solvelix.Products.VelnoTra
 				}
                 m_isAsleep = false;
                 DateTime start = DateTime.Now;
+                bool mutexHeld = false;
 				try
 				{
 					if(m_DrawLocks)
@@ -306,12 +307,14 @@ namespace Solvelix.Products.VelnoTra
                             // The mutex holds the tune-measure-report sequence. The Sleep setter
                             // takes the same mutex, so it cannot return partway through a retune.
                             this.m_Mutex.WaitOne();
+                            mutexHeld = true;
                             // Sleep may have been set while this thread waited for the mutex. The
                             // mutex is released before continue, because continue skips the
                             // ReleaseMutex at the end of this block.
                             if (m_Sleep)
                             {
                                 this.m_Mutex.ReleaseMutex();
+                                mutexHeld = false;
                                 continue;
                             }
                             double noiseLevel = 0.0;
@@ -393,6 +396,7 @@ namespace Solvelix.Products.VelnoTra
                             m_ParentForm.BeginInvoke(new frmMain.SetValue(m_ParentForm.SetChannelLevel), new Object[] { channelLevel });
                             m_ParentForm.BeginInvoke(new frmMain.SetValue(m_ParentForm.SetPilotLevel), new Object[] { pilotLevel });
                             this.m_Mutex.ReleaseMutex();
+                            mutexHeld = false;
                             // The two settle sleeps usually push the loop past POLL_SLEEP_TIME, so
                             // the finally block computes a zero wait. This short pause still
                             // yields between measurements.
@@ -447,6 +451,10 @@ namespace Solvelix.Products.VelnoTra
 				}
                 finally
                 {
+                    if (mutexHeld)
+                    {
+                        this.m_Mutex.ReleaseMutex();
+                    }
                     // Each pass is padded to 250 ms measured from its start. For example, a 90 ms
                     // pass sleeps 160 ms, and a pass over 250 ms sleeps 0.
                     if (!m_Sleep)
