@@ -27,6 +27,8 @@ namespace Solvelix.Products.VelnoTra
         protected System.Threading.Thread pollingThread;
         protected Solvelix.GuiComponents.Diagrams.Spectrum displayObj;      //The object that the class will manipulate is passed in through the constructor to the class.
         protected System.Threading.Mutex mutex;   //Provides thread synchronization.
+        // Context of the thread that created this manager, used for chart updates.
+        private readonly System.Threading.SynchronizationContext uiContext = System.Threading.SynchronizationContext.Current;
 
         private bool disposed = false;
 
@@ -359,6 +361,15 @@ namespace Solvelix.Products.VelnoTra
                 this.displayObj.Chart.Chart.Header.Lines = new string[] { Tools.GetEnumDescription(this.m_Mode),
 					""};
             }
+        }
+
+        /// <summary>
+        /// Hands a chart update to the thread that created this manager.
+        /// </summary>
+        protected void RunOnUi(System.Threading.SendOrPostCallback work)
+        {
+            if (uiContext != null) uiContext.Post(work, null);
+            else work(null);
         }
 
         /// <summary>
