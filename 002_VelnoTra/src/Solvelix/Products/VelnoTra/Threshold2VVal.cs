@@ -208,12 +208,11 @@ namespace Solvelix.Products.VelnoTra
 		#endregion
 
 		/// <summary>
-		/// This follows the tick alone, even while chkEnable is disabled. UpdateEnabled applies
-		/// both.
+		/// This applies both the tick and whether chkEnable is enabled, through UpdateEnabled.
 		/// </summary>
 		private void chkEnable_CheckedChanged(object sender, System.EventArgs e)
 		{
-			EnableButtons(chkEnable.Checked);
+			UpdateEnabled();
 		}
 
 		private void EnableButtons(bool enable)
