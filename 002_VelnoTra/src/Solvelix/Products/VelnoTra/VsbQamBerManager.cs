@@ -394,7 +394,7 @@ namespace Solvelix.Products.VelnoTra
 
       public long TErrors
       {
-        get { return ArrayTotal(m_tErrors); }
+        get { lock (m_sync) return ArrayTotal(m_tErrors); }
       }
 
 
@@ -406,7 +406,7 @@ namespace Solvelix.Products.VelnoTra
 
       public long UErrors
       {
-        get { return ArrayTotal(m_uErrors); }
+        get { lock (m_sync) return ArrayTotal(m_uErrors); }
       }
 
 
@@ -419,32 +419,41 @@ namespace Solvelix.Products.VelnoTra
       public int GetUErrorSecs(int threshold)
       {
         int errRet = 0;
-        for (int i = 0; i < m_uErrors.Count; i++)
-          if (m_uErrors[i] > threshold)
-            errRet++;
+        lock (m_sync)
+        {
+          for (int i = 0; i < m_uErrors.Count; i++)
+            if (m_uErrors[i] > threshold)
+              errRet++;
+        }
         return errRet;
       }
 
 
       public void Reset()
       {
-        if (m_tErrors.Count > 0)
-          m_tErrors.Clear();
-        if (m_cErrors.Count > 0)
-          m_cErrors.Clear();
-        if (m_uErrors.Count > 0)
-          m_uErrors.Clear();
-        if (m_bErrors.Count > 0)
-          m_bErrors.Clear();
+        lock (m_sync)
+        {
+          if (m_tErrors.Count > 0)
+            m_tErrors.Clear();
+          if (m_cErrors.Count > 0)
+            m_cErrors.Clear();
+          if (m_uErrors.Count > 0)
+            m_uErrors.Clear();
+          if (m_bErrors.Count > 0)
+            m_bErrors.Clear();
+        }
       }
 
 
       public void Push(long tError, short cError, short uError, long bError)
       {
-        m_tErrors.Add(tError);
-        m_cErrors.Add(cError);
-        m_uErrors.Add(uError);
-        m_bErrors.Add(bError);
+        lock (m_sync)
+        {
+          m_tErrors.Add(tError);
+          m_cErrors.Add(cError);
+          m_uErrors.Add(uError);
+          m_bErrors.Add(bError);
+        }
       }
 
 
@@ -453,14 +462,17 @@ namespace Solvelix.Products.VelnoTra
       /// </summary>
       public void Pop()
       {
-        if (m_tErrors.Count > 0)
-          m_tErrors.RemoveAt(0);
-        if (m_cErrors.Count > 0)
-          m_cErrors.RemoveAt(0);
-        if (m_uErrors.Count > 0)
-          m_uErrors.RemoveAt(0);
-        if (m_bErrors.Count > 0)
-          m_bErrors.RemoveAt(0);
+        lock (m_sync)
+        {
+          if (m_tErrors.Count > 0)
+            m_tErrors.RemoveAt(0);
+          if (m_cErrors.Count > 0)
+            m_cErrors.RemoveAt(0);
+          if (m_uErrors.Count > 0)
+            m_uErrors.RemoveAt(0);
+          if (m_bErrors.Count > 0)
+            m_bErrors.RemoveAt(0);
+        }
       }
 
 
@@ -468,6 +480,7 @@ namespace Solvelix.Products.VelnoTra
       private List<short> m_cErrors;
       private List<short> m_uErrors;
       private List<long> m_bErrors;
+      private readonly object m_sync = new object();
     }
     #endregion //Private Types
   }
