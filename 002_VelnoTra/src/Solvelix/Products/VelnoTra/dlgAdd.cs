@@ -371,7 +371,7 @@ namespace Solvelix.Products.VelnoTra
 			}
 			set
 			{
-				txtAddFreq.Text = value.ToString(VelnoTraCulture);
+				txtAddFreq.Text = (value/1000000.0).ToString("##0.000",VelnoTraCulture);
 			}
 		}
 
