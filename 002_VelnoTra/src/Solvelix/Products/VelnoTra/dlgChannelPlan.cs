@@ -243,6 +243,7 @@ namespace Solvelix.Products.VelnoTra
             if (ErrorFlag)
             {
                 e.Cancel = true;
+                ErrorFlag = false;
                 return;
             }
             e.Cancel = false;
