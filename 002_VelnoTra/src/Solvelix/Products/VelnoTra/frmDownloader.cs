@@ -265,7 +265,7 @@ namespace Solvelix.Products.VelnoTra
 		private void client_DownloadFileCompleted(object sender, System.ComponentModel.AsyncCompletedEventArgs e)
 		{
 			progress.Value = 0;
-		    if (m_Cancel == false)
+		    if (m_Cancel == false && e.Error == null && !e.Cancelled)
 		    {
 			    AddText("File download successful");
 			    AddText("Updating system");
