@@ -563,7 +563,7 @@ namespace Solvelix.Products.VelnoTra
                 if (rfmDevice != null)
                 {
                     string serial_directory = SettingsManager.SettingsDirectory + "\\" + rfmDevice.DeviceSerial;
-                    if (!System.IO.Directory.Exists(serial_directory))
+                    if (!System.IO.File.Exists(serial_directory + "\\" + path))
                     {
                         string appstart = System.Windows.Forms.Application.StartupPath + "\\" + Settings.Types.MSPath;
                         string detectedpath = appstart + path;
