@@ -764,13 +764,12 @@ namespace Solvelix.Products.VelnoTra {
 		
 		/// <summary>
 		/// Tries to reconnect with a delay to ensure that the server and dtu find each other.
-		/// Gives up after 60 tries, one second apart, in which no devices are found.
+		/// Gives up after 60 tries, one second apart, in which the expected device is not found.
 		/// </summary>
 		private void ThreadDtuConnecting()
 		{
 			// The first search comes 5 s after resume, then one every second. If 60 searches find
-			// no device at all, it gives up after about 65 s. When devices are found but none has
-			// the right serial, the counter does not increase, so the loop keeps going.
+			// no device with the right serial, it gives up after about 65 s.
 			int count = 0;
 			
 			// OK - will delay before trying to reestablish connection
@@ -780,7 +779,7 @@ namespace Solvelix.Products.VelnoTra {
 			{
 				List<Solvelix.BoardsAndChips.RFXDevice.CDeviceId> deviceList = this.FindDevices( this.DeviceIPAddress );
 
-				if( deviceList == null || deviceList.Count == 0 )
+				if( deviceList == null || deviceList.Count == 0 || !this.FindCorrectDevice( deviceList ) )
 				{
 					if( ++count == 60 ) // 60 seconds is arbitrary 
 					{
@@ -791,7 +790,7 @@ namespace Solvelix.Products.VelnoTra {
 						return;
 					}
 				}
-				else if( this.FindCorrectDevice( deviceList ) )
+				else
 				{
 					// If the connection attempt throws an exception, the connect button will be re-enabled
 					try
