@@ -418,6 +418,8 @@ namespace Solvelix.Products.VelnoTra
       // when the user changed it, so unchanged fields keep their stored values.
       if ((bool) this.chkEnableAlarmLog.Tag != this.chkEnableAlarmLog.Checked)
         this.remoteSettings.alarmSettings.Enabled = this.chkEnableAlarmLog.Checked;
+      if ((int) this.cmbAlarmInterval.Tag != this.cmbAlarmInterval.SelectedIndex)
+        this.remoteSettings.alarmSettings.Interval = (TimeSpan) this.cmbAlarmInterval.SelectedValue;
       if ((int) this.cmbStoreAlarmLog.Tag == this.cmbStoreAlarmLog.SelectedIndex)
         return;
       this.remoteSettings.alarmSettings.StoreFor = (TimeSpan) this.cmbStoreAlarmLog.SelectedValue;

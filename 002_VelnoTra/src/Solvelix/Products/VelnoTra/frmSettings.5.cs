@@ -773,6 +773,7 @@ namespace Solvelix.Products.VelnoTra
 			txtBECount.Tag = txtBECount.Text;
 			chkEnableAlarmLog.Tag = chkEnableAlarmLog.Checked;
 			cmbStoreAlarmLog.Tag = cmbStoreAlarmLog.SelectedIndex;
+			cmbAlarmInterval.Tag = cmbAlarmInterval.SelectedIndex;
 
 			//Alarms
 			for (int i = 0; i < localThresholds.Length; i++)
