@@ -47,9 +47,8 @@ namespace Solvelix.Products.VelnoTra
             if ((string)txtPN23Hrs.Tag != txtPN23Hrs.Text || (string)txtPN23Min.Tag != txtPN23Min.Text || (string)txtPN23Sec.Tag != txtPN23Sec.Text)
             {
                 remoteSettings.berResetWindow.TimeCollections[5].BerTimeObjects = new TimeSpan(Convert.ToInt32(txtPN23Hrs.Text, Types.VelnoTraCulture), Convert.ToInt32(txtPN23Min.Text, Types.VelnoTraCulture), Convert.ToInt32(txtPN23Sec.Text, Types.VelnoTraCulture));
-                // This slot takes its Name from the Pre-FEC hours box's Tag, not from a literal
-                // string like the other slots.
-                remoteSettings.berResetWindow.TimeCollections[5].Name = txtPreFECHrs.Tag.ToString();
+                // This slot takes its Name from a literal string like the other slots.
+                remoteSettings.berResetWindow.TimeCollections[5].Name = "PN23";
             }
             if ((string)txtBECount.Tag != txtBECount.Text)
             {
