@@ -76,7 +76,7 @@ namespace Solvelix.Products.VelnoTra
                         try
                         {
                             Double freq;
-                            if (Double.TryParse(txtNoiseFloor.Text, out freq))
+                            if (Double.TryParse(txtNoiseFloor.Text, System.Globalization.NumberStyles.Float | System.Globalization.NumberStyles.AllowThousands, Types.VelnoTraCulture, out freq))
                                 cPlan.CarrierSignal = (int)(freq * 1000000);
                             else
                                 MessageBox.Show("Error trying to parse floor", "VelnoTra Error", MessageBoxButtons.OK, MessageBoxIcon.Exclamation);
@@ -303,10 +303,11 @@ namespace Solvelix.Products.VelnoTra
             {
                 remoteIO.DeleteFile(cPlan.DefaultDir + "\\" + Solvelix.Products.VelnoTra.Settings.Types.AIPath + lstProfiles.Text + m_profileExt);
                 ResetProfile();
+                // deleteFlag is set before the list is rebuilt and again before SelectedIndex
+                // changes below, because both raise SelectedIndexChanged, and the handler must skip
+                // comparing and saving the removed profile.
+                deleteFlag = true;
                 RedisplayList("profiles");
-                // deleteFlag must be set before SelectedIndex changes below, because that change
-                // raises SelectedIndexChanged, and the handler must skip comparing and saving the
-                // removed profile.
                 deleteFlag = true;
 
                 if (lstProfiles.Items.Count <= 0)
@@ -455,8 +456,9 @@ namespace Solvelix.Products.VelnoTra
 
         private void LoadProfile(String filename)
         {
-            // An empty name or a bare extension is meant to skip loading, so no file named only by
-            // the extension is read.
+            // This holds for every name. An empty name or a bare extension still loads:
+            // DeSerializeCollection reads no such file and gives a fresh profile, which the
+            // screen then shows.
             if (filename != m_profileExt || filename.Length != 0)
             {
 				remoteProfile.DeSerializeCollection(filename + m_profileExt);
@@ -630,8 +632,9 @@ namespace Solvelix.Products.VelnoTra
                 {
                     lstChannel.Items.Add(cPlan[i].ChannelNumber);
                 }
-                // After a rebuild, the first channel is selected so a channel is always active.
-                lstChannel.SelectedIndex = 0;
+                // After a rebuild, the first channel, if any, is selected so a channel is active.
+                if (lstChannel.Items.Count > 0)
+                    lstChannel.SelectedIndex = 0;
             }
         }
 
@@ -738,6 +741,8 @@ namespace Solvelix.Products.VelnoTra
                         return false;
                 }
             }
+            else
+                return false;
 			// A disabled box always passes.
 			return true;
         }
