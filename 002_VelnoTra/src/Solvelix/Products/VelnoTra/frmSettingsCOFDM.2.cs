@@ -201,6 +201,7 @@ namespace Solvelix.Products.VelnoTra
          
          // Resetting prevMode together with the combo index makes the next mode change save the
          // edits into slot 0.
+         prevMode = -1;
          cmbMode.SelectedIndex = 0;
          prevMode = 0;
       }
