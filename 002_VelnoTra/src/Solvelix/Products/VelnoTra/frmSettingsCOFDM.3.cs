@@ -104,9 +104,16 @@ namespace Solvelix.Products.VelnoTra
         {
             GetAlarmSettings();
             GetLogSettings();
-            // Convert.ToInt32 throws here on non-numeric text in any reset-window box, and the
-            // settings file is then never written.
-            GetBerResetWindow();
+            // Convert.ToInt32 throws here on non-numeric text in any reset-window box. The user is
+            // told, and the remaining settings are still written.
+            try
+            {
+                GetBerResetWindow();
+            }
+            catch (FormatException)
+            {
+                MessageBox.Show("A reset window value is not a valid number and was not changed.", "Invalid Reset Window", MessageBoxButtons.OK, MessageBoxIcon.Warning);
+            }
             GetTestPointParameters();
             // The offset passed in is added only to RF level limits. dBmV passes 0, so the entered
             // numbers are stored as they are. dBuV passes the negative of RFLevel.MEASURE_DBUV.
@@ -144,12 +151,12 @@ namespace Solvelix.Products.VelnoTra
                 string path = SettingsManager.SettingsDirectory + "\\" + device.DeviceSerial;
                 try
                 {
-                    // A failure to save is swallowed. The dialog then closes with no sign that the
-                    // file was not written.
+                    // A failure to save is reported to the user.
                     remoteSettings.SerializeCollection(path, "settings" + Types.M2ext);
                 }
                 catch
                 {
+                    MessageBox.Show("The device settings could not be saved.", "Save Failed", MessageBoxButtons.OK, MessageBoxIcon.Error);
                 }
             }
         }
@@ -680,9 +687,10 @@ namespace Solvelix.Products.VelnoTra
                     remoteIO.DeleteFile(newFile);
                 }
                 remoteIO.Move(oldFile, newFile);
+                prevChanPlan = editPlan.ChangePlan.ToString(VelnoTraCulture);
                 RedisplayList("plans");
                 // Selecting the renamed item reloads it. If savePlan is set, the handler saves the
-                // previous name, which no longer exists as a file after the move.
+                // pending edits under the new name.
                 lstChannelPlan.SelectedItem = editPlan.ChangePlan.ToString(VelnoTraCulture);
             }
         }
