@@ -154,13 +154,6 @@ namespace Solvelix.Products.VelnoTra
                 double currFreq = Convert.ToInt32(tempCofdmChan.Frequency) / 1000000.00;
                 if (tempCofdmChan != null && tempCofdmChan.ModulationType == Types.ModulationType.PAL)
                 {
-                    if (!alreadySubtracted && cmbBandwidth.SelectedItem != null)
-                    {
-                        // This runs only once, until alreadySubtracted is cleared elsewhere. A
-                        // second pass would convert an already converted carrier value again.
-                        txtFreq.Text = Tools.ConvertToPalFreq(currFreq, cmbBandwidth.SelectedItem.ToString()).ToString("##0.000", Types.VelnoTraCulture);
-                        alreadySubtracted = true;
-                    }
                     lblFreq.Text = "Carrier Frequency (MHz):";
                 }
                 else
@@ -188,6 +181,13 @@ namespace Solvelix.Products.VelnoTra
                     if (cmbBandwidth.SelectedItem != null)
                     {
                         prevBandwidth = cmbBandwidth.SelectedItem.ToString();
+                    }
+                    if (tempCofdmChan.ModulationType == Types.ModulationType.PAL && cmbBandwidth.SelectedItem != null)
+                    {
+                        // The carrier is computed from the channel's own frequency with the
+                        // bandwidth now shown, whatever the list handlers above left in the box.
+                        txtFreq.Text = Tools.ConvertToPalFreq(currFreq, cmbBandwidth.SelectedItem.ToString()).ToString("##0.000", Types.VelnoTraCulture);
+                        alreadySubtracted = true;
                     }
                 }
             }
