@@ -341,12 +341,12 @@ namespace VelnoTra
                     burstESRate = m_errorCollections[(int)MainForm.ErrorType.BurstES].GetUErrorSecs(m_burstErrs);
 
                     // Avoid divide by zero issues.
-                    double preFecTmp = Math.Abs(preFecBerRatio / Tools.NotZero(preFecTime));
-                    double postFecTmp = Math.Abs(postFecBerRatio / Tools.NotZero(postFecTime));
+                    double preFecTmp = Math.Abs(preFecBerRatio / Tools.NotZero(Math.Min(preFecTime, (int)m_resetTimePreFEC.TotalSeconds)));
+                    double postFecTmp = Math.Abs(postFecBerRatio / Tools.NotZero(Math.Min(postFecTime, (int)m_resetTimePostFEC.TotalSeconds)));
                     // PER here is the uncorrectable packet count in the window divided by elapsed
                     // seconds. It is not divided by the symbol rate.
-                    double perTmp = Math.Abs((double)uncorrect / Tools.NotZero(perTime));
-                    double pn23Tmp = Math.Abs(pn23BerRatio/ Tools.NotZero(pn23Time));
+                    double perTmp = Math.Abs((double)uncorrect / Tools.NotZero(Math.Min(perTime, (int)m_resetTimePER.TotalSeconds)));
+                    double pn23Tmp = Math.Abs(pn23BerRatio/ Tools.NotZero(Math.Min(pn23Time, (int)m_resetTimePN23.TotalSeconds)));
                     mutex.ReleaseMutex();
 
                     try
