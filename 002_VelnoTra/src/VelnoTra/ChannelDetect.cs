@@ -87,9 +87,9 @@ namespace VelnoTra
                         Channel currentChannel = Plan[i];
 
                         // InspectChannel returns false only when it caught an exception, such as
-                        // losing the device. The same channel is then retried every 5 s with no
-                        // retry limit.
-                        while (!InspectChannel(ref currentChannel, out shouldRemove)) { Thread.Sleep(5000); }//we retry inspecting the channel when we were unable to communicate with the device
+                        // losing the device. The same channel is then retried every 5 s until it
+                        // succeeds or the user cancels.
+                        while (!InspectChannel(ref currentChannel, out shouldRemove) && !inspectionComplete) { Thread.Sleep(5000); }//we retry inspecting the channel when we were unable to communicate with the device
 
                         // Indices are added in ascending order, and line 103 relies on that order.
                         if (shouldRemove) { unlockedChannels.Add(i); }
