@@ -247,7 +247,7 @@ namespace VelnoTra.Components
         {
             // An empty or reversed span draws nothing, so a bar at either end of the range adds no
             // zero-width rectangle.
-            if (stoppingPos - startingPos <= 0)
+            if (stoppingPos - startingPos <= 0 || m_StepHeight <= 0)
                 return;
 
             Brush brush;
@@ -308,17 +308,24 @@ namespace VelnoTra.Components
             if (double.IsInfinity(step))
                 return;
 
-            // When a limit lies below RangeMin its segment is not updated and keeps its earlier
-            // value.
+            // When a limit lies below RangeMin its segment edge is set to the left edge.
             if (m_RangeMin <= m_LimitLowFail)
             {
                 // Each m_Seg field is the pixel x where a band ends, measured from the left edge.
                 // Example: Width 300, range -20..40 (5 px per unit), LowFail -10 gives 50.
                 m_SegFailLow = Convert.ToInt32(step * (Math.Abs(m_RangeMin - m_LimitLowFail)));
             }
+            else
+            {
+                m_SegFailLow = 0;
+            }
             if (m_RangeMin <= m_LimitLowPass)
             {
                 m_SegWarnLow = Convert.ToInt32(step * (Math.Abs(m_RangeMin - m_LimitLowPass)));
+            }
+            else
+            {
+                m_SegWarnLow = 0;
             }
             if (m_RangeMax <= m_LimitHighPass)
             {
