@@ -71,6 +71,7 @@ namespace Solvelix.Products.VelnoTra.Components
 		
 		protected override void OnPaint(PaintEventArgs e) 
 		{ 
+			base.OnPaint(e);
 			e.Graphics.SmoothingMode = SmoothingMode.AntiAlias;
 
 
