@@ -55,9 +55,15 @@ namespace VelnoTra.Components.Shared
         }
 
         /// <summary>
-        /// Only this overload is forwarded; the base TextWriter routes its other Write methods
-        /// through here, so each writer sees the same characters.
+        /// This overload is forwarded; the base TextWriter routes its other Write methods
+        /// through here, and a single character is passed on as a one-character buffer, so each
+        /// writer sees the same characters.
         /// </summary>
+        public override void Write(char value)
+        {
+            this.Write(new char[] { value }, 0, 1);
+        }
+
         public override void Write(char[] buffer, int index, int count)
         {
             this.PerformOperations(delegate(TextWriter writer)
