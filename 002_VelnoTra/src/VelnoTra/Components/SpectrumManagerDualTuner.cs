@@ -89,12 +89,15 @@ namespace VelnoTra.Components
                     SetRangesBasedOnType(false);
                     // The zoom is undone before clearing, so the new sweep is shown at the full
                     // axis range.
-                    displayObj.Chart.Chart.Zoom.Undo();
-                    displayObj.Chart.Chart.Series[0].Clear();
-                    displayObj.Chart.Chart.Series[1].Clear();
+                    displayObj.Chart.BeginInvoke((MethodInvoker)delegate
+                    {
+                        displayObj.Chart.Chart.Zoom.Undo();
+                        displayObj.Chart.Chart.Series[0].Clear();
+                        displayObj.Chart.Chart.Series[1].Clear();
 
-                    // Process pending events so those clears finish up and the next sweep will be good.
-                    Application.DoEvents();
+                        // Process pending events so those clears finish up and the next sweep will be good.
+                        Application.DoEvents();
+                    });
                 }
 
                 if (!shouldBeAsleep)
