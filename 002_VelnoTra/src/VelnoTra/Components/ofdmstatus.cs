@@ -1026,7 +1026,7 @@ namespace VelnoTra.Components
                     // "0", so IsdbtLayerSegCount must be set before this property or the check
                     // reads stale text. A cleared segment field does not read "0", so the rate is
                     // shown.
-                    PacketErrorRateADisplay.Text = value[0].ToString();
+                    PacketErrorRateADisplay.Text = TransformErrorRate(value[0]);
                 }
                 else
                 {
@@ -1034,7 +1034,7 @@ namespace VelnoTra.Components
                 }
                 if (SegmentCountBDisplay.Text != "0")
                 {
-                    PacketErrorRateBDisplay.Text = value[1].ToString();
+                    PacketErrorRateBDisplay.Text = TransformErrorRate(value[1]);
                 }
                 else
                 {
@@ -1042,7 +1042,7 @@ namespace VelnoTra.Components
                 }
                 if (SegmentCountCDisplay.Text != "0")
                 {
-                    PacketErrorRateCDisplay.Text = value[2].ToString();
+                    PacketErrorRateCDisplay.Text = TransformErrorRate(value[2]);
                 }
                 else
                 {
