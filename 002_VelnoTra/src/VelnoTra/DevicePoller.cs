@@ -127,6 +127,7 @@ namespace VelnoTra
             TimeSpan span;
             int remains;
             bool fecLock = false;
+            bool holdsMutex = false;
             try {
                 // Errors from announcing the connection are ignored so polling still starts.
                 m_Device.InformOfConnection();
@@ -164,7 +165,9 @@ namespace VelnoTra
                             // The NTSC pass retunes the tuner, so it holds the mutex and gives up
                             // if sleep was requested meanwhile.
                             m_Mutex.WaitOne();
+                            holdsMutex = true;
                             if (m_Sleep) {
+                                holdsMutex = false;
                                 m_Mutex.ReleaseMutex();
                                 continue;
                             }
@@ -206,6 +209,7 @@ namespace VelnoTra
                             // for NTSC Application it sets here the SNR Value and this is shown as Margin!
                             m_ParentForm.BeginInvoke(new MainForm.SetValue2(m_ParentForm.SetPilotLevel),
                                         new object[] { snr, Settings.Types.HistogramType.CNRatio });
+                            holdsMutex = false;
                             m_Mutex.ReleaseMutex();
                             Thread.Sleep(50);
                         }
@@ -231,6 +235,10 @@ namespace VelnoTra
                 } catch (Exception) {
                     // Swallow the exception
                 } finally {
+                    if (holdsMutex) {
+                        holdsMutex = false;
+                        m_Mutex.ReleaseMutex();
+                    }
                     // Keeps each pass near 250 ms: a 100 ms pass sleeps 150 ms, a pass over 250 ms
                     // does not sleep.
                     if (!m_Sleep) {
