@@ -100,7 +100,7 @@ namespace VelnoTra.Devices
         public const byte INBAND_STATUS_FEC_UCORR_RS_BLOCKS0 = 0x34; 
         public const byte INBAND_STATUS_FEC_CLEAN_RS_BLOCKS3 = 0x35;
         public const byte INBAND_STATUS_FEC_CLEAN_RS_BLOCKS2 = 0x36;
-        public const byte INBAND_STATUS_FEC_CLEAN_RS_BLOCKS1 = 0x36;
+        public const byte INBAND_STATUS_FEC_CLEAN_RS_BLOCKS1 = 0x37;
         public const byte INBAND_STATUS_FEC_CLEAN_RS_BLOCKS0 = 0x38;
 
         public const byte INBAND_STATUS_REACK_COUNT3 = 0x39;
@@ -536,7 +536,7 @@ namespace VelnoTra.Devices
     
         public static int InbandVsbSetupCblRfBwInit(byte x)
         {
-            return (x & 0x01) << 4;
+            return (x & 0x0F) << 4;
         }
     
         public static int InbandVsbSetupCblDelay(byte x)
@@ -675,7 +675,7 @@ namespace VelnoTra.Devices
 
         private static int Set16Bit15_8(UInt16 x)
         {
-            return (x & 0xFF00) << 8;
+            return (x & 0xFF00) >> 8;
         }
 
         private static int Set16Bit7_0(UInt16 x)
@@ -750,7 +750,7 @@ namespace VelnoTra.Devices
     
         public static int InbandQamAcquireIdepthSet(byte x)
         {
-            return (x & 0x03) << 1;
+            return (x & 0x0F) << 4;
         }
     
         public static int InbandQamAcquireUmpSet(byte x)
