@@ -291,7 +291,7 @@ namespace VelnoTra.Devices.Calibration.Dtu236a
 
         private bool GetADC1Data(ref byte[] data)
         {
-            if (!I2CWrite(PSOC_ADDR, new[] { (byte)0x08 }, 4)) { return false; }
+            if (!I2CWrite(PSOC_ADDR, new[] { (byte)0x08 }, 1)) { return false; }
             if (!I2CRead(PSOC_ADDR, ref data, 4)) { return false; }
             return true;
         }
