@@ -619,7 +619,7 @@ namespace VelnoTra.Devices.Dtu238.dvb_cable
                         // bits.
                         tmp = ((((uint)(data[1] & 0x03) << 8) | (uint)(data[2])) << 20);
                         tmp |= ((((uint)(data[3] & 0x03) << 8) | (uint)(data[4]))) << 10;
-                        tmp |= (((uint)(data[5] & 0x0F) << 6) | (uint)(data[6])) >> 2;
+                        tmp |= (((uint)(data[5] & 0x0F) << 8) | (uint)(data[6])) >> 2;
 
                         // A zero reading has no logarithm, so it is reported as the clip floor.
                         // CIRCalculate treats an array made only of such entries as an error.
