@@ -456,8 +456,10 @@ namespace VelnoTra.Devices.Dtu238.dvb_cable
                 return sony_common.SONY_TRACE_RETURN(sony_result_t.SONY_RESULT_ERROR_SW_STATE, "GI", "c:\\BuildAgent\\work\\daa6b2763356fda2\\velnotra\\Devices\\Dtu238\\Tuner\\dvb_cable\\sony_demod_dvbc2_monitor.cs", 458);
             }
 
-            // This method has no lock on the bus, unlike QAM and LDPCCodeLength, so the freeze and
-            // the bank selects are not serialised against other users of pDemod.pI2c here.
+            // Like QAM and LDPCCodeLength, this method locks the bus, so the freeze and
+            // the bank selects are serialised against other users of pDemod.pI2c here.
+            lock (pDemod.pI2c)
+            {
             result = pDemod.SLVT_FreezeReg();
             if (result != sony_result_t.SONY_RESULT_OK)
             {
@@ -534,6 +536,7 @@ namespace VelnoTra.Devices.Dtu238.dvb_cable
                 }
             }
             pDemod.SLVT_UnFreezeReg();
+            }
 
 
             // The value of result here is OK on every path that reaches this line. It was either
