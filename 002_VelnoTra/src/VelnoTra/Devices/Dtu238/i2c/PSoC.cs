@@ -485,7 +485,7 @@ namespace VelnoTra.Devices.Dtu238.i2c
 			{
 				byte[] raw = Data();
 				// sign extend
-				if (raw[1] > 0x04)
+				if (raw[1] >= 0x04)
 					raw[1] |= 0xF8;
 
 				return BitConverter.ToInt16(raw, 0);
