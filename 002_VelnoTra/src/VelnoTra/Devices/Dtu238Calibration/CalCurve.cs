@@ -288,10 +288,10 @@ namespace VelnoTra.Devices.Dtu238Calibration
                 short highLimit = oldCurve.HighLimit;
                 PolyFit fit = new PolyFit();
                 // Samples 11 points from lowLimit to highLimit in tenth steps, with X as rssi and
-                // Y as power, the order the inversion expects. If the limits are equal the step is
-                // zero and the loop never ends; floating error may drop the last point.
-                for (double power = lowLimit; power <= highLimit; power += (highLimit - lowLimit) / 10.0)
+                // Y as power, the order the inversion expects.
+                for (int step = 0; step <= 10; step++)
                 {
+                    double power = lowLimit + step * (highLimit - lowLimit) / 10.0;
                     fit.AddXY(oldCurve.Calculate(power), power);
                 }
                 fit.Solve();
@@ -314,6 +314,7 @@ namespace VelnoTra.Devices.Dtu238Calibration
                     curve.m_positive = false;
                 }
 
+                curve.m_version = CLASS_VERSION;
                 return curve;
             }
             // Only version 1 data reaches this point; the layout matches Write.
