@@ -8,7 +8,7 @@ using System.IO;
 using VelnoTra.Devices.Interface;
 using VelnoTra.Devices.Shared;
 using VelnoTra.Devices.Shared.BootLoader;
-using DeviceArgs;
+using static VelnoTra.Devices.Shared.DeviceArgs;
 
 using VelnoTra.Settings.Types;
 
