@@ -132,6 +132,7 @@ namespace VelnoTra.Devices.Shared.Demod
             {
                 m_EventQuit.Reset();
                 m_SignalMonitorThread = new Thread(new ThreadStart(this.SignalMonitorThread));
+                m_SignalMonitorThread.Start();
             }
         }
 
@@ -322,7 +323,7 @@ namespace VelnoTra.Devices.Shared.Demod
                     // Only the low 16 bits of the 32-bit counter survive the cast to short.
                     m_StatusCErrors = (short) (m_StatusData[48] | (m_StatusData[47] << 8) | (m_StatusData[46] << 16) | (m_StatusData[45] << 24));
                     m_StatusUErrors = (short)(m_StatusData[52] | (m_StatusData[51] << 8) | (m_StatusData[50] << 16) | (m_StatusData[49] << 24));
-                    m_StatusPN23Errors = (m_StatusData[40] | (m_StatusData[40] << 8) | (m_StatusData[40] << 16) | (m_StatusData[40] << 24));
+                    m_StatusPN23Errors = (m_StatusData[40] | (m_StatusData[39] << 8) | (m_StatusData[38] << 16) | (m_StatusData[37] << 24));
                     m_StatusAgcExtLevel = (short)(m_StatusData[30] | (m_StatusData[29] << 8));
 
                     //Get QAM Info
@@ -616,6 +617,7 @@ namespace VelnoTra.Devices.Shared.Demod
         //
         public bool GetTaps(long device, double[] dblData)
         {
+            bool result = true;
             lock (m_Lock)
             {
                 long length = dblData.Length;
@@ -625,17 +627,17 @@ namespace VelnoTra.Devices.Shared.Demod
                     case TER_EQ_DEVICE_FFE:
                         // The equalizer base addresses are 0x6000 for FFE, 0x6800 for DFE and
                         // 0x7400 for CE. The DFE values are scaled by 8192, the others by 2048.
-                        ReadCoef(0x6000, length, 2048.0,		 0xC0, dblData);
+                        result = ReadCoef(0x6000, length, 2048.0,		 0xC0, dblData);
                         break;
                     case TER_EQ_DEVICE_DFE:
-                        ReadCoef(0x6800,      length, 8192.0, 0x108, dblData);
+                        result = ReadCoef(0x6800,      length, 8192.0, 0x108, dblData);
                         break;
                     case TER_EQ_DEVICE_CE:
-                        ReadCoef(0x7400,       length, 2048.0, 0x108, dblData);
+                        result = ReadCoef(0x7400,       length, 2048.0, 0x108, dblData);
                         break;
                 }
             }
-            return true;
+            return result;
 		}
   
         //
@@ -909,7 +911,8 @@ namespace VelnoTra.Devices.Shared.Demod
                 
                 if (success)
                 {
-                    dataList = data;
+                    dataList.Clear();
+                    dataList.AddRange(data);
                 }
             }
             return success;
@@ -961,9 +964,9 @@ namespace VelnoTra.Devices.Shared.Demod
         {
             bool readHabResult = false;
             
-            // This keeps a reference to the caller's list rather than a copy, so the leading 0x00
-            // inserted next also appears at the front of the caller's buffer.
-            m_HabBuffer = buffer;
+            // This works on a copy of the caller's list, so the leading 0x00 inserted next does
+            // not change the caller's buffer.
+            m_HabBuffer = new List<byte>(buffer);
  
             // We will start writing at register 0
             // Must put dummy data for auto-incrementing purposes
@@ -1211,13 +1214,13 @@ namespace VelnoTra.Devices.Shared.Demod
             {
                 ret = ReadReg(0x86, ref val);	// get the mbox status
             }
-            ret = ReadReg(0x86, ref readCount);	// get the mbox status
+            ret = ReadReg(0x88, ref readCount);	// get the mbox data
             if (!ret)
             {
                 m_I2c.Unlock();
                 return ret;
             }
-            // The data word is assembled most significant byte first from registers 0x86, 0x89,
+            // The data word is assembled most significant byte first from registers 0x88, 0x89,
             // 0x8A and 0x8B.
             data = (UInt32)readCount << 24;
             ret = ReadReg(0x89, ref readCount);
@@ -1289,12 +1292,13 @@ namespace VelnoTra.Devices.Shared.Demod
                 return ret;
             }
             // Register 0x8C is written last, after the four data bytes, with bit 0 set.
-            ret = WriteReg(0x8C, Convert.ToByte((data & 0xFC) | 1));            
+            ret = WriteReg(0x8C, Convert.ToByte((reg & 0xFC) | 1));            
             if (!ret)
             {
                 m_I2c.Unlock();
                 return ret;
             }
+            ReadReg(0x86, ref val);
 
 		    while ((val & 0x80) != 0)
             {
@@ -1428,7 +1432,7 @@ namespace VelnoTra.Devices.Shared.Demod
 	        List<byte> data = new List<byte>();
 	        bool result = false;
 
-            result = GetTapRegisters(TER_EQ_DEVICE_CE, ref data, MAX_BYTES);
+            result = GetTapRegisters(TER_EQ_DEVICE_CE, ref data);
 
 	        if(result)
 	        {
@@ -1436,14 +1440,14 @@ namespace VelnoTra.Devices.Shared.Demod
 		        SaveTapFile("TapsArrayCe.txt", data);
 	        }
 
-	        result = GetTapRegisters(TER_EQ_DEVICE_DFE, ref data, MAX_BYTES);
+	        result = GetTapRegisters(TER_EQ_DEVICE_DFE, ref data);
 	        if(result)
 	        {
 		        SaveTapFile("TapsDfe.txt", data);
 		        SaveTapFile("TapsArrayDfe.txt", data);
 	        }
 
-	        result = GetTapRegisters(TER_EQ_DEVICE_FFE, ref data, MAX_BYTES);
+	        result = GetTapRegisters(TER_EQ_DEVICE_FFE, ref data);
 	        if(result)
 	        {
 		        SaveTapFile("TapsFfe.txt", data);
@@ -1680,8 +1684,8 @@ namespace VelnoTra.Devices.Shared.Demod
             {
                 // Bit 7 of bytes 4 and 5 are the freeze flags. Freezing sets them, and unfreezing
                 // clears only those bits.
-                reg[4] = 0x80;
-                reg[5] = 0x80;
+                reg[4] = (byte)(reg[4] | 0x80);
+                reg[5] = (byte)(reg[5] | 0x80);
             }
             else
             {
@@ -1689,10 +1693,13 @@ namespace VelnoTra.Devices.Shared.Demod
                 reg[5] = (byte)(reg[5] & ~0x80);
             }
 
-            src = reg;
+            src[3] = reg[3];
             src[0] = 0x8;
             src[4] = reg[4];
             src[5] = reg[5];
+            src[6] = reg[6];
+
+            result = SendHabCommand(ref src, src.Count, ref reg, src.Count);
 
             m_I2c.Unlock();
 
@@ -1791,7 +1798,7 @@ namespace VelnoTra.Devices.Shared.Demod
                 return result;
             }
 
-            result = IsEqFrozen();
+            result = !IsEqFrozen();
 
             m_I2c.Unlock();
 
@@ -1997,7 +2004,13 @@ namespace VelnoTra.Devices.Shared.Demod
 		        if ((Inbuf[0] & (1<<7)) != 0)
 		        {
 			        addr += spanLength;
-			        data[index] = Inbuf[4];
+			        for (int i = 0; i < spanLength; i++)
+			        {
+			            if (index + i < data.Count)
+			                data[index + i] = Inbuf[4 + i];
+			            else
+			                data.Add(Inbuf[4 + i]);
+			        }
 
 			        index += spanLength;
 		        }
