@@ -81,7 +81,7 @@ namespace VelnoTra.Devices.Shared.Demod
             bool returnVal = ProgramChip(); 
             if (returnVal == true)
             {
-                returnVal = Initialize();
+                returnVal = SetAcquire(m_ModulationType);
             }
             return returnVal;
         }
@@ -309,7 +309,7 @@ namespace VelnoTra.Devices.Shared.Demod
             data[9] = (byte)0;
 
             List<byte> response = new List<byte>();
-            for (int lp = 0; lp < response.Count(); lp++)
+            for (int lp = 0; lp < data.Count(); lp++)
             {
                 response.Add((byte)0);
             }
