@@ -37,10 +37,10 @@ namespace VelnoTra.Devices.Shared.Record
             }
 
             m_TotalBytesRead = 0;
-            // Example: 1000 packets give 188000 bytes. The same value is used as the FileStream
-            // buffer size, so 0 packets throws there.
+            // Example: 1000 packets give 188000 bytes. The same value, capped at m_MaxXferSize, is
+            // used as the FileStream buffer size, so 0 packets throws there.
             m_RecordSize = (ulong)packets * PACKET_SIZE;
-            m_FileStream = new System.IO.FileStream(deviceName, FileMode.Create, FileAccess.ReadWrite, FileShare.Read, (int)m_RecordSize, true);
+            m_FileStream = new System.IO.FileStream(deviceName, FileMode.Create, FileAccess.ReadWrite, FileShare.Read, (int)Math.Min(m_RecordSize, (ulong)m_MaxXferSize), true);
             // Only creates or truncates the file; each Write reopens it in append mode. Always
             // returns false.
             m_FileStream.Close();
