@@ -136,6 +136,7 @@ namespace VelnoTra.Devices.Shared.Record
             int readTimeout = 0;
             bool calcOffset = true;
             int offset = 0;
+            bool failed = false;
 
 	        DTAPINET.DTAPI_RESULT res = deviceIn.Open();
 	        if (res != DTAPINET.DTAPI_RESULT.DTAPI_OK)
@@ -171,6 +172,7 @@ namespace VelnoTra.Devices.Shared.Record
 					if (readTimeout++ > 100)
 					{
 						FireRecordStatus(1, "Error: No Psync");
+						failed = true;
 						break;
 					}
 					Thread.Sleep(50);
@@ -187,6 +189,7 @@ namespace VelnoTra.Devices.Shared.Record
                     if (offset == PACKET_SIZE)
                     {
                         FireRecordStatus(1, "Error: No Psync");
+                        failed = true;
                         break;
                     }
                     dataAvail -= offset;                   
@@ -222,7 +225,10 @@ namespace VelnoTra.Devices.Shared.Record
 
             deviceIn.Close();
 
-            FireRecordStatus(0, "Done");
+            if (!failed)
+            {
+                FireRecordStatus(0, "Done");
+            }
 
 	        return true;
         }
