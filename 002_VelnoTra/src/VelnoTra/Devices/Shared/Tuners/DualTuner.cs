@@ -124,8 +124,8 @@ namespace VelnoTra.Devices.Shared.Tuners
             bool retVal = false;
 
             // The assignment inside the condition is intended. Bandwidth and frequency are sent
-            // only when the mode step succeeds. The mode step returns true in every case, so this
-            // branch is always taken.
+            // only when the mode step succeeds. The mode step returns false when either tuner
+            // fails.
             if (retVal = SetupModulationMode(demodMode))
             {
                 retVal = Tune(bandwidth, frequency);
@@ -190,8 +190,8 @@ namespace VelnoTra.Devices.Shared.Tuners
             //pause for tuners to settle
             Thread.Sleep(30);
 
-            // Both branches return true. A failure shows up only through the error callback, so
-            // callers cannot tell from the return value that the frequency was not applied.
+            // A failure is reported through the error callback and returns false, so callers
+            // can tell from the return value that the frequency was not applied.
             if (retVal)
             {
                 return true;
@@ -199,7 +199,7 @@ namespace VelnoTra.Devices.Shared.Tuners
             else
             {
                 OutputStatus("Measure tuner Error, frequency: ", Convert.ToString(frequency));
-                return true;
+                return false;
             }
 
         }
@@ -217,8 +217,8 @@ namespace VelnoTra.Devices.Shared.Tuners
             retValReceiver = SetBandwidth(m_TunerReceiver, bandwidth);
             retValTuner = SetBandwidth(m_TunerMeasure, bandwidth);
 
-            // Every path returns true. Success or failure of each tuner reaches the caller only
-            // through the callback.
+            // True is returned only when both tuners succeed. Details of each tuner reach the
+            // caller through the callback.
             if (retValReceiver && retValTuner)
             {
                 OutputStatus("Receiver tuner bandwidth set: ", Convert.ToString(bandwidth));       
@@ -228,11 +228,11 @@ namespace VelnoTra.Devices.Shared.Tuners
             else if (!retValReceiver)
             {
                 OutputStatus("Receiver tuner ERROR, bandwidth: ", Convert.ToString(bandwidth)); 
-                return true;
+                return false;
             }
         
             OutputStatus("Measure tuner ERROR, bandwidth: ", Convert.ToString(bandwidth));
-            return true;            
+            return false;            
         }
 
         /// <summary>
@@ -329,8 +329,8 @@ namespace VelnoTra.Devices.Shared.Tuners
             retValReceiver = SetRfFrequency(m_TunerReceiver, frequency);
             retValTuner = SetRfFrequency(m_TunerMeasure, frequency);
 
-            // Both tuners are tuned to the same RF frequency. As in SetBandwidth, every path
-            // returns true and only the receiver error is reported when both fail.
+            // Both tuners are tuned to the same RF frequency. As in SetBandwidth, true is returned
+            // only when both succeed, and only the receiver error is reported when both fail.
             if (retValReceiver && retValTuner)
             {
                  OutputStatus("Receiver tuner RF frequency set: ", Convert.ToString((int)frequency));       
@@ -340,11 +340,11 @@ namespace VelnoTra.Devices.Shared.Tuners
             else if (!retValReceiver)
             {
                 OutputStatus("Receiver tuner ERROR, frequency: ", Convert.ToString((int)frequency)); 
-                return true;
+                return false;
             }
         
             OutputStatus("Measure tuner ERROR, frequency: ", Convert.ToString((int)frequency));
-            return true;            
+            return false;            
         }
 
         /// <summary>
@@ -358,7 +358,7 @@ namespace VelnoTra.Devices.Shared.Tuners
             retValReceiver = SetupModulationMode(m_TunerReceiver, demodMode);
             retValTuner = SetupModulationMode(m_TunerMeasure, demodMode);
 
-            // Every path returns true, so Tune(mode, bw, freq) always goes on to the bandwidth and
+            // Only when both tuners succeed does Tune(mode, bw, freq) go on to the bandwidth and
             // frequency steps.
             if (retValReceiver && retValTuner)
             {
@@ -369,11 +369,11 @@ namespace VelnoTra.Devices.Shared.Tuners
             else if (!retValReceiver)
             {
                 OutputStatus("Receiver tuner ERROR, SetupModulationMode: ", Convert.ToString(demodMode)); 
-                return true;                
+                return false;                
             }
         
             OutputStatus("Measure tuner ERROR, SetupModulationMode: ", Convert.ToString(demodMode));
-            return true;            
+            return false;            
         }
 
         public bool Test(int test)
