@@ -241,8 +241,8 @@ namespace VelnoTra.Devices.Shared.Tuners
 		public bool TunerInit ()
 		{
 			bool success = false;
-			// The buffer is pre-filled with 100 zero bytes, and BuildInit then appends its pairs
-			// with Add. dataSize is the total list count.
+			// The buffer is pre-filled with 100 zero bytes, which are cleared before BuildInit
+			// appends its pairs with Add. dataSize is the total list count.
 			List<byte> addressBuffer = new List<byte> ();
 
 			for (int i = 0; i < 100; i++) {
@@ -256,6 +256,7 @@ namespace VelnoTra.Devices.Shared.Tuners
 			if (!success)
 				return success;
 
+			addressBuffer.Clear ();
 			success = BuildInit (ref addressBuffer, ref dataSize, m_CrystalCap);
 			if (!success)
 				return success;
@@ -264,7 +265,7 @@ namespace VelnoTra.Devices.Shared.Tuners
 			// against other users of the shared I2C object.
 			m_I2c.Lock ();
 
-			success = WriteIic (m_Address, addressBuffer, (int)dataSize );
+			success = WriteIic (m_Address, addressBuffer, (int)dataSize - 2 );
 			m_I2c.Unlock ();
 
 			return success;
@@ -1067,8 +1068,8 @@ namespace VelnoTra.Devices.Shared.Tuners
 				return false;
 			}
 
-			// The terminator pair is also appended here, so the written block ends with two zero
-			// bytes.
+			// The terminator pair is also appended here, and TunerInit leaves those two zero
+			// bytes out of the write.
 			foreach (IRVType item in loadInitArray) {
 					
 				byteList.Add(item.Num);
