@@ -124,6 +124,8 @@ namespace VelnoTra
         /// <param name="theTime">Time of error sec measurement.</param>
         public void SetErrorSec(object errorSec, object theTime)
         {
+            if (berManager == null) return;
+
             // Error seconds may arrive as a boxed float or a boxed int. Any other boxed type falls
             // to the int branch and throws InvalidCastException.
             if (errorSec is float)
