@@ -394,7 +394,7 @@ namespace VelnoTra
         /// <summary>
         /// Builds a fresh MasterSettings for the current device family and loads it from the
         /// per-device folder, named by serial number, or from the application folder when no device
-        /// is present. Any exception is swallowed, which leaves settings as far as it got.
+        /// is present. Any exception is shown to the user, and settings are left as far as they got.
         /// </summary>
         private void CollectSettings()
         {
@@ -444,8 +444,9 @@ namespace VelnoTra
                     this.settings.IsSystemDongled = false;
                 }
             }
-            catch
+            catch (Exception ex)
             {
+                MessageBox.Show("Settings could not be loaded: " + ex.Message);
             }
         }
 
