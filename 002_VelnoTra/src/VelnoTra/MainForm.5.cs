@@ -579,7 +579,7 @@ namespace VelnoTra
                 // A dot at index 0 cuts the remaining text down to its first character, which is
                 // that dot. The next pass then finds it again at index 0, so the loop never
                 // advances and never ends; version strings are expected to start with a digit.
-                dotIndex = version.IndexOf(".", dotIndex);
+                dotIndex = version.IndexOf(".");
                 if (dotIndex == 0)
                 {
                     version = version.Substring(0, 1);
