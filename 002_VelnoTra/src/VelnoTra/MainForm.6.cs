@@ -802,6 +802,9 @@ namespace VelnoTra
                         System.Diagnostics.Debug.WriteLine(ex.ToString());
 
                         System.Diagnostics.Debug.WriteLine("Error in OnThresholdPassed...");
+
+                        previousState[index] = singleAlarm[index];
+                        masterAlarmDisplay.AlarmIndicator = MasterAlarmIndicator;
                     }
                 }
             }
