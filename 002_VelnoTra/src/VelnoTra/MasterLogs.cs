@@ -82,13 +82,13 @@ namespace VelnoTra
 
         /// <summary>
         /// Returns the first registered control for the given reading, or null. The array is walked
-        /// from the start, so an empty slot before a match throws NullReferenceException.
+        /// from the start, and empty slots are skipped.
         /// </summary>
         private ILoggable GetHistogram(HistogramType histogram)
         {
             foreach (ILoggable loggable in this.Values)
             {
-                if (loggable.Option == histogram)
+                if ((loggable != null) && (loggable.Option == histogram))
                 {
                     return loggable;
                 }
