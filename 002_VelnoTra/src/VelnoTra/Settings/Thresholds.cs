@@ -46,6 +46,7 @@ namespace VelnoTra.Settings
             clone.Initialize(this.thresholder.Length);
 
             clone.type = this.type;
+            clone.Type = this.Type;
 
             for (int i = 0; i < this.thresholder.Length; i++)
             {
@@ -193,12 +194,11 @@ namespace VelnoTra.Settings
             }
 
             /// <summary>
-            /// Goes through SetThresholds, so cloning a Threshold whose type is TwoBoth, OneLow or
-            /// OneHigh throws.
+            /// Uses the copy constructor, so every type and all four limits are copied as they are.
             /// </summary>
             public object Clone()
             {
-                Threshold clone = new Threshold(type, lowFail, lowWarn, upperWarn, upperFail);
+                Threshold clone = new Threshold(this);
 
                 clone.enabled = enabled;
                 clone.history = history;
