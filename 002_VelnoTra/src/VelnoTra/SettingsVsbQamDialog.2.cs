@@ -30,28 +30,28 @@ namespace VelnoTra
 			TimeSpan PN23Time = new TimeSpan( 0, 0, (int)cs.BerSettings.TimeCollections[5].BerValuesAsSeconds );
 			TimeSpan BurstErrorTime = new TimeSpan(0, 0, (int)cs.BerSettings.TimeCollections[4].BerValuesAsSeconds);
 
-			// TimeSpan.Hours is only the hour component, so a window of a day or more loses its
-			// days here: 90000 s shows as 1 h, 0 min, 0 s.
-			txtBer1Hrs.Text = BerTime1.Hours.ToString( Types.VelnoTraCulture );
+			// The hours field shows the whole hours of the window, so a window of a day or more
+			// keeps its days as hours: 90000 s shows as 25 h, 0 min, 0 s.
+			txtBer1Hrs.Text = ((int)BerTime1.TotalHours).ToString( Types.VelnoTraCulture );
 			txtBer1Min.Text = BerTime1.Minutes.ToString( Types.VelnoTraCulture );
 			txtBer1Sec.Text = BerTime1.Seconds.ToString( Types.VelnoTraCulture );
-			txtBer2Hrs.Text = BerTime2.Hours.ToString( Types.VelnoTraCulture );
+			txtBer2Hrs.Text = ((int)BerTime2.TotalHours).ToString( Types.VelnoTraCulture );
 			txtBer2Min.Text = BerTime2.Minutes.ToString( Types.VelnoTraCulture );
 			txtBer2Sec.Text = BerTime2.Seconds.ToString( Types.VelnoTraCulture );
 
-			txtPERHrs.Text = PERTime.Hours.ToString( Types.VelnoTraCulture );
+			txtPERHrs.Text = ((int)PERTime.TotalHours).ToString( Types.VelnoTraCulture );
 			txtPERMin.Text = PERTime.Minutes.ToString( Types.VelnoTraCulture );
 			txtPERSec.Text = PERTime.Seconds.ToString( Types.VelnoTraCulture );
 
-			txtErrorHrs.Text = ErrorTime.Hours.ToString( Types.VelnoTraCulture );
+			txtErrorHrs.Text = ((int)ErrorTime.TotalHours).ToString( Types.VelnoTraCulture );
 			txtErrorMin.Text = ErrorTime.Minutes.ToString( Types.VelnoTraCulture );
 			txtErrorSec.Text = ErrorTime.Seconds.ToString( Types.VelnoTraCulture );
 
-			txtPN23Hrs.Text = PN23Time.Hours.ToString( Types.VelnoTraCulture );
+			txtPN23Hrs.Text = ((int)PN23Time.TotalHours).ToString( Types.VelnoTraCulture );
 			txtPN23Min.Text = PN23Time.Minutes.ToString( Types.VelnoTraCulture );
 			txtPN23Sec.Text = PN23Time.Seconds.ToString( Types.VelnoTraCulture );
 
-			txtBEHrs.Text = BurstErrorTime.Hours.ToString(Types.VelnoTraCulture);
+			txtBEHrs.Text = ((int)BurstErrorTime.TotalHours).ToString(Types.VelnoTraCulture);
 			txtBEMin.Text = BurstErrorTime.Minutes.ToString(Types.VelnoTraCulture);
 			txtBESec.Text = BurstErrorTime.Seconds.ToString(Types.VelnoTraCulture);
 		}
@@ -256,15 +256,17 @@ namespace VelnoTra
 				try
 				{
 					// The file is saved in a folder named by the device serial. An error in saving
-					// is swallowed, and it also skips the channel plan check below.
+					// is shown to the user, and it also skips the channel plan check below.
 					remoteSettings.SerializeCollection(Paths.Settings + @"\" + device.DeviceSerial, "settings" + SettingsExtention);
 					// The channel plan is flagged as changed only when the save succeeded and the
 					// plan name differs from the one the dialog opened with.
 					if (remoteSettings.CurrentPlan != origCurrentPlan)
 						channelPlanChanged = true;
 				}
-				catch 
+				catch (Exception ex)
 				{
+					MessageBox.Show("The settings could not be saved: " + ex.Message, "Save Failed",
+									MessageBoxButtons.OK);
 				}
 			}
 		}
