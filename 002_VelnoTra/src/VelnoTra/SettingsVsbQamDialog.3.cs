@@ -2,6 +2,7 @@ using System;
 using System.ComponentModel;
 using System.Windows.Forms;
 using System.IO;
+using System.Globalization;
 
 using VelnoTra.Settings;
 
@@ -427,7 +428,7 @@ namespace VelnoTra
                             try
                             {
                                 double carrierNoise;
-                                if (Double.TryParse(txtNoiseFloor.Text, out carrierNoise))
+                                if (Double.TryParse(txtNoiseFloor.Text, NumberStyles.Float | NumberStyles.AllowThousands, VelnoTra.Settings.Types.VelnoTraCulture, out carrierNoise))
                                 {
                                     channelPlan.CarrierSignal = (int)(carrierNoise * 1e6);
                                 }
