@@ -27,12 +27,24 @@ namespace Solvelix.Products.VelnoTra
 		[DllImport("GarleRioDetection.dll", ExactSpelling = true, CharSet = CharSet.Auto)]
 		public static extern bool     GARLERIO_DEVICE_Initialize();
 		/// <summary>
-		/// The marshaler copies the returned ANSI text into a managed string and then frees the
-		/// native pointer with CoTaskMemFree.
+		/// The returned ANSI text is copied into a managed string while the native buffer it
+		/// points into is still allocated.
 		/// </summary>
-		[DllImport("GarleRioDetection.dll", ExactSpelling = true, CharSet = CharSet.Auto)]
-		[return:MarshalAs(UnmanagedType.LPStr)]
-		public static extern string   GARLERIO_DEVICE_GetDeviceInfo([In] Int32 CardIndex,[In][MarshalAs(UnmanagedType.LPStr)]string returnBuffer, [In] Int32 length);
+		public static string   GARLERIO_DEVICE_GetDeviceInfo([In] Int32 CardIndex,[In][MarshalAs(UnmanagedType.LPStr)]string returnBuffer, [In] Int32 length)
+		{
+			IntPtr buffer = Marshal.AllocHGlobal(length);
+			try
+			{
+				IntPtr result = GetDeviceInfoNative(CardIndex, buffer, length);
+				return result == IntPtr.Zero ? null : Marshal.PtrToStringAnsi(result);
+			}
+			finally
+			{
+				Marshal.FreeHGlobal(buffer);
+			}
+		}
+		[DllImport("GarleRioDetection.dll", EntryPoint = "GARLERIO_DEVICE_GetDeviceInfo", ExactSpelling = true, CharSet = CharSet.Ansi)]
+		private static extern IntPtr GetDeviceInfoNative([In] Int32 CardIndex, IntPtr returnBuffer, [In] Int32 length);
 
 		#endregion
 	}
