@@ -94,6 +94,7 @@ namespace VelnoTraServer
 			}			
 			catch // An error occurred.
 			{
+				throw;
 			}
 		}
 
