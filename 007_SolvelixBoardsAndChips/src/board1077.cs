@@ -1277,11 +1277,16 @@ namespace Solvelix.BoardsAndChips
 			{
 				// The record call runs in finally, so it is attempted even after a directory
 				// error, and its result replaces the false that was set in the catch.
-				Resp = NativeMethods.ExecuteRecord(cardIndex, FileName, lngPackets);
+				try
+				{
+					Resp = NativeMethods.ExecuteRecord(cardIndex, FileName, lngPackets);
+				}
+				finally
+				{
+					mutex.ReleaseMutex();
+				}
 			}		
 			
-			mutex.ReleaseMutex();
-
 			return Resp;
 		}
 
