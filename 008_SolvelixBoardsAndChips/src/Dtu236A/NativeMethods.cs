@@ -36,10 +36,10 @@ namespace Solvelix.BoardsAndChips.Dtu236A
         [DllImport("Board1187.dll", ExactSpelling = true, CharSet = CharSet.Auto)]
         public static extern short B1187GetAdcTemperature([In] int CardIndex);
         /// <summary>
-        /// The U1 attribute here sits on an int return, which does not match the declared type.
+        /// The I4 attribute here sits on an int return, which matches the declared type.
         /// Treat this signature with care when changing it.
         /// </summary>
-        [return: MarshalAs(UnmanagedType.U1)]
+        [return: MarshalAs(UnmanagedType.I4)]
         [DllImport("Board1187.dll", ExactSpelling = true, CharSet = CharSet.Auto)]
         public static extern int B1187GetIoRfAttenuation([In] int CardIndex);
         [DllImport("Board1187.dll", ExactSpelling = true, CharSet = CharSet.Auto)]
@@ -83,13 +83,12 @@ namespace Solvelix.BoardsAndChips.Dtu236A
         [DllImport("Board1187.dll", ExactSpelling = true, CharSet = CharSet.Auto)]
         public static extern bool B1187DacSetAGC([In] int CardIndex, [In] short Level);
         /// <summary>
-        /// No per-parameter string marshalling is set, so with CharSet.Auto the FileName string is
-        /// marshalled under the class-level auto rule. On Windows NT that means UTF-16, unlike the
-        /// LPStr strings elsewhere in this class.
+        /// The FileName string is marshalled as an ANSI LPStr, like the other LPStr strings
+        /// elsewhere in this class.
         /// </summary>
         [return: MarshalAs(UnmanagedType.U1)]
         [DllImport("Board1187.dll", ExactSpelling = true, CharSet = CharSet.Auto)]
-        public static extern bool B1187DemodSetProgram([In] int CardIndex, string FileName);
+        public static extern bool B1187DemodSetProgram([In] int CardIndex, [MarshalAs(UnmanagedType.LPStr)] string FileName);
         [return: MarshalAs(UnmanagedType.U1)]
         [DllImport("Board1187.dll", ExactSpelling = true, CharSet = CharSet.Auto)]
         public static extern bool B1187GetDemodStatusQSR([In] int CardIndex);
@@ -286,10 +285,10 @@ namespace Solvelix.BoardsAndChips.Dtu236A
         [DllImport("Board1187.dll", ExactSpelling = true, CharSet = CharSet.Auto)]
         public static extern bool B1187SetChannelBandwidth([In] int CardIndex, [Out] byte Bandwidth);
         /// <summary>
-        /// U8 is applied to a byte return, which does not match the declared type. Treat this
+        /// U1 is applied to a byte return, which matches the declared type. Treat this
         /// signature with care when changing it.
         /// </summary>
-        [return: MarshalAs(UnmanagedType.U8)]
+        [return: MarshalAs(UnmanagedType.U1)]
         [DllImport("Board1187.dll", ExactSpelling = true, CharSet = CharSet.Auto)]
         public static extern byte B1187GetChannelBandwidth([In] int CardIndex);
         [return: MarshalAs(UnmanagedType.U1)]
