@@ -71,9 +71,9 @@ namespace Solvelix.BoardsAndChips
             //Jira 421, changed to the second value + rangeTolerance instead of assumed 10 from experimental 
             if (rfAgc > m_rfPoints[m_rfPoints.Length - 1].UpperBound + m_rfPoints[m_rfPoints.Length - 1].RangeTolerance && m_ifPoints !=null)
             {
-                // Only move 1 uses the down tables; -1 or any other nonzero value uses the rising
-                // ones.
-                if (move == 1)
+                // Only move 1 uses the down tables, when present; -1 or any other nonzero value
+                // uses the rising ones.
+                if (move == 1 && m_ifPointsDown != null)
                 {
                     point = m_ifPointsDown;
                 }
