@@ -45,9 +45,9 @@ namespace Solvelix.BoardsAndChips.RFXDevice
                             // Magnitudes are written over indices 0 to 15, which sit below the
                             // source indices still to be read, so no unread input is lost.
                             echoTapsData[i * 4 + j] = Convert.ToInt16((ComplexMagnitude(echoTapsData[i * 16 + j + 8], echoTapsData[i * 16 + j]) * EqPower));
-                            // Entries in row 3 and column 3 are stored but left out of the power
-                            // sum.
-                            if (i != 3 && j != 3)
+                            // The reference entry at row 3, column 3 is stored but left out of the
+                            // power sum.
+                            if (i != 3 || j != 3)
                             {
                                 eqEchoPower += Math.Pow(echoTapsData[i * 4 + j], 2.0);
                             }
@@ -128,7 +128,7 @@ namespace Solvelix.BoardsAndChips.RFXDevice
                         // X axis points
                         ChartData[i, 0] = (short)((short)(i - 15) / (symbolRate / 1000000 * 2.0));
                         // Y axis points
-                        ChartData[i, 1] = (short)EqTapsData[i];
+                        ChartData[i, 1] = echoTaps[i];
                     }
                 }
                 else
