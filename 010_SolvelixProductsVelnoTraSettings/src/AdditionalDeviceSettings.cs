@@ -16,10 +16,10 @@ namespace Solvelix.Products.VelnoTra.Settings
 		#region ICloneable Members
 
 		/// <summary>
-		/// The base clone always returns null. The Board1077 version hides this one with new, so a
-		/// call made through an AdditionalDeviceSettings reference still returns null.
+		/// The base clone always returns null. The Board1077 version overrides this one, so a
+		/// call made through an AdditionalDeviceSettings reference returns its copy.
 		/// </summary>
-		public object Clone()
+		public virtual object Clone()
 		{
 			return null;
 		}
@@ -105,10 +105,10 @@ namespace Solvelix.Products.VelnoTra.Settings
 		#region ICloneable Members
 
 		/// <summary>
-		/// Hides the base Clone rather than overriding it, so it runs only when called through a
+		/// Overrides the base Clone, so it runs whether called through a base, interface or
 		/// Board1077AdditionalDeviceSettings reference.
 		/// </summary>
-		public new object Clone()
+		public override object Clone()
 		{
 			return new Board1077AdditionalDeviceSettings(
 				hierarchy, 
