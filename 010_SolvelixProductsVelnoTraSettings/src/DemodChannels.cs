@@ -202,14 +202,28 @@ namespace Solvelix.Products.VelnoTra.Settings
 		}
 
 		#region System.ICloneable Method Overriden Commands
+		private CofdmDemodChannel(
+			Types.Bandwidth bandwidth,
+			Types.ModulationType modulationType,
+			string channelNumber,
+			int frequency,
+			string description,
+			Types.DifferentialDecoder differentialDecoder,
+			byte channelWidth,
+			long symbolRate ) : base( modulationType, channelNumber, frequency, description, differentialDecoder, channelWidth, symbolRate )
+		{
+			this.bandwidth = bandwidth;
+		}
+
 		/// <summary>
-		/// Uses the five-argument base constructor, so the clone gets the default
-		/// DifferentialDecoder, channel width and symbol rate instead of this channel's values.
+		/// Uses the full base constructor, so the clone keeps this channel's
+		/// DifferentialDecoder, channel width and symbol rate.
 		/// </summary>
 		public override object Clone( )
 		{
 			CofdmDemodChannel cNewDemodChannel = 
-				new CofdmDemodChannel( bandwidth, ModulationType, ChannelNumber, Frequency, Description );
+				new CofdmDemodChannel( bandwidth, ModulationType, ChannelNumber, Frequency, Description,
+					DifferentialDecoder, ChannelBandwidth, SymbolRate );
 
 			return cNewDemodChannel;
 		}
