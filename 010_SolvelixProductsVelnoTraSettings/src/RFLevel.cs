@@ -37,13 +37,13 @@ namespace Solvelix.Products.VelnoTra.Settings
             switch (oldType)
             {
                 case Types.LevelMeasurementUnits.dBm:
-                    // convert to dBm or dBmV
-                    if (newType == Types.LevelMeasurementUnits.dBm)
+                    // convert to dBmV or dBuV
+                    if (newType == Types.LevelMeasurementUnits.dBmV)
                     {
                         ohm *= -1;
                         st = ohm;
                     }
-                    else
+                    else if (newType == Types.LevelMeasurementUnits.dBuV)
                     {
                         ohm *= -1;
                         st = ohm - MEASURE_DBUV;
