@@ -197,6 +197,7 @@ namespace Solvelix.Products.VelnoTra.Settings
 			this.thresholds = mySettings.thresholds;
 			this.logPath = mySettings.logPath;
 			this.LimitMeasureUnits = mySettings.LimitMeasureUnits;
+			this.DeviceOhm = mySettings.DeviceOhm;
 			this.DeviceSettings = mySettings.DeviceSettings; 
 		}
 		#endregion
