@@ -337,6 +337,8 @@ namespace VelnoTra.Components
 
                 isDirty = true;
                 this.rfmDevice.GetEqEchoGridRange(ref nLower, ref nCount, IsQam);
+                if (nLower < nCount)
+                    SetGridRange(nLower, nCount);
                 tChart2.Series[0].Clear();
                 // Length counts all cells, so halving gives rows: a 10x2 array yields 10 bars.
                 for (int i = 0; i < echoChartData.Length / 2; i++)
