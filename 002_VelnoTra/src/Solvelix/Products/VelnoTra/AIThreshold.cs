@@ -593,7 +593,7 @@ namespace Solvelix.Products.VelnoTra
 	
 		private void chkEnable_CheckedChanged(object sender, System.EventArgs e)
 		{
-			EnableButtons(chkEnable.Checked);
+			UpdateEnabled();
 		}
 
         private void EnableButtons(bool enable)
@@ -839,7 +839,7 @@ namespace Solvelix.Products.VelnoTra
 
 		private void chkEnable_CheckedChanged(object sender, System.EventArgs e)
 		{
-			EnableButtons(chkEnable.Checked);
+			UpdateEnabled();
 		}
 
 		private void EnableButtons(bool enable)

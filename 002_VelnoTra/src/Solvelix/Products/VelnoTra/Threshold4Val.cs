@@ -350,8 +350,8 @@ namespace Solvelix.Products.VelnoTra
         private void chkEnable_CheckedChanged(object sender, System.EventArgs e)
         {
             // This runs on every Checked change, including one made through the Enable property,
-            // and does not look at chkEnable.Enabled.
-            EnableButtons(chkEnable.Checked);
+            // and applies whether chkEnable is enabled too, through UpdateEnabled.
+            UpdateEnabled();
         }
 
         private void EnableButtons(System.Boolean enable)
