@@ -937,6 +937,10 @@ namespace Solvelix.Products.VelnoTra
 		/// <param name="errorSec"></param>
 		public void SetErrorSec(object errorSec, object theTime) 
 		{
+			// return if ber manager is null
+			if(myBerManager == null)
+				return;
+
 			// The error second count may arrive as a float or an int, depending on the source.
 			if ( errorSec is System.Single )
 			{
