@@ -243,8 +243,8 @@ namespace Solvelix.Products.VelnoTra.Settings
 			public Threshold[] threshold;
 
         /// <summary>
-        /// Written only by Clone; the Type property uses its own backing field, so the type value
-        /// is not carried across here.
+        /// Written only by Clone; the Type property uses its own backing field, which Clone copies
+        /// too.
         /// </summary>
         private eType type;
         /// <summary>
@@ -275,6 +275,7 @@ namespace Solvelix.Products.VelnoTra.Settings
             clone.Initialize(this.thresholder.Length);
 
             clone.type = this.type;
+            clone.Type = this.Type;
 
             for (int i = 0; i < this.thresholder.Length; i++)
             {
