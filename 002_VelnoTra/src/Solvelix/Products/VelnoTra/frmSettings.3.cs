@@ -252,22 +252,22 @@ namespace Solvelix.Products.VelnoTra
       TimeSpan timeSpan4 = new TimeSpan(0, 0, (int) cs.berResetWindow.TimeCollections[3].BerValuesAsSeconds);
       TimeSpan timeSpan5 = new TimeSpan(0, 0, (int) cs.berResetWindow.TimeCollections[5].BerValuesAsSeconds);
       TimeSpan timeSpan6 = new TimeSpan(0, 0, (int) cs.berResetWindow.TimeCollections[4].BerValuesAsSeconds);
-      this.txtPreFECHrs.Text = timeSpan1.Hours.ToString((IFormatProvider) Types.VelnoTraCulture);
+      this.txtPreFECHrs.Text = ((int) timeSpan1.TotalHours).ToString((IFormatProvider) Types.VelnoTraCulture);
       this.txtPreFECMin.Text = timeSpan1.Minutes.ToString((IFormatProvider) Types.VelnoTraCulture);
       this.txtPreFECSec.Text = timeSpan1.Seconds.ToString((IFormatProvider) Types.VelnoTraCulture);
-      this.txtPostFECHrs.Text = timeSpan2.Hours.ToString((IFormatProvider) Types.VelnoTraCulture);
+      this.txtPostFECHrs.Text = ((int) timeSpan2.TotalHours).ToString((IFormatProvider) Types.VelnoTraCulture);
       this.txtPostFECMin.Text = timeSpan2.Minutes.ToString((IFormatProvider) Types.VelnoTraCulture);
       this.txtPostFECSec.Text = timeSpan2.Seconds.ToString((IFormatProvider) Types.VelnoTraCulture);
-      this.txtPERHrs.Text = timeSpan3.Hours.ToString((IFormatProvider) Types.VelnoTraCulture);
+      this.txtPERHrs.Text = ((int) timeSpan3.TotalHours).ToString((IFormatProvider) Types.VelnoTraCulture);
       this.txtPERMin.Text = timeSpan3.Minutes.ToString((IFormatProvider) Types.VelnoTraCulture);
       this.txtPERSec.Text = timeSpan3.Seconds.ToString((IFormatProvider) Types.VelnoTraCulture);
-      this.txtErrorHrs.Text = timeSpan4.Hours.ToString((IFormatProvider) Types.VelnoTraCulture);
+      this.txtErrorHrs.Text = ((int) timeSpan4.TotalHours).ToString((IFormatProvider) Types.VelnoTraCulture);
       this.txtErrorMin.Text = timeSpan4.Minutes.ToString((IFormatProvider) Types.VelnoTraCulture);
       this.txtErrorSec.Text = timeSpan4.Seconds.ToString((IFormatProvider) Types.VelnoTraCulture);
-      this.txtPN23Hrs.Text = timeSpan5.Hours.ToString((IFormatProvider) Types.VelnoTraCulture);
+      this.txtPN23Hrs.Text = ((int) timeSpan5.TotalHours).ToString((IFormatProvider) Types.VelnoTraCulture);
       this.txtPN23Min.Text = timeSpan5.Minutes.ToString((IFormatProvider) Types.VelnoTraCulture);
       this.txtPN23Sec.Text = timeSpan5.Seconds.ToString((IFormatProvider) Types.VelnoTraCulture);
-      this.txtBEHrs.Text = timeSpan6.Hours.ToString((IFormatProvider) Types.VelnoTraCulture);
+      this.txtBEHrs.Text = ((int) timeSpan6.TotalHours).ToString((IFormatProvider) Types.VelnoTraCulture);
       this.txtBEMin.Text = timeSpan6.Minutes.ToString((IFormatProvider) Types.VelnoTraCulture);
       this.txtBESec.Text = timeSpan6.Seconds.ToString((IFormatProvider) Types.VelnoTraCulture);
     }
@@ -409,6 +409,7 @@ namespace Solvelix.Products.VelnoTra
       }
       catch
       {
+        MessageBox.Show("The device settings could not be saved.", "Save Failed", MessageBoxButtons.OK, MessageBoxIcon.Error);
       }
     }
 

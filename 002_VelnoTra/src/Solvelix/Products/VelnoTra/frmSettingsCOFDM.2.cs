@@ -679,19 +679,19 @@ namespace Solvelix.Products.VelnoTra
          TimeSpan last = new TimeSpan(0, 0, (int) cs.berResetWindow.TimeCollections[5].BerValuesAsSeconds);
          TimeSpan elapsed = new TimeSpan(0, 0, (int) cs.berResetWindow.TimeCollections[4].BerValuesAsSeconds);
             
-         this.txtPreFECHrs.Text = prefec.Hours.ToString(VelnoTraCulture);
+         this.txtPreFECHrs.Text = ((int) prefec.TotalHours).ToString(VelnoTraCulture);
          this.txtPreFECMin.Text = prefec.Minutes.ToString(VelnoTraCulture);
          this.txtPreFECSec.Text = prefec.Seconds.ToString(VelnoTraCulture);
 
-         this.txtPostFECHrs.Text = postfec.Hours.ToString(VelnoTraCulture);
+         this.txtPostFECHrs.Text = ((int) postfec.TotalHours).ToString(VelnoTraCulture);
          this.txtPostFECMin.Text = postfec.Minutes.ToString(VelnoTraCulture);
          this.txtPostFECSec.Text = postfec.Seconds.ToString(VelnoTraCulture);
 
-         this.txtPERHrs.Text = per.Hours.ToString(VelnoTraCulture);
+         this.txtPERHrs.Text = ((int) per.TotalHours).ToString(VelnoTraCulture);
          this.txtPERMin.Text = per.Minutes.ToString(VelnoTraCulture);
          this.txtPERSec.Text = per.Seconds.ToString(VelnoTraCulture);
 
-         this.txtErrorHrs.Text = errorsec.Hours.ToString(VelnoTraCulture);
+         this.txtErrorHrs.Text = ((int) errorsec.TotalHours).ToString(VelnoTraCulture);
          this.txtErrorMin.Text = errorsec.Minutes.ToString(VelnoTraCulture);
          this.txtErrorSec.Text = errorsec.Seconds.ToString(VelnoTraCulture);
       }
