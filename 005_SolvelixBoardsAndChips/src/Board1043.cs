@@ -1118,10 +1118,15 @@ namespace Solvelix.BoardsAndChips
             }
             finally
             {
-                functionReturnValue = Board1043API.B1043ExecuteRecord(m_CardIndex, FileName, lngPackets);
+                try
+                {
+                    functionReturnValue = Board1043API.B1043ExecuteRecord(m_CardIndex, FileName, lngPackets);
+                }
+                finally
+                {
+                    mutex.ReleaseMutex();
+                }
             }
-
-            mutex.ReleaseMutex();
             return functionReturnValue;
         }
 

@@ -889,9 +889,15 @@ namespace Solvelix.BoardsAndChips
             {
                 // The record call is in finally, so recording starts even if directory creation
                 // failed. Its result overwrites the flag set in the catch block.
-                flag = Board1049API.B1049ExecuteRecord(this.m_CardIndex, FileName, lngPackets);
+                try
+                {
+                    flag = Board1049API.B1049ExecuteRecord(this.m_CardIndex, FileName, lngPackets);
+                }
+                finally
+                {
+                    this.mutex.ReleaseMutex();
+                }
             }
-            this.mutex.ReleaseMutex();
             return flag;
         }
 

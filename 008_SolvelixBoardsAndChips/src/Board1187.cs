@@ -638,9 +638,15 @@ namespace Solvelix.BoardsAndChips
             }
             finally
             {
-                flag = NativeMethods.B1187ExecuteRecord(this.m_CardIndex, FileName, lngPackets);
+                try
+                {
+                    flag = NativeMethods.B1187ExecuteRecord(this.m_CardIndex, FileName, lngPackets);
+                }
+                finally
+                {
+                    this.mutex.ReleaseMutex();
+                }
             }
-            this.mutex.ReleaseMutex();
             return flag;
         }
 
