@@ -140,6 +140,11 @@ namespace VelnoTra.Components.Shared
             }
         }
 
+        public override void Write(char value)
+        {
+            this.Write(new char[] { value }, 0, 1);
+        }
+
         public override void Write(char[] buffer, int index, int count)
         {
             // Invoke blocks the calling thread until the UI thread appends the text. It throws if
