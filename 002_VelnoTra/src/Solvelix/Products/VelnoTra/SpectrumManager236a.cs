@@ -368,9 +368,12 @@ namespace Solvelix.Products.VelnoTra
             index = 0;
 
             // Reset the zoom level
-            displayObj.Chart.Chart.Zoom.Undo();
-            displayObj.Chart.Chart.Series[0].Clear();
-            displayObj.Chart.Chart.Series[1].Clear();
+            RunOnUi(delegate(object state)
+            {
+              displayObj.Chart.Chart.Zoom.Undo();
+              displayObj.Chart.Chart.Series[0].Clear();
+              displayObj.Chart.Chart.Series[1].Clear();
+            });
             Application.DoEvents();
           }
 
@@ -392,11 +395,14 @@ namespace Solvelix.Products.VelnoTra
                   rfxDevice.SetMeasurementFrequency(FCCFreqs[0] + offset);
 
                   // Reset the color of the points and fire a repaint
-                  displayObj.Chart.Chart.Series[1].ColorEach = true;
-                  // Every point is recoloured blue at the start of each cycle. DrawPoint can then
-                  // mark the current pass against the previous one.
-                  for (int i = 0; i < displayObj.Chart.Chart.Series[1].Colors.Count; i++) { displayObj.Chart.Chart.Series[1].Colors[i] = Color.Blue; }
-                  displayObj.Chart.Chart.Series[1].Repaint();
+                  RunOnUi(delegate(object state)
+                  {
+                    displayObj.Chart.Chart.Series[1].ColorEach = true;
+                    // Every point is recoloured blue at the start of each cycle. DrawPoint can then
+                    // mark the current pass against the previous one.
+                    for (int i = 0; i < displayObj.Chart.Chart.Series[1].Colors.Count; i++) { displayObj.Chart.Chart.Series[1].Colors[i] = Color.Blue; }
+                    displayObj.Chart.Chart.Series[1].Repaint();
+                  });
 
                   // Start the sequence back at the beginning
                   index = 0;
@@ -419,12 +425,15 @@ namespace Solvelix.Products.VelnoTra
                   rfxDevice.SetMeasurementFrequency(freq + offset - PILOT_OFFSET);
 
                   // Reset the color of the points and fire a repaint
-                  for (int i = 0; i < displayObj.Chart.Chart.Series.Count; i++)
+                  RunOnUi(delegate(object state)
                   {
-                    displayObj.Chart.Chart.Series[i].ColorEach = true;
-                    for (int j = 0; j < displayObj.Chart.Chart.Series[i].Colors.Count; j++) { displayObj.Chart.Chart.Series[i].Colors[j] = Color.Blue; }
-                    displayObj.Chart.Chart.Series[i].Repaint();
-                  }
+                    for (int i = 0; i < displayObj.Chart.Chart.Series.Count; i++)
+                    {
+                      displayObj.Chart.Chart.Series[i].ColorEach = true;
+                      for (int j = 0; j < displayObj.Chart.Chart.Series[i].Colors.Count; j++) { displayObj.Chart.Chart.Series[i].Colors[j] = Color.Blue; }
+                      displayObj.Chart.Chart.Series[i].Repaint();
+                    }
+                  });
 
                   index = 0;
                 }
