@@ -271,6 +271,10 @@ namespace Solvelix.Products.VelnoTra
                 // SelectedValue must be a TimeSpan, because the cast throws otherwise.
                 remoteSettings.alarmSettings.StoreFor = (TimeSpan)cmbStoreAlarmLog.SelectedValue;
             }
+            if ((int)cmbAlarmInterval.Tag != cmbAlarmInterval.SelectedIndex && cmbAlarmInterval.Enabled)
+            {
+                remoteSettings.alarmSettings.Interval = (TimeSpan)cmbAlarmInterval.SelectedValue;
+            }
         }
 
         private void GetLogSettings()

@@ -89,6 +89,7 @@ namespace Solvelix.Products.VelnoTra
             cmbMirroring.Tag = cmbMirroring.SelectedIndex;
 			chkEnableAlarmLog.Tag = chkEnableAlarmLog.Checked;
 			cmbStoreAlarmLog.Tag = cmbStoreAlarmLog.SelectedIndex;
+			cmbAlarmInterval.Tag = cmbAlarmInterval.SelectedIndex;
 			
 			cloneThresholds[0] = (Thresholds)localThresholds[0].Clone();
 			cloneThresholds[1] = (Thresholds)localThresholds[1].Clone();
