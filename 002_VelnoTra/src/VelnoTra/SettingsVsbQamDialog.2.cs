@@ -285,6 +285,10 @@ namespace VelnoTra
 			{
 				remoteSettings.alarmSettings.StoreFor = (TimeSpan)cmbStoreAlarmLog.SelectedValue;
 			}
+			if ((int)cmbAlarmInterval.Tag != cmbAlarmInterval.SelectedIndex)
+			{
+				remoteSettings.alarmSettings.Interval = (TimeSpan)cmbAlarmInterval.SelectedValue;
+			}
 		}
 
 		private void GetLogSettings()

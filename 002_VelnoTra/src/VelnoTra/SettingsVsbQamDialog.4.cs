@@ -209,6 +209,7 @@ namespace VelnoTra
 			// Alarm Log.
 			chkEnableAlarmLog.Tag = chkEnableAlarmLog.Checked;
 			cmbStoreAlarmLog.Tag = cmbStoreAlarmLog.SelectedIndex;
+			cmbAlarmInterval.Tag = cmbAlarmInterval.SelectedIndex;
 
 			// Each threshold is deep-copied. Edits to localThresholds then leave the copy that
 			// cancel restores untouched. cloneThresholds must be at least as long as
