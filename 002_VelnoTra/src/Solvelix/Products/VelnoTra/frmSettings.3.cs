@@ -378,7 +378,14 @@ namespace Solvelix.Products.VelnoTra
     {
       this.GetAlarmSettings();
       this.GetLogSettings();
-      this.GetBerResetWindow();
+      try
+      {
+        this.GetBerResetWindow();
+      }
+      catch (FormatException)
+      {
+        MessageBox.Show("A reset window value is not a valid number and was not changed.", "Invalid Reset Window", MessageBoxButtons.OK, MessageBoxIcon.Warning);
+      }
       this.GetTestPointParameters();
       // Limits are converted back to the stored base unit. No offset is used for dBmV, the dBuV
       // offset is negated, and for dBm the offset depends on whether the device is set to 75 or 50
