@@ -450,9 +450,11 @@ namespace Solvelix.Products.VelnoTra
             {
                 remoteIO.DeleteFile(cPlan.DefaultDir + "\\" + Types.AIPath + lstProfiles.Text + Types.A2ext);
                 ResetProfile();
+                // deleteFlag is set before the list is rebuilt and again before SelectedIndex
+                // changes below, because both raise SelectedIndexChanged, and the handler must skip
+                // the update and save of the deleted profile.
+                deleteFlag = true;
                 RedisplayList("profiles");
-                // This is set after the list is rebuilt, so the selection change raised by
-                // SelectedIndex = 0 skips the update and save of the deleted profile.
                 deleteFlag = true;
                 if (lstProfiles.Items.Count <= 0)
                 {
