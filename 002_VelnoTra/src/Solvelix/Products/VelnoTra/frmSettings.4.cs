@@ -492,6 +492,8 @@ namespace Solvelix.Products.VelnoTra
                 if (remoteIO.FileExists(newNamePath))			//Delete old file (if already existed) before 
                     remoteIO.DeleteFile(newNamePath);           //MOVE or else you'll get an exception.
                 remoteIO.Move(fullNamePath, newNamePath);       //Rename it.
+                // Pending edits are saved under the new name when the renamed item is selected.
+                prevChanPlan = editPlan.ChangePlan.ToString(Types.VelnoTraCulture);
                 RedisplayList("plans");
                 lstChannelPlan.SelectedItem = editPlan.ChangePlan.ToString(Types.VelnoTraCulture);
             }
