@@ -276,10 +276,12 @@ namespace Solvelix.Products.VelnoTra
           // count samples above BurstErrs, which starts at 10.
           float errorSec = m_errorCollections[3].GetUErrorSecs(0);
           float burstESSec = m_errorCollections[4].GetUErrorSecs(m_burstErrs);
-          double preFec_BER = Math.Abs(preFecErrors / Tools.NotZero(preFecSecs));
-          double postFec_BER = Math.Abs(postFecErrors / Tools.NotZero(postFecSecs));
-          double per_BER = Math.Abs((double)perErrors / (double)Tools.NotZero(perSecs) );
-          double PN23_BER = Math.Abs(PN23Errors / Tools.NotZero(PN23Secs));
+          // The sums cover at most the window, so they are divided by the window once more
+          // time than that has passed since the reset.
+          double preFec_BER = Math.Abs(preFecErrors / Tools.NotZero(Math.Min(preFecSecs, (int)m_resetTimePreFEC.TotalSeconds)));
+          double postFec_BER = Math.Abs(postFecErrors / Tools.NotZero(Math.Min(postFecSecs, (int)m_resetTimePostFEC.TotalSeconds)));
+          double per_BER = Math.Abs((double)perErrors / (double)Tools.NotZero(Math.Min(perSecs, (int)m_resetTimePER.TotalSeconds)) );
+          double PN23_BER = Math.Abs(PN23Errors / Tools.NotZero(Math.Min(PN23Secs, (int)m_resetTimePN23.TotalSeconds)));
           // Invoke marshals each update onto the UI thread and blocks until it is done. All
           // failures, including a closed form, are swallowed so the loop keeps running.
           try
