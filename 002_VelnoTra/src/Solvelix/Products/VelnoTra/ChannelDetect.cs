@@ -97,9 +97,9 @@ namespace Solvelix.Products.VelnoTra
 						currentChannelNumber = idx;
 						DemodChannel channel = plan[idx];
 						// InspectChannel returns false only when a device call throws, and then
-						// the same channel is retried every 5 seconds. The remove flag is valid
-						// only after a true return.
-						while (!InspectChannel(ref channel, out remove)) // while tuning not successful
+						// the same channel is retried every 5 seconds until it succeeds or the user
+						// cancels. The remove flag is valid only after a true return.
+						while (!InspectChannel(ref channel, out remove) && !this.inspectionComplete) // while tuning not successful
 						{
 							// RemotingException - means the RFX went to sleep
 							// let's just sleep this thread for a little bit to see if the RFX wakes back up?
