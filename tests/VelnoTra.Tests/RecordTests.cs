@@ -85,5 +85,21 @@ namespace VelnoTra.Tests
             Assert.True(Find<Button>("cmdRecord").Enabled);
             Assert.False(Find<Button>("cmdStop").Enabled);
         }
+
+        /// <summary>
+        /// The longest recording of a 256-QAM channel holds more packets than an int: its size is
+        /// still the packets that time takes.
+        /// </summary>
+        [Fact]
+        public void TheLongestRecordingAtAHighBitrateShowsItsWholeSize()
+        {
+            prompt.UpdateBitrates(38810700);
+            Find<TextBox>("txtHours").Text = "23";
+            Find<TextBox>("txtMin").Text = "59";
+            Find<TextBox>("txtSec").Text = "59";
+
+            double packets = Math.Round(86399 * (38810700 / 8.0 / 188));
+            Assert.Equal((packets * 188 / 1024 / 1024).ToString("0.00", Types.VelnoTraCulture), Find<Label>("lblSize").Text);
+        }
     }
 }

@@ -231,6 +231,8 @@ namespace VelnoTra.Tests
             Assert.Equal("-63.75", rfLevel.Low);
             rfLevel.High = "-30";
             Find<TextBox>(form, "txtPreFECMin").Text = "2";
+            Find<TextBox>(form, "txtPostFECHrs").Text = "25";
+            Find<ComboBox>(form, "cmbAlarmInterval").SelectedIndex = 6;
             Find<CheckBox>(form, "chkEnableLog").Checked = true;
             Find<CheckBox>(form, "chkTestPointEnabled").Checked = true;
             Find<NumericUpDown>(form, "nudTestPointOffset").Value = 12;
@@ -241,6 +243,7 @@ namespace VelnoTra.Tests
             Assert.Equal(-30 + RFLevel.MEASURE_75OHM, level.UpperFail, 6);
             Assert.Equal(-15, level.LowFail, 6);
             Assert.Equal(120, form.Settings.berResetWindow.TimeCollections[(int)Types.BerType.PreFec].BerValuesAsSeconds);
+            Assert.Equal(TimeSpan.FromMinutes(30), form.Settings.alarmSettings.Interval);
             Assert.True(form.Settings.logSettings.LogEnabled);
             Assert.Equal("Cable", form.Settings.CurrentPlan);
             Assert.True(client.TestPointModeEnabled);
@@ -253,6 +256,7 @@ namespace VelnoTra.Tests
             Assert.Equal("-63.75", Find<Threshold4Val>(again, "v4tRFLevel").Low);
             Assert.Equal("-30", Find<Threshold4Val>(again, "v4tRFLevel").High);
             Assert.Equal("2", Find<TextBox>(again, "txtPreFECMin").Text);
+            Assert.Equal("25", Find<TextBox>(again, "txtPostFECHrs").Text);
             Assert.True(Find<CheckBox>(again, "chkEnableLog").Checked);
             Assert.True(Find<CheckBox>(again, "chkTestPointEnabled").Checked);
             Assert.Equal(12, Find<NumericUpDown>(again, "nudTestPointOffset").Value);

@@ -42,7 +42,7 @@ namespace VelnoTra.Tests
         [Fact]
         public void ThresholdsAreSavedAndLoadedBackWithTheSettings()
         {
-            MasterSettings settings = new MasterSettings { CurrentPlan = "Cable", LimitMeasureUnits = Types.LevelMeasurementUnits.dBuV };
+            MasterSettings settings = new MasterSettings { CurrentPlan = "Cable", LimitMeasureUnits = Types.LevelMeasurementUnits.dBuV, DeviceOhm = Types.DeviceOhm.Device50Ohm };
             settings.thresholds[0].Initialize((int)Types.ThresholdType.Count);
             Thresholds.Threshold mer = settings.thresholds[0].thresholder[(int)Types.ThresholdType.Mer];
             mer.OptionName = "MER";
@@ -57,6 +57,7 @@ namespace VelnoTra.Tests
 
             Assert.Equal("Cable", loaded.CurrentPlan);
             Assert.Equal(Types.LevelMeasurementUnits.dBuV, loaded.LimitMeasureUnits);
+            Assert.Equal(Types.DeviceOhm.Device50Ohm, loaded.DeviceOhm);
             Thresholds.Threshold back = loaded.thresholds[0].thresholder[(int)Types.ThresholdType.Mer];
             Assert.Equal("MER", back.OptionName);
             Assert.True(back.Enabled);
@@ -160,6 +161,8 @@ namespace VelnoTra.Tests
             Assert.Equal(37, RFLevel.convertDbm2Dbmv(Types.DeviceOhm.Device50Ohm, -10), 6);
             Assert.Equal(108.75, RFLevel.convertDbm2Dbuv(Types.DeviceOhm.Device75Ohm, 0), 6);
             Assert.Equal(-60, RFLevel.getConversion(Types.LevelMeasurementUnits.dBmV, Types.LevelMeasurementUnits.dBuV, Types.DeviceOhm.Device75Ohm), 6);
+            Assert.Equal(-48.75, RFLevel.getConversion(Types.LevelMeasurementUnits.dBm, Types.LevelMeasurementUnits.dBmV, Types.DeviceOhm.Device75Ohm), 6);
+            Assert.Equal(-108.75, RFLevel.getConversion(Types.LevelMeasurementUnits.dBm, Types.LevelMeasurementUnits.dBuV, Types.DeviceOhm.Device75Ohm), 6);
         }
 
         internal static void WriteTemplate(string dir, string name, params DemodChannel[] channels)
