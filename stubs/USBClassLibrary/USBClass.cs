@@ -1,5 +1,5 @@
 // Stand-in for USBClassLibrary.USBClass, the outside USB detection library the service controller
-// (004, frmMessageDispatcher) uses on Windows. It holds only the members the controller calls.
+// (VelnoTraServiceController, frmMessageDispatcher) uses on Windows. It holds only the members the controller calls.
 // Device-change messages (WM_DEVICECHANGE) that reach the registered window raise USBDeviceAttached
 // and USBDeviceRemoved; GetUSBDevice looks the device up in Linux's /sys/bus/usb/devices.
 using System;

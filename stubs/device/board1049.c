@@ -1,5 +1,5 @@
 /*
- * Stand-in for Board1049.dll, the native driver of the DTU-234 board (Board1049 in 006):
+ * Stand-in for Board1049.dll, the native driver of the DTU-234 board (Board1049 in Solvelix.BoardsAndChips.Board1049):
  * edge.c with its entry points named B1049...; built with device.c into libBoard1049.so.
  */
 #define FN(name) B1049##name

@@ -1,5 +1,5 @@
 /*
- * Stand-in for Board1077.dll, the native driver of the COFDM board (Board1077 in 007): the
+ * Stand-in for Board1077.dll, the native driver of the COFDM board (Board1077 in Solvelix.BoardsAndChips.Board1077): the
  * functions Board1077.NativeMethods calls; built with device.c into libBoard1077.so.
  *
  * The card always demodulates COFDM. It locks when the tuner is within 250 kHz of a listed

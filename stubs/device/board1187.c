@@ -1,5 +1,5 @@
 /*
- * Stand-in for Board1187.dll, the native driver of the DTU-236A board (Board1187 in 008): the
+ * Stand-in for Board1187.dll, the native driver of the DTU-236A board (Board1187 in Solvelix.BoardsAndChips.Board1187): the
  * functions Board1187 calls through Dtu236A.NativeMethods; built with device.c into
  * libBoard1187.so.
  *

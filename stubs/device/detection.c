@@ -1,5 +1,5 @@
 /*
- * Stand-in for GarleRioDetection.dll, the USB detection library DtuDetect (003) calls: the
+ * Stand-in for GarleRioDetection.dll, the USB detection library DtuDetect (VelnoTraServer) calls: the
  * count of boards present, and each one's serial number and type. It reads the device list
  * (device.c) on every call, so a board taken off the list is gone at the next detection.
  * The type is the board number (1043, 1049, 1077, 1187), the [Description] of its DemodType.

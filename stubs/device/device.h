@@ -1,7 +1,7 @@
 /*
  * Stand-in for the receiver boards' native drivers: Board1043.dll, Board1049.dll,
- * Board1077.dll and Board1187.dll (one board each, called by the board classes in 005-008),
- * and GarleRioDetection.dll (called by DtuDetect in 003). This header is the part they share:
+ * Board1077.dll and Board1187.dll (one board each, called by the board classes of Solvelix.BoardsAndChips.Board*),
+ * and GarleRioDetection.dll (called by DtuDetect in VelnoTraServer). This header is the part they share:
  * the device list, the card slots and the signal each card receives.
  *
  * The devices present and the channels on air are read from a plain text list (devices.txt,

@@ -1,6 +1,6 @@
 /*
  * Stand-in for Board1043.dll (DTA-134) and Board1049.dll (DTU-234), the 8VSB/QAM boards:
- * the functions their board classes (005 Board1043API, 006 Board1049API) call. board1043.c
+ * the functions their board classes (Board1043API, Board1049API) call. board1043.c
  * and board1049.c include this file with FN naming the entry points B1043... or B1049...
  *
  * Acquire codes are ModulationType values. The demodulator locks when the tuner is within

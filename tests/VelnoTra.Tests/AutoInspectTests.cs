@@ -12,7 +12,7 @@ using Xunit;
 namespace VelnoTra.Tests
 {
     /// <summary>
-    /// Auto-inspection (002) of a plan against a profile, on a DTU-234 board over the device
+    /// Auto-inspection of a plan against a profile, on a DTU-234 board over the device
     /// stand-in: one channel on air, one where nothing is.
     /// </summary>
     public class AutoInspectTests : IDisposable

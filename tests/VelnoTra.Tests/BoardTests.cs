@@ -10,7 +10,7 @@ using Xunit;
 namespace VelnoTra.Tests
 {
     /// <summary>
-    /// The four board libraries (005-008) over the device stand-in, with a device list of the
+    /// The four board libraries over the device stand-in, with a device list of the
     /// test's own (VELNOTRA_DEVICES).
     /// </summary>
     public class BoardTests : IDisposable

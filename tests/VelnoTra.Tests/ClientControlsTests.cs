@@ -15,7 +15,7 @@ using Xunit;
 namespace VelnoTra.Tests
 {
     /// <summary>
-    /// The client's controls (002): what they compute from the readings they are given.
+    /// The client's controls: what they compute from the readings they are given.
     /// </summary>
     public class ClientControlsTests
     {

@@ -19,7 +19,7 @@ using Xunit;
 namespace VelnoTra.Tests
 {
     /// <summary>
-    /// The client's interval log, its connect prompt and its spectrum sweep (002).
+    /// The client's interval log, its connect prompt and its spectrum sweep.
     /// </summary>
     public class ClientLogsAndPromptsTests : IDisposable
     {

@@ -206,7 +206,7 @@ namespace VelnoTra.Tests
     }
 
     /// <summary>
-    /// The server (003) through its remoting endpoints, as the client reaches them.
+    /// The server through its remoting endpoints, as the client reaches them.
     /// </summary>
     [Collection(ServerCollection.Name)]
     public class ServerTests

@@ -8,7 +8,7 @@ using Xunit;
 namespace VelnoTra.Tests
 {
     /// <summary>
-    /// The settings library (010): files saved and loaded back, and the rules they rest on.
+    /// The settings library: files saved and loaded back, and the rules they rest on.
     /// </summary>
     public class SettingsTests : IDisposable
     {
