@@ -68,7 +68,7 @@ namespace Solvelix.BoardsAndChips
                 return (down + up) / 2;
             }
             //need to check up too much range for rf table firsst.
-            //Jira 421, changed to the second value + rangeTolerance instead of assumed 10 from experimental 
+            //changed to the second value + rangeTolerance instead of assumed 10 from experimental 
             if (rfAgc > m_rfPoints[m_rfPoints.Length - 1].UpperBound + m_rfPoints[m_rfPoints.Length - 1].RangeTolerance && m_ifPoints !=null)
             {
                 // Only move 1 uses the down tables, when present; -1 or any other nonzero value

@@ -546,7 +546,8 @@ namespace Solvelix.Products.VelnoTra
 
 			if (bitRate == 0)
 			{
-				// JIRA: CMPT-6989
+				// A bit rate of 0 would divide by zero below, so 5381000 stands in, as in
+				// VsbQamBerManager.
 				bitRate = 5381000;
 			}
 
