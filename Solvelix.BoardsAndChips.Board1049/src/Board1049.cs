@@ -982,9 +982,9 @@ namespace Solvelix.BoardsAndChips
                 DateTime time;
                 if (Board1049API.B1049GetCalTime(this.m_CardIndex, out num))
                 {
-                    // The stored value is seconds since 1 January 1970 (0x7b2 is 1970). Example:
+                    // The stored value is seconds since 1 January 1970. Example:
                     // 86400 gives 2 January 1970. It is cast to int, so it must fit in 32 bits.
-                    time = new DateTime(0x7b2, 1, 1).Add(new TimeSpan(0, 0, (int) num));
+                    time = new DateTime(1970, 1, 1).Add(new TimeSpan(0, 0, (int) num));
                 }
                 else
                 {
@@ -1065,7 +1065,7 @@ namespace Solvelix.BoardsAndChips
                     // EVM in percent derived from Mer: 65.47 * 10^(-MER/20) * sqrt(2). Example:
                     // MER 30 dB gives 65.47 * 0.03162 * 1.4142, about 2.93. An unlocked channel
                     // has Mer 0, which gives about 92.6.
-                    num = 65.47 * Math.Pow(10.0, (double)(-((double) this.Mer / 20.0))) * Math.Sqrt(2.0);
+                    num = 65.47 * Math.Pow(10.0, -(this.Mer / 20.0)) * Math.Sqrt(2.0);
                 }
                 finally
                 {
@@ -1090,11 +1090,11 @@ namespace Solvelix.BoardsAndChips
                     }
                     // The raw SNR estimate is scaled by 256, so a raw 7680 reads as 30.0 dB before
                     // the correction below.
-                    demodStatusEstSNR = ((double)this.DemodStatusEstSNR) / 256.0;
+                    demodStatusEstSNR = this.DemodStatusEstSNR / 256.0;
                     // Linear correction about 15 dB. Example: 30.0 becomes 30.0 + 15.0 / 3.5,
                     // about 34.29. At exactly 15.0 the value is unchanged, and below 15 it is
                     // lowered.
-                    demodStatusEstSNR = demodStatusEstSNR + (((double)(demodStatusEstSNR - 15.0)) / 3.5);
+                    demodStatusEstSNR = demodStatusEstSNR + ((demodStatusEstSNR - 15.0) / 3.5);
                     // Reports 0 unless both FEC lock and the second lock flag are set, so a partly
                     // locked channel never shows a stale or invalid MER.
                     if (this.IsLocked != LockMode.Locked)
@@ -1344,7 +1344,7 @@ namespace Solvelix.BoardsAndChips
                 DateTime time;
                 if (Board1049API.B1049GetEqTime(this.m_CardIndex, out num))
                 {
-                    time = new DateTime(0x7b2, 1, 1).Add(new TimeSpan(0, 0, (int) num));
+                    time = new DateTime(1970, 1, 1).Add(new TimeSpan(0, 0, (int) num));
                 }
                 else
                 {

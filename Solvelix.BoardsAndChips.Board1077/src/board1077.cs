@@ -943,7 +943,7 @@ namespace Solvelix.BoardsAndChips
 				{
 					mutex.WaitOne();
 					// The native lock status is cast straight to LockMode, with no range check.
-					hasLock = (int)NativeMethods.GetLockStatus(cardIndex);
+					hasLock = NativeMethods.GetLockStatus(cardIndex);
 					mode = (Solvelix.Products.VelnoTra.Settings.Types.LockMode)hasLock;
 				}
 				finally
@@ -998,7 +998,7 @@ namespace Solvelix.BoardsAndChips
 		{
             // One tick rather than zero is used as the "never connected" marker, the same value
             // the field starts with.
-            lastConnectedTime = new DateTime((long)1);
+            lastConnectedTime = new DateTime(1L);
             IsConnected = false;
 		}
 
@@ -1073,7 +1073,7 @@ namespace Solvelix.BoardsAndChips
 		private DateTime lastChannelUpdate;
 		private DateTime lastErrorUpdate;
 
-		private DateTime lastConnectedTime = new DateTime( (long)1 );
+		private DateTime lastConnectedTime = new DateTime(1L);
 
 		protected int cardIndex = 0;
 		CommunicationErrorDelegate communicationErrorCallback;
@@ -1205,11 +1205,11 @@ namespace Solvelix.BoardsAndChips
 					else
 					{
 						// Without device-specific settings, every mode is set to Invalid.
-						CoderateMode = (Coderate)Coderate.Invalid;
-						ConstellationMode = (Constellation)Constellation.Invalid;
-						FftMode = (Fft)Fft.Invalid;
-						GuardMode = (Guard)Guard.Invalid;
-						HierarchyMode = (Hierarchy)Hierarchy.Invalid;
+						CoderateMode = Coderate.Invalid;
+						ConstellationMode = Constellation.Invalid;
+						FftMode = Fft.Invalid;
+						GuardMode = Guard.Invalid;
+						HierarchyMode = Hierarchy.Invalid;
 					}
 
 					ChannelBandwidth = (byte)cofdmChannel.Bandwidth;
