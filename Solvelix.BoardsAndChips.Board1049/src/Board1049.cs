@@ -204,7 +204,6 @@ namespace Solvelix.BoardsAndChips
 
         public bool GetErrors(out double param1, out double param2, out long param3)
         {
-            bool flag = false;
             this.mutex.WaitOne();
             // Error counters come from the status 2 block, which is refreshed at most once per
             // channelUpdateInterval. The return value is always false, whatever is read.
@@ -225,7 +224,7 @@ namespace Solvelix.BoardsAndChips
             {
                 this.mutex.ReleaseMutex();
             }
-            return flag;
+            return false;
         }
 
         public short AdcNbRssi

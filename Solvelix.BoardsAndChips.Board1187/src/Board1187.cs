@@ -264,7 +264,6 @@ namespace Solvelix.BoardsAndChips
 
         public bool GetErrors(out double param1, out double param2, out long param3)
         {
-            bool flag = false;
             this.mutex.WaitOne();
             try
             {
@@ -277,7 +276,7 @@ namespace Solvelix.BoardsAndChips
             {
                 this.mutex.ReleaseMutex();
             }
-            return flag;
+            return false;
         }
 
         public short AdcNbRssi
