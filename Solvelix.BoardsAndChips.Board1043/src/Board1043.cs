@@ -1374,7 +1374,7 @@ namespace Solvelix.BoardsAndChips
             {
                 // Because lastEstSnrTime is never updated, this branch runs on every call.
                 TimeSpan diffTime = DateTime.Now.Subtract(lastEstSnrTime);
-                if (diffTime.TotalMilliseconds > 250)
+                if (diffTime.TotalMilliseconds > channelUpdateInterval)
                 {
                     this.DemodGetStatus1();
                     // The raw SNR is in 1/256 dB units; for example, 5120 / 256 gives 20 dB.
@@ -1395,7 +1395,7 @@ namespace Solvelix.BoardsAndChips
             {
 
                 TimeSpan diffTime = System.DateTime.Now.Subtract(lastEstSnrTime);
-                if (diffTime.TotalMilliseconds > 250)
+                if (diffTime.TotalMilliseconds > channelUpdateInterval)
                 {
                     this.DemodGetStatus1();
                     lastEstSnr = DemodStatusEstSNR / 256.0;
@@ -1417,7 +1417,7 @@ namespace Solvelix.BoardsAndChips
             get
             {
                 TimeSpan diffTime = System.DateTime.Now.Subtract(lastEstSnrTime);
-                if (diffTime.TotalMilliseconds > 250)
+                if (diffTime.TotalMilliseconds > channelUpdateInterval)
                 {
                     this.DemodGetStatus1();
                     // This writes the uncorrected SNR into lastEstSnr, and then Mer refreshes and
