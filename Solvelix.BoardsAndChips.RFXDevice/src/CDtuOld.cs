@@ -223,7 +223,7 @@ namespace Solvelix.BoardsAndChips.RFXDevice
                 {
                     for (int j = 0; j < 4; j++)
                     {
-                        sw.WriteLine(string.Format(cultureInfo, "{0:X4}, {1:X4}", (short)(echoTaps[i * 16 + j + 8]), (short)(echoTaps[i * 16 + j])));
+                        sw.WriteLine(string.Format(cultureInfo, "{0:X4}, {1:X4}", echoTaps[i * 16 + j + 8], echoTaps[i * 16 + j]));
                     }
                 }
 
