@@ -1113,8 +1113,8 @@ namespace Solvelix.BoardsAndChips
         {
             get
             {
-                double mer = 0.0;
-                double num2 = 0.0;
+                double margin = 0.0;
+                double threshold = 0.0;
                 TimeSpan span = DateTime.Now.Subtract(this.lastChannelUpdateforStatus1);
                 this.mutex.WaitOne();
                 try
@@ -1128,30 +1128,30 @@ namespace Solvelix.BoardsAndChips
                     switch (this.modType)
                     {
                         case ModulationType.QAM64B:
-                            num2 = 15.2;
+                            threshold = 15.2;
                             break;
 
                         case ModulationType.QAM256B:
-                            num2 = 18.5;
+                            threshold = 18.5;
                             break;
 
                         case ModulationType.QAM1024:
-                            num2 = 23.5;
+                            threshold = 23.5;
                             break;
 
                         default:
-                            num2 = 15.2;
+                            threshold = 15.2;
                             break;
                     }
                     // Example: MER 34.29 on QAM256 gives a margin of 34.29 - 18.5 = 15.79. When
                     // unlocked, Mer is 0, so the margin is negative (for example -18.5).
-                    mer = this.Mer - num2;
+                    margin = this.Mer - threshold;
                 }
                 finally
                 {
                     this.mutex.ReleaseMutex();
                 }
-                return mer;
+                return margin;
             }
         }
 
@@ -1161,7 +1161,7 @@ namespace Solvelix.BoardsAndChips
             {
                 // FEC lock alone gives LockMode.FrameLock. Locked also needs the second lock flag, and
                 // that flag is only read after FLock is true.
-                LockMode unlocked = LockMode.Unlocked;
+                LockMode lockMode = LockMode.Unlocked;
                 this.mutex.WaitOne();
                 try
                 {
@@ -1169,10 +1169,10 @@ namespace Solvelix.BoardsAndChips
                     // because a Mutex is reentrant for the thread that owns it.
                     if (this.DemodStatusFLock)
                     {
-                        unlocked = LockMode.FrameLock;
+                        lockMode = LockMode.FrameLock;
                         if (this.DemodStatusRLock)
                         {
-                            unlocked = LockMode.Locked;
+                            lockMode = LockMode.Locked;
                         }
                     }
                 }
@@ -1180,7 +1180,7 @@ namespace Solvelix.BoardsAndChips
                 {
                     this.mutex.ReleaseMutex();
                 }
-                return unlocked;
+                return lockMode;
             }
         }
 

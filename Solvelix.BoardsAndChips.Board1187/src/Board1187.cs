@@ -858,16 +858,16 @@ namespace Solvelix.BoardsAndChips
             get
             {
                 // FEC lock alone gives FrameLock; Locked also needs the Reed-Solomon lock.
-                LockMode unlocked = LockMode.Unlocked;
+                LockMode lockMode = LockMode.Unlocked;
                 this.mutex.WaitOne();
                 try
                 {
                     if (this.DemodStatusFLock)
                     {
-                        unlocked = LockMode.FrameLock;
+                        lockMode = LockMode.FrameLock;
                         if (this.DemodStatusRLock)
                         {
-                            unlocked = LockMode.Locked;
+                            lockMode = LockMode.Locked;
                         }
                     }
                 }
@@ -875,7 +875,7 @@ namespace Solvelix.BoardsAndChips
                 {
                     this.mutex.ReleaseMutex();
                 }
-                return unlocked;
+                return lockMode;
             }
         }
 
