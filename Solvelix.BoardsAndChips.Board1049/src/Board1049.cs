@@ -1040,9 +1040,9 @@ namespace Solvelix.BoardsAndChips
                 double nbLevel = Board1049API.B1049GetNbLevel(this.m_CardIndex);
                 // The pilot level is reported as the narrowband level minus the channel level, so
                 // it is relative rather than absolute. Example: NB -10, channel -5 gives -5.
-                double num3 = nbLevel - channelLevel;
+                double pilotLevel = nbLevel - channelLevel;
                 this.mutex.ReleaseMutex();
-                return num3;
+                return pilotLevel;
             }
         }
 

@@ -28,7 +28,7 @@ namespace Solvelix.BoardsAndChips.RFXDevice
         public double GetEqData(short[] echoTapsData, int tapsCount, bool isQam)
         {
             double EqPower = 0.0;
-            double mer = 0.0;
+            double eqEchoPower = 0.0;
             short centerTap = 0;
 
             // QAM taps come as interleaved real and imaginary pairs, so tapsCount counts shorts,
@@ -76,14 +76,14 @@ namespace Solvelix.BoardsAndChips.RFXDevice
 
                     // Each term is a percentage of the center tap. For example, an echo at half
                     // the center adds 50*50 = 2500.
-                    mer += (double)normalized * (double)normalized;
+                    eqEchoPower += (double)normalized * (double)normalized;
                 }
 
                 // take the Sqrt of the sum without the Center^2 and scale the result
-                mer = 100.0 * (Math.Sqrt(mer - (double)centerTap * (double)centerTap) / 2224.8595);
+                eqEchoPower = 100.0 * (Math.Sqrt(eqEchoPower - (double)centerTap * (double)centerTap) / 2224.8595);
             }
             // The result is 0 when the center tap is zero.
-            return mer;
+            return eqEchoPower;
         }
 
         /// <summary>

@@ -364,16 +364,16 @@ namespace Solvelix.Products.VelnoTra.Settings
 		{
 			// Only the channels are copied, each cloned deeply. Template, CarrierSignal,
 			// DefaultFile and DefaultDir keep their defaults on the clone.
-			ChannelPlan cClonePlan = new ChannelPlan();
-			DemodChannel cPlanClone;
+			ChannelPlan clone = new ChannelPlan();
+			DemodChannel channelClone;
 
-			foreach ( DemodChannel cPlanConfig in this )
+			foreach ( DemodChannel channel in this )
 			{
-				cPlanClone = (DemodChannel)cPlanConfig.Clone();
-				cClonePlan.Add( cPlanClone );
+				channelClone = (DemodChannel)channel.Clone();
+				clone.Add( channelClone );
 			}
 
-			return cClonePlan;
+			return clone;
 		}
 
 		

@@ -19,7 +19,7 @@ namespace Solvelix.Products.VelnoTra.Settings
         {
             // Starts at 0 so that branches using += or -= return the offset alone. An unmatched
             // oldType returns 0.
-            double st = 0.0;
+            double offset = 0.0;
             double ohm = 0.0;
             
             switch( deviceOhm) {
@@ -41,33 +41,33 @@ namespace Solvelix.Products.VelnoTra.Settings
                     if (newType == Types.LevelMeasurementUnits.dBmV)
                     {
                         ohm *= -1;
-                        st = ohm;
+                        offset = ohm;
                     }
                     else if (newType == Types.LevelMeasurementUnits.dBuV)
                     {
                         ohm *= -1;
-                        st = ohm - MEASURE_DBUV;
+                        offset = ohm - MEASURE_DBUV;
                     }
                     break;
                 case Types.LevelMeasurementUnits.dBmV:
                     // convert to dBm or dBuV
                     if (newType == Types.LevelMeasurementUnits.dBm)
-                        st = ohm;
+                        offset = ohm;
                     else
-                        st -= MEASURE_DBUV;
+                        offset -= MEASURE_DBUV;
                     break;
                 case Types.LevelMeasurementUnits.dBuV:
                     // convert to dBm or dBmV
                     if (newType == Types.LevelMeasurementUnits.dBm)
                     {
-                        st += MEASURE_DBUV;
-                        st += ohm;
+                        offset += MEASURE_DBUV;
+                        offset += ohm;
                     }
                     else
-                        st += MEASURE_DBUV;
+                        offset += MEASURE_DBUV;
                     break;
                     }
-            return st;
+            return offset;
         }
 
         /// <summary>
