@@ -115,7 +115,7 @@ namespace VelnoTraServiceController
 			{
 				m_ServiceMonitorThread = new System.Threading.Thread(new System.Threading.ThreadStart(ServiceMonitorThread));
 				m_ServiceMonitorThread.IsBackground = true;
-				m_ServiceMonitorThread.Name = "RfxServer - ServiceMonitorThread";
+				m_ServiceMonitorThread.Name = "TrayServiceController - ServiceMonitorThread";
 				m_ServiceMonitorThread.Priority = System.Threading.ThreadPriority.Normal;
 				m_ServiceMonitorThread.Start();
 			}
@@ -336,13 +336,10 @@ namespace VelnoTraServiceController
 				// UpdateTrayIcon.
 				System.Threading.Thread.Sleep(100);
 			}
-			catch (Exception exc)
+			catch (Exception)
 			{
 				// Every exception is absorbed so the polling loop in TimerThreadStart keeps
 				// running.
-				for( Exception step = exc; step != null; step = step.InnerException )
-				{
-				}
 			}
 		}
 

@@ -173,8 +173,8 @@ namespace VelnoTraServer
             try
             {
                 
-                System.ServiceProcess.ServiceController ScriptSocketService = new System.ServiceProcess.ServiceController("VelnoTraServer");
-		        ScriptSocketService.Start();
+                System.ServiceProcess.ServiceController service = new System.ServiceProcess.ServiceController("VelnoTraServer");
+		        service.Start();
             }
             catch
             {

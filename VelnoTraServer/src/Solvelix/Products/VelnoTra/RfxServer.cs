@@ -180,7 +180,6 @@ namespace Solvelix.Products.VelnoTra
 
             for (int i = m_IdentifiedDevices.Count - 1; i >= 0; i--)
             {
-                CDeviceId device = m_IdentifiedDevices[i];
                 m_IdentifiedDevices.RemoveAt(i);
             }
 
