@@ -136,27 +136,20 @@ namespace Solvelix.Products.VelnoTra.Settings {
 
 				ManagementObjectSearcher searcher = new ManagementObjectSearcher("SELECT * From Win32_LogicalDisk ");
 
-				ManagementObjectCollection MObject = searcher.Get();
+				ManagementObjectCollection disks = searcher.Get();
 
-				foreach (ManagementObject PC in MObject) {
+				foreach (ManagementObject disk in disks) {
 
 					// Win32_LogicalDisk reports DriveType as a number that maps onto the enum
 					// values below.
-					list.Add(new DriveInfo(PC["Name"].ToString(), (DriveType) int.Parse(PC["DriveType"].ToString())));
+					list.Add(new DriveInfo(disk["Name"].ToString(), (DriveType) int.Parse(disk["DriveType"].ToString())));
 
 				}
 
-			} catch (Exception ex) {
+			} catch (Exception) {
 
 				// Any WMI failure ends the scan, returning the drives gathered so far, possibly
 				// none.
-				Exception temp = ex;
-
-				while (temp != null) {
-
-					temp = temp.InnerException;
-
-				}
 
 			}
 
