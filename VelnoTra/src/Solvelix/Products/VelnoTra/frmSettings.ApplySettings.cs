@@ -244,8 +244,8 @@ namespace Solvelix.Products.VelnoTra
     {
       this.txtBECount.Text = cs.berResetWindow.BurstErrorCount.ToString((IFormatProvider) Types.VelnoTraCulture);
       // Each reset window is stored in seconds and shown as hours, minutes and seconds. For
-      // example, 3725 s shows as 1 h, 2 min, 5 s. Only the Hours part is shown, so whole days are
-      // not displayed.
+      // example, 3725 s shows as 1 h, 2 min, 5 s. The hours are the whole hours, so a window of a
+      // day or more keeps its days: 90000 s shows as 25 h.
       TimeSpan timeSpan1 = new TimeSpan(0, 0, (int) cs.berResetWindow.TimeCollections[0].BerValuesAsSeconds);
       TimeSpan timeSpan2 = new TimeSpan(0, 0, (int) cs.berResetWindow.TimeCollections[1].BerValuesAsSeconds);
       TimeSpan timeSpan3 = new TimeSpan(0, 0, (int) cs.berResetWindow.TimeCollections[2].BerValuesAsSeconds);

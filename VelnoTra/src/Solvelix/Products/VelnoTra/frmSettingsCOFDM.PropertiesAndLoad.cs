@@ -670,8 +670,8 @@ namespace Solvelix.Products.VelnoTra
       private void SetBerWindowReset(MasterSettings cs)
       {
          // The stored seconds are truncated to int and split into hours, minutes and seconds. For
-         // example, 3725 s shows as 1 h 2 min 5 s. Whole days are not shown, so 90061 s also
-         // appears as 1 h 1 min 1 s.
+         // example, 3725 s shows as 1 h 2 min 5 s. The hours are the whole hours, so 90061 s
+         // appears as 25 h 1 min 1 s.
          TimeSpan prefec = new TimeSpan(0, 0, (int) cs.berResetWindow.TimeCollections[0].BerValuesAsSeconds);
          TimeSpan postfec = new TimeSpan(0, 0, (int) cs.berResetWindow.TimeCollections[1].BerValuesAsSeconds);
          TimeSpan per = new TimeSpan(0, 0, (int) cs.berResetWindow.TimeCollections[2].BerValuesAsSeconds);
