@@ -136,7 +136,7 @@ namespace Solvelix.Products.VelnoTra
       channelDetectDialog.DeviceOhm = this.Settings.DeviceOhm;
       channelDetectDialog.MeasurementUnits = this.LevelMeasurementUnit;
       channelDetectDialog.MinLevel = -20.0;
-      int num1 = (int) channelDetectDialog.ShowDialog();
+      channelDetectDialog.ShowDialog();
       // The modulation types chosen in the dialog are stored even when the user cancels, so the
       // choice carries over to the next scan.
       this.clientSettings.SetModulationTypes(channelDetectDialog.ModulationTypes);
@@ -181,7 +181,7 @@ namespace Solvelix.Products.VelnoTra
         if (channelPlan2.ContainsChannelType(ModulationType.NTSC))
         {
           CNFreqPrompt cnFreqPrompt = new CNFreqPrompt(this.device);
-          int num2 = (int) cnFreqPrompt.ShowDialog();
+          cnFreqPrompt.ShowDialog();
           // The prompt returns the carrier frequency in MHz and the plan stores whole Hz. For
           // example, 61.25 MHz becomes 61250000; the cast drops any fraction of a hertz.
           channelPlan2.CarrierSignal = (int) (cnFreqPrompt.Frequency * 1000000.0);
@@ -191,13 +191,13 @@ namespace Solvelix.Products.VelnoTra
         if (this.lstChannelPlan.Items.Count <= 0)
           return;
         this.EmptyChannelPlanListToggle(true);
-        this.lstChannelPlan.SelectedItem = (object) channelDetectDialog.NewPlan;
+        this.lstChannelPlan.SelectedItem = channelDetectDialog.NewPlan;
       }
       else
       {
         this.createPlan = false;
         this.savePlan = false;
-        int num2 = (int) MessageBox.Show((IWin32Window) this, "No channels were detected, please check your source and make sure you are looking for the correct types of channels.", "No Channels Found");
+        MessageBox.Show(this, "No channels were detected, please check your source and make sure you are looking for the correct types of channels.", "No Channels Found");
       }
     }
 
@@ -227,7 +227,7 @@ namespace Solvelix.Products.VelnoTra
       if (this.lstChannelPlan.Items.Count <= 0)
         this.EmptyChannelPlanListToggle(false);
       else
-        this.lstChannelPlan.SelectedItem = (object) this.remoteSettings.CurrentPlan;
+        this.lstChannelPlan.SelectedItem = this.remoteSettings.CurrentPlan;
       if (this.lstProfiles.Items.Count <= 0)
         this.EmptyProfileListToggle(false);
       this.measureFirstTime = false;
@@ -236,13 +236,13 @@ namespace Solvelix.Products.VelnoTra
     private void SetAlarmSettings(MasterSettings cs)
     {
       this.chkEnableAlarmLog.Checked = cs.alarmSettings.Enabled;
-      this.cmbAlarmInterval.SelectedValue = (object) cs.alarmSettings.Interval;
-      this.cmbStoreAlarmLog.SelectedValue = (object) cs.alarmSettings.StoreFor;
+      this.cmbAlarmInterval.SelectedValue = cs.alarmSettings.Interval;
+      this.cmbStoreAlarmLog.SelectedValue = cs.alarmSettings.StoreFor;
     }
 
     private void SetBerWindowReset(MasterSettings cs)
     {
-      this.txtBECount.Text = cs.berResetWindow.BurstErrorCount.ToString((IFormatProvider) Types.VelnoTraCulture);
+      this.txtBECount.Text = cs.berResetWindow.BurstErrorCount.ToString(Types.VelnoTraCulture);
       // Each reset window is stored in seconds and shown as hours, minutes and seconds. For
       // example, 3725 s shows as 1 h, 2 min, 5 s. The hours are the whole hours, so a window of a
       // day or more keeps its days: 90000 s shows as 25 h.
@@ -252,24 +252,24 @@ namespace Solvelix.Products.VelnoTra
       TimeSpan timeSpan4 = new TimeSpan(0, 0, (int) cs.berResetWindow.TimeCollections[3].BerValuesAsSeconds);
       TimeSpan timeSpan5 = new TimeSpan(0, 0, (int) cs.berResetWindow.TimeCollections[5].BerValuesAsSeconds);
       TimeSpan timeSpan6 = new TimeSpan(0, 0, (int) cs.berResetWindow.TimeCollections[4].BerValuesAsSeconds);
-      this.txtPreFECHrs.Text = ((int) timeSpan1.TotalHours).ToString((IFormatProvider) Types.VelnoTraCulture);
-      this.txtPreFECMin.Text = timeSpan1.Minutes.ToString((IFormatProvider) Types.VelnoTraCulture);
-      this.txtPreFECSec.Text = timeSpan1.Seconds.ToString((IFormatProvider) Types.VelnoTraCulture);
-      this.txtPostFECHrs.Text = ((int) timeSpan2.TotalHours).ToString((IFormatProvider) Types.VelnoTraCulture);
-      this.txtPostFECMin.Text = timeSpan2.Minutes.ToString((IFormatProvider) Types.VelnoTraCulture);
-      this.txtPostFECSec.Text = timeSpan2.Seconds.ToString((IFormatProvider) Types.VelnoTraCulture);
-      this.txtPERHrs.Text = ((int) timeSpan3.TotalHours).ToString((IFormatProvider) Types.VelnoTraCulture);
-      this.txtPERMin.Text = timeSpan3.Minutes.ToString((IFormatProvider) Types.VelnoTraCulture);
-      this.txtPERSec.Text = timeSpan3.Seconds.ToString((IFormatProvider) Types.VelnoTraCulture);
-      this.txtErrorHrs.Text = ((int) timeSpan4.TotalHours).ToString((IFormatProvider) Types.VelnoTraCulture);
-      this.txtErrorMin.Text = timeSpan4.Minutes.ToString((IFormatProvider) Types.VelnoTraCulture);
-      this.txtErrorSec.Text = timeSpan4.Seconds.ToString((IFormatProvider) Types.VelnoTraCulture);
-      this.txtPN23Hrs.Text = ((int) timeSpan5.TotalHours).ToString((IFormatProvider) Types.VelnoTraCulture);
-      this.txtPN23Min.Text = timeSpan5.Minutes.ToString((IFormatProvider) Types.VelnoTraCulture);
-      this.txtPN23Sec.Text = timeSpan5.Seconds.ToString((IFormatProvider) Types.VelnoTraCulture);
-      this.txtBEHrs.Text = ((int) timeSpan6.TotalHours).ToString((IFormatProvider) Types.VelnoTraCulture);
-      this.txtBEMin.Text = timeSpan6.Minutes.ToString((IFormatProvider) Types.VelnoTraCulture);
-      this.txtBESec.Text = timeSpan6.Seconds.ToString((IFormatProvider) Types.VelnoTraCulture);
+      this.txtPreFECHrs.Text = ((int) timeSpan1.TotalHours).ToString(Types.VelnoTraCulture);
+      this.txtPreFECMin.Text = timeSpan1.Minutes.ToString(Types.VelnoTraCulture);
+      this.txtPreFECSec.Text = timeSpan1.Seconds.ToString(Types.VelnoTraCulture);
+      this.txtPostFECHrs.Text = ((int) timeSpan2.TotalHours).ToString(Types.VelnoTraCulture);
+      this.txtPostFECMin.Text = timeSpan2.Minutes.ToString(Types.VelnoTraCulture);
+      this.txtPostFECSec.Text = timeSpan2.Seconds.ToString(Types.VelnoTraCulture);
+      this.txtPERHrs.Text = ((int) timeSpan3.TotalHours).ToString(Types.VelnoTraCulture);
+      this.txtPERMin.Text = timeSpan3.Minutes.ToString(Types.VelnoTraCulture);
+      this.txtPERSec.Text = timeSpan3.Seconds.ToString(Types.VelnoTraCulture);
+      this.txtErrorHrs.Text = ((int) timeSpan4.TotalHours).ToString(Types.VelnoTraCulture);
+      this.txtErrorMin.Text = timeSpan4.Minutes.ToString(Types.VelnoTraCulture);
+      this.txtErrorSec.Text = timeSpan4.Seconds.ToString(Types.VelnoTraCulture);
+      this.txtPN23Hrs.Text = ((int) timeSpan5.TotalHours).ToString(Types.VelnoTraCulture);
+      this.txtPN23Min.Text = timeSpan5.Minutes.ToString(Types.VelnoTraCulture);
+      this.txtPN23Sec.Text = timeSpan5.Seconds.ToString(Types.VelnoTraCulture);
+      this.txtBEHrs.Text = ((int) timeSpan6.TotalHours).ToString(Types.VelnoTraCulture);
+      this.txtBEMin.Text = timeSpan6.Minutes.ToString(Types.VelnoTraCulture);
+      this.txtBESec.Text = timeSpan6.Seconds.ToString(Types.VelnoTraCulture);
     }
 
     private void SetLogSettings(MasterSettings cs)
@@ -287,8 +287,8 @@ namespace Solvelix.Products.VelnoTra
         }
       }
       this.chkEnableLog.Checked = cs.logSettings.LogEnabled;
-      this.cmbLogInterval.SelectedValue = (object) cs.logSettings.LogInterval;
-      this.cmbLogStore.SelectedValue = (object) cs.logSettings.LogStoreFor;
+      this.cmbLogInterval.SelectedValue = cs.logSettings.LogInterval;
+      this.cmbLogStore.SelectedValue = cs.logSettings.LogStoreFor;
     }
 
     private void SetThresholds()
@@ -298,57 +298,57 @@ namespace Solvelix.Products.VelnoTra
       // limits and lower-only meters skip the upper ones.
       int selectedIndex = this.cmbMode.SelectedIndex;
       this.v4tRFLevel.Enable = this.localThresholds[selectedIndex].thresholder[0].Enabled;
-      this.v4tRFLevel.Low = this.localThresholds[selectedIndex].thresholder[0].LowFail.ToString((IFormatProvider) Types.VelnoTraCulture);
-      this.v4tRFLevel.LowWarn = this.localThresholds[selectedIndex].thresholder[0].LowWarn.ToString((IFormatProvider) Types.VelnoTraCulture);
-      this.v4tRFLevel.HighWarn = this.localThresholds[selectedIndex].thresholder[0].UpperWarn.ToString((IFormatProvider) Types.VelnoTraCulture);
-      this.v4tRFLevel.High = this.localThresholds[selectedIndex].thresholder[0].UpperFail.ToString((IFormatProvider) Types.VelnoTraCulture);
+      this.v4tRFLevel.Low = this.localThresholds[selectedIndex].thresholder[0].LowFail.ToString(Types.VelnoTraCulture);
+      this.v4tRFLevel.LowWarn = this.localThresholds[selectedIndex].thresholder[0].LowWarn.ToString(Types.VelnoTraCulture);
+      this.v4tRFLevel.HighWarn = this.localThresholds[selectedIndex].thresholder[0].UpperWarn.ToString(Types.VelnoTraCulture);
+      this.v4tRFLevel.High = this.localThresholds[selectedIndex].thresholder[0].UpperFail.ToString(Types.VelnoTraCulture);
       this.v4tPilotLevel.Enable = this.localThresholds[selectedIndex].thresholder[1].Enabled;
-      this.v4tPilotLevel.Low = this.localThresholds[selectedIndex].thresholder[1].LowFail.ToString((IFormatProvider) Types.VelnoTraCulture);
-      this.v4tPilotLevel.LowWarn = this.localThresholds[selectedIndex].thresholder[1].LowWarn.ToString((IFormatProvider) Types.VelnoTraCulture);
-      this.v4tPilotLevel.HighWarn = this.localThresholds[selectedIndex].thresholder[1].UpperWarn.ToString((IFormatProvider) Types.VelnoTraCulture);
-      this.v4tPilotLevel.High = this.localThresholds[selectedIndex].thresholder[1].UpperFail.ToString((IFormatProvider) Types.VelnoTraCulture);
+      this.v4tPilotLevel.Low = this.localThresholds[selectedIndex].thresholder[1].LowFail.ToString(Types.VelnoTraCulture);
+      this.v4tPilotLevel.LowWarn = this.localThresholds[selectedIndex].thresholder[1].LowWarn.ToString(Types.VelnoTraCulture);
+      this.v4tPilotLevel.HighWarn = this.localThresholds[selectedIndex].thresholder[1].UpperWarn.ToString(Types.VelnoTraCulture);
+      this.v4tPilotLevel.High = this.localThresholds[selectedIndex].thresholder[1].UpperFail.ToString(Types.VelnoTraCulture);
       this.v2uEVM.Enable = this.localThresholds[selectedIndex].thresholder[2].Enabled;
-      this.v2uEVM.HighWarn = this.localThresholds[selectedIndex].thresholder[2].UpperWarn.ToString((IFormatProvider) Types.VelnoTraCulture);
-      this.v2uEVM.High = this.localThresholds[selectedIndex].thresholder[2].UpperFail.ToString((IFormatProvider) Types.VelnoTraCulture);
+      this.v2uEVM.HighWarn = this.localThresholds[selectedIndex].thresholder[2].UpperWarn.ToString(Types.VelnoTraCulture);
+      this.v2uEVM.High = this.localThresholds[selectedIndex].thresholder[2].UpperFail.ToString(Types.VelnoTraCulture);
       this.v2lMER.Enable = this.localThresholds[selectedIndex].thresholder[3].Enabled;
-      this.v2lMER.Low = this.localThresholds[selectedIndex].thresholder[3].LowFail.ToString((IFormatProvider) Types.VelnoTraCulture);
-      this.v2lMER.LowWarn = this.localThresholds[selectedIndex].thresholder[3].LowWarn.ToString((IFormatProvider) Types.VelnoTraCulture);
+      this.v2lMER.Low = this.localThresholds[selectedIndex].thresholder[3].LowFail.ToString(Types.VelnoTraCulture);
+      this.v2lMER.LowWarn = this.localThresholds[selectedIndex].thresholder[3].LowWarn.ToString(Types.VelnoTraCulture);
       this.v2lMargin.Enable = this.localThresholds[selectedIndex].thresholder[4].Enabled;
-      this.v2lMargin.Low = this.localThresholds[selectedIndex].thresholder[4].LowFail.ToString((IFormatProvider) Types.VelnoTraCulture);
-      this.v2lMargin.LowWarn = this.localThresholds[selectedIndex].thresholder[4].LowWarn.ToString((IFormatProvider) Types.VelnoTraCulture);
+      this.v2lMargin.Low = this.localThresholds[selectedIndex].thresholder[4].LowFail.ToString(Types.VelnoTraCulture);
+      this.v2lMargin.LowWarn = this.localThresholds[selectedIndex].thresholder[4].LowWarn.ToString(Types.VelnoTraCulture);
       this.v2vPreFEC.Enable = this.localThresholds[selectedIndex].thresholder[5].Enabled;
       // The four-value meters show LowFail and LowWarn as HighWarn1 and HighWarn2, and UpperWarn
       // and UpperFail as High1 and High2.
-      this.v2vPreFEC.HighWarn1 = this.localThresholds[selectedIndex].thresholder[5].LowFail.ToString((IFormatProvider) Types.VelnoTraCulture);
-      this.v2vPreFEC.HighWarn2 = this.localThresholds[selectedIndex].thresholder[5].LowWarn.ToString((IFormatProvider) Types.VelnoTraCulture);
-      this.v2vPreFEC.High1 = this.localThresholds[selectedIndex].thresholder[5].UpperWarn.ToString((IFormatProvider) Types.VelnoTraCulture);
-      this.v2vPreFEC.High2 = this.localThresholds[selectedIndex].thresholder[5].UpperFail.ToString((IFormatProvider) Types.VelnoTraCulture);
+      this.v2vPreFEC.HighWarn1 = this.localThresholds[selectedIndex].thresholder[5].LowFail.ToString(Types.VelnoTraCulture);
+      this.v2vPreFEC.HighWarn2 = this.localThresholds[selectedIndex].thresholder[5].LowWarn.ToString(Types.VelnoTraCulture);
+      this.v2vPreFEC.High1 = this.localThresholds[selectedIndex].thresholder[5].UpperWarn.ToString(Types.VelnoTraCulture);
+      this.v2vPreFEC.High2 = this.localThresholds[selectedIndex].thresholder[5].UpperFail.ToString(Types.VelnoTraCulture);
       this.v2vPostFEC.Enable = this.localThresholds[selectedIndex].thresholder[6].Enabled;
-      this.v2vPostFEC.HighWarn1 = this.localThresholds[selectedIndex].thresholder[6].LowFail.ToString((IFormatProvider) Types.VelnoTraCulture);
-      this.v2vPostFEC.HighWarn2 = this.localThresholds[selectedIndex].thresholder[6].LowWarn.ToString((IFormatProvider) Types.VelnoTraCulture);
-      this.v2vPostFEC.High1 = this.localThresholds[selectedIndex].thresholder[6].UpperWarn.ToString((IFormatProvider) Types.VelnoTraCulture);
-      this.v2vPostFEC.High2 = this.localThresholds[selectedIndex].thresholder[6].UpperFail.ToString((IFormatProvider) Types.VelnoTraCulture);
+      this.v2vPostFEC.HighWarn1 = this.localThresholds[selectedIndex].thresholder[6].LowFail.ToString(Types.VelnoTraCulture);
+      this.v2vPostFEC.HighWarn2 = this.localThresholds[selectedIndex].thresholder[6].LowWarn.ToString(Types.VelnoTraCulture);
+      this.v2vPostFEC.High1 = this.localThresholds[selectedIndex].thresholder[6].UpperWarn.ToString(Types.VelnoTraCulture);
+      this.v2vPostFEC.High2 = this.localThresholds[selectedIndex].thresholder[6].UpperFail.ToString(Types.VelnoTraCulture);
       this.v2uPER.Enable = this.localThresholds[selectedIndex].thresholder[7].Enabled;
-      this.v2uPER.HighWarn = this.localThresholds[selectedIndex].thresholder[7].UpperWarn.ToString((IFormatProvider) Types.VelnoTraCulture);
-      this.v2uPER.High = this.localThresholds[selectedIndex].thresholder[7].UpperFail.ToString((IFormatProvider) Types.VelnoTraCulture);
+      this.v2uPER.HighWarn = this.localThresholds[selectedIndex].thresholder[7].UpperWarn.ToString(Types.VelnoTraCulture);
+      this.v2uPER.High = this.localThresholds[selectedIndex].thresholder[7].UpperFail.ToString(Types.VelnoTraCulture);
       this.v2uErrorSec.Enable = this.localThresholds[selectedIndex].thresholder[8].Enabled;
-      this.v2uErrorSec.HighWarn = this.localThresholds[selectedIndex].thresholder[8].UpperWarn.ToString((IFormatProvider) Types.VelnoTraCulture);
-      this.v2uErrorSec.High = this.localThresholds[selectedIndex].thresholder[8].UpperFail.ToString((IFormatProvider) Types.VelnoTraCulture);
+      this.v2uErrorSec.HighWarn = this.localThresholds[selectedIndex].thresholder[8].UpperWarn.ToString(Types.VelnoTraCulture);
+      this.v2uErrorSec.High = this.localThresholds[selectedIndex].thresholder[8].UpperFail.ToString(Types.VelnoTraCulture);
       this.v2vPN23.Enable = this.localThresholds[selectedIndex].thresholder[10].Enabled;
-      this.v2vPN23.HighWarn1 = this.localThresholds[selectedIndex].thresholder[10].LowFail.ToString((IFormatProvider) Types.VelnoTraCulture);
-      this.v2vPN23.HighWarn2 = this.localThresholds[selectedIndex].thresholder[10].LowWarn.ToString((IFormatProvider) Types.VelnoTraCulture);
-      this.v2vPN23.High1 = this.localThresholds[selectedIndex].thresholder[10].UpperWarn.ToString((IFormatProvider) Types.VelnoTraCulture);
-      this.v2vPN23.High2 = this.localThresholds[selectedIndex].thresholder[10].UpperFail.ToString((IFormatProvider) Types.VelnoTraCulture);
+      this.v2vPN23.HighWarn1 = this.localThresholds[selectedIndex].thresholder[10].LowFail.ToString(Types.VelnoTraCulture);
+      this.v2vPN23.HighWarn2 = this.localThresholds[selectedIndex].thresholder[10].LowWarn.ToString(Types.VelnoTraCulture);
+      this.v2vPN23.High1 = this.localThresholds[selectedIndex].thresholder[10].UpperWarn.ToString(Types.VelnoTraCulture);
+      this.v2vPN23.High2 = this.localThresholds[selectedIndex].thresholder[10].UpperFail.ToString(Types.VelnoTraCulture);
       this.v2uBurstErrorSec.Enable = this.localThresholds[selectedIndex].thresholder[9].Enabled;
-      this.v2uBurstErrorSec.HighWarn = this.localThresholds[selectedIndex].thresholder[9].UpperWarn.ToString((IFormatProvider) Types.VelnoTraCulture);
-      this.v2uBurstErrorSec.High = this.localThresholds[selectedIndex].thresholder[9].UpperFail.ToString((IFormatProvider) Types.VelnoTraCulture);
+      this.v2uBurstErrorSec.HighWarn = this.localThresholds[selectedIndex].thresholder[9].UpperWarn.ToString(Types.VelnoTraCulture);
+      this.v2uBurstErrorSec.High = this.localThresholds[selectedIndex].thresholder[9].UpperFail.ToString(Types.VelnoTraCulture);
     }
 
     private void SetAutoInspectProfile(MasterSettings cs)
     {
       // The profile is loaded before it is selected in the list.
       this.LoadProfile(cs.CurrentProfile);
-      this.lstProfiles.SelectedItem = (object) cs.CurrentProfile;
+      this.lstProfiles.SelectedItem = cs.CurrentProfile;
     }
 
     private void SetCurrentLogPath(ClientSettings cs)
@@ -441,57 +441,57 @@ namespace Solvelix.Products.VelnoTra
       // each checkbox must match the order SetLogSettings reads them in.
       if ((bool) this.chkLogRF.Tag != this.chkLogRF.Checked)
       {
-        this.remoteSettings.logSettings.LogSettingsObj[0].Name = this.chkLogRF.Text.ToString((IFormatProvider) Types.VelnoTraCulture);
+        this.remoteSettings.logSettings.LogSettingsObj[0].Name = this.chkLogRF.Text.ToString(Types.VelnoTraCulture);
         this.remoteSettings.logSettings.LogSettingsObj[0].Enabled = this.chkLogRF.Checked;
       }
       if ((bool) this.chkLogPilot.Tag != this.chkLogPilot.Checked)
       {
-        this.remoteSettings.logSettings.LogSettingsObj[1].Name = this.chkLogPilot.Text.ToString((IFormatProvider) Types.VelnoTraCulture);
+        this.remoteSettings.logSettings.LogSettingsObj[1].Name = this.chkLogPilot.Text.ToString(Types.VelnoTraCulture);
         this.remoteSettings.logSettings.LogSettingsObj[1].Enabled = this.chkLogPilot.Checked;
       }
       if ((bool) this.chkLogMER.Tag != this.chkLogMER.Checked)
       {
-        this.remoteSettings.logSettings.LogSettingsObj[2].Name = this.chkLogMER.Text.ToString((IFormatProvider) Types.VelnoTraCulture);
+        this.remoteSettings.logSettings.LogSettingsObj[2].Name = this.chkLogMER.Text.ToString(Types.VelnoTraCulture);
         this.remoteSettings.logSettings.LogSettingsObj[2].Enabled = this.chkLogMER.Checked;
       }
       if ((bool) this.chkLogMargin.Tag != this.chkLogMargin.Checked)
       {
-        this.remoteSettings.logSettings.LogSettingsObj[3].Name = this.chkLogMargin.Text.ToString((IFormatProvider) Types.VelnoTraCulture);
+        this.remoteSettings.logSettings.LogSettingsObj[3].Name = this.chkLogMargin.Text.ToString(Types.VelnoTraCulture);
         this.remoteSettings.logSettings.LogSettingsObj[3].Enabled = this.chkLogMargin.Checked;
       }
       if ((bool) this.chkLogEVM.Tag != this.chkLogEVM.Checked)
       {
-        this.remoteSettings.logSettings.LogSettingsObj[4].Name = this.chkLogEVM.Text.ToString((IFormatProvider) Types.VelnoTraCulture);
+        this.remoteSettings.logSettings.LogSettingsObj[4].Name = this.chkLogEVM.Text.ToString(Types.VelnoTraCulture);
         this.remoteSettings.logSettings.LogSettingsObj[4].Enabled = this.chkLogEVM.Checked;
       }
       if ((bool) this.chkLogPER.Tag != this.chkLogPER.Checked)
       {
-        this.remoteSettings.logSettings.LogSettingsObj[5].Name = this.chkLogPER.Text.ToString((IFormatProvider) Types.VelnoTraCulture);
+        this.remoteSettings.logSettings.LogSettingsObj[5].Name = this.chkLogPER.Text.ToString(Types.VelnoTraCulture);
         this.remoteSettings.logSettings.LogSettingsObj[5].Enabled = this.chkLogPER.Checked;
       }
       if ((bool) this.chkLogError.Tag != this.chkLogError.Checked)
       {
-        this.remoteSettings.logSettings.LogSettingsObj[6].Name = this.chkLogError.Text.ToString((IFormatProvider) Types.VelnoTraCulture);
+        this.remoteSettings.logSettings.LogSettingsObj[6].Name = this.chkLogError.Text.ToString(Types.VelnoTraCulture);
         this.remoteSettings.logSettings.LogSettingsObj[6].Enabled = this.chkLogError.Checked;
       }
       if ((bool) this.chkLogBurst.Tag != this.chkLogBurst.Checked)
       {
-        this.remoteSettings.logSettings.LogSettingsObj[7].Name = this.chkLogBurst.Text.ToString((IFormatProvider) Types.VelnoTraCulture);
+        this.remoteSettings.logSettings.LogSettingsObj[7].Name = this.chkLogBurst.Text.ToString(Types.VelnoTraCulture);
         this.remoteSettings.logSettings.LogSettingsObj[7].Enabled = this.chkLogBurst.Checked;
       }
       if ((bool) this.chkLogPre.Tag != this.chkLogPre.Checked)
       {
-        this.remoteSettings.logSettings.LogSettingsObj[8].Name = this.chkLogPre.Text.ToString((IFormatProvider) Types.VelnoTraCulture);
+        this.remoteSettings.logSettings.LogSettingsObj[8].Name = this.chkLogPre.Text.ToString(Types.VelnoTraCulture);
         this.remoteSettings.logSettings.LogSettingsObj[8].Enabled = this.chkLogPre.Checked;
       }
       if ((bool) this.chkLogPost.Tag != this.chkLogPost.Checked)
       {
-        this.remoteSettings.logSettings.LogSettingsObj[9].Name = this.chkLogPost.Text.ToString((IFormatProvider) Types.VelnoTraCulture);
+        this.remoteSettings.logSettings.LogSettingsObj[9].Name = this.chkLogPost.Text.ToString(Types.VelnoTraCulture);
         this.remoteSettings.logSettings.LogSettingsObj[9].Enabled = this.chkLogPost.Checked;
       }
       if ((bool) this.chkLogPN.Tag != this.chkLogPN.Checked)
       {
-        this.remoteSettings.logSettings.LogSettingsObj[10].Name = this.chkLogPN.Text.ToString((IFormatProvider) Types.VelnoTraCulture);
+        this.remoteSettings.logSettings.LogSettingsObj[10].Name = this.chkLogPN.Text.ToString(Types.VelnoTraCulture);
         this.remoteSettings.logSettings.LogSettingsObj[10].Enabled = this.chkLogPN.Checked;
       }
       // Combo Tags hold the index selected at load time, so the stored interval changes only when
