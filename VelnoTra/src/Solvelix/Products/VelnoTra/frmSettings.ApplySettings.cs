@@ -246,30 +246,30 @@ namespace Solvelix.Products.VelnoTra
       // Each reset window is stored in seconds and shown as hours, minutes and seconds. For
       // example, 3725 s shows as 1 h, 2 min, 5 s. The hours are the whole hours, so a window of a
       // day or more keeps its days: 90000 s shows as 25 h.
-      TimeSpan timeSpan1 = new TimeSpan(0, 0, (int) cs.berResetWindow.TimeCollections[0].BerValuesAsSeconds);
-      TimeSpan timeSpan2 = new TimeSpan(0, 0, (int) cs.berResetWindow.TimeCollections[1].BerValuesAsSeconds);
-      TimeSpan timeSpan3 = new TimeSpan(0, 0, (int) cs.berResetWindow.TimeCollections[2].BerValuesAsSeconds);
-      TimeSpan timeSpan4 = new TimeSpan(0, 0, (int) cs.berResetWindow.TimeCollections[3].BerValuesAsSeconds);
-      TimeSpan timeSpan5 = new TimeSpan(0, 0, (int) cs.berResetWindow.TimeCollections[5].BerValuesAsSeconds);
-      TimeSpan timeSpan6 = new TimeSpan(0, 0, (int) cs.berResetWindow.TimeCollections[4].BerValuesAsSeconds);
-      this.txtPreFECHrs.Text = ((int) timeSpan1.TotalHours).ToString(Types.VelnoTraCulture);
-      this.txtPreFECMin.Text = timeSpan1.Minutes.ToString(Types.VelnoTraCulture);
-      this.txtPreFECSec.Text = timeSpan1.Seconds.ToString(Types.VelnoTraCulture);
-      this.txtPostFECHrs.Text = ((int) timeSpan2.TotalHours).ToString(Types.VelnoTraCulture);
-      this.txtPostFECMin.Text = timeSpan2.Minutes.ToString(Types.VelnoTraCulture);
-      this.txtPostFECSec.Text = timeSpan2.Seconds.ToString(Types.VelnoTraCulture);
-      this.txtPERHrs.Text = ((int) timeSpan3.TotalHours).ToString(Types.VelnoTraCulture);
-      this.txtPERMin.Text = timeSpan3.Minutes.ToString(Types.VelnoTraCulture);
-      this.txtPERSec.Text = timeSpan3.Seconds.ToString(Types.VelnoTraCulture);
-      this.txtErrorHrs.Text = ((int) timeSpan4.TotalHours).ToString(Types.VelnoTraCulture);
-      this.txtErrorMin.Text = timeSpan4.Minutes.ToString(Types.VelnoTraCulture);
-      this.txtErrorSec.Text = timeSpan4.Seconds.ToString(Types.VelnoTraCulture);
-      this.txtPN23Hrs.Text = ((int) timeSpan5.TotalHours).ToString(Types.VelnoTraCulture);
-      this.txtPN23Min.Text = timeSpan5.Minutes.ToString(Types.VelnoTraCulture);
-      this.txtPN23Sec.Text = timeSpan5.Seconds.ToString(Types.VelnoTraCulture);
-      this.txtBEHrs.Text = ((int) timeSpan6.TotalHours).ToString(Types.VelnoTraCulture);
-      this.txtBEMin.Text = timeSpan6.Minutes.ToString(Types.VelnoTraCulture);
-      this.txtBESec.Text = timeSpan6.Seconds.ToString(Types.VelnoTraCulture);
+      TimeSpan prefec = new TimeSpan(0, 0, (int) cs.berResetWindow.TimeCollections[0].BerValuesAsSeconds);
+      TimeSpan postfec = new TimeSpan(0, 0, (int) cs.berResetWindow.TimeCollections[1].BerValuesAsSeconds);
+      TimeSpan per = new TimeSpan(0, 0, (int) cs.berResetWindow.TimeCollections[2].BerValuesAsSeconds);
+      TimeSpan errorsec = new TimeSpan(0, 0, (int) cs.berResetWindow.TimeCollections[3].BerValuesAsSeconds);
+      TimeSpan pn23 = new TimeSpan(0, 0, (int) cs.berResetWindow.TimeCollections[5].BerValuesAsSeconds);
+      TimeSpan burstes = new TimeSpan(0, 0, (int) cs.berResetWindow.TimeCollections[4].BerValuesAsSeconds);
+      this.txtPreFECHrs.Text = ((int) prefec.TotalHours).ToString(Types.VelnoTraCulture);
+      this.txtPreFECMin.Text = prefec.Minutes.ToString(Types.VelnoTraCulture);
+      this.txtPreFECSec.Text = prefec.Seconds.ToString(Types.VelnoTraCulture);
+      this.txtPostFECHrs.Text = ((int) postfec.TotalHours).ToString(Types.VelnoTraCulture);
+      this.txtPostFECMin.Text = postfec.Minutes.ToString(Types.VelnoTraCulture);
+      this.txtPostFECSec.Text = postfec.Seconds.ToString(Types.VelnoTraCulture);
+      this.txtPERHrs.Text = ((int) per.TotalHours).ToString(Types.VelnoTraCulture);
+      this.txtPERMin.Text = per.Minutes.ToString(Types.VelnoTraCulture);
+      this.txtPERSec.Text = per.Seconds.ToString(Types.VelnoTraCulture);
+      this.txtErrorHrs.Text = ((int) errorsec.TotalHours).ToString(Types.VelnoTraCulture);
+      this.txtErrorMin.Text = errorsec.Minutes.ToString(Types.VelnoTraCulture);
+      this.txtErrorSec.Text = errorsec.Seconds.ToString(Types.VelnoTraCulture);
+      this.txtPN23Hrs.Text = ((int) pn23.TotalHours).ToString(Types.VelnoTraCulture);
+      this.txtPN23Min.Text = pn23.Minutes.ToString(Types.VelnoTraCulture);
+      this.txtPN23Sec.Text = pn23.Seconds.ToString(Types.VelnoTraCulture);
+      this.txtBEHrs.Text = ((int) burstes.TotalHours).ToString(Types.VelnoTraCulture);
+      this.txtBEMin.Text = burstes.Minutes.ToString(Types.VelnoTraCulture);
+      this.txtBESec.Text = burstes.Seconds.ToString(Types.VelnoTraCulture);
     }
 
     private void SetLogSettings(MasterSettings cs)

@@ -676,8 +676,8 @@ namespace Solvelix.Products.VelnoTra
          TimeSpan postfec = new TimeSpan(0, 0, (int) cs.berResetWindow.TimeCollections[1].BerValuesAsSeconds);
          TimeSpan per = new TimeSpan(0, 0, (int) cs.berResetWindow.TimeCollections[2].BerValuesAsSeconds);
          TimeSpan errorsec = new TimeSpan(0, 0, (int) cs.berResetWindow.TimeCollections[3].BerValuesAsSeconds);
-         TimeSpan last = new TimeSpan(0, 0, (int) cs.berResetWindow.TimeCollections[5].BerValuesAsSeconds);
-         TimeSpan elapsed = new TimeSpan(0, 0, (int) cs.berResetWindow.TimeCollections[4].BerValuesAsSeconds);
+         TimeSpan pn23 = new TimeSpan(0, 0, (int) cs.berResetWindow.TimeCollections[5].BerValuesAsSeconds);
+         TimeSpan burstes = new TimeSpan(0, 0, (int) cs.berResetWindow.TimeCollections[4].BerValuesAsSeconds);
             
          this.txtPreFECHrs.Text = ((int) prefec.TotalHours).ToString(VelnoTraCulture);
          this.txtPreFECMin.Text = prefec.Minutes.ToString(VelnoTraCulture);
