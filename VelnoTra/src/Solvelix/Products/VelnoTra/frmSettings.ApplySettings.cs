@@ -39,12 +39,12 @@ namespace Solvelix.Products.VelnoTra
       // profiles are left in place, as the prompt tells the user.
       if (DialogResult.Yes != MessageBox.Show("Are you sure that you want to restore the default settings?\n\nThis will overwrite all settings but will not delete your Channel Plans or Auto Inspect Profiles.", "Restore Defaults", MessageBoxButtons.YesNo))
         return;
-      string str = "";
+      string selectedPlan = "";
       Cursor.Current = Cursors.WaitCursor;
       // The selected plan name is remembered so the same plan can be selected again after the
       // lists are rebuilt. If it is gone, the first plan is selected.
       if (this.lstChannelPlan.SelectedIndex > -1)
-        str = this.lstChannelPlan.SelectedItem.ToString();
+        selectedPlan = this.lstChannelPlan.SelectedItem.ToString();
       this.remoteSettings.DeSerializeCollection(this.Settings.DefaultDir + "\\" + Types.MSPath, "default" + this.SettingsExtention);
       this.lstChannelPlan.Items.Clear();
       this.lstProfiles.Items.Clear();
@@ -57,7 +57,7 @@ namespace Solvelix.Products.VelnoTra
       {
         for (int index = 0; index < this.lstChannelPlan.Items.Count; ++index)
         {
-          if (str == this.lstChannelPlan.Items[index].ToString())
+          if (selectedPlan == this.lstChannelPlan.Items[index].ToString())
             this.lstChannelPlan.SelectedIndex = index;
         }
         if (this.lstChannelPlan.SelectedIndex == -1)
@@ -154,21 +154,21 @@ namespace Solvelix.Products.VelnoTra
       else if (channelDetectDialog.PlanName == "Broadcast")
         channelBand = ChannelBand.ANTENNA;
       // The clone keeps the channel list the dialog built, because the next steps reload
-      // channelPlan2 (the same object as the dialog's Plan) from the default plan file.
-      ChannelPlan channelPlan1 = (ChannelPlan) channelDetectDialog.Plan.Clone();
+      // plan (the same object as the dialog's Plan) from the default plan file.
+      ChannelPlan detectedPlan = (ChannelPlan) channelDetectDialog.Plan.Clone();
       this.createPlan = true;
       this.savePlan = true;
-      ChannelPlan channelPlan2 = channelDetectDialog.Plan;
+      ChannelPlan plan = channelDetectDialog.Plan;
       // The default plan file name is the band name plus the plan extension. With PlanName "FCC
       // Cable" this loads the file named "FCC Cable" followed by CPext.
-      channelPlan2.DeSerializeDefaultPlan(channelDetectDialog.PlanName + this.CPext);
+      plan.DeSerializeDefaultPlan(channelDetectDialog.PlanName + this.CPext);
       // The detected channels come from the scan result, while band-wide fields such as the
       // template come from the default plan for the chosen band, so the clone is taken before
       // DeSerializeDefaultPlan reloads the dialog's plan.
-      channelPlan2.m_Channels = channelPlan1.m_Channels;
+      plan.m_Channels = detectedPlan.m_Channels;
       ChannelDetect channelDetect = new ChannelDetect();
       channelDetect.MinLevel = channelDetectDialog.MinLevel;
-      channelDetect.Plan = channelPlan2;
+      channelDetect.Plan = plan;
       channelDetect.Device = this.device;
       channelDetect.SetModulationTypes(this.clientSettings.ModulationTypes);
       channelDetect.BeginDetection();
@@ -176,17 +176,17 @@ namespace Solvelix.Products.VelnoTra
       // the create and save flags are cleared so the empty plan is never treated as pending.
       if (channelDetect.Plan.Count > 0)
       {
-        channelPlan2.Template = channelBand;
+        plan.Template = channelBand;
         // The frequency prompt appears only when at least one detected channel is analog.
-        if (channelPlan2.ContainsChannelType(ModulationType.NTSC))
+        if (plan.ContainsChannelType(ModulationType.NTSC))
         {
           CNFreqPrompt cnFreqPrompt = new CNFreqPrompt(this.device);
           cnFreqPrompt.ShowDialog();
           // The prompt returns the carrier frequency in MHz and the plan stores whole Hz. For
           // example, 61.25 MHz becomes 61250000; the cast drops any fraction of a hertz.
-          channelPlan2.CarrierSignal = (int) (cnFreqPrompt.Frequency * 1000000.0);
+          plan.CarrierSignal = (int) (cnFreqPrompt.Frequency * 1000000.0);
         }
-        channelPlan2.SerializeCollection(channelDetectDialog.NewPlan + this.CPext);
+        plan.SerializeCollection(channelDetectDialog.NewPlan + this.CPext);
         this.RedisplayList("plans");
         if (this.lstChannelPlan.Items.Count <= 0)
           return;

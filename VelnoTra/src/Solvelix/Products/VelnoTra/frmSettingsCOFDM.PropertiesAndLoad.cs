@@ -430,14 +430,14 @@ namespace Solvelix.Products.VelnoTra
       {
          if(DialogResult.Yes == MessageBox.Show("Are you sure that you want to restore the default settings?", "Restore Defaults", MessageBoxButtons.YesNo))
          {
-            string temp = "";
+            string selectedPlan = "";
 
             System.Windows.Forms.Cursor.Current = Cursors.WaitCursor;
             
             // The current plan name is kept so that it can be selected again after the lists are
             // rebuilt from the defaults.
             if(this.lstChannelPlan.SelectedIndex > -1)
-               temp = this.lstChannelPlan.SelectedItem.ToString();    
+               selectedPlan = this.lstChannelPlan.SelectedItem.ToString();    
          
             // Loads the default settings file into remoteSettings, replacing the current values
             // before the lists are refilled.
@@ -453,7 +453,7 @@ namespace Solvelix.Products.VelnoTra
             {
                for (int i=0; i < lstChannelPlan.Items.Count; i++)
                {
-                  if (temp == lstChannelPlan.Items[i].ToString())
+                  if (selectedPlan == lstChannelPlan.Items[i].ToString())
                      this.lstChannelPlan.SelectedIndex = i;
                }
                // If the earlier plan no longer exists after the restore, the first plan is
@@ -526,28 +526,28 @@ namespace Solvelix.Products.VelnoTra
          {
             // The detected channels are cloned before DeSerializeDefaultPlan reloads the plan,
             // which would otherwise overwrite them. They are put back on the next lines.
-            ChannelPlan prev = (ChannelPlan) dlg.Plan.Clone();
+            ChannelPlan detectedPlan = (ChannelPlan) dlg.Plan.Clone();
 				createPlan = true;
 				savePlan = true;
 
-            ChannelPlan bcPlan = dlg.Plan;
-            bcPlan.DeSerializeDefaultPlan(dlg.PlanName + Types.C2ext);
-            bcPlan.m_Channels = prev.m_Channels;
+            ChannelPlan plan = dlg.Plan;
+            plan.DeSerializeDefaultPlan(dlg.PlanName + Types.C2ext);
+            plan.m_Channels = detectedPlan.m_Channels;
 
-            ChannelDetect cd = new ChannelDetect();
-            cd.MinLevel = dlg.MinLevel;
-            cd.Plan = bcPlan;
-            cd.Device = device;
-            cd.SetModulationTypes(clientSettings.ModulationTypes);
+            ChannelDetect channelDetect = new ChannelDetect();
+            channelDetect.MinLevel = dlg.MinLevel;
+            channelDetect.Plan = plan;
+            channelDetect.Device = device;
+            channelDetect.SetModulationTypes(clientSettings.ModulationTypes);
 
-            cd.BeginDetection();
+            channelDetect.BeginDetection();
 
 	         // A plan is written, and the list refreshed, only when detection found at least one
 	         // channel. Otherwise both flags are reset so that nothing is saved.
-	         if(cd.Plan.Count > 0)
+	         if(channelDetect.Plan.Count > 0)
             {
-               bcPlan.Template = ChannelBand.Custom;
-               bcPlan.SerializeCollection(dlg.NewPlan + Types.C2ext);
+               plan.Template = ChannelBand.Custom;
+               plan.SerializeCollection(dlg.NewPlan + Types.C2ext);
 
                RedisplayList("plans");
 
