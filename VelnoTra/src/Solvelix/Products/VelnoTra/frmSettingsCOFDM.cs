@@ -251,7 +251,7 @@ namespace Solvelix.Products.VelnoTra
             // resolves them by string at runtime, and a rename is not caught at compile time. The
             // display text and the TimeSpan are written separately, so they must be kept in step
             // by hand.
-            var seconds = new[]
+            var alarmTime = new[]
                               {
                                   new TimeCollections("5 sec.", new TimeSpan(0, 0, 5)),
                                   new TimeCollections("10 sec.", new TimeSpan(0, 0, 10)),
@@ -266,13 +266,13 @@ namespace Solvelix.Products.VelnoTra
             // The display and value members are set after DataSource. The list is already bound
             // when they are applied, so items show the Name text and SelectedValue returns a
             // TimeSpan.
-            cmbAlarmInterval.DataSource = seconds;
+            cmbAlarmInterval.DataSource = alarmTime;
             cmbAlarmInterval.DisplayMember = "Name";
             cmbAlarmInterval.ValueMember = "Time";
 
             // The four-argument TimeSpan constructor starts with days, so "30" is TimeSpan(30, 0,
             // 0, 0), a 30-day retention period and not 30 hours.
-            var days = new[]
+            var alarmDays = new[]
                            {
                                new TimeCollections("30", new TimeSpan(30, 0, 0, 0)),
                                new TimeCollections("90", new TimeSpan(90, 0, 0, 0)),
@@ -281,13 +281,13 @@ namespace Solvelix.Products.VelnoTra
                                new TimeCollections("365", new TimeSpan(365, 0, 0, 0))
                            };
 
-            cmbStoreAlarmLog.DataSource = days;
+            cmbStoreAlarmLog.DataSource = alarmDays;
             cmbStoreAlarmLog.DisplayMember = "Name";
             cmbStoreAlarmLog.ValueMember = "Time";
 
             // TimeSpan(h, m, s) here runs from one minute up to one day, e.g. "24 hrs." is
             // TimeSpan(24, 0, 0), which is 86400 seconds.
-            var seconds2 = new[]
+            var logTime = new[]
                                {
                                    new TimeCollections("1 min.", new TimeSpan(0, 1, 0)),
                                    new TimeCollections("5 min.", new TimeSpan(0, 5, 0)),
@@ -299,14 +299,14 @@ namespace Solvelix.Products.VelnoTra
                                    new TimeCollections("24 hrs.", new TimeSpan(24, 0, 0))
                                };
 
-            cmbLogInterval.DataSource = seconds2;
+            cmbLogInterval.DataSource = logTime;
             cmbLogInterval.DisplayMember = "Name";
             cmbLogInterval.ValueMember = "Time";
 
-            // This is a separate array with the same contents as days. If both combo boxes were
+            // This is a separate array with the same contents as alarmDays. If both combo boxes were
             // bound to one array, they would share a single CurrencyManager from the form's
             // BindingContext, and picking a retention period in one list would change the other.
-            var days2 = new[]
+            var logDays = new[]
                             {
                                 new TimeCollections("30", new TimeSpan(30, 0, 0, 0)),
                                 new TimeCollections("90", new TimeSpan(90, 0, 0, 0)),
@@ -315,7 +315,7 @@ namespace Solvelix.Products.VelnoTra
                                 new TimeCollections("365", new TimeSpan(365, 0, 0, 0))
                             };
 
-            cmbLogStore.DataSource = days2;
+            cmbLogStore.DataSource = logDays;
             cmbLogStore.DisplayMember = "Name";
             cmbLogStore.ValueMember = "Time";
             
