@@ -433,12 +433,11 @@ namespace Solvelix.Products.VelnoTra
                 }
                 createPlan = true;
                 savePlan = true;
-                ChannelPlan cp = cPlan;
                 // The new plan is built from the chosen default plan and written under the new
                 // name. Then the list is reloaded so the new name can be selected.
-                cp.DeSerializeDefaultPlan(dlgCP.PlanName + CPext);
-                cp.Template = newBand;
-                cp.SerializeCollection(dlgCP.NewPlan + CPext);
+                cPlan.DeSerializeDefaultPlan(dlgCP.PlanName + CPext);
+                cPlan.Template = newBand;
+                cPlan.SerializeCollection(dlgCP.NewPlan + CPext);
                 RedisplayList("plans");
 
                 if (lstChannelPlan.Items.Count > 0)

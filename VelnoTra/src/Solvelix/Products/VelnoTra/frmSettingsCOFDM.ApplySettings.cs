@@ -618,12 +618,11 @@ namespace Solvelix.Products.VelnoTra
             {
                 createPlan = true;
                 savePlan = true;
-                ChannelPlan chanPlan = cPlan;
                 // The new plan starts as a copy of the chosen default plan. It is marked Custom
                 // and saved under the new name.
-                chanPlan.DeSerializeDefaultPlan(dialogChannelPlan.PlanName + Types.C2ext);
-                chanPlan.Template = ChannelBand.Custom;
-                chanPlan.SerializeCollection(dialogChannelPlan.NewPlan + Types.C2ext);
+                cPlan.DeSerializeDefaultPlan(dialogChannelPlan.PlanName + Types.C2ext);
+                cPlan.Template = ChannelBand.Custom;
+                cPlan.SerializeCollection(dialogChannelPlan.NewPlan + Types.C2ext);
                 RedisplayList("plans");
                 if (lstChannelPlan.Items.Count > 0)
                 {

@@ -369,11 +369,9 @@ namespace Solvelix.Products.VelnoTra
                 frmProfile.ShowDialog();
                 if (frmProfile.DialogResult == DialogResult.OK)
                 {
-                    // tempProfile is the same object as remoteProfile, not a copy, so Reset clears
-                    // the remote profile too. The new file is written with default values.
-                    Profiles tempProfile = remoteProfile;
-                    tempProfile.Reset();
-                    tempProfile.SerializeCollection(frmProfile.ProfileName + Types.A2ext);
+                    // Reset clears the remote profile itself; the new file is written with default values.
+                    remoteProfile.Reset();
+                    remoteProfile.SerializeCollection(frmProfile.ProfileName + Types.A2ext);
                     saveProfile = false;
                     RedisplayList("profiles");
                     if (lstProfilePlan.Items.Count > 0)
