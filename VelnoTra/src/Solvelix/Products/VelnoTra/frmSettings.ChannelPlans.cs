@@ -649,7 +649,7 @@ namespace Solvelix.Products.VelnoTra
                 txtChanDesc.Text = cPlan[lstChannel.SelectedIndex].Description;
                 // The stored frequency is converted to an int and divided to give MHz. For
                 // example, 57000000 becomes 57.000.
-                double dFreq = Convert.ToInt32(cPlan[lstChannel.SelectedIndex].Frequency) / 1000000.0;
+                double dFreq = cPlan[lstChannel.SelectedIndex].Frequency / 1000000.0;
 
                 if (cPlan[lstChannel.SelectedIndex].ModulationType == ModulationType.NTSC)
                 {
@@ -667,7 +667,7 @@ namespace Solvelix.Products.VelnoTra
                     lblFreq.Text = "Center Frequency (MHz):";
                 }
 
-                double noise = Convert.ToInt32(cPlan.CarrierSignal) / 1000000.0;
+                double noise = cPlan.CarrierSignal / 1000000.0;
                 txtNoiseFloor.Text = noise.ToString("##0.000", Types.VelnoTraCulture);
                 cmbModType.SelectedItem = DemodModeManager.GetName(cPlan[lstChannel.SelectedIndex].ModulationType);
 

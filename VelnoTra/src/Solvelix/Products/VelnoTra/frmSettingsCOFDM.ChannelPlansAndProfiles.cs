@@ -151,7 +151,7 @@ namespace Solvelix.Products.VelnoTra
 
                 // Frequency is held in Hz. Dividing by 1e6 gives MHz for display, so 474000000
                 // shows as 474.000.
-                double currFreq = Convert.ToInt32(tempCofdmChan.Frequency) / 1000000.00;
+                double currFreq = tempCofdmChan.Frequency / 1000000.00;
                 if (tempCofdmChan != null && tempCofdmChan.ModulationType == Types.ModulationType.PAL)
                 {
                     lblFreq.Text = "Carrier Frequency (MHz):";
