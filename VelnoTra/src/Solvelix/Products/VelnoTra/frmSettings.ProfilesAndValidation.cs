@@ -417,7 +417,7 @@ namespace Solvelix.Products.VelnoTra
 			for (int i = 0; i < DemodModeManager.GetAvailableModTypes(device.DeviceModel).Length; i++)
 			{
 				// Each mode carries seven alarms, copied by position.
-				for (int j = 0; j < 7; j++)
+				for (int j = 0; j < (int)TestType.Count; j++)
 				{
 					remoteProfile.profileAlarms[i].alarms[j].Enabled = localProfile.profileAlarms[i].alarms[j].Enabled;
 					remoteProfile.profileAlarms[i].alarms[j].Type = localProfile.profileAlarms[i].alarms[j].Type;

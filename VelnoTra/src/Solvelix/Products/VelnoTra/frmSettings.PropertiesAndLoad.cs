@@ -294,7 +294,7 @@ namespace Solvelix.Products.VelnoTra
                 this.localThresholds[i] = new Thresholds();
                 this.localThresholds[i].Type = this.remoteSettings.thresholds[i].Type;
 
-				for (int j = 0; j < 11; j++)
+				for (int j = 0; j < (int)ThresholdType.Count; j++)
 				{
                     this.localThresholds[i].thresholder[j].OptionName = this.remoteSettings.thresholds[i].thresholder[j].OptionName;
                     this.localThresholds[i].thresholder[j].Enabled = this.remoteSettings.thresholds[i].thresholder[j].Enabled;
@@ -343,7 +343,7 @@ namespace Solvelix.Products.VelnoTra
 			// that many entries on both the remote and local profiles.
 			for (int i = 0; i < DemodModeManager.GetAvailableModTypes(this.device.DeviceModel).Length; i++)
 			{
-				for (int j = 0; j < 7; j++)
+				for (int j = 0; j < (int)TestType.Count; j++)
 				{
 					// A remote profile may hold fewer than seven alarms. Missing slots still get
 					// all four limits set to 0.0, while their name, type and enabled state are
