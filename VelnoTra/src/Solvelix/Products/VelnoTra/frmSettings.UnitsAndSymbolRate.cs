@@ -141,18 +141,18 @@ namespace Solvelix.Products.VelnoTra
         /// </summary>
         private void ConvertLocalThresholds(Double val)
         {
-            for (int outerLocal = 0; outerLocal < (DemodModeManager.GetAvailableModTypes(device.DeviceModel)).Length; outerLocal++)
+            for (int i = 0; i < (DemodModeManager.GetAvailableModTypes(device.DeviceModel)).Length; i++)
             {
                 //If there is an Rf level threshold convert it for the newly selected units
-                for (int innerLocal = 0; innerLocal < (int)ThresholdType.Count; innerLocal++)
+                for (int j = 0; j < (int)ThresholdType.Count; j++)
                 {
-                    if (localThresholds[outerLocal].thresholder[innerLocal].OptionName ==
+                    if (localThresholds[i].thresholder[j].OptionName ==
                         Resources.strRFLevelLabel)
                     {
-                        localThresholds[outerLocal].thresholder[innerLocal].LowFail -= val;
-                        localThresholds[outerLocal].thresholder[innerLocal].LowWarn -= val;
-                        localThresholds[outerLocal].thresholder[innerLocal].UpperWarn -= val;
-                        localThresholds[outerLocal].thresholder[innerLocal].UpperFail -= val;
+                        localThresholds[i].thresholder[j].LowFail -= val;
+                        localThresholds[i].thresholder[j].LowWarn -= val;
+                        localThresholds[i].thresholder[j].UpperWarn -= val;
+                        localThresholds[i].thresholder[j].UpperFail -= val;
                     }
                 }
             }
@@ -163,18 +163,18 @@ namespace Solvelix.Products.VelnoTra
         /// </summary>
         private void ConvertLocalProfile(Double val)
         {
-            for (int outerLocal = 0; outerLocal < (DemodModeManager.GetAvailableModTypes(device.DeviceModel)).Length; outerLocal++)
+            for (int i = 0; i < (DemodModeManager.GetAvailableModTypes(device.DeviceModel)).Length; i++)
             {
                 //If there is an Rf level threshold convert it for the newly selected units
-                for (int innerLocal = 0; innerLocal < (int)TestType.Count; innerLocal++)
+                for (int j = 0; j < (int)TestType.Count; j++)
                 {
-                    if (localProfile.profileAlarms[outerLocal].alarms[innerLocal].OptionName ==
+                    if (localProfile.profileAlarms[i].alarms[j].OptionName ==
                         Resources.strRFLevelLabel)
                     {
-                        localProfile.profileAlarms[outerLocal].alarms[innerLocal].LowFail -= val;
-                        localProfile.profileAlarms[outerLocal].alarms[innerLocal].LowWarn -= val;
-                        localProfile.profileAlarms[outerLocal].alarms[innerLocal].UpperWarn -= val;
-                        localProfile.profileAlarms[outerLocal].alarms[innerLocal].UpperFail -= val;
+                        localProfile.profileAlarms[i].alarms[j].LowFail -= val;
+                        localProfile.profileAlarms[i].alarms[j].LowWarn -= val;
+                        localProfile.profileAlarms[i].alarms[j].UpperWarn -= val;
+                        localProfile.profileAlarms[i].alarms[j].UpperFail -= val;
                     }
                 }
             }

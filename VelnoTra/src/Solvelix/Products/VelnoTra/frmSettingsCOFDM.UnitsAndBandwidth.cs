@@ -143,9 +143,9 @@ namespace Solvelix.Products.VelnoTra
 					// Runs only on the newly checked button; its unchecked partner fires first and
 					// stores the old unit in m_prevLevelMeasurementUnit, so the offset is from old
 					// to new.
-					double prevVal = Solvelix.Products.VelnoTra.Settings.RFLevel.getConversion(m_prevLevelMeasurementUnit, (Solvelix.Products.VelnoTra.Settings.Types.LevelMeasurementUnits)rdo.Tag, remoteSettings.DeviceOhm);
-					ConvertLocalThresholds(prevVal);
-					ConvertLocalProfile(prevVal);
+					double offset = Solvelix.Products.VelnoTra.Settings.RFLevel.getConversion(m_prevLevelMeasurementUnit, (Solvelix.Products.VelnoTra.Settings.Types.LevelMeasurementUnits)rdo.Tag, remoteSettings.DeviceOhm);
+					ConvertLocalThresholds(offset);
+					ConvertLocalProfile(offset);
 					SetThresholds();
 					DisplayProfile();
 					// Unit conversion changes the local profile, which must be offered for saving.
