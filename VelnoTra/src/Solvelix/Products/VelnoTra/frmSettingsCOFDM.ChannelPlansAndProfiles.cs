@@ -252,36 +252,36 @@ namespace Solvelix.Products.VelnoTra
         {
             // Any text other than "COFDM" or "PAL" maps to QAM256. Because that differs from both
             // stored modes, the comparison below would treat the channel as changed.
-            Types.ModulationType tempIndex = Types.ModulationType.QAM256;
+            Types.ModulationType modulationType = Types.ModulationType.QAM256;
             switch (description)
             {
                 case ("COFDM"):
-                    tempIndex = Types.ModulationType.COFDM;
+                    modulationType = Types.ModulationType.COFDM;
                     break;
                 case ("PAL"):
-                    tempIndex = Types.ModulationType.PAL;
+                    modulationType = Types.ModulationType.PAL;
                     break;
             }
-            return tempIndex;
+            return modulationType;
         }
 
         private static Types.Bandwidth BandwidthToEnum(string description)
         {
             // Unrecognised text falls back to 8 MHz.
-            Types.Bandwidth tempIndex = Types.Bandwidth._8MHz;
+            Types.Bandwidth bandwidth = Types.Bandwidth._8MHz;
             switch (description)
             {
                 case ("8 MHz"):
-                    tempIndex = Types.Bandwidth._8MHz;
+                    bandwidth = Types.Bandwidth._8MHz;
                     break;
                 case ("7 MHz"):
-                    tempIndex = Types.Bandwidth._7MHz;
+                    bandwidth = Types.Bandwidth._7MHz;
                     break;
                 case ("6 MHz"):
-                    tempIndex = Types.Bandwidth._6MHz;
+                    bandwidth = Types.Bandwidth._6MHz;
                     break;
             }
-            return tempIndex;
+            return bandwidth;
         }
 
         private bool SaveChannelPlan(string filename, bool prompt)
