@@ -433,7 +433,7 @@ namespace Solvelix.Products.VelnoTra
 								rfmDevice.InformOfConnection();
 
 								// Create the poller
-								mainPoller = new RfmPoller(this, (IVelnoTraDevice)rfmDevice);
+								mainPoller = new RfmPoller(this, rfmDevice);
 
 								// The Crabstone board uses the COFDM BER manager. Every other
 								// model uses the VSB/QAM manager.
@@ -459,22 +459,22 @@ namespace Solvelix.Products.VelnoTra
 									case DemodType.Board1077: // Crabstone
 										ChannelPlanExtension	= Types.C2ext;
 										ProfileExtension		= Types.A2ext;
-										spectrumManager			= new SpectrumManagerPrevious((IVelnoTraDevice) rfmDevice, spectrumDetail);
+										spectrumManager			= new SpectrumManagerPrevious(rfmDevice, spectrumDetail);
 										break;
 									case DemodType.AD1300:
 										ChannelPlanExtension	= Types.C3ext;
 										ProfileExtension		= Types.A3ext;
-										spectrumManager			= new SpectrumManagerPrevious((IVelnoTraDevice) rfmDevice, spectrumDetail);
+										spectrumManager			= new SpectrumManagerPrevious(rfmDevice, spectrumDetail);
 										break;
 									case DemodType.DTU236A:
 										ChannelPlanExtension	= Types.C4ext;
 										ProfileExtension		= Types.A4ext;
-										spectrumManager			= new SpectrumManager236a((IVelnoTraDevice) rfmDevice, spectrumDetail);
+										spectrumManager			= new SpectrumManager236a(rfmDevice, spectrumDetail);
 										break;
 									default: // Thorton MH
 										ChannelPlanExtension	= Types.CPext;
 										ProfileExtension		= Types.AIext;
-										spectrumManager			= new SpectrumManagerPrevious((IVelnoTraDevice) rfmDevice, spectrumDetail);
+										spectrumManager			= new SpectrumManagerPrevious(rfmDevice, spectrumDetail);
 										break;
 								} // End switch
 
@@ -778,8 +778,8 @@ namespace Solvelix.Products.VelnoTra
 				} 
 				else 
 				{
-					vwbEvm.Value = (double)0;
-					vwbEvm1.Value = (double)0;
+					vwbEvm.Value = 0;
+					vwbEvm1.Value = 0;
 
 					SetHistogramValue(HistogramType.Evm, 0);
 				}
@@ -1006,7 +1006,7 @@ namespace Solvelix.Products.VelnoTra
 			if(type == HistogramType.RFLevel && m_Settings.LimitMeasureUnits == LevelMeasurementUnits.dBuV)
 			{
 				// In the dBmV to dBuV mode, the channel power is converted before it is drawn.
-				float DbuvVersion = (float)RFLevel.convertDbmv2Dbuv((double)(float)(float)value);
+				float DbuvVersion = (float)RFLevel.convertDbmv2Dbuv(value);
 				Histogram1.Draw((int)type, DbuvVersion);
 				Histogram2.Draw((int)type, DbuvVersion);
 			}
@@ -1019,14 +1019,14 @@ namespace Solvelix.Products.VelnoTra
 			}
 			else
 			{
-				Histogram1.Draw((int)type, (float)value);
-				Histogram2.Draw((int)type, (float)value);
+				Histogram1.Draw((int)type, value);
+				Histogram2.Draw((int)type, value);
 			}
 
 			// Save off the last spectrum-derived value for later use
 			if(spectrumManager != null && spectrumManager.Sleep == true && type == HistogramType.RFLevel) 
 			{
-				m_LastHistogramValueRf = (float)value;
+				m_LastHistogramValueRf = value;
 			}
 		}
 		#endregion
