@@ -292,11 +292,11 @@ namespace Solvelix.Products.VelnoTra
         System.Threading.Thread.Sleep(250);
 
         // The first call to GetLevels is needed for the device 'handshake' to run properly; perform it from here
-        double chLevel = 0;
-        double minActive = 0;
-        double minCfIqa = 0;
+        double rfLevel = 0;
+        double nbLevel = 0;
+        double pilotLevel = 0;
         // The levels read here are discarded; only the call itself matters.
-        rfxDevice.GetLevels(ref chLevel, ref minActive, ref minCfIqa);
+        rfxDevice.GetLevels(ref rfLevel, ref nbLevel, ref pilotLevel);
         GetUnitValue();
       }
 
@@ -462,26 +462,26 @@ namespace Solvelix.Products.VelnoTra
               // Steps beyond the points buffer are tuned but not plotted.
               if (points.Length > index)
               {
-                double ch = 0;
-                double actl = 0;
-                double cf = 0;
+                double rfLevel = 0;
+                double nbLevel = 0;
+                double pilotLevel = 0;
                 points[index].X = freq / 1000000.0f;
 
                 // Sweep levels are used for QAM or any non-FCC mode. Only FCC with another
                 // modulation reads the channel level.
                 if ((ModulationType == ModulationType.QAM) || (m_Mode != SpectrumMode.System))
                 {
-                  rfxDevice.GetSweepLevels(ref ch, ref actl);
+                  rfxDevice.GetSweepLevels(ref rfLevel, ref nbLevel);
 
                   // 236a: PILOT_OFFSET Hz offset is currently not applied 
-                  points[index].Y = (float)(actl - levelOffset);
+                  points[index].Y = (float)(nbLevel - levelOffset);
                 }
                 else
                 {
-                  rfxDevice.GetLevels(ref ch, ref actl, ref cf);
+                  rfxDevice.GetLevels(ref rfLevel, ref nbLevel, ref pilotLevel);
 
                   // Apply TPM offset to readings if needed
-                  double level = ch;
+                  double level = rfLevel;
                   // The TPM offset is added to the reading here, on top of its removal from
                   // levelOffset.
                   if (TestPointModeManager.Enabled) level += TestPointModeManager.Offset;

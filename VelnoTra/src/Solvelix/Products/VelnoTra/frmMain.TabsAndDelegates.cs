@@ -34,10 +34,10 @@ using Solvelix.GuiComponents;
                         return;
                     }
 
-                    double minY = 0, maxY = 0, step = 0;
+                    double rfLevel = 0, nbLevel = 0, pilotLevel = 0;
                     // The levels come back through ref arguments; the results are not used further
                     // in this handler.
-                    rfmDevice.GetLevels(ref minY, ref maxY, ref step);
+                    rfmDevice.GetLevels(ref rfLevel, ref nbLevel, ref pilotLevel);
                 }
                 else if (spectrumManager != null && !spectrumManager.Sleep)		// If leaving tab and not in settings screen, stop swept spectrum
                 {

@@ -699,12 +699,12 @@ namespace Solvelix.Products.VelnoTra
                                
                                 if (tcTabControl.SelectedTab == tbSpectrumDetail)
                                 {
-                                    double level = 0.0;
-                                    double mer = 0.0;
-                                    double margin = 0.0;
+                                    double rfLevel = 0.0;
+                                    double nbLevel = 0.0;
+                                    double pilotLevel = 0.0;
                                     // This reading is only a request to the device; the values
                                     // returned are not used here.
-                                    rfmDevice.GetLevels(ref level, ref mer, ref margin);
+                                    rfmDevice.GetLevels(ref rfLevel, ref nbLevel, ref pilotLevel);
                                 }
                                 
                             }
