@@ -485,14 +485,14 @@ namespace Solvelix.Products.VelnoTra
                         }
                         // The default is 6 MHz. Only COFDM channels at 7 or 8 MHz change it.
                         graphSnr.Bandwidth = 6000000;
-                        var tempChannel = currentChannel as CofdmDemodChannel;
-                        if (tempChannel != null)
+                        var cofdmChannel = currentChannel as CofdmDemodChannel;
+                        if (cofdmChannel != null)
                         {
-                            if (tempChannel.Bandwidth == Bandwidth._7MHz)
+                            if (cofdmChannel.Bandwidth == Bandwidth._7MHz)
                             {
                                 graphSnr.Bandwidth = 7000000;
                             }
-                            else if (tempChannel.Bandwidth == Bandwidth._8MHz)
+                            else if (cofdmChannel.Bandwidth == Bandwidth._8MHz)
                             {
                                 graphSnr.Bandwidth = 8000000;
                             }
@@ -675,20 +675,20 @@ namespace Solvelix.Products.VelnoTra
                     // Every other model uses the offset.
                     spectrumManager.UseOffset = !(rfmDevice.DeviceModel == DemodType.VelnoTraEye || rfmDevice.DeviceModel == DemodType.RFExpert2Eyes);
 
-                    var tempChannel = currentChannel as CofdmDemodChannel;
-                    if (tempChannel != null)
+                    var cofdmChannel = currentChannel as CofdmDemodChannel;
+                    if (cofdmChannel != null)
                     {
                         // A COFDM channel whose Bandwidth is none of 6, 7 or 8 MHz leaves
                         // ChannelWidth at whatever value it held before.
-                        if (tempChannel.Bandwidth == Bandwidth._6MHz)
+                        if (cofdmChannel.Bandwidth == Bandwidth._6MHz)
                         {
                             spectrumManager.ChannelWidth = 6000000;
                         }
-                        else if (tempChannel.Bandwidth == Bandwidth._7MHz)
+                        else if (cofdmChannel.Bandwidth == Bandwidth._7MHz)
                         {
                             spectrumManager.ChannelWidth = 7000000;
                         }
-                        else if (tempChannel.Bandwidth == Bandwidth._8MHz)
+                        else if (cofdmChannel.Bandwidth == Bandwidth._8MHz)
                         {
                             spectrumManager.ChannelWidth = 8000000;
                         }
@@ -696,12 +696,11 @@ namespace Solvelix.Products.VelnoTra
                     else
                     {
                         // This branch covers every channel type that is not COFDM.
-                        var cofdmChannel = currentChannel;
-                        if (cofdmChannel.ChannelBandwidth != 0)
+                        if (currentChannel.ChannelBandwidth != 0)
                         {
                             // ChannelBandwidth is treated as a count of MHz. For example, 6 gives
                             // 6000000. A value of 0 falls back to 6 MHz.
-                            spectrumManager.ChannelWidth = 1000000 * cofdmChannel.ChannelBandwidth;
+                            spectrumManager.ChannelWidth = 1000000 * currentChannel.ChannelBandwidth;
                         }
                         else
                         {

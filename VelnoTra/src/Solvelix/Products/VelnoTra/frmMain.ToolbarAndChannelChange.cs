@@ -788,21 +788,21 @@ namespace Solvelix.Products.VelnoTra
 
                             spectrumManager.DeviceFamily = deviceFamily;
 
-                            CofdmDemodChannel cdc = currentChannel as CofdmDemodChannel;
+                            CofdmDemodChannel cofdmChannel = currentChannel as CofdmDemodChannel;
 
-                            if (cdc != null)
+                            if (cofdmChannel != null)
                             {
-                                if (cdc.Bandwidth == Bandwidth._6MHz)
+                                if (cofdmChannel.Bandwidth == Bandwidth._6MHz)
                                 {
                                     // COFDM channels use their own bandwidth in Hz; all others are
                                     // 6 MHz.
                                     spectrumManager.ChannelWidth = 6000000;
                                 }
-                                else if (cdc.Bandwidth == Bandwidth._7MHz)
+                                else if (cofdmChannel.Bandwidth == Bandwidth._7MHz)
                                 {
                                     spectrumManager.ChannelWidth = 7000000;
                                 }
-                                else if (cdc.Bandwidth == Bandwidth._8MHz)
+                                else if (cofdmChannel.Bandwidth == Bandwidth._8MHz)
                                 {
                                     spectrumManager.ChannelWidth = 8000000;
                                 }
@@ -892,15 +892,15 @@ namespace Solvelix.Products.VelnoTra
                             // it.
                             graphSnr.Bandwidth = 6000000;
 
-                            CofdmDemodChannel cdc = currentChannel as CofdmDemodChannel;
+                            CofdmDemodChannel cofdmChannel = currentChannel as CofdmDemodChannel;
 
-                            if (cdc != null)
+                            if (cofdmChannel != null)
                             {
-                                if (cdc.Bandwidth == Bandwidth._7MHz)
+                                if (cofdmChannel.Bandwidth == Bandwidth._7MHz)
                                 {
                                     graphSnr.Bandwidth = 7000000;
                                 }
-                                else if (cdc.Bandwidth == Bandwidth._8MHz)
+                                else if (cofdmChannel.Bandwidth == Bandwidth._8MHz)
                                 {
                                     graphSnr.Bandwidth = 8000000;
                                 }
