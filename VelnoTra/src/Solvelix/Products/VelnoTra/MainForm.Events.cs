@@ -55,10 +55,10 @@ namespace Solvelix.Products.VelnoTra
                     // For DVBS2, the layout comes from the latest board settings, not from the
                     // channel. 32APSK is drawn on the 64 QAM layout.
                     case ModulationType.DVBS2:
-                        var tempSettings1 = additionalDeviceSettings as Board1077AdditionalDeviceSettings;
-                        if (tempSettings1 != null)
+                        var board1077Settings = additionalDeviceSettings as Board1077AdditionalDeviceSettings;
+                        if (board1077Settings != null)
                         {
-                            switch (tempSettings1.Constellation)
+                            switch (board1077Settings.Constellation)
                             {
                                 case Constellation._16Apsk:
                                     constellationModeAdjust = ConstellationMode.Qam16;
@@ -163,21 +163,21 @@ namespace Solvelix.Products.VelnoTra
                 additionalDeviceSettings = (AdditionalDeviceSettings)deviceSettings;
             }
 
-            // When the argument is not Board1077 settings, tempSettings is null, and the locked
+            // When the argument is not Board1077 settings, board1077Settings is null, and the locked
             // branch would dereference it.
-            Board1077AdditionalDeviceSettings tempSettings = deviceSettings as Board1077AdditionalDeviceSettings;
+            Board1077AdditionalDeviceSettings board1077Settings = deviceSettings as Board1077AdditionalDeviceSettings;
             if (deviceSettings != null)
             {
                 // When the device is unlocked, every field shows Unavailable, whatever the
                 // settings contain.
                 if (rfmDevice.IsLocked == LockMode.Locked)
                 {
-                    TransmissionDisplay.Text = Tools.GetEnumDescription(tempSettings.Fft);
-                    GuardIntervalDisplay.Text = Tools.GetEnumDescription(tempSettings.GuardInterval);
-                    ConstellationDisplay.Text = Tools.GetEnumDescription(tempSettings.Constellation);
-                    HierarchyDisplay.Text = Tools.GetEnumDescription(tempSettings.Hierarchy);
-                    CodeRateDisplay.Text = Tools.GetEnumDescription(tempSettings.CodeRate);
-                    MirroringDisplay.Text = Tools.GetEnumDescription(tempSettings.Mirror);
+                    TransmissionDisplay.Text = Tools.GetEnumDescription(board1077Settings.Fft);
+                    GuardIntervalDisplay.Text = Tools.GetEnumDescription(board1077Settings.GuardInterval);
+                    ConstellationDisplay.Text = Tools.GetEnumDescription(board1077Settings.Constellation);
+                    HierarchyDisplay.Text = Tools.GetEnumDescription(board1077Settings.Hierarchy);
+                    CodeRateDisplay.Text = Tools.GetEnumDescription(board1077Settings.CodeRate);
+                    MirroringDisplay.Text = Tools.GetEnumDescription(board1077Settings.Mirror);
                 }
                 else
                 {
