@@ -52,12 +52,12 @@ namespace Solvelix.Products.VelnoTra
 
             // Set the Properties Port to 0 for ANY AVAILABLE PORT
             //  TypeFilterLevel to full to enable Event Sinking
-            IDictionary IDict = new System.Collections.Hashtable();
-            IDict["port"] = "0";
-            IDict["typeFilterLevel"] = TypeFilterLevel.Full;
+            IDictionary propBag = new System.Collections.Hashtable();
+            propBag["port"] = "0";
+            propBag["typeFilterLevel"] = TypeFilterLevel.Full;
 
             //Instantiate our Channel with our properties.
-            TcpChannel chan = new TcpChannel(IDict, clientProv, serverProv);
+            TcpChannel chan = new TcpChannel(propBag, clientProv, serverProv);
             ChannelServices.RegisterChannel(chan, false);
         }
 

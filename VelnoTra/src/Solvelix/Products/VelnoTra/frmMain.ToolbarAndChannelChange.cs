@@ -281,13 +281,13 @@ namespace Solvelix.Products.VelnoTra
         /// </summary>
         private static void VerifyRemotingConfiguration()
         {
-            foreach (WellKnownClientTypeEntry well in RemotingConfiguration.GetRegisteredWellKnownClientTypes())
+            foreach (WellKnownClientTypeEntry entry in RemotingConfiguration.GetRegisteredWellKnownClientTypes())
             {
-                if (well.ObjectType == null)
+                if (entry.ObjectType == null)
                 {
                     throw new ApplicationException
-                        ("Could not find type " + well.TypeName
-                        + " in assembly " + well.AssemblyName);
+                        ("Could not find type " + entry.TypeName
+                        + " in assembly " + entry.AssemblyName);
                 }
             }
         }
@@ -316,8 +316,8 @@ namespace Solvelix.Products.VelnoTra
         {
             if (this.InvokeRequired)
             {
-                ConnectNoPromptHandler hndlr = new ConnectNoPromptHandler(this.ConnectNoPrompt);
-                this.Invoke(hndlr, new object[0]);
+                ConnectNoPromptHandler handler = new ConnectNoPromptHandler(this.ConnectNoPrompt);
+                this.Invoke(handler, new object[0]);
             }
             else
             {
@@ -624,18 +624,18 @@ namespace Solvelix.Products.VelnoTra
             }
 
             // COFDM uses 10 threshold entries and the other families 11.
-            int szAry = 11;
+            int thresholdCount = (int)ThresholdType.Count;
 
             if (deviceFamily == DeviceFamily.Cofdm)
             {
-                szAry = 10;
+                thresholdCount = 10;
             }
 
             localThresholds[index] = new Thresholds();
             localThresholds[index].Type = m_Settings.thresholds[index].Type;
 
 
-            for (int i = 0; i < szAry; i++)
+            for (int i = 0; i < thresholdCount; i++)
             {
                 localThresholds[index].thresholder[i].OptionName = m_Settings.thresholds[index].thresholder[i].OptionName;
                 localThresholds[index].thresholder[i].Enabled = m_Settings.thresholds[index].thresholder[i].Enabled;
