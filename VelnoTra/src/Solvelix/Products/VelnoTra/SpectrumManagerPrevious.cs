@@ -358,7 +358,7 @@ namespace Solvelix.Products.VelnoTra
             System.Threading.Thread.Sleep(100);
           }
           mutex.ReleaseMutex();
-          System.Threading.Thread.Sleep(100); // Reduced for 2024c
+          System.Threading.Thread.Sleep(100);
         }
       }
     }

@@ -166,7 +166,7 @@ namespace Solvelix.Products.VelnoTra
                 clientSettings.TestPointOffset = TestPointModeManager.Offset;
             }
 
-            if (string.IsNullOrEmpty(GetClientLogPath())) // LogPath has been cleared or doesn't exist: Monitor v1.0.5.1 bug
+            if (string.IsNullOrEmpty(GetClientLogPath())) // LogPath has been cleared or doesn't exist
             {
                 clientSettings.LogPath = SettingsManager.DocumentsDirectory;
             }
