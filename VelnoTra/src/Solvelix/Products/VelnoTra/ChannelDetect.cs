@@ -397,38 +397,37 @@ namespace Solvelix.Products.VelnoTra
 		private bool InspectNtscPriority(ref DemodChannel currentChannel, out bool shouldAdd)
 		{
 			// These flags record which of the three types were tried in the first pass. The second
-			// pass then tries only the unselected ones, so no type is tried twice. Despite their
-			// names, all three flags refer to NTSC variants.
-			bool tryNTSC = false;
-			bool tryATSC = false;
-			bool tryDVB = false;
+			// pass then tries only the unselected ones, so no type is tried twice.
+			bool triedTvj = false;
+			bool triedTvm = false;
+			bool triedTvUsa = false;
 
 			if (ShouldCheckModulationType(ModulationType.NTSCTVJ))
 			{
-				tryNTSC = true;
+				triedTvj = true;
 				if (InspectChannel(ModulationType.NTSCTVJ, ref currentChannel, out shouldAdd))
 					return true;
 			}
 
 			if (ShouldCheckModulationType(ModulationType.NTSCTVM))
 			{
-				tryATSC = true;
+				triedTvm = true;
 				if (InspectChannel(ModulationType.NTSCTVM, ref currentChannel, out shouldAdd))
 					return true;
 			}
 
 			if (ShouldCheckModulationType(ModulationType.NTSCTVUSA))
 			{
-				tryDVB = true;
+				triedTvUsa = true;
 				if (InspectChannel(ModulationType.NTSCTVUSA, ref currentChannel, out shouldAdd))
 					return true;
 			}
 
-			if (!tryNTSC && InspectChannel(ModulationType.NTSCTVJ, ref currentChannel, out shouldAdd))
+			if (!triedTvj && InspectChannel(ModulationType.NTSCTVJ, ref currentChannel, out shouldAdd))
 				return true;
-			if (!tryATSC && InspectChannel(ModulationType.NTSCTVM, ref currentChannel, out shouldAdd))
+			if (!triedTvm && InspectChannel(ModulationType.NTSCTVM, ref currentChannel, out shouldAdd))
 				return true;
-			if (!tryDVB && InspectChannel(ModulationType.NTSCTVUSA, ref currentChannel, out shouldAdd))
+			if (!triedTvUsa && InspectChannel(ModulationType.NTSCTVUSA, ref currentChannel, out shouldAdd))
 				return true;
 
 			// nothing?! fall back to plain NTSC.
