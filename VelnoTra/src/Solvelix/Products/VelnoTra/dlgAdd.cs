@@ -853,17 +853,17 @@ namespace Solvelix.Products.VelnoTra
 
 		private void txtAddChannel_TextChanged(object sender, System.EventArgs e)
 		{
-			this.FreqChange = true;
+			this.ChanChange = true;
 		}
 
 		/// <summary>
-		/// Typing a frequency raises ChanChange, and typing a channel raises FreqChange. When the
+		/// Typing a frequency raises FreqChange, and typing a channel raises ChanChange. When the
 		/// channel is validated, the computed frequency is written into txtAddFreq, which raises
-		/// ChanChange too. So entering only a channel number satisfies both checks in btnOk_Click.
+		/// FreqChange too. So entering only a channel number satisfies both checks in btnOk_Click.
 		/// </summary>
 		private void txtAddFreq_TextChanged(object sender, System.EventArgs e)
 		{
-			this.ChanChange = true;
+			this.FreqChange = true;
 		}
 
 		/// <summary>
