@@ -198,14 +198,14 @@ namespace Solvelix.Products.VelnoTra
             // Each of these indexes addresses both a profile's alarms array and a channel's
             // testsResults array. The rows are written in a different order from the indexes, with
             // EVM at 3 and Margin at 4.
-            int overrunAlarmIdx = 0;
+            int levelAlarmIdx = 0;
 
             // Each profile adds a Min and a Max cell. These line up with the Min/Max header pairs
             // only while profileAlarms is in the same order that GetMods lists the modulations.
             foreach (Profile profile in m_results.UsedProfile.profileAlarms)
             {
-                temp.Add(profile.alarms[overrunAlarmIdx].LowFail.ToString(CultureInfo.CurrentCulture));
-                temp.Add(profile.alarms[overrunAlarmIdx].UpperFail.ToString(CultureInfo.CurrentCulture));
+                temp.Add(profile.alarms[levelAlarmIdx].LowFail.ToString(CultureInfo.CurrentCulture));
+                temp.Add(profile.alarms[levelAlarmIdx].UpperFail.ToString(CultureInfo.CurrentCulture));
             }
 
             retVal.Append(Tools.GenerateCSVRow(temp));
@@ -317,10 +317,10 @@ namespace Solvelix.Products.VelnoTra
                     // NTSC channels are exported 1,750,000 Hz below their stored frequency. For
                     // example, 57,000,000 Hz becomes 55,250,000 Hz, written as "55.25".
                     int freq = (m_results[i].ModulationType == Types.ModulationType.NTSC) ? m_results[i].Frequency - 1750000 : m_results[i].Frequency;
-                    // dsc chooses which profile's alarms decide each column. A measured value is
+                    // modeIndex chooses which profile's alarms decide each column. A measured value is
                     // written only when its test result exists and that profile has the alarm
                     // enabled; otherwise the cell is "--".
-                    int dsc = DemodModeManager.GetIndex(m_results[i].ModulationType);
+                    int modeIndex = DemodModeManager.GetIndex(m_results[i].ModulationType);
 
                     // The cell order must match the heading row written just above.
                     retVal.Append(Tools.GenerateCSVRow(new string[]
@@ -328,13 +328,13 @@ namespace Solvelix.Products.VelnoTra
                         m_results[i].ChannelNumber.ToString(CultureInfo.CurrentCulture),
                         Tools.GetEnumDescription(m_results[i].ModulationType),
                         (freq/1000000.0).ToString("###0.00", CultureInfo.CurrentCulture),
-                        (m_results[i].testsResults[overrunAlarmIdx] != null && m_results.UsedProfile.profileAlarms[dsc].alarms[overrunAlarmIdx].Enabled) ? m_results[i].testsResults[overrunAlarmIdx].Result.ToString("F2", CultureInfo.CurrentCulture): "--",
-                        (m_results[i].testsResults[pilotAlarmIdx] != null && m_results.UsedProfile.profileAlarms[dsc].alarms[pilotAlarmIdx].Enabled) ? m_results[i].testsResults[pilotAlarmIdx].Result.ToString("F2", CultureInfo.CurrentCulture) : "--",
-                        (m_results[i].testsResults[merAlarmIdx] != null && m_results.UsedProfile.profileAlarms[dsc].alarms[merAlarmIdx].Enabled) ? m_results[i].testsResults[merAlarmIdx].Result.ToString("F2", CultureInfo.CurrentCulture) : "--",
-                        (m_results[i].testsResults[marginAlarmIdx] != null && m_results.UsedProfile.profileAlarms[dsc].alarms[marginAlarmIdx].Enabled) ? m_results[i].testsResults[marginAlarmIdx].Result.ToString("F2", CultureInfo.CurrentCulture) : "--",
-                        (m_results[i].testsResults[evmAlarmIdx] != null && m_results.UsedProfile.profileAlarms[dsc].alarms[evmAlarmIdx].Enabled) ? m_results[i].testsResults[evmAlarmIdx].Result.ToString("F2", CultureInfo.CurrentCulture) : "--",
-                        (m_results[i].testsResults[preFecBerAlarmIdx] != null && m_results.UsedProfile.profileAlarms[dsc].alarms[preFecBerAlarmIdx].Enabled) ? m_results[i].testsResults[preFecBerAlarmIdx].Result.ToString("0.0#E+0", CultureInfo.CurrentCulture) : "--",
-                        (m_results[i].testsResults[postFecBerAlarmIdx] != null && m_results.UsedProfile.profileAlarms[dsc].alarms[postFecBerAlarmIdx].Enabled) ? m_results[i].testsResults[postFecBerAlarmIdx].Result.ToString("0.0#E+0", CultureInfo.CurrentCulture) : "--",
+                        (m_results[i].testsResults[levelAlarmIdx] != null && m_results.UsedProfile.profileAlarms[modeIndex].alarms[levelAlarmIdx].Enabled) ? m_results[i].testsResults[levelAlarmIdx].Result.ToString("F2", CultureInfo.CurrentCulture): "--",
+                        (m_results[i].testsResults[pilotAlarmIdx] != null && m_results.UsedProfile.profileAlarms[modeIndex].alarms[pilotAlarmIdx].Enabled) ? m_results[i].testsResults[pilotAlarmIdx].Result.ToString("F2", CultureInfo.CurrentCulture) : "--",
+                        (m_results[i].testsResults[merAlarmIdx] != null && m_results.UsedProfile.profileAlarms[modeIndex].alarms[merAlarmIdx].Enabled) ? m_results[i].testsResults[merAlarmIdx].Result.ToString("F2", CultureInfo.CurrentCulture) : "--",
+                        (m_results[i].testsResults[marginAlarmIdx] != null && m_results.UsedProfile.profileAlarms[modeIndex].alarms[marginAlarmIdx].Enabled) ? m_results[i].testsResults[marginAlarmIdx].Result.ToString("F2", CultureInfo.CurrentCulture) : "--",
+                        (m_results[i].testsResults[evmAlarmIdx] != null && m_results.UsedProfile.profileAlarms[modeIndex].alarms[evmAlarmIdx].Enabled) ? m_results[i].testsResults[evmAlarmIdx].Result.ToString("F2", CultureInfo.CurrentCulture) : "--",
+                        (m_results[i].testsResults[preFecBerAlarmIdx] != null && m_results.UsedProfile.profileAlarms[modeIndex].alarms[preFecBerAlarmIdx].Enabled) ? m_results[i].testsResults[preFecBerAlarmIdx].Result.ToString("0.0#E+0", CultureInfo.CurrentCulture) : "--",
+                        (m_results[i].testsResults[postFecBerAlarmIdx] != null && m_results.UsedProfile.profileAlarms[modeIndex].alarms[postFecBerAlarmIdx].Enabled) ? m_results[i].testsResults[postFecBerAlarmIdx].Result.ToString("0.0#E+0", CultureInfo.CurrentCulture) : "--",
                         m_results[i].Passed ? "Passed" : "Failed"
                         }));
                 }
@@ -388,24 +388,24 @@ namespace Solvelix.Products.VelnoTra
 
             retVal.Append(GenerateCSVHeader(m_results.DeviceFamily));
 
-            int overrunAlarmIdx = 0;
+            int levelAlarmIdx = 0;
 
             // This layout reads only profileAlarms[0] and [1], so UsedProfile needs at least two
             // entries. Its alarm indexes are Level 0, M.E.R. 1, E.V.M. 2 and Margin 3, which
             // differ from the 8vsb layout.
             retVal.Append(Tools.GenerateCSVRow(
                 new string[]{"Level",MeasureLabel, 
-                    m_results.UsedProfile.profileAlarms[0].alarms[overrunAlarmIdx].LowFail.ToString(CultureInfo.CurrentCulture),
-                    m_results.UsedProfile.profileAlarms[0].alarms[overrunAlarmIdx].UpperFail.ToString(CultureInfo.CurrentCulture),
-                    m_results.UsedProfile.profileAlarms[1].alarms[overrunAlarmIdx].LowFail.ToString(CultureInfo.CurrentUICulture),
-                    m_results.UsedProfile.profileAlarms[1].alarms[overrunAlarmIdx].UpperFail.ToString(CultureInfo.CurrentUICulture),}));
+                    m_results.UsedProfile.profileAlarms[0].alarms[levelAlarmIdx].LowFail.ToString(CultureInfo.CurrentCulture),
+                    m_results.UsedProfile.profileAlarms[0].alarms[levelAlarmIdx].UpperFail.ToString(CultureInfo.CurrentCulture),
+                    m_results.UsedProfile.profileAlarms[1].alarms[levelAlarmIdx].LowFail.ToString(CultureInfo.CurrentUICulture),
+                    m_results.UsedProfile.profileAlarms[1].alarms[levelAlarmIdx].UpperFail.ToString(CultureInfo.CurrentUICulture),}));
 
-            int mERAlarmIdx = 1;
+            int merAlarmIdx = 1;
             retVal.Append(Tools.GenerateCSVRow(
                 new string[] {"M.E.R.","(dB)",
-                m_results.UsedProfile.profileAlarms[0].alarms[mERAlarmIdx].LowFail.ToString(CultureInfo.CurrentUICulture),
+                m_results.UsedProfile.profileAlarms[0].alarms[merAlarmIdx].LowFail.ToString(CultureInfo.CurrentUICulture),
                 "",
-                m_results.UsedProfile.profileAlarms[1].alarms[mERAlarmIdx].LowFail.ToString(CultureInfo.CurrentUICulture),
+                m_results.UsedProfile.profileAlarms[1].alarms[merAlarmIdx].LowFail.ToString(CultureInfo.CurrentUICulture),
                 ""}));
 
             int marginAlarmIdx = 3;
@@ -416,12 +416,12 @@ namespace Solvelix.Products.VelnoTra
                 m_results.UsedProfile.profileAlarms[1].alarms[marginAlarmIdx].LowFail.ToString(CultureInfo.CurrentUICulture),
                 ""}));
 
-            int eVMAlarmIdx = 2;
+            int evmAlarmIdx = 2;
             retVal.Append(Tools.GenerateCSVRow(
                 new string[] {"E.V.M.","(% ms)","",
-                m_results.UsedProfile.profileAlarms[0].alarms[eVMAlarmIdx].UpperFail.ToString(CultureInfo.CurrentUICulture),
+                m_results.UsedProfile.profileAlarms[0].alarms[evmAlarmIdx].UpperFail.ToString(CultureInfo.CurrentUICulture),
                 "",
-                m_results.UsedProfile.profileAlarms[1].alarms[eVMAlarmIdx].UpperFail.ToString(CultureInfo.CurrentUICulture)}));
+                m_results.UsedProfile.profileAlarms[1].alarms[evmAlarmIdx].UpperFail.ToString(CultureInfo.CurrentUICulture)}));
 
             retVal.Append(Tools.GenerateCSVRow(new string[]{"Channel", "Broadcast", "Frequency", "Level " + MeasureLabel, "M.E.R. (db)", "E.V.M. (% ms)", "Margin (dB)","P/F"}));
 
@@ -448,9 +448,9 @@ namespace Solvelix.Products.VelnoTra
                         m_results[i].ChannelNumber.ToString(CultureInfo.CurrentUICulture),
                         Tools.GetEnumDescription(m_results[i].ModulationType),
                         (freq / 1000000.0).ToString("###0.00", CultureInfo.CurrentCulture),
-                        (m_results[i].testsResults[overrunAlarmIdx] != null && m_results.UsedProfile.profileAlarms[BroadcastTypeToIndex(m_results[i].ModulationType)].alarms[overrunAlarmIdx].Enabled) ? m_results[i].testsResults[overrunAlarmIdx].Result.ToString("F2", CultureInfo.CurrentUICulture): "--",
-                        (m_results[i].testsResults[mERAlarmIdx] != null&& m_results.UsedProfile.profileAlarms[BroadcastTypeToIndex(m_results[i].ModulationType)].alarms[mERAlarmIdx].Enabled) ? m_results[i].testsResults[mERAlarmIdx].Result.ToString("F2", CultureInfo.CurrentUICulture) : "--",
-                        (m_results[i].testsResults[eVMAlarmIdx] != null&& m_results.UsedProfile.profileAlarms[BroadcastTypeToIndex(m_results[i].ModulationType)].alarms[eVMAlarmIdx].Enabled) ? m_results[i].testsResults[eVMAlarmIdx].Result.ToString("F2", CultureInfo.CurrentUICulture) : "--",
+                        (m_results[i].testsResults[levelAlarmIdx] != null && m_results.UsedProfile.profileAlarms[BroadcastTypeToIndex(m_results[i].ModulationType)].alarms[levelAlarmIdx].Enabled) ? m_results[i].testsResults[levelAlarmIdx].Result.ToString("F2", CultureInfo.CurrentUICulture): "--",
+                        (m_results[i].testsResults[merAlarmIdx] != null&& m_results.UsedProfile.profileAlarms[BroadcastTypeToIndex(m_results[i].ModulationType)].alarms[merAlarmIdx].Enabled) ? m_results[i].testsResults[merAlarmIdx].Result.ToString("F2", CultureInfo.CurrentUICulture) : "--",
+                        (m_results[i].testsResults[evmAlarmIdx] != null&& m_results.UsedProfile.profileAlarms[BroadcastTypeToIndex(m_results[i].ModulationType)].alarms[evmAlarmIdx].Enabled) ? m_results[i].testsResults[evmAlarmIdx].Result.ToString("F2", CultureInfo.CurrentUICulture) : "--",
                         (m_results[i].testsResults[marginAlarmIdx] != null&& m_results.UsedProfile.profileAlarms[BroadcastTypeToIndex(m_results[i].ModulationType)].alarms[marginAlarmIdx].Enabled) ? m_results[i].testsResults[marginAlarmIdx].Result.ToString("F2", CultureInfo.CurrentUICulture) : "--",
                         m_results[i].Passed ? "Passed" : "Failed"
                         }));
