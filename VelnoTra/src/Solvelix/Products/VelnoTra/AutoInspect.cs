@@ -223,7 +223,7 @@ namespace Solvelix.Products.VelnoTra
 					channel.ModulationType == Types.ModulationType.PAL)
 				{
 					// When the channel is not a CofdmDemodChannel, the as cast yields null.
-					channelTestResults = new ChannelTestResult((object)channel as CofdmDemodChannel);
+					channelTestResults = new ChannelTestResult(channel as CofdmDemodChannel);
 				}
 				else
 				{
@@ -405,7 +405,7 @@ namespace Solvelix.Products.VelnoTra
 
 						if (true == thresholds.profileAlarms[modeIndex].alarms[1].Enabled)
 						{
-							rfmDevice.TunerFrequencyHz = (int)testChannelPlan.CarrierSignal + 2700000;
+							rfmDevice.TunerFrequencyHz = testChannelPlan.CarrierSignal + 2700000;
 							System.Threading.Thread.Sleep(1000);
 							// Slot 1 holds the difference between two readings taken at the second
 							// tuner frequency.
@@ -559,9 +559,7 @@ namespace Solvelix.Products.VelnoTra
 			double preFecAvgPerSec	= Math.Abs(preTotalBits /Tools.NotZero(intermediateDuration));
 			double postFecAvgPerSec	= Math.Abs(postTotalBits /Tools.NotZero(intermediateDuration));
 
-			double[] errorSet = {preFecAvgPerSec, postFecAvgPerSec};
-
-			return errorSet;
+			return new double[] { preFecAvgPerSec, postFecAvgPerSec };
 		}
 	
 		private void OnInspectionComplete(object sender, EventArgs e)

@@ -1640,7 +1640,7 @@ namespace Solvelix.Products.VelnoTra
 			ChannelTestResult.Test test = null;
 			for(int i =0;i<results[x].Length; i++)
 			{
-				ChannelTestResult.Test tempTest = results[x][i] as ChannelTestResult.Test;
+				ChannelTestResult.Test tempTest = results[x][i];
 				if(tempTest != null && tempTest.Type == (Types.TestType)type)
 				{
 					test = tempTest;
