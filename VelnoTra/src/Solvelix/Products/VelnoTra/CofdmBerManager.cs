@@ -215,9 +215,9 @@ namespace Solvelix.Products.VelnoTra
         {
             double retVal = 0;
 
-            foreach (double tmpDouble in list)
+            foreach (double value in list)
             {
-                retVal += tmpDouble;
+                retVal += value;
             }
 
             return retVal;
@@ -230,9 +230,9 @@ namespace Solvelix.Products.VelnoTra
         {
             long retVal = 0;
 
-            foreach (long tmpDouble in list)
+            foreach (long value in list)
             {
-                retVal += tmpDouble;
+                retVal += value;
             }
 
             return retVal;
@@ -242,9 +242,9 @@ namespace Solvelix.Products.VelnoTra
         {
             int retVal = 0;
 
-            foreach (int tmpDouble in list)
+            foreach (int value in list)
             {
-                retVal += tmpDouble;
+                retVal += value;
             }
 
             return retVal;
@@ -378,8 +378,8 @@ namespace Solvelix.Products.VelnoTra
                     mutex.WaitOne();
                     // Tools.NotZero keeps an empty list from dividing by zero. With no samples the
                     // total is 0, so the average shown is 0.
-                    double preFec = Math.Abs((double)ArrayTotal(m_preViterbiBers) / Tools.NotZero(m_preViterbiBers.Count));
-                    double postFec = Math.Abs((double)ArrayTotal(m_postViterbiBers) / Tools.NotZero(m_postViterbiBers.Count));
+                    double preFec = Math.Abs(ArrayTotal(m_preViterbiBers) / Tools.NotZero(m_preViterbiBers.Count));
+                    double postFec = Math.Abs(ArrayTotal(m_postViterbiBers) / Tools.NotZero(m_postViterbiBers.Count));
                     double per = Math.Abs((double)ArrayTotal(m_packetErrs) / Tools.NotZero(m_packetErrs.Count));
                     // Counts the samples with a nonzero value. For the stored values {0, 3, 0, 1}
                     // the result is 2.

@@ -270,7 +270,7 @@ namespace Solvelix.Products.VelnoTra
 
           double preFecErrors = m_errorCollections[0].TErrors / (m_symbolRate * 3.98722);
           double postFecErrors = (double)m_errorCollections[1].UErrors / (m_symbolRate * 3.98722);
-          long perErrors = (long)m_errorCollections[2].UErrors;
+          long perErrors = m_errorCollections[2].UErrors;
           double PN23Errors = (double)(m_errorCollections[5].UErrors) / (m_symbolRate * 3.603834);
           // Errored seconds count every sample with any uncorrected error; burst errored seconds
           // count samples above BurstErrs, which starts at 10.
@@ -350,12 +350,12 @@ namespace Solvelix.Products.VelnoTra
       /// </summary>
       public long GetUncorrectedErrors(int numSamples)
       {
-        long tempTue = 0;
+        long sum = 0;
         if (m_uErrors.Count >= numSamples)
         {
           for (int i = m_uErrors.Count - 1; i >= m_uErrors.Count - numSamples; i--)
-            tempTue += m_uErrors[i];
-          return tempTue;
+            sum += m_uErrors[i];
+          return sum;
         }
         else
           return -1;
