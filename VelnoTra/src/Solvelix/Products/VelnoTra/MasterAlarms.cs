@@ -189,11 +189,11 @@ namespace Solvelix.Products.VelnoTra
                                 {
                                     // For NTSC, only these two tests are logged, and they appear
                                     // as "C/N Ratio" and "Video Carrier Level".
-                                    if (loggableSender.Option == HistogramType.PilotLevel || (int)loggableSender.Option == (int)HistogramType.RFLevel)
+                                    if (loggableSender.Option == HistogramType.PilotLevel || loggableSender.Option == HistogramType.RFLevel)
                                     {
                                         // The frequency is given in MHz minus 1.75, e.g.
                                         // 61,250,000 Hz gives "59.500".
-                                        tempStreamFile.Write(Tools.GenerateCSVRow(dateString, DateTime.Now.ToString("hh:mm:ss tt", CultureInfo.CurrentUICulture), channel.ChannelNumber.ToString(CultureInfo.CurrentUICulture), ((channel.Frequency / 1000000.0) - 1.75).ToString("##0.000", CultureInfo.CurrentUICulture), Tools.GetEnumDescription(channel.ModulationType), loggableSender.Option == HistogramType.PilotLevel ? "C/N Ratio" : (int)loggableSender.Option == (int)HistogramType.RFLevel ? "Video Carrier Level" : Tools.GetEnumDescription(loggableSender.Option), (Math.Round(loggableSender.Value, 1)).ToString(CultureInfo.CurrentUICulture), message));
+                                        tempStreamFile.Write(Tools.GenerateCSVRow(dateString, DateTime.Now.ToString("hh:mm:ss tt", CultureInfo.CurrentUICulture), channel.ChannelNumber.ToString(CultureInfo.CurrentUICulture), ((channel.Frequency / 1000000.0) - 1.75).ToString("##0.000", CultureInfo.CurrentUICulture), Tools.GetEnumDescription(channel.ModulationType), loggableSender.Option == HistogramType.PilotLevel ? "C/N Ratio" : loggableSender.Option == HistogramType.RFLevel ? "Video Carrier Level" : Tools.GetEnumDescription(loggableSender.Option), (Math.Round(loggableSender.Value, 1)).ToString(CultureInfo.CurrentUICulture), message));
                                     }
                                 }
                                 else if (channel.ModulationType == ModulationType.PSK8)
@@ -227,7 +227,7 @@ namespace Solvelix.Products.VelnoTra
                                 {
                                     // For 16PSK, only the RF level is logged, with the same 1.75
                                     // MHz offset as NTSC.
-                                    if ((int)loggableSender.Option == (int)HistogramType.RFLevel)
+                                    if (loggableSender.Option == HistogramType.RFLevel)
                                     {
                                         tempStreamFile.Write(Tools.GenerateCSVRow(dateString, DateTime.Now.ToString("hh:mm:ss tt", CultureInfo.CurrentUICulture), channel.ChannelNumber.ToString(CultureInfo.CurrentUICulture), ((channel.Frequency / 1000000.0) - 1.75).ToString("##0.000", CultureInfo.CurrentUICulture), Tools.GetEnumDescription(channel.ModulationType), Tools.GetEnumDescription(loggableSender.Option), (Math.Round(loggableSender.Value, 1)).ToString(CultureInfo.CurrentUICulture), message));
                                     }

@@ -67,10 +67,10 @@ namespace Solvelix.Products.VelnoTra
         {
             values = new ILoggable[MAX_LOGS];
 
-            Thread ifThread = new Thread(new ThreadStart(WriteLogs));
-            ifThread.Name = "LogThread";
-            ifThread.IsBackground = true;
-            ifThread.Start();
+            Thread logThread = new Thread(new ThreadStart(WriteLogs));
+            logThread.Name = "LogThread";
+            logThread.IsBackground = true;
+            logThread.Start();
         }
 
         public LogSettings Log
