@@ -563,9 +563,9 @@ namespace Solvelix.Products.VelnoTra
 
 		private void updateConstellationAndEyeDiagrams()
 		{
-			short[] intIQData;
+			short[] iqData;
 			int iterCount = 0;
-			short itterSize = 64;
+			short iterSize = 64;
             // -1 marks "model unknown" if reading DeviceModel throws. The defaults of 64 x 0 then
             // give an empty symbol set.
             DemodType model = (DemodType)(-1);
@@ -586,26 +586,26 @@ namespace Solvelix.Products.VelnoTra
                 else if (model == DemodType.DTU236A || model == DemodType.VELNOTRA8X1)
                 {
                     iterCount = 2;
-                    itterSize = 60;
+                    iterSize = 60;
                 }
                 else
                 {
-                    itterSize = 60;
+                    iterSize = 60;
                     iterCount = 2;
                 }
 
             }
-            intIQData = this.getIQData(itterSize,iterCount);
-			this.writeConstellationDataToForm(intIQData);
-			this.writeEyeDiagramDataToForm(intIQData);
+            iqData = this.getIQData(iterSize,iterCount);
+			this.writeConstellationDataToForm(iqData);
+			this.writeEyeDiagramDataToForm(iqData);
 		}
-		private void writeEyeDiagramDataToForm(short[] intIQData)
+		private void writeEyeDiagramDataToForm(short[] iqData)
 		{
-			m_ParentForm.BeginInvoke(new frmMain.SetValues(m_ParentForm.SetEyeDiagramData),new Object[]{intIQData});
+			m_ParentForm.BeginInvoke(new frmMain.SetValues(m_ParentForm.SetEyeDiagramData),new Object[]{iqData});
 		}
-		private void writeConstellationDataToForm(short[] intIQData)
+		private void writeConstellationDataToForm(short[] iqData)
 		{
-			m_ParentForm.BeginInvoke(new frmMain.SetValues(m_ParentForm.SetConstellationData),new Object[]{intIQData});
+			m_ParentForm.BeginInvoke(new frmMain.SetValues(m_ParentForm.SetConstellationData),new Object[]{iqData});
 		}
 
 
