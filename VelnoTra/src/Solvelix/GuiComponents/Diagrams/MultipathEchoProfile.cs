@@ -390,10 +390,10 @@ namespace Solvelix.GuiComponents.Diagrams
             sfdSave.Title = "Save raw tap values";
 
             // Display the Save file dialog box
-            DialogResult drlt = sfdSave.ShowDialog();
+            DialogResult result = sfdSave.ShowDialog();
 
             // Save the raw tap values and enable flag
-            if (drlt == DialogResult.OK)
+            if (result == DialogResult.OK)
             {
                // This only records the path. The file is written later by UpdateRawTaps.
                this.strTapsFileName = sfdSave.FileName.ToString(Types.VelnoTraCulture);

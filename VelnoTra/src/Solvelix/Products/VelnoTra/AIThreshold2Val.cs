@@ -293,18 +293,18 @@ namespace Solvelix.Products.VelnoTra
 		/// <summary>
 		/// Backing delegate for CheckStateChanged. It is null while no handler is attached.
 		/// </summary>
-		event System.EventHandler ae;
+		event System.EventHandler checkStateChanged;
 
 		public event System.EventHandler CheckStateChanged
 		{
 			add             // Implementing add{} makes this a custom event
 			{
-				ae += value;    // Adds the delegate to the collection of event handlers.
+				checkStateChanged += value;    // Adds the delegate to the collection of event handlers.
 			}
 
 			remove          // Implementing remove{} also makes this a custom event
 			{
-				ae -= value;    // Removes the delegate from the collection of event handlers.
+				checkStateChanged -= value;    // Removes the delegate from the collection of event handlers.
 			}
 		}
 
@@ -314,8 +314,8 @@ namespace Solvelix.Products.VelnoTra
 		/// </summary>
 		private void OnCheckStateChanged(object sender, EventArgs e)
 		{
-			if(ae != null)
-				ae(sender, e);
+			if(checkStateChanged != null)
+				checkStateChanged(sender, e);
 		}
 	}
 }
