@@ -37,12 +37,10 @@ namespace Solvelix.GuiComponents
             Graphics g1 = Graphics.FromHwnd(this.Handle);
             // This will hold the truncated string.
             string truncatedString = input;
-            // Holds each measurement only to drive the loop condition.
-            SizeF s;
 
             // If the width of our string is wider than the TruncatingLabel, start chopping off the end of it
             // until the measured width is equal to or less than the TruncatingLabel
-            while ((s = g1.MeasureString(truncatedString, this.Font)).Width > this.Width)
+            while (g1.MeasureString(truncatedString, this.Font).Width > this.Width)
             {
                 // Chops one character per pass and re-measures, so cost grows with how much must
                 // be removed; an empty string measures zero and ends the loop.

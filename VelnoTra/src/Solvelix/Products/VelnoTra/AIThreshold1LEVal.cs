@@ -215,7 +215,7 @@ namespace Solvelix.Products.VelnoTra
 				//Format Number in Sci notation
 
 				string num = Convert.ToDouble(value, Types.VelnoTraCulture).ToString("0.###e+0", CultureInfo.InvariantCulture);
-				string [] myValues = num.Split((char)'e');
+				string [] myValues = num.Split('e');
 				
 				//First value
 				txtLowFailNum.Text = myValues[0];
@@ -246,7 +246,7 @@ namespace Solvelix.Products.VelnoTra
 				if(txtLowFailExp.Text == "")
 					txtLowFailExp.Text = "0";
 
-				return(tmpString.ToString()+"E"+posOrNeg+txtLowFailExp.Text.ToString());
+				return(tmpString+"E"+posOrNeg+txtLowFailExp.Text);
 			}
 		}
 

@@ -334,15 +334,8 @@ namespace Solvelix.Products.VelnoTra
                 // Cancelling keeps focus in this box, so the user cannot move on until the text
                 // passes Types.IsNumber, and the message shows again on each try.
                 e.Cancel = true;
-                string message;
-                string title;
-                MessageBoxButtons buttons;
-
                 // Display the message box.
-                message = "You have entered an invalid value. (Must be numeric.)";
-                title = "Error Saving";
-                buttons = MessageBoxButtons.OK;
-                MessageBox.Show(message, title, buttons, MessageBoxIcon.Exclamation);
+                MessageBox.Show("You have entered an invalid value. (Must be numeric.)", "Error Saving", MessageBoxButtons.OK, MessageBoxIcon.Exclamation);
             }
 
         }

@@ -142,8 +142,7 @@ namespace Solvelix.Products.VelnoTra.Components
 
 		private string GetUnitLabel(Types.LevelMeasurementUnits units)
 		{
-			string unitLabel = "dB";
-			return unitLabel;
+			return "dB";
 		}
 
 		private void UpdateSnrGraph(SnrMeasurement s)
