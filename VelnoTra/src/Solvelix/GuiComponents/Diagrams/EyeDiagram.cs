@@ -176,7 +176,7 @@ namespace Solvelix.GuiComponents.Diagrams
             // Each trace takes five values at x 0..4, starting every fourth value, so neighbouring
             // traces share an end point; the -1 keeps j*4+4 in range. Example: 100 samples give 64
             // values and 15 traces. Under 37 samples nothing is drawn.
-            int symbols = Math.Min(eyeX.Count / 4 - 1, 200);
+            int symbols = Math.Min(eyeX.Count / 4 - 1, MAX_SERIES);
             for (int j = 0; j < symbols; j++)
             {
                 EyeDiagramChart.Series[CurrentSeriesIndex].Clear();
@@ -243,7 +243,7 @@ namespace Solvelix.GuiComponents.Diagrams
                 // j is the last index written, so this keeps everything before the final filtered
                 // value.
                 System.Array.Resize(ref eyeX, j);
-                int symbols = eyeX.Length / 4 < 200 ? eyeX.Length / 4 - 1 : 200;
+                int symbols = eyeX.Length / 4 < MAX_SERIES ? eyeX.Length / 4 - 1 : MAX_SERIES;
 
                 // Always fills from trace 0; traces beyond symbols keep whatever earlier calls
                 // drew.
