@@ -68,8 +68,9 @@ namespace Solvelix.BoardsAndChips.RFXDevice
                     }
                 }
 
-                // The sum is divided by the fixed count 123 whatever the number of terms added. A
-                // zero reference gives 0.
+                // The sum holds 123 terms, 15 from the first block (the reference entry is left
+                // out) and 108 from the second, and is divided by that count. A zero reference
+                // gives 0.
                 eqEchoPower = Math.Sqrt(eqEchoPower / 123);
             }
             else

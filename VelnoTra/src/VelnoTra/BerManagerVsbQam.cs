@@ -343,8 +343,9 @@ namespace VelnoTra
                     // Avoid divide by zero issues.
                     double preFecTmp = Math.Abs(preFecBerRatio / Tools.NotZero(Math.Min(preFecTime, (int)m_resetTimePreFEC.TotalSeconds)));
                     double postFecTmp = Math.Abs(postFecBerRatio / Tools.NotZero(Math.Min(postFecTime, (int)m_resetTimePostFEC.TotalSeconds)));
-                    // PER here is the uncorrectable packet count in the window divided by elapsed
-                    // seconds. It is not divided by the symbol rate.
+                    // PER here is the uncorrectable packet count in the window divided by the
+                    // elapsed seconds, or by the window once it has passed. It is not divided by
+                    // the symbol rate.
                     double perTmp = Math.Abs((double)uncorrect / Tools.NotZero(Math.Min(perTime, (int)m_resetTimePER.TotalSeconds)));
                     double pn23Tmp = Math.Abs(pn23BerRatio/ Tools.NotZero(Math.Min(pn23Time, (int)m_resetTimePN23.TotalSeconds)));
                     mutex.ReleaseMutex();

@@ -487,8 +487,8 @@ namespace VelnoTra
         #region Event Handlers
         private void progressForm_CancelDetection(object sender, EventArgs e)
         {
-            // Only sets the flag. The worker checks it between channels, modulation types and
-            // bandwidths, so the current check still completes.
+            // Only sets the flag. The worker checks it between channels, retries, modulation types
+            // and bandwidths, so the current check still completes.
             if (!inspectionComplete)
             {
                 inspectionComplete = true;

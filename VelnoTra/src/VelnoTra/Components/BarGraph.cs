@@ -245,8 +245,8 @@ namespace VelnoTra.Components
 
         private void DrawBar(PaintEventArgs e, int startingPos, int stoppingPos, Color primaryColor)
         {
-            // An empty or reversed span draws nothing, so a bar at either end of the range adds no
-            // zero-width rectangle.
+            // An empty or reversed span, or a bar height of zero or less, draws nothing, so no
+            // gradient brush is built on an empty rectangle.
             if (stoppingPos - startingPos <= 0 || m_StepHeight <= 0)
                 return;
 

@@ -13,8 +13,8 @@ namespace VelnoTra.Settings
     public class Thresholds : ICloneable
     {
         /// <summary>
-        /// Written only by Clone; the Type property uses its own backing field, so the type value
-        /// is not carried across here.
+        /// Written only by Clone; the Type property uses its own backing field, which Clone copies
+        /// too.
         /// </summary>
         private eType type;
         [XmlElement("Threshold")]

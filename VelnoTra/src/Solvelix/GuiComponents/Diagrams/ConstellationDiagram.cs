@@ -426,7 +426,7 @@ namespace Solvelix.GuiComponents.Diagrams
 			}
 			set
 			{
-				// Wraps the index back to 0 so it never goes past MAX_SERIES - 1.
+				// Wraps the index back to 0 so it never goes past MAX_SERIES - 1 or the last series.
 				if (value >= MAX_SERIES || value >= ConstellationChart.Series.Count)
 				{
 					m_seriesIndex = 0;
@@ -491,7 +491,8 @@ namespace Solvelix.GuiComponents.Diagrams
 				Color seriesBrightness = Color.Black;
 
 				// Frame x is drawn into Series[x], so the chart needs at least as many series as
-				// there are stored frames. ProgressiveDepth provides this through SetSeriesCount.
+				// there are stored frames. The constructor and ProgressiveDepth provide this
+				// through SetSeriesCount.
 				for (int x = 0; x < pointHistory.Count; x++)
 				{
 					symbolData = (short[])pointHistory[x];

@@ -83,7 +83,7 @@ namespace Solvelix.Products.VelnoTra
 
 					// open the log file for writing
                     outFile = new StreamWriter(SettingsManager.DocumentsDirectory + "\\" + appLogFileName, false);
-					// write all of the data out
+					// write the kept part of the log back out
 					outFile.Write(data);
 				}
 

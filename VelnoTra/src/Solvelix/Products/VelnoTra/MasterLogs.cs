@@ -15,8 +15,8 @@ namespace Solvelix.Products.VelnoTra
     public class MasterLogs
     {
         /// <summary>
-        /// The values array is indexed the same way as the alarm arrays; PSK8 and the other loops
-        /// assume exactly MAX_LOGS registered controls.
+        /// The values array is indexed the same way as the alarm arrays and has MAX_LOGS slots.
+        /// An empty slot is skipped in the 8PSK row and written as "--" in the other rows.
         /// </summary>
         private const int MAX_LOGS = 11;  // THIS MUST BE EQUAL TO THE ENUM HistogramType.COUNT
 

@@ -308,9 +308,9 @@ namespace Solvelix.Products.VelnoTra
                             // takes the same mutex, so it cannot return partway through a retune.
                             this.m_Mutex.WaitOne();
                             mutexHeld = true;
-                            // Sleep may have been set while this thread waited for the mutex. The
-                            // mutex is released before continue, because continue skips the
-                            // ReleaseMutex at the end of this block.
+                            // Sleep may have been set while this thread waited for the mutex. It
+                            // is released, and mutexHeld cleared, before continue, so the finally
+                            // block does not release it a second time.
                             if (m_Sleep)
                             {
                                 this.m_Mutex.ReleaseMutex();

@@ -31,7 +31,7 @@ namespace Solvelix.Products.VelnoTra
         #region Constructor/Dispose
         /// <summary>
         /// chkEnable starts disabled while the boxes start enabled, so they stay out of step until
-        /// CheckEnabled or UpdateEnabled is called.
+        /// CheckEnabled, UpdateEnabled or a change of the tick brings them into step.
         /// </summary>
         public Threshold4Val()
         {

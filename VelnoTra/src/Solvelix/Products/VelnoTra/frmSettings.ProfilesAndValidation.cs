@@ -714,7 +714,8 @@ namespace Solvelix.Products.VelnoTra
         /// verifies that it is between the hard limits of the tuner.
         /// </summary>
         /// <param name="sender">Control with focus to be checked.</param>
-        /// <returns>False if the value is zero or outside the tuner limits, True otherwise.</returns>
+        /// <returns>False if the value is not a number, is zero or is outside the tuner limits, True
+        /// otherwise.</returns>
         private bool CNFrequencyValidating(object sender)
         {
             // A fresh, uncancelled argument lets the validator be reused outside a Validating

@@ -37,8 +37,7 @@ namespace Solvelix.Products.VelnoTra.Components
 			set
 			{
 				frequency = value;
-				// Changing the frequency clears the bars so readings from the old tuning aren't
-				// mixed in.
+				// Changing the frequency clears the bars.
 				SetGraphRange();
 			}
 		}
