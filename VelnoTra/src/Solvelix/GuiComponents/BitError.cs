@@ -432,12 +432,12 @@ namespace Solvelix.GuiComponents
         }
 
         /// <summary>
-        /// Only the Hours component is used, so whole days are dropped. One day and 2 hours shows
-        /// as 02:00:00.
+        /// The hours are the whole hours, so a window of a day or more keeps its days: one day and
+        /// 2 hours shows as 26:00:00.
         /// </summary>
         public void SetWindowTimeSpan(TimeSpan timeSpan)
         {
-            lblWindow.Text = timeSpan.Hours.ToString("00", Types.VelnoTraCulture) + ":" + timeSpan.Minutes.ToString("00", Types.VelnoTraCulture) + ":" + timeSpan.Seconds.ToString("00", Types.VelnoTraCulture);
+            lblWindow.Text = ((int)timeSpan.TotalHours).ToString("00", Types.VelnoTraCulture) + ":" + timeSpan.Minutes.ToString("00", Types.VelnoTraCulture) + ":" + timeSpan.Seconds.ToString("00", Types.VelnoTraCulture);
         }
         public void SetTimeTimeSpan(TimeSpan timeSpan)
         {
