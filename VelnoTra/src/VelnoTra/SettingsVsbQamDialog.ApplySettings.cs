@@ -244,7 +244,14 @@ namespace VelnoTra
 		{
 			GetAlarmSettings();
 			GetLogSettings();
-			GetBerSettings();
+			try
+			{
+				GetBerSettings();
+			}
+			catch (FormatException)
+			{
+				MessageBox.Show("A reset window value is not a valid number and was not changed.", "Invalid Reset Window", MessageBoxButtons.OK, MessageBoxIcon.Warning);
+			}
 			GetTestPointParameters();
 			GetThresholds();
 			GetRemainingSettings();
@@ -394,9 +401,8 @@ namespace VelnoTra
 				remoteSettings.BerSettings.TimeCollections[(int)Types.CollectionMethod.PN23].BerTimeObjects
 					= new TimeSpan(Convert.ToInt32(txtPN23Hrs.Text, Types.VelnoTraCulture), Convert.ToInt32(txtPN23Min.Text, Types.VelnoTraCulture), Convert.ToInt32(txtPN23Sec.Text, Types.VelnoTraCulture));
 
-				// The PN23 entry takes its name from the Tag of txtBer1Hrs rather than a fixed
-				// string, unlike the other windows.
-				remoteSettings.BerSettings.TimeCollections[(int)Types.CollectionMethod.PN23].Name = txtBer1Hrs.Tag.ToString();
+				// The PN23 entry takes its name from a fixed string like the other windows.
+				remoteSettings.BerSettings.TimeCollections[(int)Types.CollectionMethod.PN23].Name = "PN23";
 			}
 
 			if ((string)txtBECount.Tag != txtBECount.Text)
