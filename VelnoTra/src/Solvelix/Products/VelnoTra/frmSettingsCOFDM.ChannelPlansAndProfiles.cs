@@ -729,9 +729,9 @@ namespace Solvelix.Products.VelnoTra
                 {
                     lstChannel.Items.Add(cPlan[i].ChannelNumber);
                 }
-                // This sets index 0 even when cPlan is empty, which WinForms rejects on an empty
-                // list.
-                lstChannel.SelectedIndex = 0;
+                // After a rebuild, the first channel, if any, is selected so a channel is active.
+                if (lstChannel.Items.Count > 0)
+                    lstChannel.SelectedIndex = 0;
             }
         }
 
