@@ -409,18 +409,17 @@ namespace VelnoTra
                 {
                     string tmpPath = Paths.Settings + @"\" + rfmDevice.DeviceSerial;
 
-                    // The first time a serial is seen, its folder is created and seeded with the
-                    // family's default file. An existing folder is never re-seeded, even if the
-                    // file inside it is missing.
-                    if (!Directory.Exists(tmpPath))
+                    // When a serial's folder holds no settings file yet, the folder is created if
+                    // needed and seeded with the family's default file.
+                    if (!File.Exists(tmpPath + @"\" + SettingsVelnoTra))
                     {
                         string defaultPath = SType.APP_PATH + @"\" + SType.MSPath + @"default" + this.GetSettingsExtension(this.deviceFamily);
 
                         string userPath = tmpPath + @"\" + SettingsVelnoTra;
 
                         Directory.CreateDirectory(tmpPath);
-                        // overwrite is true, but the copy only happens when the folder did not
-                        // exist, so user edits are never replaced here.
+                        // overwrite is true, but the copy only happens when there was no settings
+                        // file, so user edits are never replaced here.
                         File.Copy(defaultPath, userPath, true);
                     }
 
