@@ -154,6 +154,11 @@ namespace VelnoTra.Tests
             Assert.Equal((int)HistogramType.Mer, histogram.CurrentSeries);
             Assert.Equal("dB", histogram.Chart.Axes.Left.Title.Caption);
             Assert.False(histogram.Chart.Axes.Left.Logarithmic);
+
+            // A position past the COFDM table (SNR min on the other family) shows its last entry.
+            histogram.HistogramIndex = 9;
+            Assert.Equal((int)HistogramType.SNRMean, histogram.CurrentSeries);
+            Assert.Equal(7, histogram.HistogramIndex);
         }
 
         [Fact]
@@ -165,6 +170,20 @@ namespace VelnoTra.Tests
             Assert.Equal("dBuV", histogram.Chart.Axes.Left.Title.Caption);
             Assert.Equal(RFLevel.convertDbmv2Dbuv(55), histogram.Chart.Axes.Left.Maximum);
             Assert.Equal(RFLevel.convertDbmv2Dbuv(-35), histogram.Chart.Axes.Left.Minimum);
+
+            histogram.DisplayUnitsMode = Types.LevelMeasurementUnits.dBm;
+            histogram.HistogramIndex = 0;
+            Assert.Equal(-89, histogram.Chart.Axes.Left.Minimum);
+            Assert.Equal(-2, histogram.Chart.Axes.Left.Maximum);
+
+            // On the COFDM family the level leaves the log axis of a bit-error rate shown before.
+            histogram.DeviceFamily = Types.DeviceFamily.Cofdm;
+            histogram.DisplayUnitsMode = Types.LevelMeasurementUnits.dBmV;
+            histogram.HistogramIndex = 4;
+            Assert.True(histogram.Chart.Axes.Left.Logarithmic);
+            histogram.HistogramIndex = 0;
+            Assert.False(histogram.Chart.Axes.Left.Logarithmic);
+            histogram.DeviceFamily = Types.DeviceFamily.EdgeFamily;
 
             // An analog channel (menu off) shows its C/N ratio, which arrives as the pilot level.
             histogram.MenuEnabled = false;

@@ -166,8 +166,8 @@ namespace Solvelix.GuiComponents.Diagrams
         /// <summary>
         /// Rebuilds the menu from the table for the current device family and checks the item at
         /// _index. HistogramIndex also calls this directly so the check mark follows programmatic
-        /// changes. The checked item is looked up by position, so _index must lie within the table
-        /// for the current family.
+        /// changes. The checked item is looked up by position, so an _index past the current
+        /// family's table is clamped to its last entry here.
         /// </summary>
         private void cmHistograms_Popup(object sender, System.EventArgs e)
         {
@@ -186,6 +186,10 @@ namespace Solvelix.GuiComponents.Diagrams
                     foreach (HistogramSettings hold in histogramSettings)
                         cmHistograms.MenuItems.Add(hold.Title, new EventHandler(this.HistogramMenuSelection));
                 }
+                // An index past the end of this family's table (left from the other family) is
+                // pulled back to its last entry before the item is checked.
+                if (_index >= cmHistograms.MenuItems.Count)
+                    _index = cmHistograms.MenuItems.Count - 1;
                 // Check selected item
                 cmHistograms.MenuItems[_index].Checked = true;
             }
@@ -239,8 +243,9 @@ namespace Solvelix.GuiComponents.Diagrams
             get {return _index;}
             set 
             {
-                // Stored before the menu rebuild so the rebuilt menu checks the new item. The
-                // clamps below may lower it afterwards.
+                // Stored before the menu rebuild so the rebuilt menu checks the new item. With the
+                // menu enabled the rebuild clamps it to the family's table; the clamps below
+                // do the same for the disabled-menu tables.
                 _index = value;
                 cmHistograms_Popup(this, EventArgs.Empty);
                 // The enabled and disabled paths read different tables, so the same index can pick
@@ -269,8 +274,8 @@ namespace Solvelix.GuiComponents.Diagrams
                             m_displayUnitsMode == LevelMeasurementUnits.dBm)
                         {
                             HistogramChart.Axes.Left.Title.Caption = Solvelix.Products.VelnoTra.Properties.Resources.strDbmName;
-                            HistogramChart.Axes.Left.Maximum = -89;
-                            HistogramChart.Axes.Left.Minimum = -2;
+                            HistogramChart.Axes.Left.Maximum = -2;
+                            HistogramChart.Axes.Left.Minimum = -89;
                         }
                         else if (histogramSettingsCofdm[_index].Title == Solvelix.Products.VelnoTra.Properties.Resources.strRFLevelLabel &&
                             m_displayUnitsMode == LevelMeasurementUnits.dBmV)
@@ -281,40 +286,39 @@ namespace Solvelix.GuiComponents.Diagrams
                         }
                         else
                         {
-                            // Generic path for every non-RF-level entry. Only here does the COFDM
-                            // branch switch between log and linear scale, so the RF level branches
-                            // keep whatever scale mode was set before.
+                            // Generic path for every non-RF-level entry.
                             HistogramChart.Axes.Left.Title.Caption = histogramSettingsCofdm[_index].Units;
                             HistogramChart.Axes.Left.Maximum = histogramSettingsCofdm[_index].High;
                             HistogramChart.Axes.Left.Minimum = histogramSettingsCofdm[_index].Low;
+                        }
+                        // The scale mode is applied for every entry, RF level included, so a
+                        // level range is never left on the log axis of a BER entry.
+                        // Log entries are the bit error rate tables. Their range of 1e-9 to
+                        // 1e-3 spans six decades, which a linear axis would squash near zero.
+                        if (histogramSettingsCofdm[_index].Logarithmic)
+                        {
+                            HistogramChart.Panning.Allow = Steema.TeeChart.ScrollModes.X;
+                            HistogramChart.Zoom.Direction = Steema.TeeChart.ZoomDirections.None;
+                            // An increment of 0 leaves tick spacing to the chart. This suits
+                            // decade steps on a log axis, where a fixed linear step of 2 would
+                            // not.
+                            HistogramChart.Axes.Left.Increment = 0;
+                            HistogramChart.Axes.Left.Logarithmic = true;
+                            HistogramChart.Axes.Left.LogarithmicBase = 10.0;
+                            // Labels appear in exponent form, for example 0.001 shows with an
+                            // E-3 exponent, because plain decimals would be unreadable across
+                            // the six decades.
+                            HistogramChart.Axes.Left.Labels.ValueFormat = "#'x10' E+0";
+                        }
+                        else
+                        {
+                            HistogramChart.Panning.Allow = Steema.TeeChart.ScrollModes.Both;
+                            HistogramChart.Zoom.Direction = Steema.TeeChart.ZoomDirections.Both;
+                            HistogramChart.Zoom.Allow = true;
 
-                            // Log entries are the bit error rate tables. Their range of 1e-9 to
-                            // 1e-3 spans six decades, which a linear axis would squash near zero.
-                            if (histogramSettingsCofdm[_index].Logarithmic)
-                            {
-                                HistogramChart.Panning.Allow = Steema.TeeChart.ScrollModes.X;
-                                HistogramChart.Zoom.Direction = Steema.TeeChart.ZoomDirections.None;
-                                // An increment of 0 leaves tick spacing to the chart. This suits
-                                // decade steps on a log axis, where a fixed linear step of 2 would
-                                // not.
-                                HistogramChart.Axes.Left.Increment = 0;
-                                HistogramChart.Axes.Left.Logarithmic = true;
-                                HistogramChart.Axes.Left.LogarithmicBase = 10.0;
-                                // Labels appear in exponent form, for example 0.001 shows with an
-                                // E-3 exponent, because plain decimals would be unreadable across
-                                // the six decades.
-                                HistogramChart.Axes.Left.Labels.ValueFormat = "#'x10' E+0";
-                            }
-                            else
-                            {
-                                HistogramChart.Panning.Allow = Steema.TeeChart.ScrollModes.Both;
-                                HistogramChart.Zoom.Direction = Steema.TeeChart.ZoomDirections.Both;
-                                HistogramChart.Zoom.Allow = true;
-
-                                HistogramChart.Axes.Left.Increment = 2;
-                                HistogramChart.Axes.Left.Logarithmic = false;
-                                HistogramChart.Axes.Left.Labels.ValueFormat = "#,##0.###";
-                            }
+                            HistogramChart.Axes.Left.Increment = 2;
+                            HistogramChart.Axes.Left.Logarithmic = false;
+                            HistogramChart.Axes.Left.Labels.ValueFormat = "#,##0.###";
                         }
                         // Index, not _index, selects the series, so the series follows the
                         // HistogramType value even where table positions differ between families.
@@ -344,8 +348,8 @@ namespace Solvelix.GuiComponents.Diagrams
                             m_displayUnitsMode == LevelMeasurementUnits.dBm)
                         {
                             HistogramChart.Axes.Left.Title.Caption = Solvelix.Products.VelnoTra.Properties.Resources.strDbmName;
-                            HistogramChart.Axes.Left.Maximum = -89;
-                            HistogramChart.Axes.Left.Minimum = -2;
+                            HistogramChart.Axes.Left.Maximum = -2;
+                            HistogramChart.Axes.Left.Minimum = -89;
                         }
                         else if (histogramSettings[_index].Title == Solvelix.Products.VelnoTra.Properties.Resources.strRFLevelLabel &&
                             m_displayUnitsMode == LevelMeasurementUnits.dBmV)
@@ -363,8 +367,8 @@ namespace Solvelix.GuiComponents.Diagrams
                             HistogramChart.Axes.Left.Maximum = histogramSettings[_index].High;
                             HistogramChart.Axes.Left.Minimum = histogramSettings[_index].Low;
                         }
-                        // In this branch the scale mode is applied for every entry, including RF
-                        // level, unlike the COFDM branch.
+                        // As in the COFDM branch, the scale mode is applied for every entry,
+                        // including RF level.
                         if (histogramSettings[_index].Logarithmic)
                         {
                             HistogramChart.Panning.Allow = Steema.TeeChart.ScrollModes.X;
@@ -415,8 +419,8 @@ namespace Solvelix.GuiComponents.Diagrams
                             m_displayUnitsMode == LevelMeasurementUnits.dBm)
                         {
                             HistogramChart.Axes.Left.Title.Caption = "dBm";
-                            HistogramChart.Axes.Left.Maximum = -89;
-                            HistogramChart.Axes.Left.Minimum = -2;
+                            HistogramChart.Axes.Left.Maximum = -2;
+                            HistogramChart.Axes.Left.Minimum = -89;
                         }
                         else if (histogramSettingsAnalog[_index].Title == "Video Carrier Level" &&
                             m_displayUnitsMode == LevelMeasurementUnits.dBmV)
@@ -460,8 +464,8 @@ namespace Solvelix.GuiComponents.Diagrams
                             m_displayUnitsMode == LevelMeasurementUnits.dBm)
                         {
                             HistogramChart.Axes.Left.Title.Caption = "dBm";
-                            HistogramChart.Axes.Left.Maximum = -89;
-                            HistogramChart.Axes.Left.Minimum = -2;
+                            HistogramChart.Axes.Left.Maximum = -2;
+                            HistogramChart.Axes.Left.Minimum = -89;
                         }
                         else if (histogramSettingsAnalog[_index].Title == "Video Carrier Level" &&
                             m_displayUnitsMode == LevelMeasurementUnits.dBmV)
