@@ -623,7 +623,8 @@ namespace VelnoTra.Tests
         }
 
         /// <summary>
-        /// Detection on a band with nothing on air says so and makes no plan.
+        /// A minimum level that is no number is refused in the dialog; detection on a band with
+        /// nothing on air says so and makes no plan.
         /// </summary>
         [Fact]
         public void DetectionOnABandWithNothingOnAirSaysSoAndMakesNoPlan()
@@ -634,7 +635,16 @@ namespace VelnoTra.Tests
             frmSettings form = Open(Settings(Dta134, "", Types.MSext), new ClientSettings { LogPath = dir });
             using (Answers answers = new Answers())
             {
-                Detect(answers, "Empty", "eightVsbCheckBox", "qam64bCheckBox", "qam256bCheckBox");
+                answers.Expect("ChannelDetectDialog", f =>
+                {
+                    Find<TextBox>(f, "txtAddPlan").Text = "Empty";
+                    Find<CheckBox>(f, "eightVsbCheckBox").Checked = true;
+                    Find<TextBox>(f, "txtMinLevel").Text = "abc";
+                    // The dialog's own message box opens after this answer.
+                    f.BeginInvoke((Action)(() => Click(f, "btnAccept")));
+                });
+                answers.ExpectMessage("OK");
+                answers.Expect("ChannelDetectDialog", f => { Find<TextBox>(f, "txtMinLevel").Text = "-20.0"; Click(f, "btnAccept"); });
                 answers.ExpectMessage("OK");
                 Click(form, "btnChannelDetect");
                 Assert.Equal(0, answers.Left);

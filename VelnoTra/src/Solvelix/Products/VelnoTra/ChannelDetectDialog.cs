@@ -2,6 +2,7 @@ using System;
 using System.Drawing;
 using System.Collections;
 using System.ComponentModel;
+using System.Globalization;
 using System.Windows.Forms;
 using System.IO;
 using Solvelix.Products.VelnoTra.Settings;
@@ -549,6 +550,7 @@ namespace Solvelix.Products.VelnoTra
 			this.qam128ACheckBox.Checked = (bool)this.m_modulationTypes[ModulationType.QAM128A.ToString()];
 			this.qam256ACheckBox.Checked = (bool)this.m_modulationTypes[ModulationType.QAM256A.ToString()];
 			this.qam64CCheckBox.Checked = (bool)this.m_modulationTypes[ModulationType.QAM64C.ToString()];
+			this.qam256CCheckBox.Checked = (bool)this.m_modulationTypes[ModulationType.QAM256C.ToString()];
 			
 			// When the stored table has no type ticked, the dialog falls back to checking them
 			// rather than opening with no selection.
@@ -566,12 +568,14 @@ namespace Solvelix.Products.VelnoTra
 			this.qam64bCheckBox.Checked = value;
 			this.qam256bCheckBox.Checked = value;
 			this.cofdmCheckBox.Checked = value;
+			this.palCheckBox.Checked = value;
 			this.qam16ACheckBox.Checked = value;
 			this.qam32ACheckBox.Checked = value;
 			this.qam64ACheckBox.Checked = value;
 			this.qam128ACheckBox.Checked = value;
 			this.qam256ACheckBox.Checked = value;
 			this.qam64CCheckBox.Checked = value;
+			this.qam256CCheckBox.Checked = value;
 		}
 
 		public Hashtable ModulationTypes
@@ -607,9 +611,9 @@ namespace Solvelix.Products.VelnoTra
 		}
 		private void btnAccept_Click(object sender, System.EventArgs e)
 		{		
-			// Only emptiness is checked here; text that is not a number still reaches SetMinLevel,
-			// where the parse throws a FormatException.
-			if (txtAddPlan.Text.Length == 0 || txtMinLevel.Text.Length == 0 || !ModulationTypeSelected())
+			// A minimum level that is not a number is refused here, before SetMinLevel parses it.
+			double minLevel;
+			if (txtAddPlan.Text.Length == 0 || !Double.TryParse(txtMinLevel.Text, NumberStyles.Float | NumberStyles.AllowThousands, VelnoTraCulture, out minLevel) || !ModulationTypeSelected())
 			{
 				MessageBox.Show("You have not set the proper values for the plan. All are required.",
 					"Error", MessageBoxButtons.OK, MessageBoxIcon.Exclamation);
@@ -631,9 +635,10 @@ namespace Solvelix.Products.VelnoTra
 		  m_channelPlan.Clear();
 		  foreach (DemodChannel channel in this.lbChannelsToScan.SelectedItems)
 		  {
-		  	// Channels keep the symbol rate they were loaded with unless an A or C QAM type is
-		  	// ticked. The up-down range of 1,000,000 to 7,000,000 always fits a UInt32.
-		  	if(qamASelected() || qamCSelected())
+		  	// Channels keep the symbol rate they were loaded with unless the symbol rate is shown
+		  	// and an A or C QAM type is ticked; boxes the family hides do not count. The up-down
+		  	// range of 1,000,000 to 7,000,000 always fits a UInt32.
+		  	if(upDownSymbolRate.Visible && (qamASelected() || qamCSelected()))
 		  	{
 				channel.SymbolRate = Convert.ToUInt32(this.upDownSymbolRate.Value);
 		  	}
