@@ -32,12 +32,13 @@ namespace Solvelix.Products.VelnoTra
 			// this channel, so nothing can be applied until a channel is selected.
 			if(currentChannel	== null)
 				return;
-			// GetIndex returns -1 for a modulation type it does not know. The message box does not
-			// stop execution, so the lookups below still run with that index.
+			// GetIndex returns -1 for a modulation type it does not know. Nothing can be looked up
+			// with that index, so nothing is applied after the message box.
 			int modeIndex=DemodModeManager.GetIndex(currentChannel.ModulationType);
 			if(modeIndex == -1)
 			{
 				MessageBox.Show("ApplySettings modeIndex is INVALID!");
+				return;
 			}
 
 			#region Convert Thresholds to Pre/Post FEC BER values
@@ -397,7 +398,7 @@ namespace Solvelix.Products.VelnoTra
 						return false;
 					}
 				}
-				catch (System.Net.WebException ex)
+				catch (Exception ex) when (ex is System.Net.WebException || ex is System.Net.Sockets.SocketException)
 				{
 					MessageBox.Show("Error on connect attempt:\n" + ex.ToString());
 					DisconnectFromDevice();
