@@ -282,6 +282,11 @@ namespace Solvelix.BoardsAndChips
         private DateTime lastChannelUpdate;
 
         /// <summary>
+        /// Gets the last update time of status set 2 (the error counts).
+        /// </summary>
+        private DateTime lastStatus2Update;
+
+        /// <summary>
         /// Sets an interval that the status information will be polled from the device.
         /// </summary>
         private int channelUpdateInterval = 250;
@@ -301,14 +306,14 @@ namespace Solvelix.BoardsAndChips
             mutex.WaitOne();
             // The cache age is measured before the lock is taken, so a thread that waited for the
             // lock can still refresh the status again.
-            TimeSpan DiffTime = DateTime.Now.Subtract(this.lastChannelUpdate);
+            TimeSpan DiffTime = DateTime.Now.Subtract(this.lastStatus2Update);
             try
             {
                 // get latest demod errors
                 if (DiffTime.TotalMilliseconds > channelUpdateInterval)
                 {
-                    // This refreshes status set 2. lastChannelUpdate is stamped only by
-                    // DemodGetStatus1, so this path does not reset the 250 ms window.
+                    // This refreshes status set 2, on its own 250 ms window: lock polling through
+                    // status set 1 does not hold it back.
                     this.DemodGetStatus2();
                 }
                 // calculate demod errors
@@ -501,6 +506,7 @@ namespace Solvelix.BoardsAndChips
             mutex.WaitOne();
             System.Boolean functionReturnValue = Board1043API.B1043DemodGetStatus2(m_CardIndex);
             mutex.ReleaseMutex();
+            lastStatus2Update = DateTime.Now;
             return functionReturnValue;
         }
 
@@ -1174,7 +1180,8 @@ namespace Solvelix.BoardsAndChips
             mutex.WaitOne();
             // The native layer fills the Data array. Length counts 16-bit words, so 2 bytes per
             // word.
-            System.Int64 functionReturnValue = Board1043API.B1043FlashRead(m_CardIndex, Address, out Data, Length);
+            Data = new short[Length];
+            System.Int64 functionReturnValue = Board1043API.B1043FlashRead(m_CardIndex, Address, Data, Length);
             mutex.ReleaseMutex();
             return functionReturnValue;
         }

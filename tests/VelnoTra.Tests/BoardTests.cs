@@ -73,6 +73,18 @@ namespace VelnoTra.Tests
         {
             AssertTunes(new Board1043(), 4301, new DemodChannel(Types.ModulationType.VSB8, "2", 57000000, ""), 4.5, 31.2,
                 new DemodChannel(Types.ModulationType.VSB8, "3", 63000000, ""));
+
+            // A noisy channel's errors are counted though its lock was read just before.
+            File.AppendAllLines(list, new[] { "channel 69000000 VSB8 0.0 18.0" });
+            Board1043 board = new Board1043();
+            Assert.True(board.InitializeSerial(4301));
+            board.TuneChannel(new DemodChannel(Types.ModulationType.VSB8, "4", 69000000, ""), null);
+            Assert.True(board.DemodStatusFLock);
+            double corrected, uncorrected;
+            long bitErrors;
+            board.GetErrors(out corrected, out uncorrected, out bitErrors);
+            Assert.True(bitErrors > 0);
+            board.Uninitialize();
         }
 
         [Fact]
