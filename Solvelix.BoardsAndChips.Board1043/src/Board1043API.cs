@@ -243,12 +243,11 @@ namespace Solvelix.BoardsAndChips
         public static extern Int64 B1043GetRecordPosition([In]int CardIndex);
 
         /// <summary>
-        /// The Data parameter is declared as an out array, so the marshaler builds the managed
-        /// array from whatever the native side returns; Length is passed separately and is not tied
-        /// to any array the caller allocates.
+        /// The native side fills the caller's Data array, which must hold at least Length words;
+        /// [Out] copies what it wrote back into the managed array.
         /// </summary>
         [DllImport("Board1043.dll", ExactSpelling = true, CharSet = CharSet.Auto)]
-        public static extern Int64 B1043FlashRead([In] int CardIndex, [In] Int64 Address, out Int16[] Data, [In] Int64 Length);
+        public static extern Int64 B1043FlashRead([In] int CardIndex, [In] Int64 Address, [Out] Int16[] Data, [In] Int64 Length);
 
         /// <summary>
         /// Data is passed in only, so changes made by the native side are not copied back; Length

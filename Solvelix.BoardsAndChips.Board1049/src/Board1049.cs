@@ -925,7 +925,8 @@ namespace Solvelix.BoardsAndChips
         public long FlashRead(long Address, out short[] Data, long Length)
         {
             this.mutex.WaitOne();
-            long num = Board1049API.B1049FlashRead(this.m_CardIndex, Address, out Data, Length);
+            Data = new short[Length];
+            long num = Board1049API.B1049FlashRead(this.m_CardIndex, Address, Data, Length);
             this.mutex.ReleaseMutex();
             return num;
         }

@@ -223,10 +223,11 @@ namespace Solvelix.BoardsAndChips
         public static extern long B1049GetRecordPosition([In] int CardIndex);
 
         /// <summary>
-        /// Data is an out array of shorts, and Address and Length are both 64-bit values.
+        /// The native side fills the caller's Data array of at least Length shorts, and Address and
+        /// Length are both 64-bit values.
         /// </summary>
         [DllImport("Board1049.dll", ExactSpelling = true, CharSet = CharSet.Auto)]
-        public static extern long B1049FlashRead([In] int CardIndex, [In] long Address, out short[] Data, [In] long Length);
+        public static extern long B1049FlashRead([In] int CardIndex, [In] long Address, [Out] short[] Data, [In] long Length);
 
         /// <summary>
         /// Data is passed in; Length is the number of elements the native side will read from it.

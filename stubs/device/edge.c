@@ -218,10 +218,9 @@ EXPORT void FN(ExecuteStop)(int32_t index) { CARD(index, ); record_stop(c); }
 EXPORT void FN(SetRecordState)(int32_t index, BOOL on) { CARD(index, ); c->record_paused = !on; }
 EXPORT int64_t FN(GetRecordPosition)(int32_t index) { CARD(index, 0); return record_left(c); }
 
-/* The flash holds nothing the stand-in could hand back through the caller's out array. */
-EXPORT int64_t FN(FlashRead)(int32_t index, int64_t address, int16_t **data, int64_t length)
+/* The flash holds nothing the stand-in could hand back: the caller's buffer stays as it is. */
+EXPORT int64_t FN(FlashRead)(int32_t index, int64_t address, int16_t *data, int64_t length)
 {
-	*data = NULL;
 	return 0;
 }
 
