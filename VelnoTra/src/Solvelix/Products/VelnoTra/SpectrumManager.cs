@@ -454,7 +454,7 @@ namespace Solvelix.Products.VelnoTra
 
         /// <summary>
         /// dBmV is the reference unit, so it needs no conversion value. Any unit other than dBmV
-        /// and dBuV gets the dBmV-to-dBW value.
+        /// and dBuV gets the dBmV-to-dBm value.
         /// </summary>
         protected double GetUnitValue() {
             double value = 0;
