@@ -2579,7 +2579,7 @@ partial class Module1
                             }
                             catch (OutOfMemoryException)
                             {
-                                IntPtr grown = Marshal.ReAllocHGlobal(new IntPtr((void*)begin), new IntPtr(*(int*)__pexit_list_size * 4 + 8));
+                                IntPtr grown = Marshal.ReAllocHGlobal(new IntPtr((void*)begin), new IntPtr(*(int*)__pexit_list_size * 4 + 16));
                                 end = (delegate*<void>*)((nint)grown.ToPointer() - (nint)begin + (nint)end);
                                 begin = (delegate*<void>*)grown.ToPointer();
                                 *(int*)__pexit_list_size = *(int*)__pexit_list_size + 4;
