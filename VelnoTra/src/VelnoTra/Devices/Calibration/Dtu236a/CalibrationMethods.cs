@@ -70,6 +70,7 @@ namespace VelnoTra.Devices.Calibration.Dtu236a
 
         private const short PSOC_ADDR = 0x1a;
         const int LEVEL_LOOPS = 18;
+        const int TEMP_READ_LOOPS = 10;
 
         const double TEMP_SLOPE = 0.053760637;
         #endregion
@@ -427,9 +428,9 @@ namespace VelnoTra.Devices.Calibration.Dtu236a
                     
                     bool temp_read_error = false;
 
-                // Retries until the handler reports success, so this never returns while reads
-                // keep failing.
-                while (temp_read_error==false)
+                // Retries until the handler reports success, at most TEMP_READ_LOOPS times, so a
+                // sensor that no longer answers (device gone) cannot hang the level calculation.
+                for (int tries = 0; temp_read_error==false && tries < TEMP_READ_LOOPS; tries++)
                 {
                     temp_read_error=this.I2CRead(0x90, ref tempBytes, 2);
                     // Byte 0 is the whole-degree part and byte 1 is a 1/256 fraction. Example:
