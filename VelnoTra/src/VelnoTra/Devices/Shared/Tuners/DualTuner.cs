@@ -238,29 +238,28 @@ namespace VelnoTra.Devices.Shared.Tuners
         /// <summary>
         /// Calculates the input signal strength of the RF input signal at the measure tuner.
         /// </summary>
-        public bool GetPowerMeasure(float rfInputLevel)
+        public bool GetPowerMeasure(ref float rfInputLevel)
         {
-            return GetRfInputPower(m_TunerMeasure, rfInputLevel);
+            return GetRfInputPower(m_TunerMeasure, ref rfInputLevel);
         }
 
         /// <summary>
         /// Calculates the input signal strength of the RF input signal at the receiver tuner
         /// </summary>
-        public bool GetPowerReceiver(float rfInputLevel)
+        public bool GetPowerReceiver(ref float rfInputLevel)
         {
-            return GetRfInputPower(m_TunerReceiver, rfInputLevel);
+            return GetRfInputPower(m_TunerReceiver, ref rfInputLevel);
         }
         /// <summary>
         /// Calculate the input signal strength of the RF input signal for the tuner passed to the parameter of this method.
         /// </summary>
-        public bool GetRfInputPower(Tuner tuner, float rfInputLevel)
+        public bool GetRfInputPower(Tuner tuner, ref float rfInputLevel)
         {
             bool retVal = false;
 
             if (tuner != null)
             {
-                // The level is passed by value, so the ref result from the tuner never reaches the
-                // caller. Only the bool is returned.
+                // The tuner's measured level is handed back through the caller's ref.
                 retVal = tuner.CheckRfInputPower(ref rfInputLevel);
 
                 if (!retVal)
@@ -277,29 +276,29 @@ namespace VelnoTra.Devices.Shared.Tuners
         /// <summary>
         /// Query the tuner for the status of both RF and Reference Synthesizer for the measure tuner.
         /// </summary>
-        public bool GetLockStatusMeasure(bool rfLock, bool refLock)
+        public bool GetLockStatusMeasure(ref bool rfLock, ref bool refLock)
         {
-            return GetLockStatus(m_TunerMeasure, rfLock, refLock);
+            return GetLockStatus(m_TunerMeasure, ref rfLock, ref refLock);
         }
 
         /// <summary>
         /// Query the tuner for the status of both RF and Reference Synthesizer for the receiver tuner.
         /// </summary>
-        public bool GetLockStatusReceiver(bool rfLock, bool refLock)
+        public bool GetLockStatusReceiver(ref bool rfLock, ref bool refLock)
         {        
-            return GetLockStatus(m_TunerReceiver, rfLock, refLock);
+            return GetLockStatus(m_TunerReceiver, ref rfLock, ref refLock);
         }
 
         /// <summary>
         /// Query the tuner passed to the parameter of this method for the status of both RF and Reference Synthesizer.
         /// </summary>
-        public bool GetLockStatus(Tuner tuner, bool rfLock, bool refLock)
+        public bool GetLockStatus(Tuner tuner, ref bool rfLock, ref bool refLock)
         {
             if (tuner != null)
             {
                 // The RF synth result is overwritten by the reference synth result, so only the
-                // reference lock call decides retVal. The lock flags are by value and are lost, as
-                // in GetRfInputPower.
+                // reference lock call decides retVal. Both lock flags reach the caller through its
+                // refs.
                 bool retVal = tuner.RfSynthLockStatus(ref rfLock);
                 retVal = tuner.RefSynthLockStatus(ref refLock);
 
