@@ -362,9 +362,13 @@ namespace Solvelix.Products.VelnoTra.Settings
 		/// <returns>ChannelPlan: Newly allocated memory for both object and object lists</returns>
 		public object Clone()
 		{
-			// Only the channels are copied, each cloned deeply. Template, CarrierSignal,
-			// DefaultFile and DefaultDir keep their defaults on the clone.
+			// The channels are each cloned deeply; Template, CarrierSignal, DefaultFile and
+			// DefaultDir are copied.
 			ChannelPlan clone = new ChannelPlan();
+			clone.Template = Template;
+			clone.CarrierSignal = CarrierSignal;
+			clone.DefaultFile = DefaultFile;
+			clone.DefaultDir = DefaultDir;
 			DemodChannel channelClone;
 
 			foreach ( DemodChannel channel in this )
